@@ -1,0 +1,48 @@
+namespace AnimationOrTween
+{
+	public enum Trigger
+	{
+		OnClick = 0,
+		OnHover = 1,
+		OnPress = 2,
+		OnHoverTrue = 3,
+		OnHoverFalse = 4,
+		OnPressTrue = 5,
+		OnPressFalse = 6,
+		OnActivate = 7,
+		OnActivateTrue = 8,
+		OnActivateFalse = 9,
+		OnDoubleClick = 10,
+		OnSelect = 11,
+		OnSelectTrue = 12,
+		OnSelectFalse = 13
+	}
+
+	public enum Direction
+	{
+		/// <summary>
+		/// Reverse and Forward are -1 and +1, so negating a value flips the direction and Toggle
+		/// stays 0.
+		/// </summary>
+		Reverse = -1,
+		Toggle = 0,
+		Forward = 1
+	}
+
+	public enum EnableCondition
+	{
+		DoNothing = 0,
+		EnableThenPlay = 1
+	}
+
+	public enum DisableCondition
+	{
+		/// <summary>
+		/// The signs match Direction, so DisableAfterReverse pairs with Reverse and
+		/// DisableAfterForward pairs with Forward.
+		/// </summary>
+		DisableAfterReverse = -1,
+		DoNotDisable = 0,
+		DisableAfterForward = 1
+	}
+}

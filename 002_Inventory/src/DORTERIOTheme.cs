@@ -1,0 +1,12 @@
+using UnityEngine;
+using System;
+using DzBundle;
+
+public class DORTERIOTheme
+{
+	public int themeId;		
+	public string name;			
+	public string description;	
+	public System.DateTime startDate;		
+	public System.DateTime endDate;		
+}

@@ -1,0 +1,279 @@
+/// <summary>
+/// Each member is tied to its declaration position, so reordering changes the stored values.
+/// </summary>
+public enum ShowerType
+{
+	CoinOnBar,
+	CoinOnPlate,
+	ChipOnBar,
+	ChipOnPlate,
+	JackpotCoin,
+	ChipBox100OnPlate,
+	GoldBar100OnPlate,
+	ItemBigBasketOnPlate,
+	ItemChoiceOnPlate,
+	ItemLongPushOnPlate,
+	ItemWallOnPlate,
+	Ruby2OnPlate,
+	ChipBoxOnPlate,
+	Ticket20052OnPlate,
+	CapsuleOnPlate
+}
+
+/// <summary>
+/// Values are implicit and follow declaration order, so inserting a member renumbers every one
+/// after it.
+/// </summary>
+public enum SlotMachineResultType
+{
+	CHANCE_CARD_1,
+	CHANCE_CARD_2,
+	CHANCE_CARD_3,
+	CHANCE_CARD_4,
+	CHANCE_CARD_5,
+	CHANCE_CARD_6,
+	JACKPOT,
+	LOSE,
+	SLOT_15,
+	SLOT_25,
+	SLOT_BIG,
+	SLOT_BOX,
+	SLOT_CAPSULE,
+	SLOT_CHANCE,
+	SLOT_JUWEL,
+	SLOT_JACKPOT_SPIN,
+	SLOT_LONG,
+	SLOT_MAGNET,
+	SLOT_LONG_PUSH,
+	SLOT_SHAKE,
+	SLOT_STORY_CAPSULE,
+	SLOT_CHIPCHANGE,
+	SLOT_ANNI_CAKE,
+	SLOT_DETECTIVE_SALLY_ITEM,
+	SLOT_STORY_ALBUM_ITEM,
+	SLOT_EVENT,
+	/// <summary>
+	/// SPIN_BET_10 sits between SPIN_BET_1 and SPIN_BET_2, so the numeric order here is not the bet
+	/// order.
+	/// </summary>
+	SPIN_BET_1,
+	SPIN_BET_10,
+	SPIN_BET_2,
+	SPIN_BET_3,
+	SPIN_BET_4,
+	SPIN_BET_5,
+	SPIN_BET_6,
+	SPIN_BET_7,
+	SPIN_BET_8,
+	SPIN_BET_9,
+	SPIN_1,
+	SPIN_2,
+	SPIN_3,
+	SPIN_4,
+	SPIN_5,
+	SPIN_6,
+	SPIN_7,
+	SPIN_8,
+	SPIN_9,
+	/// <summary>
+	/// The letters run J, A, C, K, P, O, T in declaration order, which matches the Symbol_Letter
+	/// members in SlotType.
+	/// </summary>
+	SP_SLOT_LETTER_J,
+	SP_SLOT_LETTER_A,
+	SP_SLOT_LETTER_C,
+	SP_SLOT_LETTER_K,
+	SP_SLOT_LETTER_P,
+	SP_SLOT_LETTER_O,
+	SP_SLOT_LETTER_T,
+	SP_SLOT_LETTER_BROWN,
+	SP_SLOT_LETTER_CHANGE,
+	SALLY_SLOT_BIG_COIN,
+	SALLY_SLOT_LONG_COIN,
+	SALLY_SLOT_COIN_SHOWER_25,
+	SALLY_SLOT_COIN_SHOWER_50,
+	SALLY_SLOT_SPEED,
+	SALLY_SLOT_FREEZE,
+	SALLY_SLOT_FIX
+}
+
+/// <summary>
+/// Only two sections exist; SLOT is 0 and SPIN is 1.
+/// </summary>
+public enum SlotMachineSectionType
+{
+	SLOT,
+	SPIN
+}
+
+public enum SlotMachineType
+{
+	CHANCE_CARD,
+	SLOT_DEFAULT_1,
+	SLOT_DEFAULT_2,
+	SLOT_DEFAULT_3,
+	SLOT_DEFAULT_4,
+	SLOT_DEFAULT_5,
+	SLOT_DEFAULT_6,
+	SLOT_GOLD_1,
+	SLOT_GOLD_2,
+	SLOT_GOLD_3,
+	SLOT_GOLD_4,
+	SLOT_GOLD_5,
+	SLOT_GOLD_6,
+	SLOT_SILVER_1,
+	SLOT_SILVER_2,
+	SLOT_SILVER_3,
+	SLOT_SILVER_4,
+	SLOT_SILVER_5,
+	SLOT_SILVER_6,
+	SLOT_REEL_DEFAULT_1,
+	SLOT_REEL_DEFAULT_2,
+	SLOT_REEL_DEFAULT_3,
+	SLOT_REEL_DEFAULT_4,
+	SLOT_REEL_DEFAULT_5,
+	SLOT_REEL_DEFAULT_6,
+	SLOT_REEL_SILVER_1,
+	SLOT_REEL_SILVER_2,
+	SLOT_REEL_SILVER_3,
+	SLOT_REEL_SILVER_4,
+	SLOT_REEL_SILVER_5,
+	SLOT_REEL_SILVER_6,
+	SLOT_REEL_GOLD_1,
+	SLOT_REEL_GOLD_2,
+	SLOT_REEL_GOLD_3,
+	SLOT_REEL_GOLD_4,
+	SLOT_REEL_GOLD_5,
+	SLOT_REEL_GOLD_6,
+	SPIN_BET,
+	SPIN_DEFAULT,
+	SPIN_GOLD_BET,
+	SPIN_GOLD,
+	TUTORIAL_CAPSULE,
+	TUTORIAL_SPIN_JEWEL,
+	TUTORIAL_JACKPOT_SPIN,
+	TUTORIAL_CHIPBOX
+}
+
+public enum SocialMsgType
+{
+	SEND_DOMANCY_WAKE_UP
+}
+
+public enum SocialRewardType
+{
+	WAKEUP_ONE,
+	WAKEUP_TWO,
+	INVITE,
+	COMEBACK,
+	INVITE_QUEST,
+	WAKEUP_ONE_EVENT,
+	WAKEUP_TWO_EVENT,
+	COMEBACK_EVENT,
+	CHAIN_COMBO_FEVER_REWARD,
+	SALLY_BATTLE_EVENT_REWARD,
+	DAILY_MISSION_BONUS_REWARD,
+	ANNIVERSARY_REWARD,
+	DETECTIVE_SALLY_REWARD,
+	STORY_ALBUM_ITEM_REWARD,
+	SALLY_GIFT_EXCHANGE_REWARD,
+	BROWN_CONTEST_REWARD_GOLD,
+	BROWN_CONTEST_REWARD_SILVER,
+	BROWN_CONTEST_REWARD_BRONZE,
+	SALLY_BOSS_CLEAR_REWARD,
+	CHIP_GACHA_RUBY_REWARD
+}
+
+public enum StoryAlbumState
+{
+	OPEN,
+	LOCK,
+	PLAY,
+	HOLD,
+	COMPLETE
+}
+
+public enum StoryAlbumType
+{
+	/// <summary>
+	/// WORLD_TOUR starts at 1, so a value of zero is not a valid album; MUSEUM is 2 and CHRISTMAS
+	/// is 3.
+	/// </summary>
+	WORLD_TOUR = 1,
+	MUSEUM,
+	CHRISTMAS,
+	/// <summary>
+	/// MAX follows the last album as 4, so it stays a count bound only while new albums are added
+	/// directly above it.
+	/// </summary>
+	MAX
+}
+
+public enum TimelineType
+{
+	STORY_ALBUM_01_CLEAR,
+	STORY_ALBUM_02_CLEAR,
+	STORY_ALBUM_03_CLEAR
+}
+
+public enum UserEventType
+{
+	/// <summary>
+	/// NEW and NONE are negative so that EXP keeps the value 0 and every real event type keeps its
+	/// position from zero upward.
+	/// </summary>
+	NEW = -2,
+	NONE = -1,
+	EXP,
+	JACKPOT_PROB,
+	COIN_CONSUME_EVENT,
+	COIN_DOUBLE_OBTAIN,
+	CHIP_DOUBLE_OBTAIN,
+	RUBY,
+	COIN,
+	COIN_SALE,
+	ITEM_SALE,
+	CONY_STAGE_OPEN,
+	JAMES_STAGE_OPEN,
+	JESSICA_STAGE_OPEN,
+	LEONARD_STAGE_OPEN,
+	MESSAGE_PROMOTION,
+	ETC,
+	RUBY_CASH_BACK,
+	CHIP_CASH_BACK,
+	CASH_BACK_REWARD,
+	LOGIN_ITEM,
+	RARE_ITEM_SALE,
+	SAKURA_SCREEN,
+	XMAS_SCREEN,
+	INVITE_FRIEND,
+	INVITE_SUB_REWARD,
+	CHANCE_CARD_ONE_MORE_SALE,
+	LINE_STICKER,
+	GACHA_MACHINE_SALE,
+	SPIN_ONE_MORE_SALE,
+	SPIN_ONE_MORE_SALE_JACKPOT,
+	FEVER_JACKPOT,
+	MOON_STAGE_OPEN,
+	DORMANT_ACCOUNTS_LOGIN,
+	DORMANT_ACCOUNTS_CARE,
+	CAPSULE_FEVER,
+	CHAIN_COMBO_FEVER,
+	STAMP_SALE,
+	DORMANT_WAKEUP_REWARD_EVENT,
+	DORMANT_COMEBACK_REWARD_EVENT,
+	SALLY_BATTLE_EVENT,
+	DAILY_MISSION_BONUS_EVENT,
+	ANNIVERSARY_EVENT,
+	FREE_TIME_EVENT,
+	DETECTIVE_SALLY_EVENT,
+	VALENTINEDAY_EVENT,
+	SALLY_GIFT_EXCHANGE_EVENT,
+	BROWN_SPECIAL_STAGE_ACT,
+	SALLY_SPECIAL_STAGE_ACT,
+	/// <summary>
+	/// Members are numbered by position, so a new event type must go at the end or every later
+	/// value shifts.
+	/// </summary>
+	CHIP_GACAH_SALE_EVENT
+}

@@ -1,0 +1,6 @@
+public class LineStampPromotionPreference 
+{
+	public int 	userPromotionCount;
+	public bool	userGetlineStamp;
+	public bool showntlineStamp;
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// デイリーミッションボーナスイベント情報電文クラス
+/// </summary>
+public class ReqDailyMissionBonusEventInfo : ReqBase
+{
+}

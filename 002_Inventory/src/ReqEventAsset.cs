@@ -1,0 +1,6 @@
+/// <summary>
+/// 開催中イベント要求電文クラス
+/// </summary>
+public class ReqEventAsset : ReqBase
+{
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// コインプレゼントイベント情報要求クラス
+/// </summary>
+public class ReqEventCoin : ReqBase
+{
+
+}

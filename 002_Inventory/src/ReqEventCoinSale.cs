@@ -1,0 +1,7 @@
+/// <summary>
+/// イベントコインセールタブ情報要求クラス
+/// </summary>
+public class ReqEventCoinSale : ReqBase
+{
+
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// ログイン履歴更新電文クラス
+/// </summary>
+public class ResGetConnectTime : ResBase
+{
+
+}
