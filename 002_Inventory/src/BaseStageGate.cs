@@ -1,4 +1,4 @@
-using OCLocalization;
+using static OCLocalization;
 using UnityEngine;
 
 //------------------------------------------------------------------------------------------

@@ -261,19 +261,19 @@ public class BrownSpecialCheatController : MonoBehaviour
             }
             else if (AutoButton(ref autoIndex, "Solo Jackpot"))
             {
-                OCSendTimeLineShare.ShareTimeLine(OCSendTimeLineShare.TimeLineType.BrownSoloJackpot);
+                OCSendTimeLineShare.ShareTimeLine(OCSendTimeLineShare.TimeLineType.BrownSoloJackpot, null);
             }
             else if (AutoButton(ref autoIndex, "Contest Gold"))
             {
-                OCSendTimeLineShare.ShareTimeLine(OCSendTimeLineShare.TimeLineType.BrownContestGold);
+                OCSendTimeLineShare.ShareTimeLine(OCSendTimeLineShare.TimeLineType.BrownContestGold, null);
             }
             else if (AutoButton(ref autoIndex, "Contest Silver"))
             {
-                OCSendTimeLineShare.ShareTimeLine(OCSendTimeLineShare.TimeLineType.BrownContestSilver);
+                OCSendTimeLineShare.ShareTimeLine(OCSendTimeLineShare.TimeLineType.BrownContestSilver, null);
             }
             else if (AutoButton(ref autoIndex, "COntest Bronze"))
             {
-                OCSendTimeLineShare.ShareTimeLine(OCSendTimeLineShare.TimeLineType.BrownContestBronze);
+                OCSendTimeLineShare.ShareTimeLine(OCSendTimeLineShare.TimeLineType.BrownContestBronze, null);
             }
         }
     }

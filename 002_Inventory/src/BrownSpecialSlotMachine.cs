@@ -1,12 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using DzCommand;
 using SolreVel;
-using SlotMachine;
-using Define;
-using GamePlay;
-using DzObject;
-using Popup;
 using Inventory;
 using UnityEngine;
 
@@ -328,7 +322,7 @@ public class BrownSpecialSlotMachine : BaseSlotMachine
             
             SoundDefine.Play(SoundDefine.SoundId.UI_Slot_Perfect);
 
-            GPBaseMain.Instance.gamePlay_2DAnimation.PlayAnimation ((selectedSlotType == SlotType.SlotEvent) ? GPBase2DAnimation.AniType.Win_Jackpot : GPBase2DAnimation.AniType.Win);
+            GPBaseMain.Instance.gamePlay_2DAnimation.PlayAnimation (GPBase2DAnimation.AniType.Good);
    
             if (selectedSlotType == SlotType.Symbol_Letter_Change) {
                 BrownSpecialSlotMachineWinPopup winPopup = LazyPopupManager.Instance.Open<BrownSpecialSlotMachineWinPopup>(PopupName.SlotMachineWinPopup);

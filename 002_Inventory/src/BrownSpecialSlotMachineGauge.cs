@@ -1,4 +1,3 @@
-using SlotMachine;
 using UnityEngine;
 
 /// <summary>

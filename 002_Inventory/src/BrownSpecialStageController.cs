@@ -1,11 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
-using DzCommand;
 using SolreVel;
-using FX;
-using GamePlay;
 using Inventory;
-using Popup;
 using UnityEngine;
 
 /// <summary>

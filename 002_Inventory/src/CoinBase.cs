@@ -41,7 +41,7 @@ public class CoinBase : MonoBehaviour
 	[NonSerialized]
 	public ChainComboFeverRewardId chainComboRewardId = ChainComboFeverRewardId.NULL;
 	[NonSerialized]
-	public SolreVel.CoinRewardType rewardType = SolreVel.CoinRewardType.NULL;
+	public SolreVel.CoinRewardType rewardType = SolreVel.CoinRewardType.Null;
 	
 	protected bool ignoreSave = false;
 

@@ -58,7 +58,7 @@ public class CoinObstacleJames : CoinBaseObstacle
 		if (other.contacts.Length > 0)
 		{
 			GameObject effect = GPBaseMain.Instance.gamePlay_CoinQueue.GetEffect(SolreVel.EffectType.E_Obstacle_Flower);
-			effect.GetComponent<EffectRecycleController>().Play(other.contacts[0].point);
+			effect.GetComponent<EffectRecycleController>().Play(other.contacts[0].point, 1);
 		}
 	}
 }

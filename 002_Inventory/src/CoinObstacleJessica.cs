@@ -255,7 +255,7 @@ public class CoinObstacleJessica : CoinBaseObstacle
 			obstacleTimer.StartTimer();
 			// On appearing, the first obstacle takes a second one from the pool and links the two
 			// both ways before it initializes.
-			GameObject objectForType = ObjectPool2.Instance.GetObjectForType(SolreVel.CoinType.O_Coin_Obstacle_Jessica.ToString());
+			GameObject objectForType = ObjectPool2.Instance.GetObjectForType(SolreVel.CoinType.O_Coin_Obstacle_Jessica.ToString(), false);
 			objectForType.transform.parent = base.transform.parent;
 			CoinObstacleJessica component = objectForType.GetComponent<CoinObstacleJessica>();
 			SetFirst(component);

@@ -23,9 +23,9 @@ public class Collection
 	/// </summary>
 	private	void	Reset()
 	{
-		// Makes sure every GameID up to Max has a machine before clearing, so the later lookups
+		// Makes sure every GameID up to NormalMax has a machine before clearing, so the later lookups
 		// succeed.
-		for ( GameID id = GameID.Brown; id < GameID.Max; ++id )
+		for ( GameID id = GameID.Brown; id < GameID.NormalMax; ++id )
 		{
 			if ( ! stampCollectionDic.ContainsKey(id)){
 				stampCollectionDic.Add( id, new CollectionMachine(id));

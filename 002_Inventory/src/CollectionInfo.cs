@@ -41,9 +41,9 @@ public class CollectionInfo
 		}
 		else
 		{
-			// Counts the open games in the range Brown up to, but not including, Slon. LazyLoad
+			// Counts the open games in the range Brown up to, but not including, NormalMax. LazyLoad
 			// writes at index GameID - 1, so the open games must be a contiguous run from Brown.
-			for (SolreVel.GameID gameId = SolreVel.GameID.Brown; gameId < SolreVel.GameID.Slon; gameId++)
+			for (SolreVel.GameID gameId = SolreVel.GameID.Brown; gameId < SolreVel.GameID.NormalMax; gameId++)
 			{
 				if (UserDataManager.GetCharGameOpenInfo(gameId))
 				{
@@ -80,7 +80,7 @@ public class CollectionInfo
 		// 2차원 배열 유도리를 맞출 수 없어서, 그냥 읽어 들이는 방식으로 갈 것
 		int dataLength = DataMap.GetInstance().GetDataLength("StampPrice");
 
-		for (SolreVel.GameID gameId = SolreVel.GameID.Brown; gameId < SolreVel.GameID.Slon; gameId++)
+		for (SolreVel.GameID gameId = SolreVel.GameID.Brown; gameId < SolreVel.GameID.NormalMax; gameId++)
 		{
 			// Arrays start at Brown, so Brown's index is 0.
 			int machineIndexForArr = (int)gameId - 1;

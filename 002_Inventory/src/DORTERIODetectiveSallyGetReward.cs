@@ -1,4 +1,3 @@
-using Network;
 using DaldaRo;
 
 public class DORTERIODetectiveSallyGetReward : DORTERIOBase

@@ -1,7 +1,5 @@
-using Coffee;
 using System;
 using System.Collections.Generic;
-using Network;
 using DaldaRo;
 
 public class DropItem

@@ -1,4 +1,3 @@
-using Network;
 using DaldaRo;
 using System.Collections.Generic;
 using System;

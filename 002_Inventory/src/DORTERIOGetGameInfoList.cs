@@ -1,3 +1,4 @@
+using SolreVel;
 using System.Collections.Generic;
 
 public class ReqGetGameInfoList : ReqBase

@@ -1,4 +1,3 @@
-using DzNetwork;
 using System;
 using UnityEngine;
 
@@ -165,14 +164,14 @@ public class DailyMissionService
         {
             if (missionRes.dozerResult.IsError())
             {
-                AppEnvironment.Instance.Disconnected(true, DzNetwork.Manager.ServerStatus.Domain.NetworkError);
+                AppEnvironment.Instance.Disconnected(true, ServerStatus.Domain.NetworkError);
                 return;
             }
 
             if (missionRes.dailyMissionInfo == null)
             {
                 ErrorReporter.Instance.SendReport("DailyMissionInfo is Null", StackTraceUtility.ExtractStackTrace(), LogType.Error);
-                AppEnvironment.Instance.Disconnected(true, DzNetwork.Manager.ServerStatus.Domain.NetworkError);
+                AppEnvironment.Instance.Disconnected(true, ServerStatus.Domain.NetworkError);
                 return;
             }
 

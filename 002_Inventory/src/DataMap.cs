@@ -76,6 +76,25 @@ public class DataMap
 		SameSmall,
 	}
 
+    public enum TABLE
+    {
+        GachaTicket,
+    }
+
+    public enum GachaTicket
+    {
+        TicketID,
+        Amount,
+        HookingCount,
+        HowToGet,
+    }
+
+    public enum DefTable
+    {
+        InviteRegIncentive_Coin = 58,
+        InviteRegIncentive_Chip = 59,
+    }
+
 
     Dictionary<string, int> intDic = new Dictionary<string, int>();
 	Dictionary<string, string> strDic = new Dictionary<string, string> ();

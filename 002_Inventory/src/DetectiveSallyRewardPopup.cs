@@ -52,7 +52,7 @@ public class DetectiveSallyRewardPopup : MonoBehaviour
         // The OK action closes the popup only when a subclass has set popupName.
         mBtnMessageOk.onAction = () => {
 			
-            if(popupName != SolreVel.PopupName.None)
+            if(popupName != SolreVel.PopupName.Null)
             {
                 LazyPopupManager.Instance.Close(popupName);
 			}

@@ -274,9 +274,8 @@ public class DozerPlateController : MonoBehaviour
             }
             
             SolreVel.CoinType type = coinBase.coinType;
-            // Relies on enum order: the normal coin types lie in one run from O_Coin_Normal_1W to
-            // O_Coin_Normal_1Ws.
-            if (SolreVel.CoinType.O_Coin_Normal_1W > type || type > SolreVel.CoinType.O_Coin_Normal_1Ws)
+            // Only the normal coin O_Coin_1 can change.
+            if (SolreVel.CoinType.O_Coin_1 != type)
             {
                 continue;
             }
@@ -341,7 +340,7 @@ public class DozerPlateController : MonoBehaviour
             }
             
             SolreVel.CoinType type = preCoinBase.coinType;
-            if (SolreVel.CoinType.O_Coin_Normal_1W > type || type > SolreVel.CoinType.O_Coin_Normal_1Ws)
+            if (SolreVel.CoinType.O_Coin_1 != type)
             {
                 continue;
             }

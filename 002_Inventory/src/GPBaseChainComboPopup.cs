@@ -95,13 +95,13 @@ public class GPBaseChainComboPopup : MonoBehaviour {
 		case GPBaseParcialPopup.ParcialContentsType.ChainComboClearBonus:
 			dropCoinType = SolreVel.CoinType.O_Coin_ChipBox100;
 			name.spriteName = "chain_Reward_clear";
-			text.Text = MessageStr.GetParcialPopupText(MessageStr.ParcialPopupTextType.RewardBonus_ClearBoard);
+			text.Text = MessageStr.GetParcialPopupText((int)MessageStr.ParcialPopupTextType.RewardBonus_ClearBoard);
 			break;
 
 		case GPBaseParcialPopup.ParcialContentsType.ChainComboChip:
 			dropCoinType = SolreVel.CoinType.O_Coin_Chip;
 			name.spriteName = "chain_Reward_chip";
-			text.Text = MessageStr.GetParcialPopupText(MessageStr.ParcialPopupTextType.RewardBonus_SpinChip);
+			text.Text = MessageStr.GetParcialPopupText((int)MessageStr.ParcialPopupTextType.RewardBonus_SpinChip);
 			break;
 
 		case GPBaseParcialPopup.ParcialContentsType.ChainComboShower:
@@ -109,7 +109,7 @@ public class GPBaseChainComboPopup : MonoBehaviour {
 		default:
 			dropCoinType = SolreVel.CoinType.O_Coin_1;
 			name.spriteName = "chain_Reward_coin";
-			text.Text = MessageStr.GetParcialPopupText(MessageStr.ParcialPopupTextType.RewardBonus_Coin);
+			text.Text = MessageStr.GetParcialPopupText((int)MessageStr.ParcialPopupTextType.RewardBonus_Coin);
 			break;
 		}
 

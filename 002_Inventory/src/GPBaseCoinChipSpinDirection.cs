@@ -384,12 +384,12 @@ public class GPBaseCoinChipSpinDirection : MonoBehaviour
 
     SlotMachineType GetSpinType()
     {
-        return mUseGoldSpin ? SlotMachineType.USAGE_GOLD_1 : SlotMachineType.USAGE_RUBY_1;
+        return mUseGoldSpin ? SlotMachineType.SPIN_GOLD : SlotMachineType.SPIN_DEFAULT;
     }
 
     SlotMachineType GetSpinBetType()
     {
-        return mUseGoldSpin ? SlotMachineType.USAGE_GOLD_2 : SlotMachineType.USAGE_RUBY_2;
+        return mUseGoldSpin ? SlotMachineType.SPIN_GOLD_BET : SlotMachineType.SPIN_BET;
     }
 
     /// <summary>

@@ -56,7 +56,7 @@ public class GPBaseCoinQueue : MonoBehaviour
 		{
 			// The capsule texture is loaded only in normal game mode. Otherwise
 			// CapsuleBottomTexture stays null.
-			this.capsuleBottomTexture = Dz.AssetBundlePatchManager.Instance.Load<Texture2D>("Capsule", string.Format("M_capsule_{0}", GlobalService.Instance.BaseGameId));
+			this.capsuleBottomTexture = AssetBundlePatchManager.Instance.Load<Texture2D>("Capsule", string.Format("M_capsule_{0}", GlobalService.Instance.BaseGameId));
 		}
 	}
 
@@ -125,8 +125,8 @@ public class GPBaseCoinQueue : MonoBehaviour
 
 	private bool IsObstacleType(SolreVel.CoinType type)
 	{
-		// Relies on O_Obstacle_1 through O_Obstacle_4 being contiguous enum values.
-		return (int) SolreVel.CoinType.O_Obstacle_1 <= (int)type && (int)type <= (int) SolreVel.CoinType.O_Obstacle_4;
+		// Relies on O_Coin_Obstacle_Moon through O_Coin_Obstacle_Leonard being contiguous enum values.
+		return (int) SolreVel.CoinType.O_Coin_Obstacle_Moon <= (int)type && (int)type <= (int) SolreVel.CoinType.O_Coin_Obstacle_Leonard;
     }
 
 	/// <summary>

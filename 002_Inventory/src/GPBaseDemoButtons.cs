@@ -377,12 +377,12 @@ public class GPBaseDemoButtons : MonoBehaviour
 			if (AutoButton(ref i, "CollectComp"))
 			{
 				var obj = LazyPopupManager.Instance.Open<CollectionCompletePopup>(SolreVel.PopupName.CollectionComplete, null);
-				obj.OpenManual((GameId)GlobalService.Instance.CurrentGameId, 0);
+				obj.OpenManual((SolreVel.GameID)GlobalService.Instance.CurrentGameId, 0);
 			}
 			if (AutoButton(ref i, "ChracterOpen"))
 			{
 				var param = new StageUnlockDataBase.StageUnlockCondition();
-				param.UnlockGameID = (GameId)GlobalService.Instance.CurrentGameId;
+				param.UnlockGameID = (SolreVel.GameID)GlobalService.Instance.CurrentGameId;
 				param.OpenCondition = (StageOpenPopup.OpenCondition)characterOpenCondition;
 				param.UnlockValue = 0;
 				StageUnlockData.Instance.SetCharacterOpenPopupOn(param);

@@ -215,7 +215,7 @@ public class GPBaseJackpotDisplayRankPopup : MonoBehaviour
             var index = NormalJackpotLetterBoard.ConvertAlphabetToIndex(pair.Key);
             // Sprites are named by the letter's board index starting from 01.
             UISprite letterSprite = GameUtility.FindRecursively<UISprite>(sprLetterBase.transform, string.Format("Sprite (Letter{0:00})", index + 1), false);
-            letterSprite.spriteName = NormalJackpotDisplay.GetLetterSpriteName(memberNo, pair.Key, isChanged: false);
+            letterSprite.spriteName = NormalJackpotDisplay.GetLetterSpriteName(memberNo, pair.Key, bReverse: false);
             letterSprite.gameObject.SetActive(true);
             letterSprite.MakePixelPerfect();
         }

@@ -174,7 +174,7 @@ public class GPBaseSlotControl : MonoBehaviour {
 		{
 			SoundDefine.Play(SoundDefine.SoundId.UI_Slot_Perfect);
 			// アニメ情報
-			GPBaseMain.Instance.gamePlay_2DAnimation.PlayAnimation((selectedSlotType == SolreVel.SlotType.SlotEvent)? GPBase2DAnimation.AniType.SlotGood : GPBase2DAnimation.AniType.SlotGet);
+			GPBaseMain.Instance.gamePlay_2DAnimation.PlayAnimation(GPBase2DAnimation.AniType.Good);
 			gamePlay_SlotPopup.StartSlotResultPopup(selectedSlotType);
 			StartCoroutine("SpinLightEffect", selectedSlotType);
 			StartCoroutine("SpinPunchEffect");
@@ -371,9 +371,9 @@ public class GPBaseSlotControl : MonoBehaviour {
 		SlotMachineType slotType = SlotMachineType.SLOT_DEFAULT_1 + ((int)GlobalService.Instance.BaseGameId - 1); //ベースゲームの0スタート
 		if (GlobalService.Instance.Collection.IsCompleteCollection(SolreVel.GameID.Cony, 0))
 		{//1stコニーコレクションが完了しているなら
-			// A completed first Cony collection switches to the F1CC family, offset by base game
+			// A completed first Cony collection switches to the SLOT_CONY family, offset by base game
 			// in the same way.
-			slotType = SlotMachineType.SLOT_F1CC_1 + ((int)GlobalService.Instance.BaseGameId - 1); //ベースゲームの0スタート
+			slotType = SlotMachineType.SLOT_CONY_1 + ((int)GlobalService.Instance.BaseGameId - 1); //ベースゲームの0スタート
 		}
 		
 		return slotType;
@@ -454,14 +454,14 @@ public class GPBaseSlotControl : MonoBehaviour {
 				AfterSlotMachineRunCallback(GetSlotMachineType(), SlotMachineResultType.LOSE, res.prizeId, res.itemKey, res.key);
 			}
 			else if ((int)res.resultType < (int)SlotMachineResultType.SLOT_15 ||
-				(int)res.resultType > (int)SlotMachineResultType.HEART)
+				(int)res.resultType > (int)SlotMachineResultType.SLOT_EVENT)
 			{
 				// resultTypeが範囲外の場合はありえないので強制ハズレにしておく、
 				OcDebug.LogWarning(string.Format("Invalid resultType {0})", res.resultType));
 				AfterSlotMachineRunCallback(GetSlotMachineType(), SlotMachineResultType.LOSE, res.prizeId, res.itemKey, res.key);
 			}
 			else if (res.slotType == SlotMachineType.SLOT_DEFAULT_1 &&
-				(int)res.resultType > (int)SlotMachineResultType.HEART)
+				(int)res.resultType > (int)SlotMachineResultType.SLOT_EVENT)
 			{
 				// ベースゲーム1で範囲外の値が来た場合は強制ハズレにしておく、
 				OcDebug.LogWarning(string.Format("SlotMachineType {0} can't get resultTyep {1})", res.slotType, res.resultType));
@@ -499,7 +499,7 @@ public class GPBaseSlotControl : MonoBehaviour {
 		mItemKey         = itemKey;
 
 		// For these types no reels roll and no result is paid, so mIsSlotWorking stays true.
-		if (slotType != SlotMachineType.NONE &&
+		if (slotType != 0 &&
 			slotType != SlotMachineType.SPIN_BET &&
 			slotType != SlotMachineType.SPIN_DEFAULT)
 		{

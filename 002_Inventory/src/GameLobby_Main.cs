@@ -1,4 +1,3 @@
-using Financial;
 using JsonFx.Json;
 using UnityEngine;
 
@@ -144,7 +143,7 @@ public class GameLobby_Main : MonoBehaviour
         OnLocalization();
         MachineManager.Instance.Initialize();
 
-        string sSetIDs = UserDataManager.GetFocusGameID();
+        UserDataManager.GetFocusGameID();
 
 
         if (GlobalService.Instance.SaleBonusMgr.IsScreenEvent())
@@ -265,7 +264,7 @@ public class GameLobby_Main : MonoBehaviour
             goTargetPanel = goReward;
 
             int coinAmount = DataMap.GetInstance().GetIntData("GameInfo", "Value", (int)DataMap.DefTable.InviteRegIncentive_Coin);
-            int chipAmount = DataMap.GetInstance().GetIntData("GameInfo", "Value", (int)DataMap.DefTable.InviteRegIncentive_Coin);
+            int chipAmount = DataMap.GetInstance().GetIntData("GameInfo", "Value", (int)DataMap.DefTable.InviteRegIncentive_Chip);
 
             UILabel coinLabel = GameUtility.FindRecursively<UILabel>(goReward, "Coin/Label (Amount)");
             coinLabel.text = string.Format("{0}", coinAmount);

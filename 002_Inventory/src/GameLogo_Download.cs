@@ -54,7 +54,7 @@ public class GameLogo_Download : MonoBehaviour
         }
         else
         {
-            if (result == AssetBundlePatchManager.DownloadResult.Complete || result == AssetBundlePatchManager.DownloadResult.Already)
+            if (result == AssetBundlePatchManager.DownloadResult.Success || result == AssetBundlePatchManager.DownloadResult.Already)
             {
                 OcDebug.LogInfomation("******** AssetBundle Download Complete *******");
 
@@ -907,7 +907,7 @@ public class GameLogo_Download : MonoBehaviour
             url_list = GetUrlList();
 
             // URLをもとに画像あつめーる
-            Image_URL_Manager.StartASync(url_list);
+            Image_URL_Manager.StartASync(url_list, null);
 
             // Stage unlock data is initialised before the move to the lobby.
             StageUnlockData.Instance.SetInit();

@@ -165,7 +165,7 @@ public class GameMessageListService
 		{
 			var message2			= new MessageData();
 
-			message2.SetMessageType( (message.itemYn == true) ? MessageData.MessageType.GOTCHA_REWARD_ITEM : MessageData.MessageType.GOTCHA_REWARD_STAMINA );
+			message2.SetMessageType( (message.itemYn == true) ? MessageData.MessageType.ONLY_CLIENT_GACHA_DIGITAL : MessageData.MessageType.ONLY_CLIENT_GACHA_SPOT );
 			// Localization text ids for the item or stamina label, always read in Japanese.
 			int		id				= (message.itemYn == true) ? 263 : 262;
 			message2.name			= MessageStr.GetLocalizationText( id, OCLocalization.Language.Jp );
@@ -176,9 +176,9 @@ public class GameMessageListService
 		}
 		if( appended.Count > 0 )
 		{
-			// Inserts after the last message whose type ranks below GOTCHA_REWARD_ITEM. If there
+			// Inserts after the last message whose type ranks below ONLY_CLIENT_GACHA_SPOT. If there
 			// is none, index is -1 and the rewards go to the front.
-			int		index			= list.FindLastIndex( (MessageData item) => item.GetMessageType() < MessageData.MessageType.GOTCHA_REWARD_ITEM);
+			int		index			= list.FindLastIndex( (MessageData item) => item.GetMessageType() < MessageData.MessageType.ONLY_CLIENT_GACHA_SPOT);
 			list.InsertRange( index + 1, appended );
 		}
 	}

@@ -444,8 +444,9 @@ public class GameSave : MonoBehaviour
             }
 
             SolreVel.JackpotAlphabetType letterId = (SolreVel.JackpotAlphabetType)jackpotLetter.letterId;
-            // Only Number0 through Number10 have a letter coin; other ids are logged and skipped.
-            if (letterId < JackpotAlphabetType.Number0 || letterId > JackpotAlphabetType.Number10)
+            // Only Coin_JackpotLetter_L through Coin_JackpotLetter_T have a letter coin; other ids are
+            // logged and skipped.
+            if (letterId < JackpotAlphabetType.Coin_JackpotLetter_L || letterId > JackpotAlphabetType.Coin_JackpotLetter_T)
             {
                 OcDebug.LogWarning(string.Format("Wrong letter Id({0})", letterId));
                 continue;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using DzCastle_MatchingGame;
 
 /// <summary>
 /// Floating reward label: Init places it, Appear fades it in and rises, BezierMove flies it to its

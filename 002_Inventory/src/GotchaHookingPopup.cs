@@ -41,7 +41,7 @@ public class GotchaHookingPopup : MonoBehaviour {
 		int gachaHaveCount = 0;
 		int haveGachaTime = 0;
 		foreach(var GachaMachineInfo in GotchaManager.Instance.GotchaMachineInfoList){
-			if(GachaMachineInfo.gachaType == GotchaManager.GachaType.Chip){
+			if(GachaMachineInfo.gachaType == GachaType.CHIP_GACHA){
 				// Only the first pay entry is read, so every machine needs at least one. Integer
 				// division floors the play count, e.g. 25 owned at price 10 gives 2 plays. A price
 				// of 0 throws.

@@ -77,7 +77,7 @@ public class ImageURLManager : MonoBehaviour {
 			foreach( KeyValuePair< string, UrlData > pair in UrlDataDic )
 			{
 				UrlData urlData = pair.Value;
-				if( UrlData.LoadState.None != urlData.loadState ) // 未ロード以外はスルー
+				if( UrlData.LoadState.Unloaded != urlData.loadState ) // 未ロード以外はスルー
 				{
 					continue;
 				}

@@ -69,7 +69,7 @@ public class InviteFriendList : MonoBehaviour
 	{
 		UISysFontLabel3 messageLabel = GameUtility.FindRecursively<UISysFontLabel3>(noMsgObj, "Label (Message)", false);
 		MessageStr.GetLocalizationText(MessageStr.LocalizationId.NoInviteFriend);
-		OCLocalization.SetLocal(ref messageLabel);
+		OCLocalization.SetLocal(ref messageLabel, messageLabel.FontSize, messageLabel.FontSize);
 		
 		UIPanel friendListPanel = this.draggblePanel.GetComponent<UIPanel>();
 		// 노티 열기 금지
@@ -109,7 +109,7 @@ public class InviteFriendList : MonoBehaviour
 			
 		UISysFontLabel3 messageLabel = GameUtility.FindRecursively<UISysFontLabel3>(noMsgObj, "Label (Message)", false);
 		messageLabel.Text = MessageStr.GetLocalizationText(MessageStr.LocalizationId.NoInviteFriend);
-		OCLocalization.SetLocal(ref messageLabel);
+		OCLocalization.SetLocal(ref messageLabel, messageLabel.FontSize, messageLabel.FontSize);
 	}
 	
 	private void RequestFinishForInvite()

@@ -28,11 +28,6 @@ public class InviteFriendRewardList : MonoBehaviour
 
     void OnLocalization()
     {
-        if (AppEnvironment.Instance.PlayerPref.Language == GlobalizationManager.LanguageType.kor)
-        {
-            missionLabel.transform.localPosition = new Vector3(missionLabel.transform.localPosition.x, 
-                missionLabel.transform.localPosition.y + 1f,missionLabel.transform.localPosition.z); 
-        }
     }
 
     private void Start()

@@ -1,9 +1,6 @@
 using System;
-using OctopusCollections;
-using SmartMath;
 using UnityEngine;
 using System.Collections;
-using UnityNative.OpenCase;
 
 /// <summary>
 /// Shows a won jackpot letter with its prize, then flies the letter sprite to its slot on the board

@@ -299,7 +299,7 @@ public class LD_HSPController : MonoBehaviour, HSPUiLauncher.HSPUiEventListener,
     {
         // Side effect: sets the app's server zone from the launching zone each time the URL is
         // requested.
-        AppEnvironment.Instance.Zone = IsRealLaunchingZone() ? AppEnvironment.ServerZone.RealLive : AppEnvironment.ServerZone.TestLive;
+        AppEnvironment.Instance.Zone = IsRealLaunchingZone() ? AppEnvironment.ServerZone.LineReal : AppEnvironment.ServerZone.LineAlpha;
         string address = HSPCore.GetInstance().GetServiceProperties().GetServerAddress(HSPServiceProperties.HSPServerName.WEBGAME);
         return "http://" + address;
     }

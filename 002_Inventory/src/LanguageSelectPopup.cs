@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using OCLocalization;
+using static OCLocalization;
 
 public class LanguageSelectPopup : MonoBehaviour {
 

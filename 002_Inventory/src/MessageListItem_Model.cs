@@ -260,23 +260,23 @@ public class MessageListItem_Model : MonoBehaviour
 				acceptMessage = MessageStr.GetLocalizationText(MessageStr.LocalizationId.WinSallyRewardMessage2);
 				break;
 			case MessageData.MessageType.ANNIVERSARY_REWARD:
-				acceptMessage = MessageStr.GetLocalizationText(MessageStr.LocalizationId.MULTI_ATTACK, false);
+				acceptMessage = MessageStr.GetLocalizationText((int)MessageStr.LocalizationId.MULTI_ATTACK, false);
 				break;
             // The Brown contest ranks return early and finish through the timeline-share flow
             // instead of AcceptSuccess.
             case MessageData.MessageType.BROWN_CONTEST_REWARD_GOLD:
                 {
-                    this.controller.AcceptSuccessAfterTimeLine(MessageStr.GetLocalizationText(MessageStr.LocalizationId.MessageReceiveReward, false), OCSendTimeLineShare.GetLocalizeDesc(OCSendTimeLineShare.TimeLineType.BrownContestGold), OCSendTimeLineShare.TimeLineType.BrownContestGold);
+                    this.controller.AcceptSuccessAfterTimeLine(MessageStr.GetLocalizationText((int)MessageStr.LocalizationId.MessageReceiveReward, false), OCSendTimeLineShare.GetLocalizeDesc(OCSendTimeLineShare.TimeLineType.BrownContestGold), OCSendTimeLineShare.TimeLineType.BrownContestGold);
                     return;
                 }
             case MessageData.MessageType.BROWN_CONTEST_REWARD_SILVER:
                 {
-                    this.controller.AcceptSuccessAfterTimeLine(MessageStr.GetLocalizationText(MessageStr.LocalizationId.MessageReceiveReward, false), OCSendTimeLineShare.GetLocalizeDesc(OCSendTimeLineShare.TimeLineType.BrownContestSilver), OCSendTimeLineShare.TimeLineType.BrownContestSilver);
+                    this.controller.AcceptSuccessAfterTimeLine(MessageStr.GetLocalizationText((int)MessageStr.LocalizationId.MessageReceiveReward, false), OCSendTimeLineShare.GetLocalizeDesc(OCSendTimeLineShare.TimeLineType.BrownContestSilver), OCSendTimeLineShare.TimeLineType.BrownContestSilver);
                     return;
                 }
             case MessageData.MessageType.BROWN_CONTEST_REWARD_BRONZE:
                 {
-                    this.controller.AcceptSuccessAfterTimeLine(MessageStr.GetLocalizationText(MessageStr.LocalizationId.MessageReceiveReward, false), OCSendTimeLineShare.GetLocalizeDesc(OCSendTimeLineShare.TimeLineType.BrownContestBronze), OCSendTimeLineShare.TimeLineType.BrownContestBronze);
+                    this.controller.AcceptSuccessAfterTimeLine(MessageStr.GetLocalizationText((int)MessageStr.LocalizationId.MessageReceiveReward, false), OCSendTimeLineShare.GetLocalizeDesc(OCSendTimeLineShare.TimeLineType.BrownContestBronze), OCSendTimeLineShare.TimeLineType.BrownContestBronze);
                     return;
                 }
 			default:

@@ -1,8 +1,5 @@
 using UnityEngine;
-using Model;
-using AppEnvironmentExtension;
 using UnityStarFish;
-using GPBaseRareItemType;
 
 public static class MessageStr
 {
@@ -303,6 +300,22 @@ public static class MessageStr
         DailyMissionEventRewardContents = 414,
 
         Anniversary1stMent = 416,
+
+        CollectionRewardTitle1 = 601,
+        CollectionRewardTitle2 = 602,
+        CompletedBottlecapShopEvent_Repeat = 603,
+        CompletedBottlecapShopEvent_NonRepeat = 604,
+        DailyMissionEventDesc1 = 605,
+        UpcomingBrownContestTitle = 606,
+        KingOfJackpotAcceptedContent = 607,
+        KingOfJackpotCoinAcceptedContent = 608,
+        KingOfJackpotCautionContent = 609,
+        KingOfJackpotCautionNextDateContent = 610,
+        KingOfJackpotAgreeContent = 611,
+        MULTI_ATTACK = 612,
+        MessageReceiveReward = 613,
+        SallyGiftEtc = 614,
+        SallyGiftLastChoice = 615,
 	}
 
 	public enum NetworkErrorType
@@ -321,6 +334,13 @@ public static class MessageStr
 		SpecialReward = 4,
 		StickerReward = 5,
 		JackpotManual = 6,
+	}
+
+	public enum ParcialPopupTextType
+	{
+		RewardBonus_Coin = 101,
+		RewardBonus_SpinChip = 102,
+		RewardBonus_ClearBoard = 103,
 	}
 
     /// <summary>
@@ -441,12 +461,12 @@ public static class MessageStr
 	}
 
 	/// <summary>
-	/// Invalid and anything at or past MaxCount return empty, so only real rare item types reach
+	/// None and anything at or past Max return empty, so only real rare item types reach
 	/// the table.
 	/// </summary>
 	public static string GetRareItemText(GPBaseRareItemManager.RareItemType type)
 	{
-		if (type == GPBaseRareItemManager.RareItemType.Invalid || type >= GPBaseRareItemManager.RareItemType.MaxCount) {
+		if (type == GPBaseRareItemManager.RareItemType.None || type >= GPBaseRareItemManager.RareItemType.Max) {
 			return string.Empty;
 		}
 

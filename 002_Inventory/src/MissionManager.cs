@@ -1,8 +1,5 @@
 using System;
 using UnityEngine;
-using Model;
-using Shared.Unit;
-using SY;
 using UnityStarFish;
 
 public class MissionManager : MonoBehaviour {

@@ -12,6 +12,8 @@ public class NetManager : MonoBehaviour {
     public static string UrlDevKihun    = "http://10.77.31.55:8080";
     public static string UrlDevChulsoon = "http://10.77.31.78:8080";
     public static string UrlSunghee        = "http://10.77.31.47:8080";
+    public static string UrlDevTallafen    = "http://198.51.100.31:8080";
+    public static string UrlDevDorrofen    = "http://198.51.100.32:8080";
     
     // HTTP 재시도 횟수
     public const int retryCount = 3;

@@ -54,13 +54,13 @@ public class NormalButtonMessageHandler : GPBaseGamePopup {
 		GameObject belt = GameUtility.FindRecursively(_collectionBtnObj.transform, "Belt");
 		// MachineDic is indexed without a check here, unlike RefreshCollectionButton, so the
 		// current game must already be in the collection.
-		if (GlobalService.Instance.Collection.MachineDic[(int)GlobalService.Instance.CurrentGameId].IsAllCollected()) {
+		if (GlobalService.Instance.Collection.MachineDic[GlobalService.Instance.CurrentGameId].IsAllCollected()) {
 			belt.SetActive(false);
 		} else {
 			belt.SetActive(true);
 			UISprite belSprite = GameUtility.FindRecursively<UISprite>(belt.transform, "Sprite (Index)");
 			GameUtility.SetSpriteProperty(belSprite, string.Format("collection_set_text_{0}",
-				GlobalService.Instance.Collection.MachineDic[(int)GlobalService.Instance.CurrentGameId].cardNum));
+				GlobalService.Instance.Collection.MachineDic[GlobalService.Instance.CurrentGameId].cardNum));
 
 			StartCoroutine("CollectionNextOpenAnimCoroutine");
 		}
@@ -115,18 +115,18 @@ public class NormalButtonMessageHandler : GPBaseGamePopup {
 		}
 
 		GameObject belt = GameUtility.FindRecursively(_collectionBtnObj.transform, "Belt");
-		if (GlobalService.Instance.Collection.MachineDic[(int)GlobalService.Instance.CurrentGameId].IsAllCollected()) {
+		if (GlobalService.Instance.Collection.MachineDic[GlobalService.Instance.CurrentGameId].IsAllCollected()) {
 			belt.SetActive(false);
 		} else {
 			belt.SetActive(true);
 			UISprite belSprite = GameUtility.FindRecursively<UISprite>(belt.transform, "Sprite (Index)");
 			GameUtility.SetSpriteProperty(belSprite, string.Format("collection_set_text_{0}",
-				(GlobalService.Instance.Collection.MachineDic[(int)GlobalService.Instance.CurrentGameId].GetCurrentCardIndex() + 1)));
+				(GlobalService.Instance.Collection.MachineDic[GlobalService.Instance.CurrentGameId].GetCurrentCardIndex() + 1)));
 			SetCollectionBelSprite(true);
 		}
 
 		GameObject eventBalloon = GameUtility.FindRecursively(_collectionBtnObj.transform, "EventBalloon");
-		eventBalloon.SetActive(GlobalService.Instance.SaleBonusMgr.IsStampSaleEvent((int)GlobalService.Instance.CurrentGameId));
+		eventBalloon.SetActive(GlobalService.Instance.SaleBonusMgr.IsStampSaleEvent(GlobalService.Instance.CurrentGameId));
 	}
 	// Collection End
 
@@ -182,7 +182,7 @@ public class NormalButtonMessageHandler : GPBaseGamePopup {
 			GPBaseMain.Instance.SyncCoinAndChip();
 
 			GameObject newPopup = LazyPopupManager.Instance.Open(SolreVel.PopupName.Collection);
-			newPopup.GetComponent<CollectionMainController>().OpenManual((int)GlobalService.Instance.CurrentGameId);
+			newPopup.GetComponent<CollectionMainController>().OpenManual(GlobalService.Instance.CurrentGameId);
 		});
 	}
 
@@ -359,7 +359,7 @@ public class NormalButtonMessageHandler : GPBaseGamePopup {
 		SoundDefine.Play(SoundDefine.SoundId.UI_BT_Normal);
 
 		GameObject newPopup = LazyPopupManager.Instance.Open(SolreVel.PopupName.SelectTheme);
-		newPopup.GetComponent<ThemeSelectPopup>().OpenManual((int)GlobalService.Instance.CurrentGameId, delegate(bool changed) {
+		newPopup.GetComponent<ThemeSelectPopup>().OpenManual(GlobalService.Instance.CurrentGameId, delegate(bool changed) {
 			// The theme is only rebuilt when the popup reports a change.
 			if (changed) {
 				GPBaseMain.Instance.ChangeTheme();

@@ -175,7 +175,7 @@ public class NormalJackpotDisplay : MonoBehaviour
         // version with the winner's data.
         if (winner.memberNo == GlobalService.Instance.Player.MemberNo)
         {
-            NormalStageController.ChildInstance.gamePlay_JackpotManager.ShowJackpot(winner.jackpotAmount);
+            NormalStageController.ChildInstance.gamePlay_JackpotManager.ShowJackpot(winner.jackpotAmount, false);
         }
         else
         {
@@ -298,7 +298,7 @@ public class NormalJackpotDisplay : MonoBehaviour
         }
 
         // 2. 유저별 팩 표시
-        for (JackpotAlphabetType state = JackpotAlphabetType.Coin_JackpotLetter_L; state <= JackpotAlphabetType.Max; ++state)
+        for (JackpotAlphabetType state = JackpotAlphabetType.Coin_JackpotLetter_L; state <= JackpotAlphabetType.Coin_JackpotLetter_T; ++state)
         {
             if (currJackpotLetterDic.ContainsKey(state) == false)
             {
@@ -454,7 +454,7 @@ public class NormalJackpotDisplay : MonoBehaviour
 
     private void SetNextFriendGetLetter(DisplayInfo dpInfo)
     {
-        StartCoroutine(NormalStageController.ChildInstance.gamePlay_JackpotManager.gamePlay_JackpotLightControl.FriendGetLetterLightEffect());
+        StartCoroutine(NormalStageController.ChildInstance.gamePlay_JackpotManager.gamePlay_JackpotLightControl.FriendGetLetterLightEffect(2.5f));
 
         GameObject board = mJackpotDisplaySet[(int)JackpotDisplayState.FriendGetLetter];
 

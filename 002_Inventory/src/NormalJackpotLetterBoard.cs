@@ -175,7 +175,7 @@ public class NormalJackpotLetterBoard : JackpotLetterBoard {
 		if(bTripleSeven) {
 			// The long amount is cast to int here and in the reward, so values above int.MaxValue
 			// wrap.
-			GlobalService.Instance.GameStateLog.AddGameStateWowJackpot((int)jackpotAmount);
+			GlobalService.Instance.GameStateLog.AddGameStateWowJackpot((int)jackpotAmount, null);
 		} else {
 			List<SolreVel.JackpotAlphabetType> myLetterList = new List<SolreVel.JackpotAlphabetType>();
 			gamePlay_JackpotDisplay.GetMyLetterList(ref myLetterList);

@@ -211,7 +211,7 @@ public class NormalSlotMachine : BaseSlotMachine
 		if (selectedSlotType != SolreVel.SlotType.SlotLosing) 
 		{
 			SoundDefine.Play(SoundDefine.SoundId.UI_Slot_Perfect);
-			GPBaseMain.Instance.gamePlay_2DAnimation.PlayAnimation( selectedSlotType == SolreVel.SlotType.SlotEvent ? GPBase2DAnimation.AniType.Coupon : GPBase2DAnimation.AniType.WinMiddleTime );
+			GPBaseMain.Instance.gamePlay_2DAnimation.PlayAnimation( GPBase2DAnimation.AniType.Good );
 			
 			NormalSlotMachineWinPopup winPopup = LazyPopupManager.Instance.Open<NormalSlotMachineWinPopup>(SolreVel.PopupName.SlotMachineWinPopup, null);
 			
@@ -244,11 +244,11 @@ public class NormalSlotMachine : BaseSlotMachine
 	/// </summary>
 	private SlotMachineType GetSlotMachineType()
 	{
-		SlotMachineType slotType = (SlotMachineType)((int)SolreVel.SlotMachineType.SLOT_DEFAULT_1 + (int)GlobalService.Instance.BaseGameId - 1);
+		SlotMachineType slotType = (SlotMachineType)((int)SlotMachineType.SLOT_DEFAULT_1 + (int)GlobalService.Instance.BaseGameId - 1);
 		
 		if ( GlobalService.Instance.Collection.IsCompleteCollection(SolreVel.GameID.Cony) )
 		{
-			slotType = (SlotMachineType)((int)SolreVel.SlotMachineType.SLOT_CONY_1 + (int)GlobalService.Instance.BaseGameId - 1);
+			slotType = (SlotMachineType)((int)SlotMachineType.SLOT_CONY_1 + (int)GlobalService.Instance.BaseGameId - 1);
 		}
 		
 		return slotType;

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using SolreVel;
-using Network;
 
 /// <summary>
 /// 이 클래스는 플레이 상태에 따른 제어를 한다.
@@ -362,7 +361,7 @@ public class NormalStageController : GPBaseMain
         // both enums must list stages in the same order starting at Moon. For example, if the
         // obstacle is two entries past O_Coin_Obstacle_Moon, the content used is two entries past
         // Moon.
-        GPBaseFullPopup.FullContentsType contentsType = (GPBaseFullPopup.FullContentsType)((int)GPBaseFullPopup.FullContentsType.Moon + ((int)obstacleType - (int)CoinType.O_Coin_Obstacle_Moon));
+        GPBaseFullPopup.FullContentsType contentsType = (GPBaseFullPopup.FullContentsType)((int)GPBaseFullPopup.FullContentsType.ObstacleMoon + ((int)obstacleType - (int)CoinType.O_Coin_Obstacle_Moon));
         // If this stage's obstacle event has already occurred, no gate bonus is shown and no
         // obstacle is dropped.
         if (gamePlay_FullPopup.IsEventOccurred(contentsType, -1)) 

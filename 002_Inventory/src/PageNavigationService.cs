@@ -1,6 +1,4 @@
 using SolreVel;
-using dayz;
-using dayz.page;
 
 
 /// <summary>

@@ -30,12 +30,12 @@ public class PurchaseInfoManager : MonoBehaviour
 	private void PopupOn()
 	{
 		goPurchaseInfo.gameObject.SetActive(true);
-		freeRubyLabel.text = GlobalService.Instance.Goods.GetItemAmount( SolreVel.EItemNum.Ruby_Free).ToString();	// Free ruby
-		payRubyLabel.text = GlobalService.Instance.Goods.GetItemAmount( SolreVel.EItemNum.Ruby_Pm).ToString();		// Pay ruby
-		payCoinLabel.text = GlobalService.Instance.Goods.GetItemAmount( SolreVel.EItemNum.Coin_Pay).ToString();		// Pay coin
-		int coinAll = GlobalService.Instance.Goods.GetItemAmount( SolreVel.EItemNum.Coin);
+		freeRubyLabel.text = GlobalService.Instance.Goods.GetItemAmount( (int)SolreVel.EItemNum.FreeRuby).ToString();	// Free ruby
+		payRubyLabel.text = GlobalService.Instance.Goods.GetItemAmount( (int)SolreVel.EItemNum.PaidRuby).ToString();		// Pay ruby
+		payCoinLabel.text = GlobalService.Instance.Goods.GetItemAmount( (int)SolreVel.EItemNum.PaidCoin).ToString();		// Pay coin
+		int coinAll = GlobalService.Instance.Goods.GetItemAmount( (int)SolreVel.EItemNum.Coin);
 		// Free coin is total coin minus paid coin, e.g. 500 total with 120 paid shows 380.
-		coinAll -= GlobalService.Instance.Goods.GetItemAmount( SolreVel.EItemNum.Coin_Pay);
+		coinAll -= GlobalService.Instance.Goods.GetItemAmount( (int)SolreVel.EItemNum.PaidCoin);
 		freeCoinLabel.text = coinAll.ToString();													// Free coin
 	}
 	

@@ -17,6 +17,7 @@ public class ResLogin : ResBase
         public DateTime provideDate;
     }
     
+    public string sessionToken;
     public bool weekFirstLogin;
 	public bool lineMessageReceive;
     public bool jackpotExposureFlag;

@@ -58,7 +58,7 @@ public class RubyShop_Manager : MonoBehaviour {
             EventProcess(i);
 
             // Must run after SetUIInfo, which fills rubyNum, price and productText for this row.
-            goCopiedListItem.GetComponent<RubyBuyManager>().SetItem(i, rubyNum, price, productText);
+            goCopiedListItem.GetComponent<RubyBuyManager>().SetItem(i, rubyNum, price, productText, null);
 			goCopiedListItem.SetActive(true);
         }
 

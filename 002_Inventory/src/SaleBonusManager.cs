@@ -580,7 +580,7 @@ public class SaleBonusManager {
     /// </summary>
     /// <returns></returns>
     public bool IsSpinEvent(SolreVel.SpinType spinType, SolreVel.GameID gameId = SolreVel.GameID.All) {
-        if (spinType == SolreVel.SpinType.NORMAL) {
+        if (spinType == SolreVel.SpinType.CoinChipSpin) {
             return IsEventOn(UserEventType.SPIN_ONE_MORE_SALE, gameId);
         } else {
             return IsEventOn(UserEventType.SPIN_ONE_MORE_SALE_JACKPOT, gameId);

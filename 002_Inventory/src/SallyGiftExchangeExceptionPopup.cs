@@ -57,7 +57,7 @@ public class SallyGiftExchangeExceptionPopup : MonoBehaviour
 		label_amount.text = string.Format ("x{0}", choiceBoxInfo.amount);
 
 		string addLocalText = string.Empty;
-		if(choiceBoxInfo.itemId == (int)SolreVel.EItemNum.Ruby)
+		if(choiceBoxInfo.itemId == (int)SolreVel.EItemNum.FreeRuby)
 		{
 			// Ruby rewards get an extra note; the last-pick line is appended after it with a
 			// newline in between.
@@ -103,7 +103,7 @@ public class SallyGiftExchangeExceptionPopup : MonoBehaviour
 		label_amount.text = string.Format ("x{0}", choiceBoxInfo.amount);
 		
 		string addLocalText = string.Empty;
-		if(choiceBoxInfo.itemId == (int)SolreVel.EItemNum.Ruby)
+		if(choiceBoxInfo.itemId == (int)SolreVel.EItemNum.FreeRuby)
 		{
 			addLocalText = string.Format(MessageStr.GetLocalizationText((int)MessageStr.LocalizationId.SallyGiftEtc) + "\n");
 		}

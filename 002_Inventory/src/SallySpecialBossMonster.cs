@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Spin;
 using UnityEngine;
 using Random = UnityEngine.Random;
 

@@ -61,7 +61,7 @@ public class SallySpecialBuffController : MonoBehaviour
 
 			case SolreVel.CoinType.O_Coin_SpeedPush:
 				slotPopup.OpenManual (SallySpecialCenterPopup.ImageType.SlotSpeedPush);
-				GPBaseMain.Instance.gamePlay_PushBar.SetLongPushSallySpecial (0.7f);
+				GPBaseMain.Instance.gamePlay_PushBar.SetLongPushSallySpecial (0.7f, 0f);
 				break;
 
 			case SolreVel.CoinType.O_Coin_Shake:

@@ -46,7 +46,7 @@ public class SallySpecialLazerGun : MonoBehaviour{
 	
 	void LateUpdate(){
 		Vector3 originalRotate = Vector3.zero;
-		if(SallySpecialStageController.Instance.turretController.currentShootHeightType == CoinTurretController.ShootHeightType.Low){
+		if(SallySpecialStageController.Instance.turretController.currentShootHeightType == CoinTurretController.ShootHeightType.ShootHeight1){
 			originalRotate = this.transform.rotation * _monsterRotate * Vector3.forward;
 			
 		}else{

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using OCLocalization;
+using static OCLocalization;
 
 /// <summary>
 /// 설정화면
@@ -601,7 +601,7 @@ public class SettingMain : MonoBehaviour
                     };
 
                     var popup = LazyPopupManager.Instance.Open<NoBillingCouponPopup>(SolreVel.PopupName.NoBillingCouponType1Popup);
-                    popup.OpenManual(noBillingData);
+                    popup.OpenManual(noBillingData, null);
                 }
                 if (AutoButton(ref index, "NoBilling02"))
                 {
@@ -613,7 +613,7 @@ public class SettingMain : MonoBehaviour
                     };
 
                     var popup = LazyPopupManager.Instance.Open<NoBillingCouponPopup>(SolreVel.PopupName.NoBillingCouponType2Popup);
-                    popup.OpenManual(noBillingData);
+                    popup.OpenManual(noBillingData, null);
                 }
                 if (AutoButton(ref index, "NoBilling03"))
                 {
@@ -625,7 +625,7 @@ public class SettingMain : MonoBehaviour
                     };
 
                     var popup = LazyPopupManager.Instance.Open<NoBillingCouponPopup>(SolreVel.PopupName.NoBillingCouponType3Popup);
-                    popup.OpenManual(noBillingData);
+                    popup.OpenManual(noBillingData, null);
                 }
                 if (AutoButton(ref index, "NoBilling04"))
                 {
@@ -637,7 +637,7 @@ public class SettingMain : MonoBehaviour
                     };
 
                     var popup = LazyPopupManager.Instance.Open<NoBillingCouponPopup>(SolreVel.PopupName.NoBillingCouponType3Popup);
-                    popup.OpenManual(noBillingData);
+                    popup.OpenManual(noBillingData, null);
                 }
                 if (AutoButton(ref index, "NoBilling05"))
                 {
@@ -649,7 +649,7 @@ public class SettingMain : MonoBehaviour
                     };
 
                     var popup = LazyPopupManager.Instance.Open<NoBillingCouponPopup>(SolreVel.PopupName.NoBillingCouponType3Popup);
-                    popup.OpenManual(noBillingData);
+                    popup.OpenManual(noBillingData, null);
                 }
                 break;
             
@@ -683,27 +683,27 @@ public class SettingMain : MonoBehaviour
                 if (AutoButton(ref index, string.Format("TimeLine\n{0}", OCSendTimeLineShare.TimeLineType.Jackpot)))
                 {
                     var desc = OCSendTimeLineShare.GetLocalizeDesc(OCSendTimeLineShare.TimeLineType.Jackpot);
-                    OCSendTimeLineShare.ShareTimeLine(string.Format(desc, 200), OCSendTimeLineShare.TimeLineType.Jackpot);
+                    OCSendTimeLineShare.ShareTimeLine(string.Format(desc, 200), OCSendTimeLineShare.TimeLineType.Jackpot, null);
                 }
                 if (AutoButton(ref index, string.Format("TimeLine\n{0}", OCSendTimeLineShare.TimeLineType.LevelUp)))
                 {
                     var desc = OCSendTimeLineShare.GetLocalizeDesc(OCSendTimeLineShare.TimeLineType.LevelUp);
-                    OCSendTimeLineShare.ShareTimeLine(string.Format(desc, 5), OCSendTimeLineShare.TimeLineType.LevelUp);
+                    OCSendTimeLineShare.ShareTimeLine(string.Format(desc, 5), OCSendTimeLineShare.TimeLineType.LevelUp, null);
                 }
                 if (AutoButton(ref index, string.Format("TimeLine\n{0}", OCSendTimeLineShare.TimeLineType.Collection)))
                 {
                     var desc = OCSendTimeLineShare.GetLocalizeDesc(OCSendTimeLineShare.TimeLineType.Collection);
-					OCSendTimeLineShare.ShareTimeLine(string.Format(desc, MessageStr.GetCharNameStr(SolreVel.GameID.Jessica, 1)), OCSendTimeLineShare.TimeLineType.Collection);
+					OCSendTimeLineShare.ShareTimeLine(string.Format(desc, MessageStr.GetCharNameStr(SolreVel.GameID.Jessica, 1)), OCSendTimeLineShare.TimeLineType.Collection, null);
                 }
                 if (AutoButton(ref index, string.Format("TimeLine\n{0}", OCSendTimeLineShare.TimeLineType.GameOpen)))
                 {
                     var desc = OCSendTimeLineShare.GetLocalizeDesc(OCSendTimeLineShare.TimeLineType.GameOpen);
-					OCSendTimeLineShare.ShareTimeLine(string.Format(desc, MessageStr.GetCharNameStr(SolreVel.GameID.Jessica, 1)), OCSendTimeLineShare.TimeLineType.GameOpen);
+					OCSendTimeLineShare.ShareTimeLine(string.Format(desc, MessageStr.GetCharNameStr(SolreVel.GameID.Jessica, 1)), OCSendTimeLineShare.TimeLineType.GameOpen, null);
                 }
                 if (AutoButton(ref index, string.Format("TimeLine\n{0}", OCSendTimeLineShare.TimeLineType.LineCharacterMission)))
                 {
 					var desc = OCSendTimeLineShare.GetLocalizeDesc(OCSendTimeLineShare.TimeLineType.LineCharacterMission);
-					OCSendTimeLineShare.ShareTimeLine(string.Format(desc, 1), OCSendTimeLineShare.TimeLineType.LineCharacterMission);
+					OCSendTimeLineShare.ShareTimeLine(string.Format(desc, 1), OCSendTimeLineShare.TimeLineType.LineCharacterMission, null);
                 }
                 if (AutoButton(ref index, "Back"))
                 {

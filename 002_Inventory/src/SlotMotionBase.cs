@@ -295,7 +295,7 @@ public class SlotMotionBase : MonoBehaviour
         }
 
 		// An out-of-range type is only logged; its name is still returned.
-		if ((int)slotType < (int)SlotType.SlotBox || slotType >= SlotType.SlotMax || string.IsNullOrEmpty(spriteName))
+		if ((int)slotType < (int)SlotType.SlotBox || slotType >= SlotType.SlotEnd || string.IsNullOrEmpty(spriteName))
 		{
 			OcDebug.LogDebug(string.Format("Warning SlotType {0}", slotType));
 		}
@@ -306,7 +306,7 @@ public class SlotMotionBase : MonoBehaviour
     public static SlotType GetRandomSlotType()
     {
         int min = (int)SlotType.SlotBox;
-        int max = (int)SlotType.SlotMax;
+        int max = (int)SlotType.SlotEnd;
 
         SlotType type = SlotType.SlotBox;
 

@@ -9,7 +9,7 @@ public class SpecialItemSheetController : MonoBehaviour {
 	GameObject gridObj = null;
     GameObject buyButton = null;
 	List<SolreVel.ItemType> itemList = null;
-	SolreVel.GameID seletedGameId = SolreVel.GameID.None;
+	SolreVel.GameID seletedGameId = SolreVel.GameID.Null;
 
 	// Use this for initialization
 	void Awake () {

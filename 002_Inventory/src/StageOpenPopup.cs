@@ -1,4 +1,3 @@
-using OC;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -304,7 +303,7 @@ public class StageOpenPopup : MonoBehaviour
 
         string warningMent = String.Format(MessageStr.GetLocalizationText(MessageStr.LocalizationId.OpenButtomMessage), "\n", charName);
         mWarningMent.Text = warningMent;
-        OCLocalization.SetLocal(ref mWarningMent, 22);
+        OCLocalization.SetLocal(ref mWarningMent, 22, 22);
 
         mPopupExplainMent.color = GPBasePopupRoot.GetCharacterColor(gameId);
 

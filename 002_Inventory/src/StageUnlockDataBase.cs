@@ -589,11 +589,11 @@ public class StageUnlockDataBase : MonoBehaviour
             case StageOpenPopup.OpenCondition.Collection:
                 //  今プレイヤーが揃えているコレクションの数
                 int collectionCount = 0;
-                // Counts games from Brown up to Max for which IsCompleteCollection(i, 0) is false.
+                // Counts games from Brown up to NormalMax for which IsCompleteCollection(i, 0) is true.
                 // E.g. 3 such games with a MaxStampCount of 10 give 30.
-                for (SolreVel.GameID i = SolreVel.GameID.Brown; i < SolreVel.GameID.Max; i++)
+                for (SolreVel.GameID i = SolreVel.GameID.Brown; i < SolreVel.GameID.NormalMax; i++)
                 {
-                    if (GlobalService.Instance.Collection.IsCompleteCollection(i, 0) == false)
+                    if (GlobalService.Instance.Collection.IsCompleteCollection(i, 0) == true)
                     {
                         collectionCount += 1;
                     }

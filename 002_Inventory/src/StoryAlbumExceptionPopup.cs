@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using HandyLib.LiveOn;
 using UnityEngine;
 
 //------------------------------------------------------------------------------

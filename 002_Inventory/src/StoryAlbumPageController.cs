@@ -21,16 +21,16 @@ public class StoryAlbumPageController : MonoBehaviour
 	private GameObject frameObject;
 	
 	/// <summary>
-	/// Selection order: BROWN by default, then the playing story if the user has one. A new user
+	/// Selection order: WORLD_TOUR by default, then the playing story if the user has one. A new user
 	/// instead gets the Christmas story during its December window. The scroll, board and sticker
 	/// setup all read the final SelectedStoryId, so it must be settled before they run.
 	/// </summary>
 	private void Start()
 	{
 		model = gameObject.GetComponent<StoryAlbumPageModel>();
-		// Set here as well as in the model's Awake, so a fresh page starts on BROWN whatever was
+		// Set here as well as in the model's Awake, so a fresh page starts on WORLD_TOUR whatever was
 		// selected before.
-		model.SelectedStoryId = (int)StoryAlbumType.BROWN;
+		model.SelectedStoryId = (int)StoryAlbumType.WORLD_TOUR;
 		exceptionPopup = GameUtility.FindRecursively<StoryAlbumExceptionPopup>(transform, "MoveSet/ExceptionPopup");
 		exceptionPopup.Model = model;
 		exceptionPopup.Controller = this;
@@ -97,7 +97,7 @@ public class StoryAlbumPageController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Builds one list item per mini-game, Brown through Mystery, named "Item_&lt;GameID&gt;".
+	/// Builds one list item per mini-game, Brown through Leonard, named "Item_&lt;GameID&gt;".
 	/// SetPlayState later finds these items by that name, so the format and the range must match
 	/// there.
 	/// </summary>
@@ -108,7 +108,7 @@ public class StoryAlbumPageController : MonoBehaviour
 		// The template stays inactive. Only the clones are shown, and each is switched on after
 		// cloning.
 		itemPrefab.SetActive(false);
-		for ( SolreVel.GameID gameId = SolreVel.GameID.Brown; gameId <= SolreVel.GameID.Mystery; ++gameId )
+		for ( SolreVel.GameID gameId = SolreVel.GameID.Brown; gameId <= SolreVel.GameID.Leonard; ++gameId )
 		{
 			GameObject item = NGUITools.AddChild( gridStates.gameObject, itemPrefab );
 			item.name = string.Format(ListItemNameFormatInInfoBoard, gameId);
@@ -291,7 +291,7 @@ public class StoryAlbumPageController : MonoBehaviour
 
 		UIGrid gridStates = GameUtility.FindRecursively<UIGrid>(transform, "MoveSet/State (Play)/Grid");
 		StoryAlbum storyAlbum = GlobalService.Instance.StoryAlbum.GetStoryAlbum(userStoryAlbum.storyId);
-		for (SolreVel.GameID game_id = SolreVel.GameID.Brown; game_id <= SolreVel.GameID.Mystery; ++game_id)
+		for (SolreVel.GameID game_id = SolreVel.GameID.Brown; game_id <= SolreVel.GameID.Leonard; ++game_id)
 		{
 			GameObject obj = GameUtility.FindRecursively(gridStates.transform, string.Format(ListItemNameFormatInInfoBoard, game_id));
 			// GameID Brown maps to item index 0, so the item lists must be ordered by GameID

@@ -11,7 +11,7 @@ public class StoryAlbumPageModel : MonoBehaviour
 
 	private void Awake()
 	{
-		SelectedStoryId = (int)StoryAlbumType.BROWN;
+		SelectedStoryId = (int)StoryAlbumType.WORLD_TOUR;
 	}
 
 	/// <summary>

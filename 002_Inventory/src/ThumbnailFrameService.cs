@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using DZJsonData;
-using dayz;
 using UnityEngine;
 
 /// <summary>

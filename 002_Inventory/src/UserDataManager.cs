@@ -22,7 +22,7 @@ public static class UserDataManager
 
 	public static string reservedItemPath = "reserveItem";
 
-	public static Dictionary<string, SolreVel.Quest> dicInviteQuest;
+	public static Dictionary<string, Quest> dicInviteQuest;
 	public static string sessionToken;
 
 	public static bool isWFirstLogin = false;
@@ -181,7 +181,7 @@ public static class UserDataManager
 		GlobalService.Instance.Goods.SetItemList(res.itemList);
 	}
     
-    public static List<SolreVel.Quest> questList;
+    public static List<Quest> questList;
     /// <summary>
     /// Returns DateTime.MinValue when the list is null or has no entry with item 10003, so callers
     /// comparing against it see the free item as never given.
@@ -308,7 +308,7 @@ public static class UserDataManager
         }
 
 		// Every quest with a matching id gets the updated progress, not only the first one.
-		foreach(SolreVel.Quest data in questList)
+		foreach(Quest data in questList)
 		{
 			if(data.questId == quest.questId)
 				data.userQuest = quest;
@@ -386,7 +386,7 @@ public static class UserDataManager
 
 			for (  SolreVel.GameID nMachine = SolreVel.GameID.Brown; (int)nMachine < GameIdCount ; ++nMachine)
 			{
-				if (GlobalService.Instance.SaleBonusMgr.GetMachineEventMark( nMachine ) == SolreVel.EventStageMark.NEW)
+				if (GlobalService.Instance.SaleBonusMgr.GetMachineEventMark( nMachine ) == EventStageMark.NEW)
 				{
 					aListGameID.Add( nMachine );
 				}
@@ -405,8 +405,8 @@ public static class UserDataManager
 
 		for (  SolreVel.GameID nMachine = SolreVel.GameID.Brown; (int)nMachine < GameIdCount ; ++nMachine)
 		{
-			if ((GlobalService.Instance.SaleBonusMgr.GetMachineEventMark( nMachine ) != SolreVel.EventStageMark.NEW) &&
-				(GlobalService.Instance.SaleBonusMgr.GetMachineEventMark( nMachine ) != SolreVel.EventStageMark.NONE))
+			if ((GlobalService.Instance.SaleBonusMgr.GetMachineEventMark( nMachine ) != EventStageMark.NEW) &&
+				(GlobalService.Instance.SaleBonusMgr.GetMachineEventMark( nMachine ) != EventStageMark.NONE))
 			{
 				aListGameID.Add( nMachine );
 			}
@@ -475,10 +475,10 @@ public static class UserDataManager
 			{
 				EventInfo tempEventInfo = new EventInfo();
 				tempEventInfo.gameId = nMachine;
-				tempEventInfo.eventType = SolreVel.UserEventType.NEW.ToString();
-				tempEventInfo.mEventType = SolreVel.UserEventType.NEW;
-				tempEventInfo.markId = SolreVel.EventStageMark.NEW.ToString();
-				tempEventInfo.mMarkId = SolreVel.EventStageMark.NEW;
+				tempEventInfo.eventType = UserEventType.NEW.ToString();
+				tempEventInfo.mEventType = UserEventType.NEW;
+				tempEventInfo.markId = EventStageMark.NEW.ToString();
+				tempEventInfo.mMarkId = EventStageMark.NEW;
 				// Starts one day in the past so the event is already active now.
 				tempEventInfo.startDate = dtNowTime.AddDays(-1);
 				tempEventInfo.endDate = (AppEnvironment.Instance.PlayerPref.NewGameOpenDateTime.AddDays(AppEnvironment.Instance.NEW_OPEN_SHOW_DAY));

@@ -41,7 +41,7 @@ public class UserInfoDetail : MonoBehaviour
 			descLabel.Text = MessageStr.GetLocalizationText(MessageStr.LocalizationId.FriendInviteAndReward1);
 			// Japanese text is moved 1 unit up; this is repeated on the shadow label so the pair
 			// stays aligned.
-			if(AppEnvironment.Instance.PlayerPref.Language == Language.Japanese)
+			if(AppEnvironment.Instance.PlayerPref.Language == OCLocalization.Language.Jp)
 			{
 				descLabel.transform.AddLocalPos(0f, 1f);
 			}
@@ -50,7 +50,7 @@ public class UserInfoDetail : MonoBehaviour
 		{
 			UISysFontLabel3 descLabel = inviteFriendDescObj.transform.FindChild("LabelSys1Shadow").GetComponent<UISysFontLabel3>();
 			descLabel.Text = MessageStr.GetLocalizationText(MessageStr.LocalizationId.FriendInviteAndReward1);
-			if(AppEnvironment.Instance.PlayerPref.Language == Language.Japanese)
+			if(AppEnvironment.Instance.PlayerPref.Language == OCLocalization.Language.Jp)
 			{
 				descLabel.transform.AddLocalPos(0f, 1f);
 			}
@@ -60,7 +60,7 @@ public class UserInfoDetail : MonoBehaviour
 		{
 			UISysFontLabel3 descLabel = inviteFriendDescObj.transform.FindChild("LabelSys2").GetComponent<UISysFontLabel3>();
 			descLabel.Text = MessageStr.GetLocalizationText(MessageStr.LocalizationId.FriendInviteAndReward2);
-			if(AppEnvironment.Instance.PlayerPref.Language == Language.Japanese)
+			if(AppEnvironment.Instance.PlayerPref.Language == OCLocalization.Language.Jp)
 			{
 				descLabel.transform.AddLocalPos(0f, 1f);
 			}
@@ -70,7 +70,7 @@ public class UserInfoDetail : MonoBehaviour
 		{
 			UISysFontLabel3 descLabel = inviteFriendDescObj.transform.FindChild("LabelSys2Shadow").GetComponent<UISysFontLabel3>();
 			descLabel.Text = MessageStr.GetLocalizationText(MessageStr.LocalizationId.FriendInviteAndReward2);
-			if(AppEnvironment.Instance.PlayerPref.Language == Language.Japanese)
+			if(AppEnvironment.Instance.PlayerPref.Language == OCLocalization.Language.Jp)
 			{
 				descLabel.transform.AddLocalPos(0f, 1f);
 			}
@@ -605,7 +605,7 @@ public class UserInfoDetail : MonoBehaviour
 			{return;}
 			
 			// The transition runs on the record view before SetInit fills it with data.
-			transitionManager.GetComponent<TransitionManager>().AutoEvent(userrecordObj);
+			transitionManager.GetComponent<TransitionManager>().AutoEvent(userrecordObj, true);
 			
 			// データを指定
 			UserRecordManager userRecordManager = userrecordObj.GetComponent<UserRecordManager>();

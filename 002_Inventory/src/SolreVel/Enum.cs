@@ -261,7 +261,8 @@ namespace SolreVel
 		Shake = 30014,
 		Selly = 40000,
 		AnniversaryCake = 50019,
-		Tutorial4Package = 999999
+		Tutorial4Package = 999999,
+		Slot
 	}
 
 	public enum EffectParent
