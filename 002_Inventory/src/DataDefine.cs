@@ -1,0 +1,10 @@
+public class DataDefine
+{
+	/// <summary>
+	/// Table names of the master data (DataMap).
+	/// </summary>
+	public enum Tbl
+	{
+		LevelUpReward
+	}
+}
