@@ -51,7 +51,7 @@ public class DetectiveSallyService
         if (detectiveSallyInfo == null) {
             return false;
         }
-        return (detectiveSallyInfo.eventInfo.itemId == (int)SolreVel.ItemId.DetectiveSallyXmas);
+        return (detectiveSallyInfo.eventInfo.itemId == (int)SolreVel.EItemNum.DetectiveSallyXmas);
     }
     
     public int GetObtainAmount()

@@ -261,6 +261,7 @@ namespace SolreVel
 		Shake = 30014,
 		Selly = 40000,
 		AnniversaryCake = 50019,
+		DetectiveSallyXmas,
 		Tutorial4Package = 999999
 	}
 

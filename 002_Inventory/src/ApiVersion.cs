@@ -1,0 +1,4 @@
+public enum ApiVersion
+{
+	V2 = 2
+}

@@ -1,0 +1,5 @@
+public enum BrownContestType
+{
+	KING_JACKPOT,
+	KING_JACKPOT_COIN
+}

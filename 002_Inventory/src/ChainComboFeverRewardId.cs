@@ -1,0 +1,5 @@
+public enum ChainComboFeverRewardId
+{
+	NULL,
+	RANDOM_LETTER
+}

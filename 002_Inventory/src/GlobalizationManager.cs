@@ -1,0 +1,7 @@
+public class GlobalizationManager
+{
+	public enum LanguageType
+	{
+		kor
+	}
+}

@@ -1,0 +1,25 @@
+public enum MissionActionType
+{
+	JackpotL,
+	JackpotI,
+	JackpotN,
+	JackpotE,
+	JackpotJ,
+	JackpotA,
+	JackpotC,
+	JackpotK,
+	JackpotP,
+	JackpotO,
+	JackpotT,
+	Big,
+	Long,
+	ChainCombo3,
+	ChainCombo5,
+	ChainCombo7,
+	ChainCombo10,
+	ChainCombo15,
+	ChainCombo20,
+	Juwel,
+	Box,
+	Magnet
+}

@@ -1,0 +1,7 @@
+public enum PayType
+{
+	NULL,
+	RUBY,
+	GAME_MONEY,
+	LEVEL_LIMIT
+}

@@ -1,0 +1,5 @@
+public class QuestReward
+{
+	public int itemId;
+	public int amount;
+}
