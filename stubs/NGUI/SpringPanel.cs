@@ -6,9 +6,9 @@ public class SpringPanel : MonoBehaviour
 {
 	public delegate void OnFinished();
 
-	public Vector3 target = Vector3.zero;
-	public float strength = 10f;
-	public OnFinished onFinished;
+	Vector3 target = Vector3.zero;
+	float strength = 10f;
+	internal OnFinished onFinished;
 
 	UIDraggablePanel mDrag;
 
@@ -28,7 +28,7 @@ public class SpringPanel : MonoBehaviour
 		}
 	}
 
-	public static SpringPanel Begin(GameObject go, Vector3 pos, float strength)
+	internal static SpringPanel Begin(GameObject go, Vector3 pos, float strength)
 	{
 		SpringPanel sp = go.GetComponent<SpringPanel>();
 		if (sp == null) sp = go.AddComponent<SpringPanel>();

@@ -3,13 +3,13 @@ using UnityEngine;
 
 public class TweenAlpha : UITweener
 {
-	public float from = 1f;
-	public float to = 1f;
+	float from = 1f;
+	float to = 1f;
 
 	UIPanel mPanel;
 	UIWidget mWidget;
 
-	public float alpha
+	float alpha
 	{
 		get
 		{

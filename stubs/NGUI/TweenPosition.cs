@@ -3,8 +3,8 @@ using UnityEngine;
 
 public class TweenPosition : UITweener
 {
-	public Vector3 from;
-	public Vector3 to;
+	Vector3 from;
+	Vector3 to;
 
 	protected override void OnUpdate(float factor, bool isFinished)
 	{

@@ -17,7 +17,7 @@ public abstract class UITweener : MonoBehaviour
 	public delegate void OnFinished(UITweener tween);
 
 	public Method method = Method.Linear;
-	public float duration = 1f;
+	float duration = 1f;
 	public OnFinished onFinished;
 
 	float mFactor = 0f;

@@ -17,11 +17,11 @@ public class UIWidget : MonoBehaviour
 		BottomRight,
 	}
 
-	[SerializeField] protected Color mColor = Color.white;
-	[SerializeField] protected Pivot mPivot = Pivot.Center;
-	[SerializeField] protected int mDepth = 0;
-	protected Material mMat;
-	protected Texture mTex;
+	[SerializeField] Color mColor = Color.white;
+	[SerializeField] Pivot mPivot = Pivot.Center;
+	[SerializeField] int mDepth = 0;
+	Material mMat;
+	Texture mTex;
 	Transform mTrans;
 
 	public Color color { get { return mColor; } set { mColor = value; } }
