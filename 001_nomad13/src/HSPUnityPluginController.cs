@@ -1,13 +1,10 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using HSPCore;
-using HSPMessage;
-using HSPMatchup;
-using HSPTournament;
-using HSPUiLauncher;
-using HSPMyProfile;
-using HSPPartner;
+using static HSPCore;
+using static HSPMessage;
+using static HSPUiLauncher;
+using static HSPMyProfile;
 
 public partial class HSPUnityPluginController : MonoBehaviour
 {
@@ -69,12 +66,12 @@ public partial class HSPUnityPluginController : MonoBehaviour
         
         string url = null;
 
-        HSPServiceProperties service = HSPCore.HSPCore.GetInstance().GetServiceProperties();
+        HSPServiceProperties service = HSPCore.GetInstance().GetServiceProperties();
         if(service != null)
         {
             url = service.GetServerAddress(HSPServiceProperties.HSPServerName.HSP_SERVERNAME_PHOTO) + "/hsp1_1/profiles/"
                 + memberNo.ToString() + "/slots/1/photo?thumbnail="+(isThumbnail? "true": "false")
-                + "&userNo=" + HSPCore.HSPCore.GetInstance().GetMemberNo();
+                + "&userNo=" + HSPCore.GetInstance().GetMemberNo();
         }
 
         return url;

@@ -1,0 +1,7 @@
+public class HSPJiuhao
+{
+	public interface HSPResultCB
+	{
+		void onHSPResultReceive(HSPResult result);
+	}
+}
