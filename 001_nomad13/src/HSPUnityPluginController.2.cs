@@ -20,7 +20,7 @@ public partial class HSPUnityPluginController : MonoBehaviour {
     	// Unity's JNI bridge. Unity builds the JNI signature from the C# argument and return
     	// types. A change between int and long, bool and int, or to an array element type makes
     	// the lookup fail at runtime rather than at compile time.
-    	return _activityClass.CallStatic<string>( "hsp_detailedProfile_getPunishmentEndDate", detailedProfileNum);
+    	return _activityClass.CallStatic<string>( "hsp_detailedProfile_getPunishmentEndDate", detailedProfileNum, type);
     }
     
     /// <summary>
@@ -733,7 +733,7 @@ public partial class HSPUnityPluginController : MonoBehaviour {
 	 */
     public static void hsp_myProfile_confirmToExposeOnline(int myProfileNum, bool confirm, int handlerNum)
     {
-    	_activityClass.CallStatic( "hsp_myProfile_confirmToExposeOnline", confirm, handlerNum);
+    	_activityClass.CallStatic( "hsp_myProfile_confirmToExposeOnline", myProfileNum, confirm, handlerNum);
     }
     
 	/*
