@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using HSPNative;
-using HSPPluginChamferCommon;
 
 /// <summary>
 /// One row of the friend list, showing a friend's avatar and name and a share button.

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using HSPNative;
-using HSPPluginChamferCommon;
 
 /// <summary>
 /// Builds one ShareInfo row per friend in the player's friend list when the panel wakes.
