@@ -757,10 +757,11 @@ INSERT INTO SallySpecialBoss (ID, FSM, GuardRatio, HealingRatio, HealingPower, R
 (7, 'Idle,Skill,Left,Jump,Right,Skill', 40, 20, 3, 'O_Coin_1', 60),
 (8, 'Idle,Skill,Left,Jump,Right,Skill', 40, 25, 4, 'O_Coin_Chip', 15);
 
--- Items Detective Sally looks for; CommentID points into Localization.
+-- Items Detective Sally looks for (ItemID = item id; 50020 is EItemNum.DetectiveSallyXmas);
+-- CommentID points into Localization.
 CREATE TABLE SallyWantedInfo (ID INTEGER PRIMARY KEY, ItemID INTEGER NOT NULL, CommentID INTEGER NOT NULL);
 INSERT INTO SallyWantedInfo (ID, ItemID, CommentID) VALUES
-(1, 60001, 1141), (2, 60002, 1142);
+(1, 50020, 1142), (2, 50021, 1141);
 
 -- Gift exchange: ItemID = SallyGiftExchangeService.DropItemType, the gift name and the three lucky
 -- box amounts.
@@ -794,11 +795,11 @@ CREATE TABLE DailyMissionReward (ID INTEGER PRIMARY KEY, RewardEnumID TEXT NOT N
 INSERT INTO DailyMissionReward (ID, RewardEnumID, RewardID, CoinType, ShowerType, RewardGetTextId, Difficulty) VALUES
 (1, 'COIN', 'coin', 'O_Coin_1', 'CoinOnPlate', 1101, 1),
 (2, 'RUBY', 'ruby', 'O_Coin_Ruby2', 'Ruby2OnPlate', 1102, 3),
-(3, 'CHIP', 'chip', 'O_Coin_Chip', 'ChipOnPlate', 1103, 2),
-(4, 'CHIP_BOX', 'chipbox', 'O_Coin_ChipBox100', 'ChipBox100OnPlate', 1104, 3),
-(5, 'ITEM_WALL', 'wall', 'O_Coin_Item_Wall', 'ItemWallOnPlate', 1105, 2),
-(6, 'ITEM_BIG_BASKET', 'bigbasket', 'O_Coin_Item_BigBasket', 'ItemBigBasketOnPlate', 1106, 2),
-(8, 'GOLD_BAR', 'goldbar', 'O_Coin_GoldBar100', 'GoldBar100OnPlate', 1107, 3);
+(3, 'CHIP_BOX', 'chipbox', 'O_Coin_ChipBox100', 'ChipBox100OnPlate', 1104, 3),
+(4, 'GOLD_BAR', 'goldbar', 'O_Coin_GoldBar100', 'GoldBar100OnPlate', 1107, 3),
+(5, 'ITEM_BIG_BASKET', 'bigbasket', 'O_Coin_Item_BigBasket', 'ItemBigBasketOnPlate', 1106, 2),
+(6, 'ITEM_WALL', 'wall', 'O_Coin_Item_Wall', 'ItemWallOnPlate', 1105, 2),
+(7, 'CHIP', 'chip', 'O_Coin_Chip', 'ChipOnPlate', 1103, 2);
 
 -- Quest texts by quest config id: {0} done, {1} goal.
 CREATE TABLE MissionText (ID INTEGER PRIMARY KEY, Config INTEGER NOT NULL, CommentEng TEXT NOT NULL);
@@ -810,12 +811,12 @@ INSERT INTO MissionText (ID, Config, CommentEng) VALUES
 -- LINE characters (ID = LineCharacterType value): star level and greeting.
 CREATE TABLE LineCharacterInfo (ID INTEGER PRIMARY KEY, Level INTEGER NOT NULL);
 INSERT INTO LineCharacterInfo (ID, Level) VALUES
-(1, 3), (2, 2), (3, 2), (4, 1), (5, 1), (6, 1), (8, 1);
+(1, 3), (2, 2), (3, 1), (4, 1), (5, 1), (6, 1), (7, 2);
 
 CREATE TABLE LineCharacterText (ID INTEGER PRIMARY KEY, Set_Eng TEXT NOT NULL, Set_Jp TEXT, Set_Th TEXT, Set_Ta TEXT);
 INSERT INTO LineCharacterText (ID, Set_Eng) VALUES
-(1, 'Let us push some coins today!'), (2, 'Work hard, play harder.'), (3, 'I love the coin shower!'),
-(4, 'Watch me on stage!'), (5, 'Shall we go shopping?'), (6, 'The forest is calling.'), (8, 'Time for class.');
+(1, 'Let us push some coins today!'), (2, 'Work hard, play harder.'), (3, 'Watch me on stage!'),
+(4, 'Time for class.'), (5, 'The forest is calling.'), (6, 'Shall we go shopping?'), (7, 'I love the coin shower!');
 
 -- Gacha machines (ID = machine id): title, grade and kind texts in Localization; GachaGrade is the
 -- GachaGrade name.
