@@ -23,8 +23,7 @@ namespace UnityEngine
 		public static AsyncOperation LoadLevelAsync(string levelName)
 		{
 			AsyncOperation operation = new AsyncOperation();
-			EngineHost.pendingScene = levelName;
-			EngineHost.pendingLoad = operation;
+			EngineHost.pendingLoads.Add((levelName, operation));
 			return operation;
 		}
 

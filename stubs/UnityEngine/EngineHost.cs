@@ -40,8 +40,7 @@ namespace UnityEngine
 		internal static List<Coroutine> coroutines = new List<Coroutine>();
 		internal static List<Invocation> invokes = new List<Invocation>();
 		internal static List<Object> pendingDestroy = new List<Object>();
-		internal static string pendingScene;
-		internal static AsyncOperation pendingLoad;
+		internal static List<(string, AsyncOperation)> pendingLoads = new List<(string, AsyncOperation)>();
 		internal static string loadedLevelName = "";
 
 		internal class Invocation
@@ -84,12 +83,9 @@ namespace UnityEngine
 		public static void RunFrame()
 		{
 			Time.Advance();
-			if (pendingScene != null)
+			foreach ((string scene, AsyncOperation operation) in pendingLoads.ToArray())
 			{
-				string scene = pendingScene;
-				AsyncOperation operation = pendingLoad;
-				pendingScene = null;
-				pendingLoad = null;
+				pendingLoads.RemoveAt(0);
 				LoadScene(scene);
 				operation.m_IsDone = true;
 			}
@@ -153,8 +149,7 @@ namespace UnityEngine
 			coroutines.Clear();
 			invokes.Clear();
 			pendingDestroy.Clear();
-			pendingScene = null;
-			pendingLoad = null;
+			pendingLoads.Clear();
 			loadedLevelName = "";
 			PlayerPrefs.prefs = null;
 			Resources.Clear();
@@ -330,6 +325,10 @@ namespace UnityEngine
 				invokes.RemoveAll(invocation => invocation.owner == behaviour);
 				behaviours.Remove(behaviour);
 			}
+			if (obj is Component && !(obj is Transform))
+			{
+				((Component)obj).m_GameObject.m_Components.Remove((Component)obj);
+			}
 			obj.m_Destroyed = true;
 		}
 
@@ -484,12 +483,13 @@ namespace UnityEngine
 			return found;
 		}
 
+		// Inactive objects get no messages; disabled behaviours do.
 		internal static void SendMessage(GameObject gameObject, string methodName, object[] arguments, SendMessageOptions options)
 		{
 			bool received = false;
 			foreach (Component component in gameObject.m_Components.ToArray())
 			{
-				if (component is MonoBehaviour && !component.m_Destroyed)
+				if (component is MonoBehaviour && !component.m_Destroyed && gameObject.activeInHierarchy)
 				{
 					received |= Send((MonoBehaviour)component, methodName, arguments);
 				}

@@ -1,6 +1,7 @@
 // Stands in for the Unity engine (UnityEngine): GameObject, the holder of components in the scene.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -112,6 +113,17 @@ namespace UnityEngine
 				if (component.GetType().Name == type && !component.m_Destroyed)
 				{
 					return component;
+				}
+			}
+			if (m_Placeholder)
+			{
+				foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+				{
+					Type named = assembly.GetType(type);
+					if (named != null && typeof(Component).IsAssignableFrom(named))
+					{
+						return GetComponent(named);
+					}
 				}
 			}
 			return null;

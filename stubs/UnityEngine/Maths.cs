@@ -1,5 +1,6 @@
 // Stands in for the Unity engine (UnityEngine): vectors, rotations, colours and the other value types, with real maths.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -380,13 +381,18 @@ namespace UnityEngine
 		}
 	}
 
+	// The project's layer table is not here: Unity's built-in layers, and each other name takes the next user layer when first asked.
 	public struct LayerMask
 	{
-		internal static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+		static readonly List<string> names = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "" };
 
 		public static int NameToLayer(string layerName)
 		{
-			return Array.IndexOf(names, layerName);
+			if (!names.Contains(layerName))
+			{
+				names.Add(layerName);
+			}
+			return names.IndexOf(layerName);
 		}
 	}
 

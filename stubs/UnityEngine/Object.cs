@@ -127,7 +127,7 @@ namespace UnityEngine
 			{
 				foreach (FieldInfo field in declaring.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (!field.IsNotSerialized && !field.IsInitOnly && (field.IsPublic || field.IsDefined(typeof(SerializeField), false)) && IsSerializable(field.FieldType))
+					if (!field.IsDefined(typeof(NonSerializedAttribute), false) && !field.IsInitOnly && (field.IsPublic || field.IsDefined(typeof(SerializeField), false)) && IsSerializable(field.FieldType))
 					{
 						yield return field;
 					}
@@ -150,7 +150,7 @@ namespace UnityEngine
 			{
 				return type.IsValueType;
 			}
-			return type.IsSerializable && !type.IsGenericType && !type.IsAbstract && type.Assembly != typeof(object).Assembly && !typeof(Delegate).IsAssignableFrom(type);
+			return type.IsDefined(typeof(SerializableAttribute), false) && !type.IsGenericType && !type.IsAbstract && type.Assembly != typeof(object).Assembly && !typeof(Delegate).IsAssignableFrom(type);
 		}
 
 		// The element type of an array or List<T>, else null.
