@@ -109,12 +109,16 @@ namespace UnityEngine
 		}
 	}
 
-	// No touches and no keys unless a host sets them.
+	// No touches, keys or mouse buttons unless a host sets them; a button held since the last frame is down in this one.
 	public static class Input
 	{
 		public static Touch[] touches = new Touch[0];
 		public static Vector3 mousePosition;
 		public static HashSet<KeyCode> keysHeld = new HashSet<KeyCode>();
+		public static HashSet<int> mouseButtonsHeld = new HashSet<int>();
+		static HashSet<int> heldLastFrame = new HashSet<int>();
+		static HashSet<int> pressedThisFrame = new HashSet<int>();
+
 		public static string compositionString { get { return ""; } }
 		public static Vector2 compositionCursorPos { get; set; }
 		public static IMECompositionMode imeCompositionMode { get; set; }
@@ -122,6 +126,23 @@ namespace UnityEngine
 		public static bool GetKey(KeyCode key)
 		{
 			return keysHeld.Contains(key);
+		}
+
+		public static bool GetMouseButton(int button)
+		{
+			return mouseButtonsHeld.Contains(button);
+		}
+
+		public static bool GetMouseButtonDown(int button)
+		{
+			return pressedThisFrame.Contains(button);
+		}
+
+		internal static void Advance()
+		{
+			pressedThisFrame = new HashSet<int>(mouseButtonsHeld);
+			pressedThisFrame.ExceptWith(heldLastFrame);
+			heldLastFrame = new HashSet<int>(mouseButtonsHeld);
 		}
 	}
 

@@ -42,6 +42,7 @@ namespace UnityEngine
 		Dictionary<string, Vector2> m_Offsets = new Dictionary<string, Vector2>();
 
 		public Texture mainTexture { get; set; }
+		public Shader shader { get; set; } = Shader.Find("Diffuse");
 
 		public Vector2 mainTextureOffset
 		{
@@ -77,6 +78,23 @@ namespace UnityEngine
 			copy.m_Colors = new Dictionary<string, Color>(m_Colors);
 			copy.m_Offsets = new Dictionary<string, Vector2>(m_Offsets);
 			return copy;
+		}
+	}
+
+	// Shaders are art, so a shader is a blank one of the asked name, the same one each time.
+	public class Shader : Object
+	{
+		static readonly Dictionary<string, Shader> shaders = new Dictionary<string, Shader>();
+
+		public static Shader Find(string name)
+		{
+			Shader shader;
+			if (!shaders.TryGetValue(name, out shader))
+			{
+				shader = new Shader { name = name };
+				shaders[name] = shader;
+			}
+			return shader;
 		}
 	}
 

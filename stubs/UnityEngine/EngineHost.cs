@@ -83,6 +83,7 @@ namespace UnityEngine
 		public static void RunFrame()
 		{
 			Time.Advance();
+			Input.Advance();
 			foreach ((string scene, AsyncOperation operation) in pendingLoads.ToArray())
 			{
 				pendingLoads.RemoveAt(0);
