@@ -159,6 +159,9 @@ namespace UnityEngine
 			OpenedUrls.Clear();
 			QuitRequested = false;
 			Time.Restart();
+			Input.touches = new Touch[0];
+			Input.keysHeld.Clear();
+			Input.mouseButtonsHeld.Clear();
 		}
 
 		internal static void LoadScene(string name)

@@ -1,5 +1,4 @@
 // Stands in for the Unity engine (UnityEngine): MonoBehaviour with coroutines and repeated invokes, and the yield instructions.
-using System;
 using System.Collections;
 using System.Reflection;
 
