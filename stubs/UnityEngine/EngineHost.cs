@@ -40,8 +40,7 @@ namespace UnityEngine
 		internal static List<Coroutine> coroutines = new List<Coroutine>();
 		internal static List<Invocation> invokes = new List<Invocation>();
 		internal static List<Object> pendingDestroy = new List<Object>();
-		internal static string pendingScene;
-		internal static AsyncOperation pendingLoad;
+		internal static List<(string, AsyncOperation)> pendingLoads = new List<(string, AsyncOperation)>();
 		internal static string loadedLevelName = "";
 
 		internal class Invocation
@@ -84,12 +83,10 @@ namespace UnityEngine
 		public static void RunFrame()
 		{
 			Time.Advance();
-			if (pendingScene != null)
+			Input.Advance();
+			foreach ((string scene, AsyncOperation operation) in pendingLoads.ToArray())
 			{
-				string scene = pendingScene;
-				AsyncOperation operation = pendingLoad;
-				pendingScene = null;
-				pendingLoad = null;
+				pendingLoads.RemoveAt(0);
 				LoadScene(scene);
 				operation.m_IsDone = true;
 			}
@@ -153,8 +150,7 @@ namespace UnityEngine
 			coroutines.Clear();
 			invokes.Clear();
 			pendingDestroy.Clear();
-			pendingScene = null;
-			pendingLoad = null;
+			pendingLoads.Clear();
 			loadedLevelName = "";
 			PlayerPrefs.prefs = null;
 			Resources.Clear();
@@ -163,6 +159,9 @@ namespace UnityEngine
 			OpenedUrls.Clear();
 			QuitRequested = false;
 			Time.Restart();
+			Input.touches = new Touch[0];
+			Input.keysHeld.Clear();
+			Input.mouseButtonsHeld.Clear();
 		}
 
 		internal static void LoadScene(string name)
@@ -330,6 +329,10 @@ namespace UnityEngine
 				invokes.RemoveAll(invocation => invocation.owner == behaviour);
 				behaviours.Remove(behaviour);
 			}
+			if (obj is Component && !(obj is Transform))
+			{
+				((Component)obj).m_GameObject.m_Components.Remove((Component)obj);
+			}
 			obj.m_Destroyed = true;
 		}
 
@@ -484,12 +487,13 @@ namespace UnityEngine
 			return found;
 		}
 
+		// Inactive objects get no messages; disabled behaviours do.
 		internal static void SendMessage(GameObject gameObject, string methodName, object[] arguments, SendMessageOptions options)
 		{
 			bool received = false;
 			foreach (Component component in gameObject.m_Components.ToArray())
 			{
-				if (component is MonoBehaviour && !component.m_Destroyed)
+				if (component is MonoBehaviour && !component.m_Destroyed && gameObject.activeInHierarchy)
 				{
 					received |= Send((MonoBehaviour)component, methodName, arguments);
 				}
