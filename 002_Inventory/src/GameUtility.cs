@@ -192,21 +192,18 @@ public static class GameUtility
 	}
 
 	/// <summary>
-	/// Materials from an asset bundle keep a shader built for the bundle's platform; the shader of
-	/// the same name is looked up again here.
+	/// In the editor, a material from an asset bundle built for the device keeps the device's
+	/// shader, so the editor's shader of the same name is set again. On the device there is
+	/// nothing to do.
 	/// </summary>
 	public static void ApplyShaderToAssetBundleMaterial(Material material)
 	{
-		if (material == null)
+#if UNITY_EDITOR
+		if (material != null)
 		{
-			return;
+			material.shader = Shader.Find(material.shader.name);
 		}
-
-		Shader shader = Shader.Find(material.shader.name);
-		if (shader != null)
-		{
-			material.shader = shader;
-		}
+#endif
 	}
 
 	public static void ApplyShaderRecursivelyToAssetBundleMaterial(GameObject root)
@@ -689,37 +686,50 @@ public static class GameUtility
 		return (long)(DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
 	}
 
-	// The engine reports a touch as the left mouse button, so both come through the mouse calls.
 	public static bool IsBeganOnInput()
 	{
-		return Input.GetMouseButtonDown(0);
+		Vector3 position = Vector3.zero;
+		return IsTouchDown(ref position);
 	}
 
 	public static bool IsPressedOnInput()
 	{
-		return Input.GetMouseButton(0);
+		Vector3 position = Vector3.zero;
+		return IsTouchPressd(ref position);
 	}
 
+	/// <summary>
+	/// True when a touch has just begun; position is where.
+	/// </summary>
 	public static bool IsTouchDown(ref Vector3 position)
 	{
-		if (!IsBeganOnInput())
+		foreach (Touch touch in Input.touches)
 		{
-			return false;
+			if (touch.phase == TouchPhase.Began)
+			{
+				position = touch.position;
+				return true;
+			}
 		}
 
-		position = Input.mousePosition;
-		return true;
+		return false;
 	}
 
+	/// <summary>
+	/// True while a touch is held; position is where.
+	/// </summary>
 	public static bool IsTouchPressd(ref Vector3 position)
 	{
-		if (!IsPressedOnInput())
+		foreach (Touch touch in Input.touches)
 		{
-			return false;
+			if (touch.phase != TouchPhase.Ended && touch.phase != TouchPhase.Canceled)
+			{
+				position = touch.position;
+				return true;
+			}
 		}
 
-		position = Input.mousePosition;
-		return true;
+		return false;
 	}
 
 	public static bool IsHitRaycast(Camera camera, Vector3 screenPosition, Collider target, float distance)
