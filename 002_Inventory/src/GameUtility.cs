@@ -29,7 +29,7 @@ public static class GameUtility
 		{
 			if (logNotFound)
 			{
-				OcDebug.LogWarning(string.Format("FindRecursively : {0} not found under {1}", name, parent.name));
+				OcDebug.LogDebug(string.Format("FindRecursively : {0} not found under {1}", name, parent.name));
 			}
 			found = parent.Find(name);
 		}
