@@ -192,18 +192,21 @@ public static class GameUtility
 	}
 
 	/// <summary>
-	/// In the editor, a material from an asset bundle built for the device keeps the device's
-	/// shader, so the editor's shader of the same name is set again. On the device there is
-	/// nothing to do.
+	/// Materials from an asset bundle keep a shader built for the bundle's platform; the shader of
+	/// the same name is looked up again here.
 	/// </summary>
 	public static void ApplyShaderToAssetBundleMaterial(Material material)
 	{
-#if UNITY_EDITOR
-		if (material != null)
+		if (material == null)
 		{
-			material.shader = Shader.Find(material.shader.name);
+			return;
 		}
-#endif
+
+		Shader shader = Shader.Find(material.shader.name);
+		if (shader != null)
+		{
+			material.shader = shader;
+		}
 	}
 
 	public static void ApplyShaderRecursivelyToAssetBundleMaterial(GameObject root)
@@ -686,50 +689,37 @@ public static class GameUtility
 		return (long)(DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
 	}
 
+	// The engine reports a touch as the left mouse button, so both come through the mouse calls.
 	public static bool IsBeganOnInput()
 	{
-		Vector3 position = Vector3.zero;
-		return IsTouchDown(ref position);
+		return Input.GetMouseButtonDown(0);
 	}
 
 	public static bool IsPressedOnInput()
 	{
-		Vector3 position = Vector3.zero;
-		return IsTouchPressd(ref position);
+		return Input.GetMouseButton(0);
 	}
 
-	/// <summary>
-	/// True when a touch has just begun; position is where.
-	/// </summary>
 	public static bool IsTouchDown(ref Vector3 position)
 	{
-		foreach (Touch touch in Input.touches)
+		if (!IsBeganOnInput())
 		{
-			if (touch.phase == TouchPhase.Began)
-			{
-				position = touch.position;
-				return true;
-			}
+			return false;
 		}
 
-		return false;
+		position = Input.mousePosition;
+		return true;
 	}
 
-	/// <summary>
-	/// True while a touch is held; position is where.
-	/// </summary>
 	public static bool IsTouchPressd(ref Vector3 position)
 	{
-		foreach (Touch touch in Input.touches)
+		if (!IsPressedOnInput())
 		{
-			if (touch.phase != TouchPhase.Ended && touch.phase != TouchPhase.Canceled)
-			{
-				position = touch.position;
-				return true;
-			}
+			return false;
 		}
 
-		return false;
+		position = Input.mousePosition;
+		return true;
 	}
 
 	public static bool IsHitRaycast(Camera camera, Vector3 screenPosition, Collider target, float distance)
