@@ -188,6 +188,11 @@ namespace UnityEngine
 			Console.Out.WriteLine("Error: " + message);
 		}
 
+		public static void LogError(object message, Object context)
+		{
+			LogError(message);
+		}
+
 		public static void LogException(Exception exception)
 		{
 			Console.Out.WriteLine("Exception: " + exception);

@@ -429,9 +429,16 @@ namespace UnityEngine
 			m_Playing = false;
 		}
 
-		public void Clear()
+		public void Clear(bool withChildren = true)
 		{
 			m_Time = 0f;
+			if (withChildren)
+			{
+				foreach (ParticleSystem child in GetComponentsInChildren<ParticleSystem>())
+				{
+					child.m_Time = 0f;
+				}
+			}
 		}
 	}
 }

@@ -1,7 +1,0 @@
-public class GlobalizationManager
-{
-	public enum LanguageType
-	{
-		kor
-	}
-}
