@@ -16,6 +16,9 @@ public class AssetBundlePatchManager : MonoBehaviour
 
     private const string realBundleRootUrl = "http://cdn.example/hsp/DOZER/assetbundle";
 
+	// Where set, the whole bundle path (root and version) in place of the zone's, as for a local asset server.
+	public static string BundlePath;
+
 	public enum DownloadResult
 	{
 		Success,
@@ -267,7 +270,7 @@ public class AssetBundlePatchManager : MonoBehaviour
 			bundleRootUrl = innerBundleRootUrl;
 		}
 
-		return string.Format("{0}/{1}/", bundleRootUrl, AppVersion.ExternalVersion);
+		return BundlePath ?? string.Format("{0}/{1}/", bundleRootUrl, AppVersion.ExternalVersion);
 	}
 
 	public void UnloadBundle()

@@ -1,4 +1,4 @@
-// Stands in for the Unity engine (UnityEngine): the bridge to the phone's Java side. Each call is recorded; it answers what the host set for that method, else the default of the asked type.
+// Stands in for the Unity engine (UnityEngine): the bridge to the phone's Java side. Each call is recorded; it answers what the host set for that method, else the default of the asked type (a Java object asked for is a blank one).
 using System;
 using System.Collections.Generic;
 
@@ -25,6 +25,12 @@ namespace UnityEngine
 			return EngineHost.javaAnswers.TryGetValue(methodName, out answer) ? answer(args) : null;
 		}
 
+		// The Java side's answer where the host set none: a Java object stands for the one the call gives.
+		static T Blank<T>(string name)
+		{
+			return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(name) : default(T);
+		}
+
 		public void Call(string methodName, params object[] args)
 		{
 			Answer(methodName, args);
@@ -33,7 +39,7 @@ namespace UnityEngine
 		public ReturnType Call<ReturnType>(string methodName, params object[] args)
 		{
 			object answer = Answer(methodName, args);
-			return answer == null ? default(ReturnType) : (ReturnType)answer;
+			return answer == null ? Blank<ReturnType>(methodName) : (ReturnType)answer;
 		}
 
 		public void CallStatic(string methodName, params object[] args)
@@ -44,13 +50,13 @@ namespace UnityEngine
 		public ReturnType CallStatic<ReturnType>(string methodName, params object[] args)
 		{
 			object answer = Answer(methodName, args);
-			return answer == null ? default(ReturnType) : (ReturnType)answer;
+			return answer == null ? Blank<ReturnType>(methodName) : (ReturnType)answer;
 		}
 
 		public FieldType GetStatic<FieldType>(string fieldName)
 		{
 			object answer = Answer(fieldName, new object[0]);
-			return answer == null ? default(FieldType) : (FieldType)answer;
+			return answer == null ? Blank<FieldType>(fieldName) : (FieldType)answer;
 		}
 	}
 

@@ -181,11 +181,12 @@ namespace UnityEngine
 				}
 			}
 			loadedLevelName = name;
-			// Every root object is made before any of them wakes, as a scene's objects are.
+			// Every root object is made before any of them wakes, as a scene's objects are; each stands for the scene's
+			// object (art and all), so it has every component asked of it, as a placeholder does.
 			List<GameObject> roots = new List<GameObject>();
 			foreach (Type script in rootScripts)
 			{
-				GameObject root = new GameObject(script.Name);
+				GameObject root = new GameObject(script.Name, true, true);
 				root.m_IsActive = false;
 				FillSerializedFields(root.AttachComponent(script));
 				roots.Add(root);
@@ -198,7 +199,7 @@ namespace UnityEngine
 		}
 
 		// What a scene would hold in a script's serialized fields: a blank placeholder for each reference, empty arrays and lists, "" for text.
-		static void FillSerializedFields(Component script)
+		internal static void FillSerializedFields(Component script)
 		{
 			foreach (FieldInfo field in Object.SerializedFields(script.GetType()))
 			{

@@ -98,10 +98,17 @@ namespace UnityEngine
 					return component;
 				}
 			}
-			// A placeholder stands for art that is not here: it has every component asked of it.
+			// A placeholder stands for art that is not here: it has every component asked of it; a game script
+			// (Assembly-CSharp) gets what a scene would hold in its serialized fields.
 			if (m_Placeholder && !type.IsAbstract && type != typeof(Transform))
 			{
-				return AddComponent(type);
+				Component component = AttachComponent(type);
+				if (type.Assembly.GetName().Name == "Assembly-CSharp")
+				{
+					EngineHost.FillSerializedFields(component);
+				}
+				EngineHost.Refresh(this);
+				return component;
 			}
 			return null;
 		}

@@ -70,7 +70,9 @@ INSERT INTO GameInfo (ID, Value) VALUES
 (54, 5),     -- SLOT_CHIP_CHANGE_COUNT
 (55, 1),     -- DEFINE_1
 (56, 15),    -- SLOT_BIG_CHANGE_SIZE: tenths
-(57, 15);    -- SLOT_LONG_CHANGE_SIZE: tenths
+(57, 15),    -- SLOT_LONG_CHANGE_SIZE: tenths
+(58, 100),   -- InviteRegIncentive_Coin: coins shown for inviting a friend
+(59, 10);    -- InviteRegIncentive_Chip: chips shown for inviting a friend
 
 -- ID = MessageStr.LocalizationId value or the number a script passes. {0}, {1}, ... are filled
 -- by the script that shows the text.
