@@ -33,14 +33,14 @@ public class HspPluginTests
     }
 
     // Starts the plug-in as the game does and answers for the Java side under the name it was given.
-    static string Start()
+    internal static string Start()
     {
         EngineHost.Reset();
         HSPCore.CreateInstance(1, "game", "1.0");
         return (string)Calls("hsp_core_createInstance").Last().Args[3];
     }
 
-    static List<JavaCall> Calls(string method)
+    internal static List<JavaCall> Calls(string method)
     {
         return AndroidJavaObject.Calls.Where(call => call.Method == method).ToList();
     }

@@ -11,11 +11,10 @@ public partial class HSPUnityPluginController : MonoBehaviour {
 		HSPUnityPlugin.Log("hsp_myProfile_addMyProfileChangeListener_onMyProfileExposeGenderChange : " + res);
 
 
-		// The flag is read inside the loop, and GetBoolValue takes res by ref, so each pass reads
-		// from whatever res holds after the previous pass.
+		// The flag is read once, before the loop, so every listener is given the same value.
+		bool exposeGender = false;
+		HSPUnityPlugin.GetBoolValue(ref res, ref exposeGender);
 		foreach (HSPMyProfile.HSPChangeMyProfileListener listener in sChangeMyProfileListenerSet) {
-			bool exposeGender = false;
-			HSPUnityPlugin.GetBoolValue(ref res, ref exposeGender);
 			listener.OnMyProfileExposeGenderChange(exposeGender);
 		}
 
@@ -34,9 +33,9 @@ public partial class HSPUnityPluginController : MonoBehaviour {
 	public void hsp_myProfile_addMyProfileChangeListener_onMyProfileExposeOnlineChange(string res) {
 		HSPUnityPlugin.Log("hsp_myProfile_addMyProfileChangeListener_onMyProfileExposeOnlineChange : " + res);
 
+		bool exposeOnline = false;
+		HSPUnityPlugin.GetBoolValue(ref res, ref exposeOnline);
 		foreach (HSPMyProfile.HSPChangeMyProfileListener listener in sChangeMyProfileListenerSet) {
-			bool exposeOnline = false;
-			HSPUnityPlugin.GetBoolValue(ref res, ref exposeOnline);
 			listener.OnMyProfileExposeOnlineChange(exposeOnline);
 		}
 
@@ -46,9 +45,9 @@ public partial class HSPUnityPluginController : MonoBehaviour {
 
 		// The value read here is passed on as game user data, whatever the local variable is
 		// called.
+		string hearbeat = string.Empty;
+		HSPUnityPlugin.GetStringValue(ref res, ref hearbeat);
 		foreach (HSPMyProfile.HSPChangeMyProfileListener listener in sChangeMyProfileListenerSet) {
-			string hearbeat = string.Empty;
-			HSPUnityPlugin.GetStringValue(ref res, ref hearbeat);
 			listener.OnMyProfileGameUserDataChange(hearbeat);
 		}
 
@@ -58,9 +57,9 @@ public partial class HSPUnityPluginController : MonoBehaviour {
 
 		// The native side sends gender as an int. It is cast straight to HSPGender with no range
 		// check, so an undefined number reaches listeners unchanged.
+		int genderResult = 0;
+		HSPUnityPlugin.GetIntValue(ref res, ref genderResult);
 		foreach (HSPMyProfile.HSPChangeMyProfileListener listener in sChangeMyProfileListenerSet) {
-			int genderResult = 0;
-			HSPUnityPlugin.GetIntValue(ref res, ref genderResult);
 			listener.OnMyProfileGenderChange((HSPDetailedProfile.HSPGender)genderResult);
 		}
 
@@ -88,9 +87,9 @@ public partial class HSPUnityPluginController : MonoBehaviour {
 	public void hsp_myProfile_addMyProfileChangeListener_onMyProfileNicknameChange(string res) {
 		HSPUnityPlugin.Log("hsp_myProfile_addMyProfileChangeListener_onMyProfileNicknameChange : " + res);
 
+		string nickname = string.Empty;
+		HSPUnityPlugin.GetStringValue(ref res, ref nickname);
 		foreach (HSPMyProfile.HSPChangeMyProfileListener listener in sChangeMyProfileListenerSet) {
-			string nickname = string.Empty;
-			HSPUnityPlugin.GetStringValue(ref res, ref nickname);
 			listener.OnMyProfileNicknameChange(nickname);
 		}
 
@@ -98,9 +97,9 @@ public partial class HSPUnityPluginController : MonoBehaviour {
 	public void hsp_myProfile_addMyProfileChangeListener_onMyProfilePhoneNoChange(string res) {
 		HSPUnityPlugin.Log("hsp_myProfile_addMyProfileChangeListener_onMyProfilePhoneNoChange : " + res);
 
+		string phoneNo = string.Empty;
+		HSPUnityPlugin.GetStringValue(ref res, ref phoneNo);
 		foreach (HSPMyProfile.HSPChangeMyProfileListener listener in sChangeMyProfileListenerSet) {
-			string phoneNo = string.Empty;
-			HSPUnityPlugin.GetStringValue(ref res, ref phoneNo);
 			listener.OnMyProfilePhoneNoChange(phoneNo);
 		}
 
@@ -108,9 +107,9 @@ public partial class HSPUnityPluginController : MonoBehaviour {
 	public void hsp_myProfile_addMyProfileChangeListener_onMyProfileTodayWordsChange(string res) {
 		HSPUnityPlugin.Log("hsp_myProfile_addMyProfileChangeListener_onMyProfileTodayWordsChange : " + res);
 
+		string todaywords = string.Empty;
+		HSPUnityPlugin.GetStringValue(ref res, ref todaywords);
 		foreach (HSPMyProfile.HSPChangeMyProfileListener listener in sChangeMyProfileListenerSet) {
-			string todaywords = string.Empty;
-			HSPUnityPlugin.GetStringValue(ref res, ref todaywords);
 			listener.OnMyProfileTodayWordsChange(todaywords);
 		}
 
@@ -118,9 +117,9 @@ public partial class HSPUnityPluginController : MonoBehaviour {
 	public void hsp_myProfile_addMyProfileChangeListener_onMyProfileUseAddressBookChange(string res) {
 		HSPUnityPlugin.Log("hsp_myProfile_addMyProfileChangeListener_onMyProfileUseAddressBookChange : " + res);
 
+		bool useAddressBook = false;
+		HSPUnityPlugin.GetBoolValue(ref res, ref useAddressBook);
 		foreach (HSPMyProfile.HSPChangeMyProfileListener listener in sChangeMyProfileListenerSet) {
-			bool useAddressBook = false;
-			HSPUnityPlugin.GetBoolValue(ref res, ref useAddressBook);
 			listener.OnMyProfileUseAddressBookChange(useAddressBook);
 		}
 
