@@ -53,6 +53,8 @@ public class UtilityTests
         Assert.Equal(1203UL, counter.DisplayNumber);
         Assert.Equal(1203.ToString("N0"), label.text);
         Assert.True(shown.Count > 3 && shown.Last() == 1203);
+        counter.SyncLabel();
+        Assert.Equal(1203UL, counter.DisplayNumber);
     }
 
     [Fact]

@@ -87,7 +87,7 @@ public class CountingAnimated : MonoBehaviour
 			return;
 		}
 		
-		ulong.TryParse(numberLabel.text, out displayNumber);
+		ulong.TryParse(numberLabel.text, System.Globalization.NumberStyles.Number, null, out displayNumber);
 	}
 
 	//-----------------------private-function----------------------------------//
