@@ -79,11 +79,12 @@ public class GameHost : IDisposable
 		GameObject.Find("Button (Start)").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 	}
 
+	// Selects the field, erases what it holds and types the text, as the keyboard sends it to the field.
 	static void TypeInto(string inputName, string text)
 	{
 		UIInput input = GameObject.Find(inputName).GetComponent<UIInput>();
 		input.selected = true;
-		input.gameObject.SendMessage("OnInput", text, SendMessageOptions.RequireReceiver);
+		input.gameObject.SendMessage("OnInput", new string('\b', input.text.Length) + text, SendMessageOptions.RequireReceiver);
 		input.selected = false;
 	}
 

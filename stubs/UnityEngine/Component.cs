@@ -116,8 +116,15 @@ namespace UnityEngine
 
 		public int childCount { get { return m_Children.Count; } }
 
+		// A placeholder stands for art with the children asked of it: one past the last is a blank one.
 		public Transform GetChild(int index)
 		{
+			while (m_GameObject.m_Placeholder && index >= m_Children.Count)
+			{
+				Transform child = new GameObject(name, m_GameObject.m_InScene, true).transform;
+				child.m_Parent = this;
+				m_Children.Add(child);
+			}
 			return m_Children[index];
 		}
 
