@@ -64,11 +64,9 @@ public class GameLobbyRankingMain : MonoBehaviour {
 		} else {
 			hour = nextLineHour - now.Hour;
 
-			if (now.Date.DayOfWeek == DayOfWeek.Monday) {
-				// On Monday before the reset the week has not rolled over yet, so no full days
-				// remain.
-				weekDay = 0;
-			}
+			// Before the reset the day has not rolled over yet, so the days are counted from the
+			// day before: none on Monday, six on Tuesday, one on Sunday.
+			weekDay = (weekDay + 1) % 7;
 		}
 
 		const int OneHourAtTime = 60;

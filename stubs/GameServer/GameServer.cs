@@ -163,7 +163,8 @@ namespace GameServer
 			if (apiUrl == LoginUrl)
 			{
 				reply["sessionToken"] = Guid.NewGuid().ToString("N");
-				reply["serverTime"] = DateTime.Now.ToString("s");
+				// The clock of this machine, unless the reply set for the test names the server's time.
+				reply["serverTime"] = reply["serverTime"] ?? DateTime.Now.ToString("s");
 			}
 
 			string answer = reply.ToString(Formatting.None);
