@@ -10,16 +10,18 @@ public class LobbyTests
     const long Player = 4105000000058123;
 
     const string Friends = @"{""result"":""0"",""friendList"":[
-        {""name"":""ANN"",""memberNo"":7,""level"":3,""dailyMissionCoin"":500,""msg"":""hi"",""dormancyType"":1,""userStatus"":{""userStatus"":20},""sendHelper"":true},
-        {""name"":""BOB"",""memberNo"":8,""level"":9,""dailyMissionCoin"":500,""dormancyType"":1,""userStatus"":{""userStatus"":22,""reinterWaitingTime"":""""}},
+        {""name"":""ANN"",""memberNo"":7,""level"":3,""dailyMissionCoin"":500,""msg"":""hi"",""dormancyType"":1,""userStatus"":{""userStatus"":20},""sendHelper"":true,""frameItemId"":10102},
+        {""name"":""BOB"",""memberNo"":8,""level"":9,""dailyMissionCoin"":500,""dormancyType"":1,""userStatus"":{""userStatus"":22,""reinterWaitingTime"":""""},""frameItemId"":10101},
         {""name"":""ME"",""memberNo"":4105000000058123,""dailyMissionCoin"":300,""msg"":""mine""},
-        {""name"":""CID"",""memberNo"":9,""level"":1,""dailyMissionCoin"":900,""dormancyType"":1,""userStatus"":{""userStatus"":20}}]}";
+        {""name"":""CID"",""memberNo"":9,""level"":1,""dailyMissionCoin"":900,""dormancyType"":1,""userStatus"":{""userStatus"":20},""frameItemId"":10103}]}";
 
     // Boots to the lobby; replies are set on the server stand-in before the player signs in.
     static GameHost Boot(params (string apiUrl, string json)[] replies)
     {
+        // What a new run of the program starts with.
         UserDataManager.noticePopupViewOnce = false;
         GameLobbyButton.sceneSocialMode = false;
+        BlockButtonController.UnBlock();
         GameHost host = new GameHost();
         host.StartGame();
         Assert.True(host.RunUntilScene("GameLogo", 60));
@@ -30,7 +32,16 @@ public class LobbyTests
         host.SignIn("123");
         Assert.True(host.RunUntilScene("GameLobby", 60));
         EngineHost.RunFrame();
+        // The scene table makes root objects; in the lobby scene GameLobby_Main sits under the
+        // GameLobby object, where the popups' scripts look for it.
+        GameObject.Find("GameLobby_Main").transform.parent = GameObject.Find("GameLobby").transform;
         return host;
+    }
+
+    // What the popup's prefab holds: its script.
+    static void PrefabHolds<T>(string resourcePath) where T : Component
+    {
+        ((GameObject)Resources.Load(resourcePath)).AddComponent<T>();
     }
 
     // A lobby script on its scene object (the scene's art stands as blank placeholders).
@@ -64,9 +75,11 @@ public class LobbyTests
         return row.transform.Find(path).GetComponent<UISysFontLabel3>().Text;
     }
 
+    // The newest popup under the notice anchor, where the popup manager puts them.
     static GameObject NoticePopup()
     {
-        return GameObject.Find("TopmostUI").transform.Find("Anchor (Notice)/PopUp").gameObject;
+        Transform anchor = PopUpManager.GetNoticePopupAnchor().transform;
+        return anchor.GetChild(anchor.childCount - 1).gameObject;
     }
 
     [Fact]
@@ -87,6 +100,150 @@ public class LobbyTests
             GameLobbyRankingMain header = InLobby<GameLobbyRankingMain>("Scripts/RankingScripts/GameLobbyRankingMain");
             Assert.True(EngineHost.RunUntil(() => header.weeklyRankingLabel.Text != "", 5));
             Assert.Equal("6D,2H,39M. LEFT", header.weeklyRankingLabel.Text);
+        }
+    }
+
+    [Fact]
+    public void RankingRowsSendCoinsWakeAFriendAndShowARecord()
+    {
+        using (GameHost host = Boot(("/v2/getFriendList", Friends),
+            ("/api/social/sendWakeUpMsg", @"{""result"":""0"",""friendInfo"":{""name"":""BOB"",""memberNo"":8,""lastConnectionTime"":"""",""imageUrl"":"""",""msg"":"""",
+                ""userStatus"":{""userStatus"":21,""reinterWaitingTime"":""" + DateTime.Now.AddDays(1).AddHours(2).AddMinutes(30).ToString("s") + @"""}}}"),
+            ("/api/user/getUserRecord", @"{""result"":""0"",""winJackpotCount"":12,""acceptMaxJackpotAmount"":45000,""currentWeekJackpotCount"":3,""maxCombo"":7}")))
+        {
+            List<UserInfoDetail> rows = RankingRows();
+            UserInfoDetail ann = rows[3], bob = rows[2];
+
+            // Send coins: the confirm popup names the ten coins; OK sends them and the row counts down.
+            ann.gameObject.SendMessage("OnClickCoinSend", SendMessageOptions.RequireReceiver);
+            GameObject popup = NoticePopup();
+            Assert.Contains("10", popup.transform.Find("MoveSet/U_label_popup_text").GetComponentInChildren<UILabel>().text);
+            popup.SendMessage("PopUpOK", SendMessageOptions.RequireReceiver);
+            Transform remain = ann.transform.Find("Button (Remain)");
+            Assert.True(EngineHost.RunUntil(() => remain.gameObject.activeSelf, 5));
+            Newtonsoft.Json.Linq.JObject sent = LastRequest(host, "/api/item/sendSocialItem");
+            Assert.Equal(new long[] { Player, 7, (int)SolreVel.EItemNum.Coin, 1 }, new[] { "sender", "receiver", "itemId", "socialType" }.Select(key => (long)sent[key]));
+            Assert.False(ann.transform.Find("Button (Send)").gameObject.activeSelf);
+            // An hour to wait; the countdown ticks three seconds on screen.
+            Assert.True(EngineHost.RunUntil(() => GameUtility.FindRecursively<UILabel>(ann.transform, "sec").text == "57", 5));
+            Assert.Equal("00:59", GameUtility.FindRecursively<UILabel>(ann.transform, "hour").text + ":" + GameUtility.FindRecursively<UILabel>(ann.transform, "min").text);
+
+            // Wake a resting friend: the greeting goes out and the row shows the wait left.
+            bob.gameObject.SendMessage("OnClickWakeUp", SendMessageOptions.RequireReceiver);
+            LazyPopupManager.Instance.GetOpenedPopup(SolreVel.PopupName.Wakeup1stRewardPopup).SendMessage("OnClickAccept", SendMessageOptions.RequireReceiver);
+            UILabel cooltime = bob.transform.Find("Button (WakeUp)/Label (Cooltime)").GetComponent<UILabel>();
+            Assert.True(EngineHost.RunUntil(() => cooltime.gameObject.activeSelf, 5));
+            Assert.Equal(8, (long)LastRequest(host, "/api/social/sendWakeUpMsg")["requestMemberNo"]);
+            Assert.StartsWith("1D 2H ", cooltime.text);
+            Assert.False(bob.transform.Find("Button (WakeUp)/Balloon").gameObject.activeSelf);
+
+            // View a record: the record panel, hidden in the scene, shows the friend's numbers.
+            Transform record = GameObject.Find("Panel_Record_popup").transform;
+            record.Find("UserRecord").gameObject.SetActive(false);
+            record.Find("LineCharRecord").gameObject.SetActive(false);
+            // Closing the wake-up popup refreshed the list, so the rows are read again.
+            UserInfoDetail cid = RankingRows().Single(row => Text(row, "UserId/Label (Id)") == "CID");
+            cid.gameObject.SendMessage("OnClickUserRecord", SendMessageOptions.RequireReceiver);
+            Assert.True(EngineHost.RunUntil(() => record.Find("UserRecord").gameObject.activeSelf, 5));
+            Assert.Equal(9, (long)LastRequest(host, "/api/user/getUserRecord")["requestMemberNo"]);
+            Transform info = record.Find("UserRecord/MoveSet/U_Info");
+            Assert.Equal(new[] { "12", "45,000", "3" }, new[] { "label_NumTotalNum", "label_NumTopReward", "label_NumThisWeek" }.Select(name => info.Find("Jackpot/" + name).GetComponent<UILabel>().text));
+            Assert.Equal("combo_s_07", info.Find("ChainCombo/Sprite").GetComponent<UISprite>().spriteName);
+            Assert.Equal("CID", Text(record.Find("UserRecord/Button (FriendFrame)"), "Label (Name)"));
+        }
+    }
+
+    [Fact]
+    public void LobbyJackpotTickerPollsTheStatusAndRollsTheAmountDigitByDigit()
+    {
+        using (GameHost host = Boot(("/api/jackpot/status", @"{""result"":""0"",""jackpotAmount"":1203}")))
+        {
+            host.Server.SetReply("/api/jackpot/status", @"{""result"":""0"",""jackpotAmount"":40506}");
+            int polls = host.Server.Requests.Count(request => request.ApiUrl == "/api/jackpot/status");
+            GameLobbyJackpotStatus ticker = InLobby<GameLobbyJackpotStatus>("Scripts/GameLobbyJackpotStatus");
+            UILabel amount = GameObject.Find("U_ico_Jackpot").transform.Find("jackpot/numLabel").GetComponent<UILabel>();
+            // The amount known from the sign-in shows at once; the first frame polls the new one.
+            Assert.Equal("1,203", amount.text);
+            List<string> shown = new List<string>();
+            Assert.True(EngineHost.RunUntil(() =>
+            {
+                if (shown.LastOrDefault() != amount.text)
+                {
+                    shown.Add(amount.text);
+                }
+                return amount.text == "40,506";
+            }, 10));
+            // Each digit, lowest first, spins down from 9 and settles on its value.
+            Assert.Equal(new[] { "1,203", "0", "9", "8" }, shown.Take(4));
+            Assert.Contains("96", shown);
+            Assert.Contains("906", shown);
+            Assert.Equal(40506, JackpotManager.Instance.jackpotScore);
+
+            // A failed poll leaves the amount; the next one, 50 seconds on, shows the new amount.
+            host.Server.SetReply("/api/jackpot/status", @"{""result"":""-1"",""jackpotAmount"":1}");
+            Time.timeScale = 20f;
+            Assert.True(EngineHost.RunUntil(() => host.Server.Requests.Count(request => request.ApiUrl == "/api/jackpot/status") == polls + 2, 10));
+            EngineHost.RunUntil(() => false, 0.3f);
+            Assert.Equal("40,506", amount.text);
+            host.Server.SetReply("/api/jackpot/status", @"{""result"":""0"",""jackpotAmount"":7}");
+            Assert.True(EngineHost.RunUntil(() => amount.text == "7", 10));
+            Assert.Equal(polls + 3, host.Server.Requests.Count(request => request.ApiUrl == "/api/jackpot/status"));
+        }
+    }
+
+    [Fact]
+    public void MessageBoxLoadsInTwoStepsSortsByKindAndAcceptsOneOrAll()
+    {
+        using (GameHost host = Boot(
+            ("/api/message/getGameMsgList", @"{""result"":""0"",
+                ""userCouponList"":[{""couponId"":31,""itemId"":11001,""endDate"":""" + DateTime.Now.AddDays(3).AddHours(1).ToString("s") + @"""}],
+                ""userGachaRewardMsg"":[{""gachaRewardHistoryId"":21,""itemYn"":true,""machineId"":1}],
+                ""userSocialRewardMsg"":[{""rewardMsgId"":41,""rewardMsgType"":""COMEBACK"",""rewardItemInfo"":{""rewardItems"":[{""itemId"":10003,""amount"":30}]}}]}"),
+            ("/api/message/getList", @"{""result"":""0"",""messageList"":[
+                {""messageId"":13,""messageType"":""ADMIN_RUBY_SEND""},
+                {""messageId"":14,""messageType"":""RETIRED_KIND""},
+                {""messageId"":11,""messageType"":""ADMIN_FREE_COIN_SEND""},
+                {""messageId"":12,""messageType"":""SOCIAL_ITEM_SEND"",""senderId"":7,""name"":""ANN""}]}"),
+            ("/receiveItemAdminMessage", @"{""result"":""0"",""itemList"":[{""itemId"":10003,""amount"":50}]}"),
+            ("/api/message/getReservedBatchItemMessage", @"{""result"":""0"",""itemList"":[{""itemId"":10003,""amount"":999},{""itemId"":10000,""amount"":12}]}")))
+        {
+            PrefabHolds<MessagePopup>("Prefabs/Popup/Popup (Message)");
+            InLobby<GameLobbyButtonMessageHandler>("GameLobby/UI Root (2D)/Scripts/LobbyButtonMessageHandler").SendMessage("OnClickMessageBox", SendMessageOptions.RequireReceiver);
+            GameObject popup = LazyPopupManager.Instance.GetOpenedPopup(SolreVel.PopupName.Message);
+            Assert.True(EngineHost.RunUntil(() => popup.GetComponentsInChildren<MessageListItem_Controller>().Length > 0, 5));
+            Transform grid = popup.GetComponentInChildren<MessageListItem_Controller>().transform.parent;
+            Assert.Equal(new[] { "/api/message/getGameMsgList", "/api/message/getList" }, host.Server.Requests.Select(request => request.ApiUrl).Where(url => url.StartsWith("/api/message/get") && url != "/api/message/getUnReadCount").TakeLast(2));
+
+            // Coupon, the gacha prize put after it, the comeback reward, the friend's coins, the
+            // two admin rewards, and last (out of view) the kind this client does not know.
+            List<MessageListItem_Controller> rows = grid.Cast<Transform>().Where(row => row.gameObject.activeSelf)
+                .OrderByDescending(row => row.localPosition.y).Select(row => row.GetComponent<MessageListItem_Controller>()).ToList();
+            string[] buttons = { "Button (AcceptCoupon)", "Button (GachaDigital)", "Button (Accept)", "Button (Accept)", "Button (AcceptAdmin)", "Button (AcceptAdmin)" };
+            Assert.Equal(buttons, rows.Select(row => buttons.Distinct().Single(button => row.transform.Find(button).gameObject.activeSelf)));
+            Assert.Equal(new[] { "ANN" }, rows.Skip(3).Take(1).Select(row => row.transform.Find("Label (Id)").GetComponent<UISysFontLabel2>().Text));
+            Assert.Equal(7, popup.GetComponentInChildren<OCSpeedDraggablePanel>().ItemCount);
+            Assert.Equal(7, GlobalService.Instance.GameMessage.TotalMsgCount);
+
+            // Accept one: the admin coins are credited and the row is done.
+            int coins = GlobalService.Instance.Goods.GetCoinAmount();
+            rows[4].SendMessage("OnClickAccept", SendMessageOptions.RequireReceiver);
+            Assert.True(EngineHost.RunUntil(() => rows[4].transform.Find("Button (Done)").gameObject.activeSelf, 5));
+            Assert.Equal(coins + 50, GlobalService.Instance.Goods.GetCoinAmount());
+            Newtonsoft.Json.Linq.JObject accept = LastRequest(host, "/receiveItemAdminMessage");
+            Assert.Equal("11 ADMIN_FREE_COIN_SEND", accept["msgNo"] + " " + accept["msgType"]);
+            Assert.Contains("50", popup.transform.Find("Panel (ConfirmPopup)/Label (Desc)").GetComponent<UISysFontLabel3>().Text);
+            Assert.Equal(6, GlobalService.Instance.GameMessage.TotalMsgCount);
+            Assert.Equal("6", GameObject.Find("Label (MailCount)").GetComponent<UILabel>().text);
+
+            // Accept all: two confirmations, the balances from the reply, then the box loads again.
+            int loads = host.Server.Requests.Count(request => request.ApiUrl == "/api/message/getList");
+            popup.SendMessage("OnClickAcceptAll", SendMessageOptions.RequireReceiver);
+            SystemPopup.Instance.SendMessage("OnOk", SendMessageOptions.RequireReceiver);
+            Assert.True(EngineHost.RunUntil(() => SystemPopup.Instance.gameObject.activeSelf, 5));
+            Assert.Equal(999, GlobalService.Instance.Goods.GetCoinAmount());
+            Assert.False(SystemPopup.Instance.transform.Find("Button (Close)").gameObject.activeSelf);
+            SystemPopup.Instance.SendMessage("OnOk", SendMessageOptions.RequireReceiver);
+            Assert.True(EngineHost.RunUntil(() => host.Server.Requests.Count(request => request.ApiUrl == "/api/message/getList") == loads + 1, 5));
         }
     }
 }
