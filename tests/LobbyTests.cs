@@ -32,10 +32,36 @@ public class LobbyTests
         host.SignIn("123");
         Assert.True(host.RunUntilScene("GameLobby", 60));
         EngineHost.RunFrame();
-        // The scene table makes root objects; in the lobby scene GameLobby_Main sits under the
-        // GameLobby object, where the popups' scripts look for it.
-        GameObject.Find("GameLobby_Main").transform.parent = GameObject.Find("GameLobby").transform;
+        // The scene table makes root objects; in the lobby scene they sit under the GameLobby
+        // object, where the scripts look for them: GameLobby_Main, the scripts' object, then the
+        // UI root with the main anchor.
+        Transform lobby = GameObject.Find("GameLobby").transform;
+        GameObject.Find("GameLobby_Main").transform.parent = lobby;
+        lobby.Find("Scripts");
+        GameObject.Find("Anchor (Main)").transform.parent = lobby.Find("UI Root (2D)");
         return host;
+    }
+
+    // The lobby's stage selection as its scene holds it: the lobby buttons and their message
+    // handler, then the gate selector panel, whose gate boards' prefabs hold their gate scripts.
+    static GameLobbyButtonMessageHandler StageSelect()
+    {
+        AssetBundlePatchManager.Instance.LoadPrefab("GameGate", "NormalStageGate_Board").AddComponent<NormalStageGate>();
+        AssetBundlePatchManager.Instance.LoadPrefab("GameGate", "SpecialStageGate_Board").AddComponent<SpecialStageGate>();
+        GameObject lobby = GameObject.Find("GameLobby");
+        lobby.SetActive(false);
+        lobby.transform.Find("Scripts/GameLobby_Button").gameObject.GetComponent<GameLobbyButton>();
+        GameLobbyButtonMessageHandler handler = lobby.transform.Find("Scripts/LobbyButtonMessageHandler").gameObject.GetComponent<GameLobbyButtonMessageHandler>();
+        Transform selector = lobby.transform.Find("UI Root (2D)/Anchor (Main)/Panel (GameGateSelector)");
+        selector.Find("U_GamePanel").gameObject.AddComponent<UIDraggablePanel>();
+        selector.gameObject.GetComponent<GameGateSelectController>();
+        lobby.SetActive(true);
+        return handler;
+    }
+
+    static GameObject CenteredGate()
+    {
+        return GameObject.Find("U_GamePanel/Grid").GetComponent<UICenterOnChild>().centeredObject;
     }
 
     // What the popup's prefab holds: its script.
@@ -108,9 +134,9 @@ public class LobbyTests
     {
         using (GameHost host = Boot(("/v2/getFriendList", Friends),
             ("/api/social/sendWakeUpMsg", @"{""result"":""0"",""friendInfo"":{""name"":""BOB"",""memberNo"":8,""lastConnectionTime"":"""",""imageUrl"":"""",""msg"":"""",
-                ""userStatus"":{""userStatus"":21,""reinterWaitingTime"":""" + DateTime.Now.AddDays(1).AddHours(2).AddMinutes(30).ToString("s") + @"""}}}"),
-            ("/api/user/getUserRecord", @"{""result"":""0"",""winJackpotCount"":12,""acceptMaxJackpotAmount"":45000,""currentWeekJackpotCount"":3,""maxCombo"":7}")))
+                ""userStatus"":{""userStatus"":21,""reinterWaitingTime"":""" + DateTime.Now.AddDays(1).AddHours(2).AddMinutes(30).ToString("s") + @"""}}}")))
         {
+            host.Server.SetReply("/api/user/getUserRecord", @"{""result"":""0"",""winJackpotCount"":12,""acceptMaxJackpotAmount"":45000,""currentWeekJackpotCount"":3,""maxCombo"":7}");
             List<UserInfoDetail> rows = RankingRows();
             UserInfoDetail ann = rows[3], bob = rows[2];
 
@@ -208,7 +234,7 @@ public class LobbyTests
             ("/api/message/getReservedBatchItemMessage", @"{""result"":""0"",""itemList"":[{""itemId"":10003,""amount"":999},{""itemId"":10000,""amount"":12}]}")))
         {
             PrefabHolds<MessagePopup>("Prefabs/Popup/Popup (Message)");
-            InLobby<GameLobbyButtonMessageHandler>("GameLobby/UI Root (2D)/Scripts/LobbyButtonMessageHandler").SendMessage("OnClickMessageBox", SendMessageOptions.RequireReceiver);
+            InLobby<GameLobbyButtonMessageHandler>("GameLobby/Scripts/LobbyButtonMessageHandler").SendMessage("OnClickMessageBox", SendMessageOptions.RequireReceiver);
             GameObject popup = LazyPopupManager.Instance.GetOpenedPopup(SolreVel.PopupName.Message);
             Assert.True(EngineHost.RunUntil(() => popup.GetComponentsInChildren<MessageListItem_Controller>().Length > 0, 5));
             Transform grid = popup.GetComponentInChildren<MessageListItem_Controller>().transform.parent;
@@ -244,6 +270,38 @@ public class LobbyTests
             Assert.False(SystemPopup.Instance.transform.Find("Button (Close)").gameObject.activeSelf);
             SystemPopup.Instance.SendMessage("OnOk", SendMessageOptions.RequireReceiver);
             Assert.True(EngineHost.RunUntil(() => host.Server.Requests.Count(request => request.ApiUrl == "/api/message/getList") == loads + 1, 5));
+        }
+    }
+
+    [Fact]
+    public void StageGatesShowTheirBoardsAndDetailsAndTheCentredGateStartsItsStage()
+    {
+        using (GameHost host = Boot())
+        {
+            GameLobbyButtonMessageHandler handler = StageSelect();
+            handler.SendMessage("OnClickSocial", SendMessageOptions.RequireReceiver);
+            GameGateSelectController selector = GameObject.Find("GameLobby").GetComponentInChildren<GameGateSelectController>();
+            Assert.True(EngineHost.RunUntil(() => selector != null, 5));
+            Transform grid = selector.transform.Find("U_GamePanel/Grid");
+            Assert.Equal("00.Special ComingSoon,01.SallySpecial,02.BrownSpecial,03.Brown,04.Moon,05.Cony,06.James,07.Jessica,08.Leonard,09.Normal ComingSoon",
+                string.Join(",", grid.Cast<Transform>().Select(gate => gate.name)));
+            // Brown is open; the others are locked until their unlock item is held.
+            Assert.Equal(new[] { false, true, true }, new[] { "03.Brown", "04.Moon", "08.Leonard" }.Select(name => grid.Find(name + "/Board/Sprite (Lock)").gameObject.activeSelf));
+
+            // The normal-stage shortcut scrolls to the last normal stage played, Brown; its
+            // details show its stamp card.
+            GameObject shortcut = selector.transform.Find("Button (NormalStage)").gameObject;
+            selector.SendMessage("OnClickGotoNormalStage", shortcut, SendMessageOptions.RequireReceiver);
+            Assert.True(EngineHost.RunUntil(() => CenteredGate() != null && CenteredGate().name == "03.Brown", 5));
+            NormalStageGateDetailInfoController details = selector.GetComponentInChildren<NormalStageGateDetailInfoController>();
+            Assert.Equal(SolreVel.GameID.Brown, details.selectGameId);
+            Assert.True(details.transform.Find("StampList").gameObject.activeSelf);
+
+            // A tap on the centred gate plays it: the start request, then the stage scene.
+            CenteredGate().SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+            Assert.True(host.RunUntilScene("GameNormalStage", 10));
+            Assert.Equal((int)SolreVel.GameID.Brown, (int)LastRequest(host, "/api/ongame/start")["gameId"]);
+            Assert.Equal(SolreVel.GameID.Brown, GlobalService.Instance.CurrentGameId);
         }
     }
 }

@@ -62,6 +62,13 @@ public static class NGUITools
 	public static T FindInParents<T>(GameObject go) where T : Component
 	{
 		if (go == null) return null;
+		// A blank placeholder has whatever is asked of it, so one that an object up the chain
+		// holds is looked for first.
+		for (Transform t = go.transform; t != null; t = t.parent)
+		{
+			T[] held = t.gameObject.GetComponents<T>();
+			if (held.Length > 0) return held[0];
+		}
 		for (Transform t = go.transform; t != null; t = t.parent)
 		{
 			T comp = t.GetComponent<T>();

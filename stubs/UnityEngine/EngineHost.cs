@@ -221,6 +221,11 @@ namespace UnityEngine
 				{
 					field.SetValue(script, "");
 				}
+				else if (typeof(MonoBehaviour).IsAssignableFrom(type) && Holder(script.transform.m_Parent, type) != null)
+				{
+					// A part of a prefab refers to the script of the object that holds it.
+					field.SetValue(script, Holder(script.transform.m_Parent, type));
+				}
 				else if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
 				{
 					GameObject placeholder = new GameObject(field.Name, true, true);
@@ -249,6 +254,19 @@ namespace UnityEngine
 					field.SetValue(script, blank);
 				}
 			}
+		}
+
+		static Component Holder(Transform transform, Type type)
+		{
+			for (; transform != null; transform = transform.m_Parent)
+			{
+				Component holder = transform.gameObject.m_Components.Find(component => type.IsInstanceOfType(component) && !component.m_Destroyed);
+				if (holder != null)
+				{
+					return holder;
+				}
+			}
+			return null;
 		}
 
 		// Brings every behaviour under root in line with its object's active state: Awake once, then OnEnable/OnDisable as the state changes.
