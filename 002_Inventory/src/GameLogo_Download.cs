@@ -62,7 +62,7 @@ public class GameLogo_Download : MonoBehaviour
                 // LogoのロードのタイミングではなくLDPのタイミングでロードする。
                 // また、ロードで一度しかIntantiateしない設定にしているために
                 // このタイミングで初期化するようにしている。
-                if (null == SingletonMonoBehaviour<AudioController>.DoesInstanceExist())
+                if (SingletonMonoBehaviour<AudioController>.DoesInstanceExist() == false)
                 {
                     GameObject audioPrefab = AssetBundlePatchManager.Instance.Load<GameObject>("Sounds", "LDAudioController");
                     // A missing audio prefab is reported and treated like a network failure, so
