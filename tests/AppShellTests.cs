@@ -185,4 +185,194 @@ public class AppShellTests
             Assert.True(host.RunUntilScene("GameLogo", 5f));
         }
     }
+
+    // A12: +3 coins a period up to the cap; after an absence every whole period missed is paid at once.
+    [Fact]
+    public void FreeCoinsRefillEachPeriodCatchUpAfterAnAbsenceAndStopAtTheCap()
+    {
+        using (GameHost host = BootToLobby())
+        {
+            GoodsService goods = GlobalService.Instance.Goods;
+            List<int> notified = new List<int>();
+            IncreaseCoinManager.Instance.AddNotifyEvent(seconds => notified.Add(seconds));
+            goods.SetCoinAmount(50);
+            // Away for 95 s: the first period ended 65 s ago, and two more whole periods passed since.
+            UserDataManager.differentTime += TimeSpan.FromSeconds(IncreaseCoinManager.WAIT_HEART_SECONDS_TIME + 65);
+            Assert.True(EngineHost.RunUntil(() => goods.GetCoinAmount() != 50, 5f));
+            Assert.Equal(59, goods.GetCoinAmount());
+            Assert.True(EngineHost.RunUntil(() => Sent(host, "/api/item/increaseCooltimeItem").Count == 1, 5f));
+            JToken paid = Sent(host, "/api/ongame/save").Single()["cooltimeItemList"].Single();
+            Assert.Equal(10003, (int)paid["itemId"]);
+            Assert.Equal(9, (int)paid["amount"]);
+            Assert.InRange(notified.Last(), 1, (int)IncreaseCoinManager.WAIT_HEART_SECONDS_TIME);
+
+            // Two short of the cap, a period later: only the two are added, then the timer stops.
+            goods.SetCoinAmount(IncreaseCoinManager.MaxCoin - 2);
+            UserDataManager.differentTime += TimeSpan.FromSeconds(IncreaseCoinManager.WAIT_HEART_SECONDS_TIME + 5);
+            Assert.True(EngineHost.RunUntil(() => notified.Last() == -1, 5f));
+            Assert.Equal(IncreaseCoinManager.MaxCoin, goods.GetCoinAmount());
+            goods.SetCoinAmount(10);
+            UserDataManager.differentTime += TimeSpan.FromSeconds(IncreaseCoinManager.WAIT_HEART_SECONDS_TIME * 3);
+            EngineHost.RunFrame();
+            EngineHost.RunFrame();
+            Assert.Equal(10, goods.GetCoinAmount());
+        }
+    }
+
+    // A13
+    [Fact]
+    public void HeartbeatGoesOutEveryFiveMinutesButNotForAGuest()
+    {
+        using (GameHost host = BootToLobby())
+        {
+            Assert.Single(Sent(host, "/api/connecttime/update"));
+            // Started again as the title screen does: one at once, the next a period later.
+            OnlineInfoManager.Instance.StopOnlineCheck();
+            OnlineInfoManager.Instance.StartOnlineCheck();
+            float started = Time.time;
+            Time.timeScale = 200f;
+            Assert.True(EngineHost.RunUntil(() => Sent(host, "/api/connecttime/update").Count == 3, 10f));
+            Assert.True(Time.time - started >= 300f);
+
+            // Stopped, then started again for a guest: nothing goes out, now or a period later.
+            AppEnvironment.Instance.HSPGuestMode = true;
+            try
+            {
+                OnlineInfoManager.Instance.StopOnlineCheck();
+                OnlineInfoManager.Instance.StartOnlineCheck();
+                started = Time.time;
+                EngineHost.RunUntil(() => Time.time - started > 320f, 10f);
+            }
+            finally
+            {
+                AppEnvironment.Instance.HSPGuestMode = false;
+            }
+            Assert.Equal(3, Sent(host, "/api/connecttime/update").Count);
+        }
+    }
+
+    // The lobby's settings button (its handler on the lobby's root object) opens the settings popup.
+    static GameObject OpenSettings()
+    {
+        PrefabHolds<SettingMain>("Prefabs/Popup/Panel (Setting)");
+        GameObject.Find("GameLobby").GetComponent<GameLobbyButtonMessageHandler>().SendMessage("OnClickSetting", SendMessageOptions.RequireReceiver);
+        return LazyPopupManager.Instance.GetOpenedPopup(SolreVel.PopupName.Setting);
+    }
+
+    // The newest popup under the notice anchor.
+    static Transform NewestNotice()
+    {
+        Transform anchor = PopUpManager.GetNoticePopupAnchor().transform;
+        return anchor.GetChild(anchor.childCount - 1);
+    }
+
+    // A11
+    [Fact]
+    public void SettingsSaveTheVolumesSendTheLineMessageChoiceAndSetThePushFlag()
+    {
+        using (GameHost host = new GameHost())
+        {
+            GameUtility.SaveFile(new PlayerPreference { BGMVolum = 0.25f, FXVolum = 0.5f, Language = OCLocalization.Language.Eng }, "PlayerPref", true);
+            Assert.True(host.BootToLobby(MemberId, 15f));
+            EngineHost.RunFrame();
+            // The saved volumes are in force from the start.
+            Assert.Equal(0.25f, AudioController.GetCategoryVolume("BGM"));
+            Assert.Equal(0.5f, AudioController.GetCategoryVolume("UI"));
+            Assert.Equal(0.5f, AudioController.GetCategoryVolume("Voice"));
+
+            GameObject settings = OpenSettings();
+            EngineHost.RunFrame();
+            UISlider bgm = GameUtility.FindRecursively<UISlider>(settings, "MoveSet/Tab (Sound)/BGM/U_setting_bgm");
+            UISlider soundFx = GameUtility.FindRecursively<UISlider>(settings, "MoveSet/Tab (Sound)/SoundFX/U_setting_soundFx");
+            Assert.Equal(0.35f, bgm.sliderValue, 4);
+            Assert.Equal(0.55f, soundFx.sliderValue, 4);
+            bgm.sliderValue = 0.55f;
+            settings.SendMessage("SetBGM", SendMessageOptions.RequireReceiver);
+            Assert.Equal(0.5f, AudioController.GetCategoryVolume("BGM"), 4);
+            // Below the slider's range: held at its bottom, which is silence.
+            soundFx.sliderValue = 0.05f;
+            settings.SendMessage("SetSoundFX", SendMessageOptions.RequireReceiver);
+            Assert.Equal(0.15f, soundFx.sliderValue);
+            Assert.Equal(0f, AudioController.GetCategoryVolume("UI"));
+
+            settings.SendMessage("ClickGameTap", SendMessageOptions.RequireReceiver);
+            UICheckbox lineMessage = GameUtility.FindRecursively<UICheckbox>(settings, "MoveSet/Tab (Game)/LineMessage/Checkbox");
+            Assert.False(lineMessage.isChecked);
+            lineMessage.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+            settings.SendMessage("OnClickReceiveLineMessage", lineMessage.gameObject, SendMessageOptions.RequireReceiver);
+            Assert.Equal(MessageStr.GetLocalizationText(185), NewestNotice().FindChild("MoveSet/U_label_popup_text").GetComponent<UILabel>().text);
+            Assert.Equal("Line messages are on.", MessageStr.GetLocalizationText(185));
+
+            UICheckbox push = GameUtility.FindRecursively<UICheckbox>(settings, "MoveSet/Tab (Game)/PushMessage/Checkbox");
+            Assert.True(push.isChecked);
+            push.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+            settings.SendMessage("OnClickPushMessage", push.gameObject, SendMessageOptions.RequireReceiver);
+            Assert.Equal(new object[] { false }, AndroidJavaObject.Calls.Last(call => call.Method == "hsp_configuration_setUsePush").Args);
+            Assert.False(SavedPreference().PushMessage);
+
+            settings.SendMessage("OnClickClose", SendMessageOptions.RequireReceiver);
+            Assert.Equal(0.5f, SavedPreference().BGMVolum, 4);
+            Assert.Equal(0f, SavedPreference().FXVolum);
+            Assert.True(EngineHost.RunUntil(() => UserDataManager.lineMessageReceive, 5f));
+            Assert.True((bool)Sent(host, "/api/profile/setLineMessageReceive").Single()["lineMessageReceive"]);
+            Assert.True(EngineHost.RunUntil(() => !LazyPopupManager.Instance.IsOpened(SolreVel.PopupName.Setting), 5f));
+        }
+    }
+
+    // A widget of the lobby scene under its root object, its fields set before it wakes as a scene's are.
+    static T LobbyWidget<T>(Action<GameObject> build) where T : Component
+    {
+        GameObject widget = NGUITools.AddChild(GameObject.Find("GameLobby"));
+        widget.SetActive(false);
+        build(widget);
+        widget.SetActive(true);
+        return widget.GetComponent<T>();
+    }
+
+    // A10
+    [Fact]
+    public void ChoosingALanguageInTheSettingsChangesTheLobbyTextsAndSprites()
+    {
+        using (GameHost host = BootToLobby())
+        {
+            AppEnvironment.Instance.PlayerPref.Language = OCLocalization.Language.Eng;
+            UISysFontLabel3 coinLabel = LobbyWidget<UISysFontLabel3>(widget =>
+            {
+                widget.AddComponent<UISysFontLabel3>();
+                widget.AddComponent<LabelLocalization>().LocalizationID = 19;
+            });
+            UISprite title = LobbyWidget<UISprite>(widget =>
+            {
+                widget.AddComponent<UISprite>().spriteName = "Title_Eng";
+                widget.AddComponent<SpriteLocalizationInAtlas>();
+            });
+            UISprite caption = LobbyWidget<UISprite>(widget =>
+            {
+                widget.AddComponent<UISprite>().atlas = AssetBundlePatchManager.Instance.Load<GameObject>("Localization", "Atlas_title_Eng").GetComponent<UIAtlas>();
+                widget.AddComponent<SpriteLocalization>();
+            });
+            EngineHost.RunFrame();
+            Assert.Equal("Coin", coinLabel.Text);
+            Assert.Equal("Title_Eng", title.spriteName);
+            Assert.Equal("Atlas_title_Eng", caption.atlas.name);
+
+            PrefabHolds<LanguageSelectPopup>("Prefabs/Popup/Panel (Setting)", "LanguagePopup");
+            GameObject settings = OpenSettings();
+            settings.SendMessage("ClickGameTap", SendMessageOptions.RequireReceiver);
+            settings.SendMessage("OpenLanguagePopup", SendMessageOptions.RequireReceiver);
+            UICheckbox japanese = GameUtility.FindRecursively<UICheckbox>(settings, "LanguagePopup/Language(Jp)");
+            japanese.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+            Assert.Equal(OCLocalization.Language.Jp, AppEnvironment.Instance.PlayerPref.Language);
+            // Unchecking it again chooses nothing else.
+            japanese.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+            Assert.Equal(OCLocalization.Language.Jp, AppEnvironment.Instance.PlayerPref.Language);
+
+            settings.SendMessage("CloseLanguagePopup", SendMessageOptions.RequireReceiver);
+            Assert.Equal(OCLocalization.Language.Jp, SavedPreference().Language);
+            Assert.Equal("コイン", coinLabel.Text);
+            Assert.Equal("Title_Jp", title.spriteName);
+            Assert.Equal("Atlas_title_Jp", caption.atlas.name);
+            Assert.Equal("Coin", MessageStr.GetLocalizationText(19, true));
+        }
+    }
 }
