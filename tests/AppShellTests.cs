@@ -375,4 +375,142 @@ public class AppShellTests
             Assert.Equal("Coin", MessageStr.GetLocalizationText(19, true));
         }
     }
+
+    // A14: a button press takes the block; each popup shows its text, runs its callbacks and releases the block.
+    [Fact]
+    public void PopupsShowTheirTextRunTheirCallbacksAndReleaseTheButtons()
+    {
+        using (GameHost host = BootToLobby())
+        {
+            int oks = 0;
+            int closes = 0;
+            Assert.True(BlockButtonController.BlockCheck());
+            GameObject popup = PopUpManager.SetPopUpOn("Out of coins.\nGo to the shop?\nOr wait\nfor free coins.", () => oks++);
+            Assert.StartsWith("Panel (Popup)", popup.name);
+            EngineHost.RunFrame();
+            Assert.Equal("Out of coins.\nGo to the shop?\nOr wait\nfor free coins.", popup.transform.FindChild("MoveSet/U_label_popup_text").GetComponent<UILabel>().text);
+            popup.SendMessage("PopUpOK", SendMessageOptions.RequireReceiver);
+            EngineHost.RunFrame();
+            Assert.Equal(1, oks);
+            Assert.True(popup == null);
+            Assert.False(BlockButtonController.IsBlock);
+
+            SystemPopup system = SystemPopup.Instance;
+            system.Reset();
+            system.SetContentText("Buy the stamp for 30 chips?");
+            system.SetOkEvent(() => oks++);
+            system.SetCloseEvent(() => closes++);
+            system.SetDisableClose();
+            system.Show();
+            Assert.True(BlockButtonController.BlockCheck());
+            GameObject okButton = GameUtility.FindRecursively(system.transform, "Button (Ok)");
+            GameObject closeButton = GameUtility.FindRecursively(system.transform, "Button (Close)");
+            Assert.Equal("Buy the stamp for 30 chips?", GameUtility.FindRecursively<UISysFontLabel3>(system.transform, "Label (Content)").Text);
+            Assert.False(closeButton.activeSelf);
+            okButton.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+            Assert.Equal(2, oks);
+            Assert.False(system.gameObject.activeSelf);
+            Assert.False(BlockButtonController.IsBlock);
+
+            system.Reset();
+            system.Show();
+            closeButton.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+            Assert.Equal(1, closes);
+            Assert.Equal(2, oks);
+            Assert.False(system.gameObject.activeSelf);
+        }
+    }
+
+    // A short message takes the mini popup; cancel runs the exit callback once, not again when the popup goes.
+    [Fact]
+    public void CancelRunsTheExitCallbackOnceAndShortMessagesTakeTheMiniPopup()
+    {
+        using (GameHost host = BootToLobby())
+        {
+            int exits = 0;
+            int oks = 0;
+            GameObject popup = PopUpManager.SetPopUpOn("Send 10 coins\nto CONY?\nOK?", () => oks++);
+            Assert.StartsWith("Panel (Popup Mini)", popup.name);
+            popup.GetComponent<PopUp_Text_OK>().SetExitEventFunctoion(() => exits++);
+            EngineHost.RunFrame();
+            Assert.True(BlockButtonController.BlockCheck());
+            popup.SendMessage("PopUpExit", SendMessageOptions.RequireReceiver);
+            EngineHost.RunFrame();
+            Assert.True(popup == null);
+            Assert.Equal(1, exits);
+            Assert.Equal(0, oks);
+            Assert.False(BlockButtonController.IsBlock);
+        }
+    }
+
+    // A lobby popup opens once however often it is asked for; closing it destroys it, releases the block and runs the last action once.
+    [Fact]
+    public void LazyPopupOpensOnceAndClosingRunsItsLastActionOnce()
+    {
+        using (GameHost host = BootToLobby())
+        {
+            int lastActions = 0;
+            PrefabHolds<SettingMain>("Prefabs/Popup/Panel (Setting)");
+            LazyPopupManager popups = LazyPopupManager.Instance;
+            GameObject first = popups.Open(SolreVel.PopupName.Setting, () => lastActions++);
+            Assert.Same(first, popups.Open(SolreVel.PopupName.Setting, () => lastActions++));
+            Assert.True(popups.IsOpened(SolreVel.PopupName.Setting));
+            Assert.True(BlockButtonController.BlockCheck());
+
+            popups.Close(SolreVel.PopupName.Setting);
+            Assert.True(EngineHost.RunUntil(() => first == null, 5f));
+            Assert.False(popups.IsOpened(SolreVel.PopupName.Setting));
+            Assert.False(BlockButtonController.IsBlock);
+            Assert.Equal(1, lastActions);
+            popups.Finish(SolreVel.PopupName.Setting);
+            Assert.Equal(1, lastActions);
+
+            GameObject second = popups.Open(SolreVel.PopupName.Setting);
+            Assert.NotSame(first, second);
+            Assert.NotNull(second.GetComponent<SettingMain>());
+        }
+    }
+
+    // A15: a stage is reached through the Blank scene behind a loading tip from the TipText table; the lobby is reached directly.
+    [Fact]
+    public void StagesLoadThroughBlankBehindATipAndTheLobbyLoadsDirectly()
+    {
+        using (GameHost host = BootToLobby())
+        {
+            PrefabHolds<NormalLoadingTipController>("Prefabs/Page (NormalLoadingTip)");
+            Transform tipLoading = GameUtility.FindRecursively(DontDestroy_Set.Instance.transform, "TipLoading").transform;
+            List<string> scenes = new List<string> { Application.loadedLevelName };
+            string tip = null;
+            Func<string, bool> reached = scene =>
+            {
+                if (scenes.Last() != Application.loadedLevelName)
+                {
+                    scenes.Add(Application.loadedLevelName);
+                }
+                if (tip == null && tipLoading.gameObject.activeSelf && tipLoading.childCount > 0)
+                {
+                    tip = GameUtility.FindRecursively<UISysFontLabel3>(tipLoading.GetChild(0), "explain").Text;
+                }
+                return Application.loadedLevelName == scene;
+            };
+
+            // No stage has this id: nothing is loaded.
+            SceneManager.Instance.MoveToGamePlay(SolreVel.GameID.Edward);
+            EngineHost.RunFrame();
+            EngineHost.RunFrame();
+            Assert.Equal("GameLobby", Application.loadedLevelName);
+
+            Assert.True(BlockButtonController.BlockCheck());
+            SceneManager.Instance.MoveToGamePlay(SolreVel.GameID.Moon);
+            Assert.True(EngineHost.RunUntil(() => reached("GameNormalStage"), 15f));
+            Assert.Equal(new[] { "GameLobby", "Blank", "GameNormalStage" }, scenes);
+            Assert.Contains(tip, Enumerable.Range(1, 4).Select(row => string.Format(MessageStr.GetTipStr(row), "\n")));
+            Assert.False(BlockButtonController.IsBlock);
+            Assert.Equal(SolreVel.GameID.Moon, GlobalService.Instance.CurrentGameId);
+
+            SceneManager.Instance.MoveToGameLobby();
+            Assert.True(EngineHost.RunUntil(() => reached("GameLobby"), 15f));
+            Assert.Equal(new[] { "GameLobby", "Blank", "GameNormalStage", "GameLobby" }, scenes);
+        }
+    }
 }

@@ -7,7 +7,8 @@ public class UISprite : UIWidget
 	[SerializeField] string mSpriteName;
 	[SerializeField] float mFillAmount = 1f;
 
-	public UIAtlas atlas { get { return mAtlas; } set { mAtlas = value; } }
+	// Without the atlas art (a sprite of a placeholder, say) the atlas is a blank one.
+	public UIAtlas atlas { get { return mAtlas ?? (mAtlas = Resources.Load<UIAtlas>("Atlas")); } set { mAtlas = value; } }
 
 	public string spriteName { get { return mSpriteName; } set { mSpriteName = value; } }
 
