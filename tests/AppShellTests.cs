@@ -280,6 +280,8 @@ public class AppShellTests
             Assert.Equal(0.5f, AudioController.GetCategoryVolume("UI"));
             Assert.Equal(0.5f, AudioController.GetCategoryVolume("Voice"));
 
+            // The audio controller that bundle Sounds' prefab holds, kept with DontDestroy_Set.
+            NGUITools.AddChild(DontDestroy_Set.Instance.gameObject).AddComponent<AudioController>();
             GameObject settings = OpenSettings();
             EngineHost.RunFrame();
             UISlider bgm = GameUtility.FindRecursively<UISlider>(settings, "MoveSet/Tab (Sound)/BGM/U_setting_bgm");
@@ -289,6 +291,7 @@ public class AppShellTests
             bgm.sliderValue = 0.55f;
             settings.SendMessage("SetBGM", SendMessageOptions.RequireReceiver);
             Assert.Equal(0.5f, AudioController.GetCategoryVolume("BGM"), 4);
+            Assert.True(SoundDefine.IsPlaying(SoundDefine.SoundId.BGM_Lobby));
             // Below the slider's range: held at its bottom, which is silence.
             soundFx.sliderValue = 0.05f;
             settings.SendMessage("SetSoundFX", SendMessageOptions.RequireReceiver);
@@ -418,6 +421,15 @@ public class AppShellTests
             Assert.Equal(1, closes);
             Assert.Equal(2, oks);
             Assert.False(system.gameObject.activeSelf);
+
+            MessageConfirmPopup confirm = GameObject.Find("Panel (ConfirmPopup)").GetComponent<MessageConfirmPopup>();
+            confirm.GetComponent<PopupTransition>().OnCloseFinished = () => closes++;
+            confirm.Open("You received 3 rubies.");
+            Assert.Equal("You received 3 rubies.", GameUtility.FindRecursively<UISysFontLabel3>(confirm.gameObject, "Label (Desc)").Text);
+            Assert.True(GameUtility.FindRecursively(confirm.gameObject, "Button (Ok)").activeSelf);
+            Assert.False(GameUtility.FindRecursively(confirm.gameObject, "Button (Share)").activeSelf);
+            confirm.SendMessage("OnClickOk", SendMessageOptions.RequireReceiver);
+            Assert.Equal(2, closes);
         }
     }
 
