@@ -59,6 +59,15 @@ public class LobbyTests
         return handler;
     }
 
+    // What dragging the gates by some boards and letting go does: the panel moves and the board
+    // nearest the middle is centred.
+    static void DragGates(int boards)
+    {
+        GameObject grid = GameObject.Find("U_GamePanel/Grid");
+        grid.transform.parent.GetComponent<UIDraggablePanel>().MoveRelative(new Vector3(-grid.GetComponent<UIGrid>().cellWidth * boards, 0, 0));
+        grid.GetComponent<UICenterOnChild>().Recenter();
+    }
+
     static GameObject CenteredGate()
     {
         return GameObject.Find("U_GamePanel/Grid").GetComponent<UICenterOnChild>().centeredObject;
@@ -302,6 +311,52 @@ public class LobbyTests
             Assert.True(host.RunUntilScene("GameNormalStage", 10));
             Assert.Equal((int)SolreVel.GameID.Brown, (int)LastRequest(host, "/api/ongame/start")["gameId"]);
             Assert.Equal(SolreVel.GameID.Brown, GlobalService.Instance.CurrentGameId);
+        }
+    }
+
+    [Fact]
+    public void AMachineWhoseRuleIsMetIsUnlockedThroughTheServerAfterAFailedPriceCheck()
+    {
+        // Level 5 meets Moon's rule; 50 chips do not meet Cony's 100.
+        using (GameHost host = Boot(("/api/user/getUserRecord", @"{""result"":""0"",""level"":5,""prizeList"":[],""accumulateCoinCountList"":[],""stageItem"":[]}"),
+            ("/api/login/newInitialData", @"{""result"":""0"",""itemList"":[{""itemId"":10002,""amount"":50},{""itemId"":10003,""amount"":80}],""questList"":[],""stampList"":[],""gameRecordList"":[],""storyInfo"":[],""inviteQuestList"":[]}")))
+        {
+            StageSelect().SendMessage("OnClickSocial", SendMessageOptions.RequireReceiver);
+            GameGateSelectController selector = GameObject.Find("GameLobby").GetComponentInChildren<GameGateSelectController>();
+            Assert.True(EngineHost.RunUntil(() => selector != null, 5));
+            selector.SendMessage("OnClickGotoNormalStage", selector.transform.Find("Button (NormalStage)").gameObject, SendMessageOptions.RequireReceiver);
+            Assert.True(EngineHost.RunUntil(() => CenteredGate() != null && CenteredGate().name == "03.Brown", 5));
+
+            // Cony: locked, and the chips its table row asks for are shown.
+            DragGates(2);
+            CenteredGate().SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+            MachineUnlockPopup popup = LazyPopupManager.Instance.GetOpenedPopup(SolreVel.PopupName.MachineUnlock).GetComponent<MachineUnlockPopup>();
+            Assert.False(popup.transform.Find("Button (Unlock)").gameObject.activeSelf);
+            Assert.Equal("100", popup.transform.Find("stageCony/NormalPrice/Label (Price)").GetComponent<UILabel>().text);
+            popup.SendMessage("OnClickClose", SendMessageOptions.RequireReceiver);
+            Assert.True(EngineHost.RunUntil(() => LazyPopupManager.Instance.GetOpenedPopup(SolreVel.PopupName.MachineUnlock) == null, 5));
+
+            // Moon: its rule is met, so it can be opened; the server first finds too few chips.
+            DragGates(-1);
+            Assert.Equal("04.Moon", CenteredGate().name);
+            Assert.True(GameObject.Find("U_GamePanel/Grid").transform.Find("04.Moon/Board/Sprite (Lock)").gameObject.activeSelf);
+            CenteredGate().SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+            popup = LazyPopupManager.Instance.GetOpenedPopup(SolreVel.PopupName.MachineUnlock).GetComponent<MachineUnlockPopup>();
+            Assert.True(popup.transform.Find("Button (Unlock)").gameObject.activeSelf);
+            host.Server.SetReply("/api/stage/open", @"{""result"":""-30001""}");
+            popup.SendMessage("OnClickUnlock", SendMessageOptions.RequireReceiver);
+            NoticePopup().SendMessage("PopUpOK", SendMessageOptions.RequireReceiver);
+            Assert.True(EngineHost.RunUntil(() => NoticePopup().transform.Find("MoveSet/U_label_popup_text").GetComponentInChildren<UILabel>().text == "Not enough chips.", 5));
+            Assert.Equal("MOON_STAGE_OPEN", (string)LastRequest(host, "/api/stage/open")["productId"]);
+            Assert.True(popup.gameObject.activeSelf);
+
+            host.Server.SetReply("/api/stage/open", @"{""result"":""0"",""openItem"":{""itemId"":10020,""amount"":1,""itemKey"":77},""itemList"":[{""itemId"":10020,""amount"":1},{""itemId"":10002,""amount"":50}]}");
+            popup.SendMessage("OnClickUnlock", SendMessageOptions.RequireReceiver);
+            NoticePopup().SendMessage("PopUpOK", SendMessageOptions.RequireReceiver);
+            Assert.True(EngineHost.RunUntil(() => MachineManager.Instance.IsUnlockGameGate(SolreVel.GameID.Moon), 5));
+            Assert.Equal(77, UserDataManager.obstacleRewardItemKey);
+            Assert.True(EngineHost.RunUntil(() => LazyPopupManager.Instance.GetOpenedPopup(SolreVel.PopupName.MachineUnlock) == null, 5));
+            Assert.True(MachineManager.Instance.IsLockedGameGate(SolreVel.GameID.Cony));
         }
     }
 }

@@ -469,7 +469,7 @@ public class StageUnlockDataBase : MonoBehaviour
         int arcadeid;
 
         //オープン条件は7通りの為まわす
-        for (int i = (int)StageOpenPopup.OpenCondition.ChainCombo; i <= (int)StageOpenPopup.OpenCondition.Ruby; i++)
+        for (int i = (int)StageOpenPopup.OpenCondition.Level; i <= (int)StageOpenPopup.OpenCondition.Ruby; i++)
         {
             openCondition = (StageOpenPopup.OpenCondition)i;
             unlockTypeKey = openCondition.ToString();
