@@ -102,7 +102,7 @@ public class LobbyTests
                 rows.Add(row.GetComponent<UserInfoDetail>());
             }
         }
-        return rows.OrderByDescending(row => row.transform.localPosition.y).ToList();
+        return rows.OrderBy(row => row.transform.localPosition.x - row.transform.localPosition.y).ToList();
     }
 
     static string Text(Component row, string path)
@@ -252,7 +252,7 @@ public class LobbyTests
             // Coupon, the gacha prize put after it, the comeback reward, the friend's coins, the
             // two admin rewards, and last (out of view) the kind this client does not know.
             List<MessageListItem_Controller> rows = grid.Cast<Transform>().Where(row => row.gameObject.activeSelf)
-                .OrderByDescending(row => row.localPosition.y).Select(row => row.GetComponent<MessageListItem_Controller>()).ToList();
+                .OrderBy(row => row.localPosition.x - row.localPosition.y).Select(row => row.GetComponent<MessageListItem_Controller>()).ToList();
             string[] buttons = { "Button (AcceptCoupon)", "Button (GachaDigital)", "Button (Accept)", "Button (Accept)", "Button (AcceptAdmin)", "Button (AcceptAdmin)" };
             Assert.Equal(buttons, rows.Select(row => buttons.Distinct().Single(button => row.transform.Find(button).gameObject.activeSelf)));
             Assert.Equal(new[] { "ANN" }, rows.Skip(3).Take(1).Select(row => row.transform.Find("Label (Id)").GetComponent<UISysFontLabel2>().Text));
@@ -346,7 +346,8 @@ public class LobbyTests
             host.Server.SetReply("/api/stage/open", @"{""result"":""-30001""}");
             popup.SendMessage("OnClickUnlock", SendMessageOptions.RequireReceiver);
             NoticePopup().SendMessage("PopUpOK", SendMessageOptions.RequireReceiver);
-            Assert.True(EngineHost.RunUntil(() => NoticePopup().transform.Find("MoveSet/U_label_popup_text").GetComponentInChildren<UILabel>().text == "Not enough chips.", 5));
+            Assert.True(EngineHost.RunUntil(() => PopUpManager.GetNoticePopupAnchor().transform.childCount > 0
+                && NoticePopup().transform.Find("MoveSet/U_label_popup_text").GetComponentInChildren<UILabel>().text == "Not enough chips.", 5));
             Assert.Equal("MOON_STAGE_OPEN", (string)LastRequest(host, "/api/stage/open")["productId"]);
             Assert.True(popup.gameObject.activeSelf);
 
@@ -357,6 +358,94 @@ public class LobbyTests
             Assert.Equal(77, UserDataManager.obstacleRewardItemKey);
             Assert.True(EngineHost.RunUntil(() => LazyPopupManager.Instance.GetOpenedPopup(SolreVel.PopupName.MachineUnlock) == null, 5));
             Assert.True(MachineManager.Instance.IsLockedGameGate(SolreVel.GameID.Cony));
+        }
+    }
+
+    [Fact]
+    public void ThemeChosenForAGateIsAppliedOnCloseAndReskinsTheGate()
+    {
+        using (GameHost host = Boot())
+        {
+            host.Server.SetReply("/api/theme/stage/list", @"{""result"":""0"",""themeList"":[
+                {""gameId"":1,""themeId"":1,""startDate"":""2020-01-01T00:00:00""},
+                {""gameId"":1,""themeId"":2,""startDate"":""2020-01-01T00:00:00""},
+                {""gameId"":1,""themeId"":3,""startDate"":""2020-01-01T00:00:00""},
+                {""gameId"":1,""themeId"":4,""startDate"":""" + DateTime.Now.AddDays(2).ToString("s") + @"""}]}");
+            GameLobbyButtonMessageHandler handler = StageSelect();
+            handler.SendMessage("OnClickSocial", SendMessageOptions.RequireReceiver);
+            GameGateSelectController selector = GameObject.Find("GameLobby").GetComponentInChildren<GameGateSelectController>();
+            Assert.True(EngineHost.RunUntil(() => selector != null, 5));
+            selector.SendMessage("OnClickGotoNormalStage", selector.transform.Find("Button (NormalStage)").gameObject, SendMessageOptions.RequireReceiver);
+            Assert.True(EngineHost.RunUntil(() => CenteredGate() != null && CenteredGate().name == "03.Brown", 5));
+            GameObject gate = CenteredGate();
+            Transform sticker = gate.transform.Find("Sticker");
+
+            handler.SendMessage("OnClickCostume", SendMessageOptions.RequireReceiver);
+            ThemeSelectPopup popup = LazyPopupManager.Instance.GetOpenedPopup(SolreVel.PopupName.SelectTheme).GetComponent<ThemeSelectPopup>();
+            Assert.True(EngineHost.RunUntil(() => popup.GetComponentsInChildren<ThemeListItem>().Length > 0, 5));
+            // The theme not started yet is not listed; theme 2 waits for Brown's second stamp card.
+            Transform grid = popup.GetComponentInChildren<ThemeListItem>().transform.parent;
+            Assert.Equal("ListItem01,ListItem02,ListItem03,ListItem99", string.Join(",", grid.Cast<Transform>().Where(item => item.gameObject.activeSelf).Select(item => item.name).OrderBy(name => name)));
+            Assert.True(grid.Find("ListItem02/Locked").gameObject.activeSelf);
+            Assert.True(grid.Find("ListItem01").GetComponent<UICheckbox>().isChecked);
+
+            grid.Find("ListItem03").gameObject.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+            Assert.False(grid.Find("ListItem01").GetComponent<UICheckbox>().isChecked);
+            Assert.Equal("Brown_th03", popup.transform.Find("Sprite (Character)").GetComponent<UISprite>().spriteName);
+            popup.SendMessage("OnClickClose", SendMessageOptions.RequireReceiver);
+            Assert.True(EngineHost.RunUntil(() => LazyPopupManager.Instance.GetOpenedPopup(SolreVel.PopupName.SelectTheme) == null, 5));
+            Newtonsoft.Json.Linq.JObject apply = LastRequest(host, "/api/theme/stage/apply");
+            Assert.Equal("1 3", apply["gameId"] + " " + apply["themeId"]);
+            Assert.Equal(3, ThemeManager.Instance.GetSelectedThemeId(SolreVel.GameID.Brown));
+            // The gate's sticker was made again for the new theme.
+            Assert.True(sticker == null);
+            Assert.NotSame(sticker, gate.transform.Find("Sticker"));
+        }
+    }
+
+    [Fact]
+    public void ProfileMessageAndFrameAreSavedAndShown()
+    {
+        using (GameHost host = Boot(("/v2/getFriendList", Friends)))
+        {
+            // The message typed into the player's own row is saved and shown there.
+            UserInfoDetail mine = RankingRows()[0];
+            // The row's chat field, with the label it types into, as the row's prefab has it.
+            UIInput input = mine.transform.Find("SimplyChat/Input").gameObject.GetComponent<UIInput>();
+            input.label = mine.transform.Find("SimplyChat/Input/Label").GetComponent<UILabel>();
+            mine.transform.Find("SimplyChat").gameObject.GetComponent<GameLobby_ChatSend>();
+            EngineHost.RunFrame();
+            input.selected = true;
+            input.SendMessage("OnInput", "Good luck all\n", SendMessageOptions.RequireReceiver);
+            Assert.True(EngineHost.RunUntil(() => Text(RankingRows()[0], "SimplyChat/Labelsys") == "Good luck all", 5));
+            Assert.Equal("Good luck all", (string)LastRequest(host, "/api/profile/setMessage")["message"]);
+
+            // The player's record opens the frame cabinet: an owned frame is chosen, one not owned
+            // shows when it can be got, and closing saves the choice.
+            host.Server.SetReply("/api/frame/getFriendFrameList", @"{""result"":""0"",""useFrameItemId"":10101,""frameInfos"":[
+                {""frameItemId"":10101,""haveYn"":true},{""frameItemId"":10102,""haveYn"":true,""newFrameFlag"":true},
+                {""frameItemId"":10103,""haveYn"":false,""obtStartDate"":""2026-04-01T00:00:00"",""obtEndDate"":""2026-04-30T00:00:00""}]}");
+            Transform record = GameObject.Find("Panel_Record_popup").transform;
+            record.Find("UserRecord").gameObject.SetActive(false);
+            record.Find("LineCharRecord").gameObject.SetActive(false);
+            RankingRows()[0].SendMessage("OnClickUserRecord", SendMessageOptions.RequireReceiver);
+            Assert.True(EngineHost.RunUntil(() => record.Find("UserRecord").gameObject.activeSelf, 5));
+            record.Find("UserRecord").SendMessage("OnClickFrameCabinet", SendMessageOptions.RequireReceiver);
+            Assert.True(EngineHost.RunUntil(() => LazyPopupManager.Instance.GetOpenedPopup(SolreVel.PopupName.FrameCabinet) != null, 5));
+            FrameCabinetPopup cabinet = LazyPopupManager.Instance.GetOpenedPopup(SolreVel.PopupName.FrameCabinet).GetComponent<FrameCabinetPopup>();
+            FrameCabinetListItem[] shelves = cabinet.GetComponentsInChildren<FrameCabinetListItem>();
+            Assert.Equal(4, shelves.Length);
+            Assert.True(shelves[0].transform.Find("Frame02/Sprite (New)").gameObject.activeSelf);
+            Assert.True(shelves[1].transform.Find("Frame01/Sprite (Coming)").gameObject.activeSelf);
+
+            shelves[0].SendMessage("OnClickSelect03", SendMessageOptions.RequireReceiver);
+            Assert.Equal(10101, GlobalService.Instance.ThumbnailFrame.SelectedFrameId);
+            Assert.Equal("Anniversary frame (2026/4/1 - 2026/4/30)", cabinet.transform.Find("MoveSet/ExceptionPopup/Popup (Locked)/Label (Desc)").GetComponent<UISysFontLabel3>().Text);
+            shelves[0].SendMessage("OnClickSelect02", SendMessageOptions.RequireReceiver);
+            Assert.Equal(10102, GlobalService.Instance.ThumbnailFrame.SelectedFrameId);
+            cabinet.SendMessage("OnClickClose", SendMessageOptions.RequireReceiver);
+            Assert.True(EngineHost.RunUntil(() => LazyPopupManager.Instance.GetOpenedPopup(SolreVel.PopupName.FrameCabinet) == null, 5));
+            Assert.Equal(10102, (int)LastRequest(host, "/api/frame/setUserFrame")["frameItemid"]);
         }
     }
 }

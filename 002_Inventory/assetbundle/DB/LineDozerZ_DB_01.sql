@@ -922,7 +922,7 @@ INSERT INTO TimeLineShare (ID, Type, TemplateId, ThumbnailUrl, Obj_Eng) VALUES
 -- can be got).
 CREATE TABLE FrameInfo (ID INTEGER PRIMARY KEY, ItemID INTEGER NOT NULL, CommentID INTEGER NOT NULL);
 INSERT INTO FrameInfo (ID, ItemID, CommentID) VALUES
-(1, 70001, 1121), (2, 70002, 1122), (3, 70003, 1123);
+(1, 10101, 1121), (2, 10102, 1122), (3, 10103, 1123);
 
 -- Lines of the how-to-get-coins popup.
 CREATE TABLE HowToGetCoin (ID INTEGER PRIMARY KEY, Eng TEXT NOT NULL, Jp TEXT, Th TEXT, Ta TEXT);
