@@ -15,19 +15,22 @@ public class LobbyTests
         {""name"":""ME"",""memberNo"":4105000000058123,""dailyMissionCoin"":300,""msg"":""mine""},
         {""name"":""CID"",""memberNo"":9,""level"":1,""dailyMissionCoin"":900,""dormancyType"":1,""userStatus"":{""userStatus"":20},""frameItemId"":10103}]}";
 
-    // Boots to the lobby; replies are set on the server stand-in before the player signs in.
+    // Boots to the lobby; replies are set on the server stand-in before the player signs in
+    // ({server} in a reply is the stand-in's address).
     static GameHost Boot(params (string apiUrl, string json)[] replies)
     {
         // What a new run of the program starts with.
         UserDataManager.noticePopupViewOnce = false;
         GameLobbyButton.sceneSocialMode = false;
         BlockButtonController.UnBlock();
+        AppEnvironment.Instance.PlayerPref = new PlayerPreference();
+        AppEnvironment.Instance.PromotionPref = new PromotionPreference();
         GameHost host = new GameHost();
         host.StartGame();
         Assert.True(host.RunUntilScene("GameLogo", 60));
         foreach ((string apiUrl, string json) in replies)
         {
-            host.Server.SetReply(apiUrl, json);
+            host.Server.SetReply(apiUrl, json.Replace("{server}", host.ServerUrl));
         }
         host.SignIn("123");
         Assert.True(host.RunUntilScene("GameLobby", 60));
@@ -446,6 +449,45 @@ public class LobbyTests
             cabinet.SendMessage("OnClickClose", SendMessageOptions.RequireReceiver);
             Assert.True(EngineHost.RunUntil(() => LazyPopupManager.Instance.GetOpenedPopup(SolreVel.PopupName.FrameCabinet) == null, 5));
             Assert.Equal(10102, (int)LastRequest(host, "/api/frame/setUserFrame")["frameItemid"]);
+        }
+    }
+
+    [Fact]
+    public void LobbyStartShowsItsPopupsOneAfterAnother()
+    {
+        // A new player of level 5 (Moon's rule met) with a notice (any file the server stand-in
+        // serves stands for its picture), a weekly reward, a friend's wake-up reward and a
+        // comeback reward waiting.
+        using (GameHost host = Boot(
+            ("/login", @"{""result"":""0"",""userCooltimeItemList"":[],""newInviteComeBackReward"":true,""dormancyStatus"":3}"),
+            ("/api/user/getUserRecord", @"{""result"":""0"",""level"":5,""prizeList"":[],""accumulateCoinCountList"":[],""stageItem"":[]}"),
+            ("/api/promotion/list", @"{""result"":""0"",""promotionList"":[
+                {""promotionId"":501,""promotionType"":""ETC"",""deviceType"":""IPHONE"",""content"":{""EN"":{""title"":""Not here"",""content"":""-"",""useYn"":true}}},
+                {""promotionId"":502,""promotionType"":""ETC"",""deviceType"":""ALL"",""exposureType"":""ONE_TIME"",""endDateString"":""2099-01-01 00:00:00"",
+                    ""content"":{""EN"":{""title"":""Sale"",""content"":""Today only"",""useYn"":true,""imageUrl"":""{server}/assetbundle/PatchList.json""}}}]}")))
+        {
+            List<string> opened = new List<string>();
+            LazyPopupManager.Instance.RegisterOpenEvent(opened.Add);
+            // The nickname note, once per player, and the first of the chain, the notice for
+            // this device.
+            Assert.Equal("Set a nickname first.", NoticePopup().transform.Find("MoveSet/U_label_popup_text").GetComponentInChildren<UILabel>().text);
+            Assert.True(AppEnvironment.Instance.PlayerPref.FirstEnterFriendList);
+            Assert.True(LazyPopupManager.Instance.IsOpened(SolreVel.PopupName.PromotionPopup));
+            Assert.False(LazyPopupManager.Instance.IsOpened(SolreVel.PopupName.StageOpen));
+
+            // Each popup's close opens the next: the stage now open, the weekly reward, the
+            // wake-up reward and the comeback reward.
+            LazyPopupManager.Instance.GetOpenedPopup(SolreVel.PopupName.PromotionPopup).SendMessage("OnClickClose", SendMessageOptions.RequireReceiver);
+            Assert.True(EngineHost.RunUntil(() => LazyPopupManager.Instance.IsOpened(SolreVel.PopupName.StageOpen), 5));
+            Assert.Contains(AppEnvironment.Instance.PromotionPref.List, view => view.promotionId == 502);
+            LazyPopupManager.Instance.GetOpenedPopup(SolreVel.PopupName.StageOpen).SendMessage("BtnLaterPressed", SendMessageOptions.RequireReceiver);
+            Assert.True(EngineHost.RunUntil(() => LazyPopupManager.Instance.IsOpened(SolreVel.PopupName.WeeklyRewardPopup), 5));
+            LazyPopupManager.Instance.Close(SolreVel.PopupName.WeeklyRewardPopup);
+            Assert.True(EngineHost.RunUntil(() => LazyPopupManager.Instance.IsOpened(SolreVel.PopupName.Wakeup2ndRewardPopup), 5));
+            LazyPopupManager.Instance.Close(SolreVel.PopupName.Wakeup2ndRewardPopup);
+            Assert.True(EngineHost.RunUntil(() => LazyPopupManager.Instance.IsOpened(SolreVel.PopupName.ComebackRewardPopup), 5));
+            Assert.Equal(new[] { "StageOpen", "WeeklyRewardPopup", "Wakeup2ndRewardPopup", "ComebackRewardPopup" }, opened);
+            Assert.Contains(StageOpenPopup.CharacterOpenType.ConyOpen, AppEnvironment.Instance.AlreadyShowPopupFlag.CharacterOpenPopup);
         }
     }
 }
