@@ -123,8 +123,7 @@ public class LobbyTests
     [Fact]
     public void FriendRankingPutsThePlayerFirstAndSortsFriendsByCoinsThenStatus()
     {
-        // Tuesday 03:20, before the 06:00 reset: the week ends next Monday at 06:00.
-        using (GameHost host = Boot(("/v2/getFriendList", Friends), ("/login", @"{""result"":""0"",""userCooltimeItemList"":[],""serverTime"":""2026-12-15T03:20:00""}")))
+        using (GameHost host = Boot(("/v2/getFriendList", Friends)))
         {
             List<UserInfoDetail> rows = RankingRows();
             Assert.Equal(new[] { "ME", "CID", "BOB", "ANN" }, rows.Take(4).Select(row => Text(row, "UserId/Label (Id)")));
@@ -135,9 +134,23 @@ public class LobbyTests
             Assert.True(rows[2].transform.Find("Button (WakeUp)").gameObject.activeSelf);
             Assert.Equal(new[] { 1, 2, 3, 4 }, UserDataManager.MyFriendList.OrderBy(friend => friend.rank).Select(friend => friend.rank));
 
+        }
+    }
+
+    // The week's ranking ends on Monday at the 06:00 reset; before the reset hour a day has not
+    // rolled over yet.
+    [Theory]
+    [InlineData("2026-12-14T05:30:00", "0D,0H,29M. LEFT")]
+    [InlineData("2026-12-14T06:10:00", "6D,23H,49M. LEFT")]
+    [InlineData("2026-12-13T23:00:00", "0D,6H,59M. LEFT")]
+    [InlineData("2026-12-15T03:20:00", "6D,2H,39M. LEFT")]
+    public void WeeklyRankingCountsDownToMondaysReset(string serverTime, string shown)
+    {
+        using (GameHost host = Boot(("/login", @"{""result"":""0"",""userCooltimeItemList"":[],""serverTime"":""" + serverTime + @"""}")))
+        {
             GameLobbyRankingMain header = InLobby<GameLobbyRankingMain>("Scripts/RankingScripts/GameLobbyRankingMain");
             Assert.True(EngineHost.RunUntil(() => header.weeklyRankingLabel.Text != "", 5));
-            Assert.Equal("6D,2H,39M. LEFT", header.weeklyRankingLabel.Text);
+            Assert.Equal(shown, header.weeklyRankingLabel.Text);
         }
     }
 
