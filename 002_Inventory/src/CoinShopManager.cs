@@ -156,10 +156,11 @@ public class CoinShopManager : MonoBehaviour
         {
             eventObject = GameUtility.FindRecursively(listItemObj.transform, eventObjectName[0], false);
             eventObject.SetActive(true);
-            // Only the shown price label changes here, after SetItem ran with the earlier
-            // salePrice value.
+            // SetItem ran with the earlier salePrice value, so the row's buy button is given this
+            // row's sale price again.
             salePrice = GlobalService.Instance.SaleBonusMgr.GetCoinSalePrice(i);
             labelPrice.text = GlobalService.Instance.SaleBonusMgr.GetCoinSalePrice(i).ToString();
+            listItemObj.GetComponent<GameMoneyBuyManager>().SetItem(i, productId, price, coinNum, priceType, salePrice);
         }
     }
 

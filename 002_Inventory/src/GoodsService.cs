@@ -112,23 +112,22 @@ public class GoodsService
     }
 
     /// <summary>
-    /// The whole combined ruby balance, minus the amount and floored at 0, is written into
-    /// whichever kind is larger, with ties going to free. The other kind is left unchanged. For
-    /// example, paid 5 and free 3 minus 4 gives paid 4 and free 3.
+    /// The amount is taken from whichever kind is larger, with ties going to free, floored at 0.
+    /// The other kind is left unchanged. For example, paid 5 and free 3 minus 4 gives paid 1 and
+    /// free 3.
     /// </summary>
     public void SubtractRuby(int amount)
     {
-        int allRuby = GetAllRuby();
         int paidRuby = GlobalService.Instance.Goods.GetItemAmount(PaidRubyId);
         int freeRuby = GlobalService.Instance.Goods.GetItemAmount(FreeRubyId);
 
         if (paidRuby > freeRuby)
         {
-            SetPaidRuby(Mathf.Max(allRuby - amount, 0));
+            SetPaidRuby(Mathf.Max(paidRuby - amount, 0));
         }
         else
         {
-            SetFreeRuby(Mathf.Max(allRuby - amount, 0));
+            SetFreeRuby(Mathf.Max(freeRuby - amount, 0));
         }
     }
     #endregion

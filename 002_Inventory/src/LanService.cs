@@ -50,18 +50,14 @@ public class LanService
         EltaTecController.Instance.showBoardWithTermsId("terms", "LGAPP_privacy", string.Empty);
     }
 
-    /// <summary>
-    /// The terms ids here and in ShowSikin are crossed relative to the method names. Callers rely
-    /// on the ids as written.
-    /// </summary>
     public void ShowEbizRule()
     {
-        EltaTecController.Instance.showBoardWithTermsId("terms", "LGDOZER_sikin", string.Empty);
+        EltaTecController.Instance.showBoardWithTermsId("terms", "LGAPP_ebiz_rules", string.Empty);
     }
 
     public void ShowSikin()
     {
-        EltaTecController.Instance.showBoardWithTermsId("terms", "LGAPP_ebiz_rules", string.Empty);
+        EltaTecController.Instance.showBoardWithTermsId("terms", "LGDOZER_sikin", string.Empty);
     }
 
     /// <summary>

@@ -175,9 +175,8 @@ public class PromotionPopup : MonoBehaviour {
     }
 
     /// <summary>
-    /// Returns true (no reward) for a null or empty list, and also as soon as it meets an item with
-    /// useYn off, even if later items carry amounts. It returns false only at the first used item
-    /// with a nonzero amount.
+    /// Returns true (no reward) for a null or empty list; items with useYn off are skipped. It
+    /// returns false only at the first used item with a nonzero amount.
     /// </summary>
     private bool CheckEmptyReward(List<RewardItem> rewardList) {
         if (rewardList == null || rewardList.Count <= 0) {
@@ -186,7 +185,7 @@ public class PromotionPopup : MonoBehaviour {
 
         foreach (RewardItem reward in rewardList) {
             if (!reward.useYn) {
-                return true;
+                continue;
             }
 
             if (reward.amount != 0) {
