@@ -36,8 +36,10 @@ public class ShopTests
         CultureInfo.CurrentUICulture = new CultureInfo(culture);
         try
         {
-            // The game's own wipe: what an earlier test left in the game's singletons goes.
+            // The game's own wipe, and the gacha switch as a new process has it: what an earlier test
+            // left in the game's singletons goes.
             AppEnvironment.Instance.DeleteUserData();
+            GotchaManager.isGachaOn = true;
             host.StartGame();
             Assert.True(host.RunUntilScene("GameLogo", 5f));
             replies(host.Server);
