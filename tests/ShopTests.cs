@@ -40,6 +40,7 @@ public class ShopTests
             // left in the game's singletons goes.
             AppEnvironment.Instance.DeleteUserData();
             GotchaManager.isGachaOn = true;
+            BlockButtonController.UnBlock();
             host.StartGame();
             Assert.True(host.RunUntilScene("GameLogo", 5f));
             replies(host.Server);
@@ -69,6 +70,35 @@ public class ShopTests
     static GameObject Opened(SolreVel.PopupName popup)
     {
         return LazyPopupManager.Instance.IsOpened(popup) ? LazyPopupManager.Instance.GetOpenedPopup(popup) : null;
+    }
+
+    // The newest message popup, where the popup manager puts them, its text and its OK button.
+    static GameObject NewestPopup()
+    {
+        Transform root = PopUpManager.GetNoticePopupAnchor().GetComponentInChildren<UIAnchor>().transform;
+        return root.childCount == 0 ? null : root.GetChild(root.childCount - 1).gameObject;
+    }
+
+    static string PopupText()
+    {
+        GameObject popup = NewestPopup();
+        return popup == null ? null : GameUtility.FindRecursively<UILabel>(popup, "MoveSet/U_label_popup_text").text;
+    }
+
+    static void PressPopupOk()
+    {
+        NewestPopup().SendMessage("PopUpOK", SendMessageOptions.RequireReceiver);
+    }
+
+    static void PressPopupExit()
+    {
+        NewestPopup().SendMessage("PopUpExit", SendMessageOptions.RequireReceiver);
+        EngineHost.RunFrame();
+    }
+
+    static string Text(MessageStr.LocalizationId id)
+    {
+        return MessageStr.GetLocalizationText(id);
     }
 
     static void Click(GameObject button)
@@ -186,6 +216,86 @@ public class ShopTests
             Assert.Equal(runsSent, Sent(host, "/api/gacha/run"));
             Assert.Null(Opened(SolreVel.PopupName.GotchaCapsuleCollect));
             Assert.Equal(runsSent == 0 ? 7 : 0, GotchaManager.Instance.GetSelectedGotchaMachine().CheckRemainReward());
+        }
+    }
+
+    // The shop's prefab, from its asset bundle: the tab controller and the coin shop with its row.
+    static void ShopPrefab()
+    {
+        GameObject shop = AssetBundlePatchManager.Instance.Load<GameObject>("Popup04", "Popup (ItemShop)");
+        shop.SetActive(false);
+        typeof(ItemShop_Button).GetField("onlyJapanObject", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+            .SetValue(shop.AddComponent<ItemShop_Button>(), GameUtility.FindRecursively(shop, "OnlyJapan"));
+        shop.AddComponent<CoinShopManager>().goListItem = GameUtility.FindRecursively(shop, "Panel (CoinShop)/ListItem");
+    }
+
+    // A coin shop row. The shop looks for an existing row by name first, which the engine stand-in
+    // answers with a blank one, so its buy button is pointed at the row as the row's prefab does.
+    static GameObject CoinRow(int index)
+    {
+        GameObject row = GameUtility.FindRecursively(Opened(SolreVel.PopupName.ItemShop), "Panel (CoinShop)/Grid/ListItem_" + index);
+        GameUtility.FindRecursively<UIButtonMessage>(row, "U_btn_buy").target = row;
+        return row;
+    }
+
+    [Fact]
+    public void CoinShopShowsTheTablePricesAndBuysWithChips()
+    {
+        using (GameHost host = BootToLobby("en-US", server => server.SetReply("/api/login/newInitialData",
+            @"{""result"":""0"",""itemList"":[{""itemId"":10002,""amount"":25},{""itemId"":10003,""amount"":40}]}")))
+        {
+            ShopPrefab();
+            host.Server.SetReply("/getItemList", @"{""result"":""0"",""itemList"":[{""itemId"":10002,""amount"":25},{""itemId"":10003,""amount"":40}]}");
+            GlobalBtnManager.Instance.ClickBtnCoinShop();
+            Assert.True(EngineHost.RunUntil(() => Opened(SolreVel.PopupName.ItemShop) != null, 5f));
+            Assert.Equal(new[] { "10", "30", "5", "10" }, Enumerable.Range(0, 4).Select(row => GameUtility.FindRecursively<UILabel>(CoinRow(row), "labelPrice").text));
+            Assert.Equal(new[] { "100", "330", "600", "1300" }, Enumerable.Range(0, 4).Select(row => GameUtility.FindRecursively<UILabel>(CoinRow(row), "label_CoinNum").text));
+            Assert.True(GameUtility.FindRecursively(CoinRow(2), "BgRuby").activeSelf);
+
+            // Rubies short: told so, nothing sent.
+            Click(GameUtility.FindRecursively(CoinRow(2), "U_btn_buy"));
+            Assert.Equal(Text(MessageStr.LocalizationId.RubyNeedMore), PopupText());
+            PressPopupExit();
+            Assert.Equal(0, Sent(host, "/purchaseByRuby"));
+
+            host.Server.SetReply("/api/item/purchaseByGameMoney", @"{""result"":""0"",""itemList"":[{""itemId"":10002,""amount"":15},{""itemId"":10003,""amount"":140}]}");
+            Click(GameUtility.FindRecursively(CoinRow(0), "U_btn_buy"));
+            PressPopupOk();
+            Assert.True(EngineHost.RunUntil(() => PopupText() == Text(MessageStr.LocalizationId.CoinBuySuccess), 5f));
+            Assert.Equal("coin_100", (string)host.Server.Requests.Single(request => request.ApiUrl == "/api/item/purchaseByGameMoney").Json["productList"][0]["productId"]);
+            Assert.Equal(15, GlobalService.Instance.Goods.GetChipAmount());
+            Assert.Equal(140, GlobalService.Instance.Goods.GetCoinAmount());
+        }
+    }
+
+    const string ShopEvents = @"{""result"":""0"",""eventInfo"":[
+        {""gameId"":100,""eventType"":""COIN_SALE"",""markId"":""NONE"",""startDate"":""2000-01-01T00:00:00"",""endDate"":""2100-01-01T00:00:00""},
+        {""gameId"":100,""eventType"":""COIN"",""markId"":""NONE"",""startDate"":""2000-01-01T00:00:00"",""endDate"":""2100-01-01T00:00:00""}]}";
+
+    // A bonus row shows the coins with the bonus; a sale row shows its sale price and checks the
+    // balance against it, not against the price of an earlier row.
+    [Fact]
+    public void CoinShopSaleAndBonusComeFromTheEvents()
+    {
+        using (GameHost host = BootToLobby("en-US", server =>
+        {
+            server.SetReply("/api/login/newInitialData", @"{""result"":""0"",""itemList"":[{""itemId"":10002,""amount"":15}]}");
+            server.SetReply("/api/event/list", ShopEvents);
+            server.SetReply("/api/event/coinSaleInfo", @"{""result"":""0"",""productList"":[{""productId"":""coin_300"",""price"":20}]}");
+            server.SetReply("/api/event/coinPromotionInfo", @"{""result"":""0"",""coinPromotionInfo"":[{""productId"":""coin_1000"",""itemId"":10003,""amount"":200}]}");
+        }))
+        {
+            ShopPrefab();
+            host.Server.SetReply("/getItemList", @"{""result"":""0"",""itemList"":[{""itemId"":10002,""amount"":15}]}");
+            GlobalBtnManager.Instance.ClickBtnCoinShop();
+            Assert.True(EngineHost.RunUntil(() => Opened(SolreVel.PopupName.ItemShop) != null, 5f));
+            Assert.Equal("1500", GameUtility.FindRecursively<UILabel>(CoinRow(3), "BalloonBonus/SameType/Label (BonusAmount)").text);
+            Assert.Equal("+20%", GameUtility.FindRecursively<UILabel>(CoinRow(3), "BalloonBonus/SameType/Label (BonusPercentage)").text);
+            Assert.Equal("10", GameUtility.FindRecursively<UILabel>(CoinRow(0), "labelPrice").text);
+            Assert.Equal("20", GameUtility.FindRecursively<UILabel>(CoinRow(1), "labelPrice").text);
+            Click(GameUtility.FindRecursively(CoinRow(1), "U_btn_buy"));
+            Assert.Equal(Text(MessageStr.LocalizationId.ChipNeedMore), PopupText());
+            Assert.Equal(0, Sent(host, "/api/item/purchaseByGameMoney"));
         }
     }
 }
