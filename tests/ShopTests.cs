@@ -90,6 +90,14 @@ public class ShopTests
         NewestPopup().SendMessage("PopUpOK", SendMessageOptions.RequireReceiver);
     }
 
+    // Whether the network error popup with the message of that kind is up.
+    static bool ErrorPopupShown(ServerStatus.Domain domain)
+    {
+        Transform anchor = PopUpManager.GetNoticePopupAnchor().transform;
+        return anchor.childCount > 0 && GameUtility.FindRecursively<UISysFontLabel3>(anchor.GetChild(anchor.childCount - 1), "Label (Desc)").Text
+            == EmbeddedMessage.Instance.GetNetworkErrorMessage(domain);
+    }
+
     static void PressPopupExit()
     {
         NewestPopup().SendMessage("PopUpExit", SendMessageOptions.RequireReceiver);
@@ -99,6 +107,34 @@ public class ShopTests
     static string Text(MessageStr.LocalizationId id)
     {
         return MessageStr.GetLocalizationText(id);
+    }
+
+    // What the phone's Java side did last for the plug-in: the call of a method, and its reply
+    // (handler number, then result code) sent back to the plug-in's object.
+    static JavaCall LastJavaCall(string method)
+    {
+        return AndroidJavaObject.Calls.Last(call => call.Method == method);
+    }
+
+    static void JavaReplies(string method, string reply, string code)
+    {
+        string plugin = (string)LastJavaCall("hsp_core_createInstance").Args[3];
+        JavaCall call = LastJavaCall(method);
+        EngineHost.UnitySendMessage(plugin, reply, call.Args[call.Args.Length - 1] + "|" + code);
+    }
+
+    // Runs the action as on an Android phone.
+    static void OnPhone(Action action)
+    {
+        EngineHost.Platform = RuntimePlatform.Android;
+        try
+        {
+            action();
+        }
+        finally
+        {
+            EngineHost.Platform = RuntimePlatform.WindowsEditor;
+        }
     }
 
     static void Click(GameObject button)
@@ -219,7 +255,8 @@ public class ShopTests
         }
     }
 
-    // The shop's prefab, from its asset bundle: the tab controller and the coin shop with its row.
+    // The shop's prefab, from its asset bundle: the tab controller, the coin shop and the ruby shop
+    // with their rows.
     static void ShopPrefab()
     {
         GameObject shop = AssetBundlePatchManager.Instance.Load<GameObject>("Popup04", "Popup (ItemShop)");
@@ -227,6 +264,10 @@ public class ShopTests
         typeof(ItemShop_Button).GetField("onlyJapanObject", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
             .SetValue(shop.AddComponent<ItemShop_Button>(), GameUtility.FindRecursively(shop, "OnlyJapan"));
         shop.AddComponent<CoinShopManager>().goListItem = GameUtility.FindRecursively(shop, "Panel (CoinShop)/ListItem");
+        GameObject rubyRow = GameUtility.FindRecursively(shop, "Panel (RubyShop)/ListItem");
+        rubyRow.AddComponent<RubyBuyManager>();
+        GameUtility.FindRecursively<UIButtonMessage>(rubyRow, "U_btn_buy").target = rubyRow;
+        shop.AddComponent<RubyShop_Manager>().goListItem = rubyRow;
     }
 
     // A coin shop row. The shop looks for an existing row by name first, which the engine stand-in
@@ -296,6 +337,115 @@ public class ShopTests
             Click(GameUtility.FindRecursively(CoinRow(1), "U_btn_buy"));
             Assert.Equal(Text(MessageStr.LocalizationId.ChipNeedMore), PopupText());
             Assert.Equal(0, Sent(host, "/api/item/purchaseByGameMoney"));
+        }
+    }
+
+    [Fact]
+    public void RubyShopPurchaseGoesToTheStoreAndGrantsNothingUnpaid()
+    {
+        using (GameHost host = BootToLobby("en-US", server => server.SetReply("/api/login/newInitialData",
+            @"{""result"":""0"",""itemList"":[{""itemId"":10000,""amount"":2}]}")))
+        {
+            ShopPrefab();
+            host.Server.SetReply("/getItemList", @"{""result"":""0"",""itemList"":[{""itemId"":10000,""amount"":2}]}");
+            GlobalBtnManager.Instance.ClickBtnRubyShop();
+            Assert.True(EngineHost.RunUntil(() => Opened(SolreVel.PopupName.ItemShop) != null, 5f));
+            GameObject grid = GameUtility.FindRecursively(Opened(SolreVel.PopupName.ItemShop), "Panel (RubyShop)/Grid");
+            Assert.Equal(new[] { "1", "3", "6", "13", "35" }, Enumerable.Range(0, 5).Select(row => GameUtility.FindRecursively<UILabel>(grid.transform.GetChild(row), "label_RubyNum").text));
+
+            // The Java side's results: 0 is a success, anything else a failure.
+            EngineHost.SetJavaAnswer("hsp_result_isSuccess", args => (int)args[0] == 0);
+            OnPhone(() =>
+            {
+                // The store answers unpaid: nothing reaches the server.
+                Click(GameUtility.FindRecursively(grid.transform.GetChild(1).gameObject, "U_btn_buy"));
+                PressPopupOk();
+                Assert.Equal("ruby_03", LastJavaCall("hsp_payment_purchase").Args[0]);
+                JavaReplies("hsp_payment_purchase", "hsp_payment_purchase_onPurchase", "8");
+                EngineHost.RunFrame();
+                Assert.Equal(0, Sent(host, "/paidRubyUpdate"));
+
+                // Told paid by the test itself, the server stand-in still refuses the ruby update.
+                Click(GameUtility.FindRecursively(grid.transform.GetChild(1).gameObject, "U_btn_buy"));
+                PressPopupOk();
+                JavaReplies("hsp_payment_purchase", "hsp_payment_purchase_onPurchase", "0");
+                Assert.True(EngineHost.RunUntil(() => Sent(host, "/paidRubyUpdate") == 1, 5f));
+            });
+            Assert.Equal("ruby_03", (string)host.Server.Requests.Single(request => request.ApiUrl == "/paidRubyUpdate").Json["productNo"]);
+            Assert.False(EngineHost.RunUntil(() => Sent(host, "/getItemList") > 1, 1f));
+            Assert.Equal(2, GlobalService.Instance.Goods.GetAllRuby());
+        }
+    }
+
+    // Opens a coupon from the message box as its list item does; the coupon popup's prefab carries
+    // the script of the coupon's kind.
+    static GameObject OpenCoupon<T>(string prefab, int itemId) where T : NoBillingCouponPopup
+    {
+        GameObject popup = AssetBundlePatchManager.Instance.Load<GameObject>("Popup02", prefab);
+        popup.SetActive(false);
+        popup.AddComponent<T>();
+        LazyPopupManager.Instance.Open(SolreVel.PopupName.Message);
+        UserCoupon coupon = new UserCoupon { couponId = 77, itemId = itemId, endDate = AppEnvironment.Instance.GetNowTime().AddDays(2).AddHours(5) };
+        new GameObject("ListItem (Message)").AddComponent<MessageListItem_Model>().OpenNoBillingCouponPopup(new MessageData { messageType = "COUPON", userObject = coupon });
+        return popup;
+    }
+
+    [Fact]
+    public void StorePricedCouponStaysUnpaid()
+    {
+        using (GameHost host = BootToLobby("en-US", server => server.SetReply("/api/login/newInitialData",
+            @"{""result"":""0"",""itemList"":[{""itemId"":10000,""amount"":40}]}")))
+        {
+            OpenCoupon<NoBillingCouponType01Popup>("Popup (NoBillingCouponType1)", (int)CouponType.Type1);
+            GameObject popup = Opened(SolreVel.PopupName.NoBillingCouponType1Popup);
+            Assert.Equal("x30", GameUtility.FindRecursively<UILabel>(popup, "Premium Coupon/Label (RubyAmount)", false).text);
+            Assert.Equal("x10", GameUtility.FindRecursively<UILabel>(popup, "Normal Coupon/Label (RubyAmount)", false).text);
+
+            // On the phone the store answers unpaid: the coupon is not used.
+            EngineHost.SetJavaAnswer("hsp_result_isSuccess", args => (int)args[0] == 0);
+            OnPhone(() =>
+            {
+                popup.SendMessage("OnClickNormalBuy", SendMessageOptions.RequireReceiver);
+                PressPopupOk();
+                Assert.Equal("coupon_1_normal", LastJavaCall("hsp_payment_purchase").Args[0]);
+                JavaReplies("hsp_payment_purchase", "hsp_payment_purchase_onPurchase", "8");
+            });
+            EngineHost.RunFrame();
+            Assert.Equal(0, Sent(host, "/api/coupon/useUserCoupon"));
+
+            // Off the phone there is no store: the server stand-in refuses the paid coupon.
+            popup.SendMessage("OnClickPremiumBuy", SendMessageOptions.RequireReceiver);
+            PressPopupOk();
+            Assert.True(EngineHost.RunUntil(() => ErrorPopupShown(ServerStatus.Domain.NetworkProcessFailError), 5f));
+            Assert.True((bool)host.Server.Requests.Single(request => request.ApiUrl == "/api/coupon/useUserCoupon").Json["premiumYn"]);
+            Assert.NotNull(Opened(SolreVel.PopupName.NoBillingCouponType1Popup));
+            Assert.Equal(40, GlobalService.Instance.Goods.GetAllRuby());
+        }
+    }
+
+    [Fact]
+    public void RubyPricedCouponChecksTheRubiesAndTakesTheServersCounts()
+    {
+        using (GameHost host = BootToLobby("en-US", server => server.SetReply("/api/login/newInitialData",
+            @"{""result"":""0"",""itemList"":[{""itemId"":10000,""amount"":20}]}")))
+        {
+            host.Server.SetReply("/getItemList", @"{""result"":""0"",""itemList"":[{""itemId"":10000,""amount"":20}]}");
+            GameObject popup = OpenCoupon<NoBillingCouponType03Popup>("Popup (NoBillingCouponType3)", (int)CouponType.Type3);
+            popup = Opened(SolreVel.PopupName.NoBillingCouponType3Popup);
+            Assert.Equal("15", GameUtility.FindRecursively<UILabel>(popup, "Normal Coupon/Label (SalePrice)", false).text);
+            Assert.Equal("nonbilling_bonus_img_item_06", GameUtility.FindRecursively<UISprite>(popup, "MoveSet/Panel/Premium Coupon/Sprite (Items)", false).spriteName);
+
+            // Premium costs 30 rubies: not enough, nothing sent.
+            popup.SendMessage("OnClickPremiumBuy", SendMessageOptions.RequireReceiver);
+            Assert.Equal(Text(MessageStr.LocalizationId.RubyNeedMore), PopupText());
+            PressPopupExit();
+            Assert.Equal(0, Sent(host, "/api/coupon/useUserCoupon"));
+
+            host.Server.AllowPaidPurchases = true;
+            host.Server.SetReply("/api/coupon/useUserCoupon", @"{""result"":""0"",""freeRubyCnt"":5,""paidRubyCnt"":0,""userCouponList"":[]}");
+            popup.SendMessage("OnClickNormalBuy", SendMessageOptions.RequireReceiver);
+            Assert.True(EngineHost.RunUntil(() => GlobalService.Instance.Goods.GetAllRuby() == 5, 5f));
+            Assert.Equal("coupon_3_normal", (string)host.Server.Requests.Single(request => request.ApiUrl == "/api/coupon/useUserCoupon").Json["productId"]);
         }
     }
 }
