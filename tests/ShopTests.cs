@@ -23,6 +23,8 @@ public class ShopTests
     const string RewardParts = @"{""result"":""0"",""gachaMachineRewardPartStatus"":[{""machineId"":1,""gachaRewardPartStatus"":[
         {""rewardId"":1,""rewardPartList"":[10101]},{""rewardId"":2,""rewardPartList"":[]}]}]}";
 
+    static string serverUrl;
+
     // Boots a fresh install to the lobby on a phone of the given language; replies are set once the
     // server is up.
     static GameHost BootToLobby(string culture, Action<GameServer.GameServer> replies, Action prefabs = null)
@@ -43,6 +45,7 @@ public class ShopTests
             BlockButtonController.UnBlock();
             host.StartGame();
             Assert.True(host.RunUntilScene("GameLogo", 5f));
+            serverUrl = host.ServerUrl;
             replies(host.Server);
             host.SignIn("123");
             Assert.True(host.RunUntilScene("GameLobby", 30f));
@@ -446,6 +449,62 @@ public class ShopTests
             popup.SendMessage("OnClickNormalBuy", SendMessageOptions.RequireReceiver);
             Assert.True(EngineHost.RunUntil(() => GlobalService.Instance.Goods.GetAllRuby() == 5, 5f));
             Assert.Equal("coupon_3_normal", (string)host.Server.Requests.Single(request => request.ApiUrl == "/api/coupon/useUserCoupon").Json["productId"]);
+        }
+    }
+
+    // The board plug-in is set up at sign-in with the app, the member and the phase; the shop's
+    // terms buttons open the terms board with their own ids.
+    [Fact]
+    public void TermsBoardsGoToTheBoardPluginWithTheirIds()
+    {
+        using (GameHost host = BootToLobby("en-US", server => { }))
+        {
+            Assert.Equal(new object[] { "LGDOZER", GlobalService.Instance.Player.MemberNo.ToString(), "BETA" }, LastJavaCall("init_native").Args);
+            ShopPrefab();
+            GlobalBtnManager.Instance.ClickBtnItemShop();
+            Assert.True(EngineHost.RunUntil(() => Opened(SolreVel.PopupName.ItemShop) != null, 5f));
+            Opened(SolreVel.PopupName.ItemShop).SendMessage("OnClickEbizRules", SendMessageOptions.RequireReceiver);
+            Assert.Equal(new object[] { "terms", "LGAPP_ebiz_rules", "" }, LastJavaCall("showBoardWithTermsId_native").Args);
+            Opened(SolreVel.PopupName.ItemShop).SendMessage("OnClickSikin", SendMessageOptions.RequireReceiver);
+            Assert.Equal(new object[] { "terms", "LGDOZER_sikin", "" }, LastJavaCall("showBoardWithTermsId_native").Args);
+        }
+    }
+
+    static string PromotionJson(long id, string type, string device, string exposure, string language, string rewards = "[]")
+    {
+        return @"{""promotionId"":" + id + @",""promotionType"":""" + type + @""",""deviceType"":""" + device + @""",""exposureType"":""" + exposure
+            + @""",""skipDay"":3,""endDateString"":""2100-01-01 00:00:00"",""rewardList"":" + rewards
+            + @",""content"":{""" + language + @""":{""title"":""Notice " + id + @""",""content"":""Text"",""useYn"":true,""imageUrl"":""" + serverUrl + @"/assetbundle/PatchList.json""}}}";
+    }
+
+    // Only notices for this phone's language and device that were not put away show, one after
+    // the other; one with a reward is accepted on close.
+    [Fact]
+    public void PromotionNoticesShowByLanguageDeviceAndSkipDays()
+    {
+        Func<string> promotions = () => string.Join(",",
+            PromotionJson(11, "ETC", "ANDROID", "TODAY_MYSELF", "EN"),
+            PromotionJson(12, "ETC", "IPHONE", "TODAY_MYSELF", "EN"),
+            PromotionJson(13, "ETC", "ALL", "TODAY_MYSELF", "JA"),
+            PromotionJson(14, "CROSS_GAME_PROMOTION", "ALL", "ONE_TIME", "EN"),
+            PromotionJson(15, "ETC", "ALL", "ONE_TIME", "EN", @"[{""useYn"":false,""amount"":0},{""useYn"":true,""itemId"":10003,""amount"":50}]"),
+            PromotionJson(16, "SCROLL_NOTICE", "ALL", "ONE_TIME", "EN"));
+        using (GameHost host = BootToLobby("en-US", server => server.SetReply("/api/promotion/list", @"{""result"":""0"",""promotionList"":[" + promotions() + "]}")))
+        {
+            Assert.True(EngineHost.RunUntil(() => Opened(SolreVel.PopupName.PromotionPopup) != null, 5f));
+            GameObject popup = Opened(SolreVel.PopupName.PromotionPopup);
+            Assert.True(EngineHost.RunUntil(() => GameUtility.FindRecursively<UISysFontLabel3>(popup, "Label (SkipDay)").Text == string.Format(Text(MessageStr.LocalizationId.SkipNotice), 3), 5f));
+
+            // Put away for its skip days, then the one-time notice with a reward.
+            GameUtility.FindRecursively<UICheckbox>(popup, "Checkbox (SkipDay)").isChecked = true;
+            popup.SendMessage("OnClickClose", SendMessageOptions.RequireReceiver);
+            Assert.False(GameUtility.FindRecursively(popup, "Checkbox (SkipDay)").activeSelf);
+            Assert.Equal(0, Sent(host, "/api/promotion/accept"));
+            popup.SendMessage("OnClickClose", SendMessageOptions.RequireReceiver);
+            Assert.True(EngineHost.RunUntil(() => Opened(SolreVel.PopupName.PromotionPopup) == null, 5f));
+            Assert.Equal(15, (long)host.Server.Requests.Single(request => request.ApiUrl == "/api/promotion/accept").Json["promotionId"]);
+            Assert.Equal(new long[] { 11, 15 }, AppEnvironment.Instance.PromotionPref.List.Select(view => view.promotionId));
+            Assert.True(AppEnvironment.Instance.PromotionPref.List[1].oneTimeView);
         }
     }
 }
