@@ -38,10 +38,11 @@ public class ShopTests
         CultureInfo.CurrentUICulture = new CultureInfo(culture);
         try
         {
-            // The game's own wipe, and the gacha switch as a new process has it: what an earlier test
+            // The game's own wipe, and the switches as a new process has them: what an earlier test
             // left in the game's singletons goes.
             AppEnvironment.Instance.DeleteUserData();
             GotchaManager.isGachaOn = true;
+            UserDataManager.noticePopupViewOnce = false;
             BlockButtonController.UnBlock();
             host.StartGame();
             Assert.True(host.RunUntilScene("GameLogo", 5f));
