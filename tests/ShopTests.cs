@@ -508,4 +508,77 @@ public class ShopTests
             Assert.True(AppEnvironment.Instance.PromotionPref.List[1].oneTimeView);
         }
     }
+
+    const string WeeklyReward = @"{""result"":""0"",""dailyMissionInfo"":{""daySeq"":1,""goalPoint"":10,""characterType"":""BROWN"",""missionId"":101,""perAmount"":1,""amount"":100},
+        ""weeklyPointRewardInfo"":{""itemId"":10002,""amount"":30,""point"":4000,""weeklyRewardHistoryId"":9}}";
+
+    // The lobby's reward chain: last week's reward is shown and claimed on close, then the comeback
+    // reward is chosen once.
+    [Fact]
+    public void WeeklyAndComebackRewardsAreShownAndClaimed()
+    {
+        using (GameHost host = BootToLobby("en-US", server =>
+        {
+            server.SetReply("/api/mission/dailyMission", WeeklyReward);
+            server.SetReply("/login", @"{""result"":""0"",""userCooltimeItemList"":[],""dormancyStatus"":3}");
+        }))
+        {
+            // The weekly popup's prefab carries its script.
+            WeeklyRewardPopup weekly = Opened(SolreVel.PopupName.WeeklyRewardPopup).AddComponent<WeeklyRewardPopup>();
+            Assert.Equal(string.Format(Text(MessageStr.LocalizationId.WeeklyRewardBodyDesc), 4000, MessageStr.GetGoodsName(SolreVel.EItemNum.GameMoney), 30),
+                GameUtility.FindRecursively<UISysFontLabel3>(weekly.gameObject, "Label (Description)").Text);
+            Assert.Equal(string.Format(Text(MessageStr.LocalizationId.WeeklyRewardAdditionDesc), 5000),
+                GameUtility.FindRecursively<UISysFontLabel3>(weekly.gameObject, "Label (AdditionDescription)").Text);
+
+            host.Server.SetReply("/api/item/receiveRewardItem", @"{""result"":""0"",""itemInfo"":[{""itemId"":10002,""amount"":130}]}");
+            weekly.SendMessage("OnClickClose", SendMessageOptions.RequireReceiver);
+            Assert.True(EngineHost.RunUntil(() => Opened(SolreVel.PopupName.ComebackRewardPopup) != null, 5f));
+            Newtonsoft.Json.Linq.JObject claim = host.Server.Requests.Single(request => request.ApiUrl == "/api/item/receiveRewardItem").Json;
+            Assert.Equal(9, (long)claim["rewardItemKey"][0]["rewardItemKey"]);
+            Assert.Equal(130, GlobalService.Instance.Goods.GetChipAmount());
+            Assert.Null(Opened(SolreVel.PopupName.WeeklyRewardPopup));
+
+            GameObject comeback = Opened(SolreVel.PopupName.ComebackRewardPopup);
+            Assert.Equal(new[] { "10", "30", "500" }, new[] { "RubyReward", "ChipReward", "CoinReward" }
+                .Select(reward => GameUtility.FindRecursively<UILabel>(comeback, reward + "/Button (Accept)/Scale/Label (Price)").text));
+            comeback.SendMessage("OnClickChipAccept", SendMessageOptions.RequireReceiver);
+            comeback.SendMessage("OnClickCoinAccept", SendMessageOptions.RequireReceiver);
+            Assert.True(EngineHost.RunUntil(() => Opened(SolreVel.PopupName.ComebackRewardPopup) == null, 5f));
+            claim = host.Server.Requests.Last(request => request.ApiUrl == "/api/item/receiveRewardItem").Json;
+            Assert.Equal(2, Sent(host, "/api/item/receiveRewardItem"));
+            Assert.Equal(10002, (int)claim["choiceItemId"]);
+            Assert.Equal(3, (long)claim["rewardItemKey"][0]["rewardItemKey"]);
+            Assert.Equal(0, GlobalService.Instance.Player.DormancyStatus);
+        }
+    }
+
+    // Sharing the weekly reward hands the post to the plug-in, tries again after a failure, and the
+    // reward is claimed once the post went up.
+    [Fact]
+    public void WeeklyShareBuildsThePostAndHandsItToThePlugin()
+    {
+        using (GameHost host = BootToLobby("en-US", server => server.SetReply("/api/mission/dailyMission", WeeklyReward)))
+        {
+            WeeklyRewardPopup weekly = Opened(SolreVel.PopupName.WeeklyRewardPopup).AddComponent<WeeklyRewardPopup>();
+            EngineHost.SetJavaAnswer("hsp_result_isSuccess", args => (int)args[0] == 0);
+            OnPhone(() =>
+            {
+                weekly.SendMessage("OnClickShare", SendMessageOptions.RequireReceiver);
+                JavaCall post = LastJavaCall("hsp_line_registerLineTimelineActivity");
+                Assert.Equal(107L, post.Args[0]);
+                Assert.Equal(new[] { "object", "_owner" }, (string[])post.Args[2]);
+                Assert.Equal("used 3000 coins this week and got " + MessageStr.GetGoodsName(SolreVel.EItemNum.GameMoney) + " x30!", ((string[])post.Args[3])[0]);
+                Assert.EndsWith("/timeline_weekly3000.png", (string)post.Args[11]);
+
+                JavaReplies("hsp_line_registerLineTimelineActivity", "hsp_line_registerLineTimelineActivity_onLineTimelineActivityRegistered", "5");
+                Assert.Equal(2, AndroidJavaObject.Calls.Count(call => call.Method == "hsp_line_registerLineTimelineActivity"));
+                JavaReplies("hsp_line_registerLineTimelineActivity", "hsp_line_registerLineTimelineActivity_onLineTimelineActivityRegistered", "0");
+            });
+            Assert.Equal(Text(MessageStr.LocalizationId.TimeLineShareSuccess), PopupText());
+            Assert.Equal(0, Sent(host, "/api/item/receiveRewardItem"));
+            PressPopupOk();
+            Assert.True(EngineHost.RunUntil(() => Opened(SolreVel.PopupName.WeeklyRewardPopup) == null, 5f));
+            Assert.Equal(1, Sent(host, "/api/item/receiveRewardItem"));
+        }
+    }
 }
