@@ -581,4 +581,52 @@ public class ShopTests
             Assert.Equal(1, Sent(host, "/api/item/receiveRewardItem"));
         }
     }
+
+    // The invite screen shows the milestone reached from the invite count; an invite is sent while
+    // the day's limit allows and brings the reward and the next milestone.
+    [Fact]
+    public void InviteFriendsKeepsTheLimitsAndMovesTheMilestones()
+    {
+        using (GameHost host = BootToLobby("en-US", server =>
+        {
+            server.SetReply("/getFriendList4Inviting", @"{""result"":""0"",""friendList"":[{""id"":5,""mid"":""m5"",""name"":""CONY"",""sendable"":true},{""id"":6,""mid"":""m6"",""name"":""JAMES"",""sendable"":true}],
+                ""statusInfo"":{""curDailyInviteCnt"":2,""limitDailyInviteCnt"":3,""curTotalInviteCnt"":4,""limitTotalInviteCnt"":10}}");
+            server.SetReply("/api/login/newInitialData", @"{""result"":""0"",""itemList"":[{""itemId"":10003,""amount"":40}],""curInvitedFriendCnt"":4,
+                ""inviteQuestList"":[{""inviteQuestId"":1,""completeYn"":true,""rewardYn"":true}]}");
+        }))
+        {
+            GameObject prefab = Prefab("Prefabs/Popup/Popup (Invite)");
+            prefab.AddComponent<InviteFriendMain>();
+            prefab.AddComponent<InviteFriendRewardList>();
+            GameObject popup = LazyPopupManager.Instance.Open(SolreVel.PopupName.InviteFriend);
+            EngineHost.RunFrame();
+            Assert.Equal(Text(MessageStr.LocalizationId.InviteDescription), GameUtility.FindRecursively<UISysFontLabel3>(popup, "Label (Explain)").Text);
+            Assert.Equal(new[] { "1", "5", "10", "30", "50" }, Enumerable.Range(1, 5)
+                .Select(row => GameUtility.FindRecursively<UILabel>(popup, string.Format("Panel (Reward)/Grid/ListItem{0:00}/Step01/Label (InviteAmount)", row)).text));
+            Assert.True(GameUtility.FindRecursively(popup, "Panel (Reward)/Grid/ListItem02/Step02").activeSelf);
+            Assert.Equal(0.8f, GameUtility.FindRecursively<UISlider>(popup, "Panel (Reward)/ProgressBar").sliderValue);
+
+            // A friend's row, as the friend list fills it.
+            List<FriendData> friends = GlobalService.Instance.InviteFriend.Friends;
+            InviteFriendListItem cony = new GameObject("Item (CONY)").AddComponent<InviteFriendListItem>();
+            cony.SetUserData(friends[0], 0, popup.GetComponent<InviteFriendRewardList>().CheckQuest);
+            host.Server.SetReply("/v2/inviteFriend", @"{""result"":""0"",""rewardList"":[{""itemId"":10003,""amount"":100}],""curInvitedFriendCnt"":5,
+                ""statusInfo"":{""curDailyInviteCnt"":3,""limitDailyInviteCnt"":3,""curTotalInviteCnt"":5,""limitTotalInviteCnt"":10},
+                ""userInviteQuestList"":[{""inviteQuestId"":1,""completeYn"":true,""rewardYn"":true},{""inviteQuestId"":2,""completeYn"":true,""rewardYn"":false}]}");
+            cony.SendMessage("OnClickInvite", SendMessageOptions.RequireReceiver);
+            PressPopupOk();
+            Assert.True(EngineHost.RunUntil(() => GameUtility.FindRecursively(cony.gameObject, "Button (Done)").activeSelf, 5f));
+            Assert.Equal("m5", (string)host.Server.Requests.Single(request => request.ApiUrl == "/v2/inviteFriend").Json["friendMid"]);
+            Assert.Equal(140, GlobalService.Instance.Goods.GetCoinAmount());
+            Assert.True(GameUtility.FindRecursively(popup, "Panel (Reward)/Grid/ListItem03/Step02").activeSelf);
+            Assert.True(GameUtility.FindRecursively(popup, "Panel (Reward)/Grid/ListItem02/Step02/Sprite (RewardText)").activeSelf);
+
+            // The day's invites are used up: told so, nothing sent.
+            InviteFriendListItem james = new GameObject("Item (JAMES)").AddComponent<InviteFriendListItem>();
+            james.SetUserData(friends[1], 1, null);
+            james.SendMessage("OnClickInvite", SendMessageOptions.RequireReceiver);
+            Assert.Equal(string.Format(Text(MessageStr.LocalizationId.LimitOverDailyInvitingCount), 3), PopupText());
+            Assert.Equal(1, Sent(host, "/v2/inviteFriend"));
+        }
+    }
 }
