@@ -629,4 +629,43 @@ public class ShopTests
             Assert.Equal(1, Sent(host, "/v2/inviteFriend"));
         }
     }
+
+    // The coin request list holds the friends who asked (not the player); a row asks a friend for
+    // coins or sends some, and shows the request as done.
+    [Fact]
+    public void CoinRequestListAsksAndSendsCoins()
+    {
+        using (GameHost host = BootToLobby("en-US", server => server.SetReply("/v2/getFriendList", @"{""result"":""0"",""friendList"":[
+            {""memberNo"":3,""name"":""CONY"",""requestHelper"":true},{""memberNo"":8,""name"":""EDWARD"",""requestHelper"":false},{""memberNo"":9,""name"":""SALLY"",""requestHelper"":true}]}")))
+        {
+            GameObject prefab = Prefab("Prefabs/Popup/Panel (CoinRequest)");
+            prefab.AddComponent<CoinRequest_ListPanel>().GoNoMsg = GameUtility.FindRecursively(prefab, "Panel (NoMsg)");
+            CoinRequest_ListPanel panel = LazyPopupManager.Instance.Open(SolreVel.PopupName.CoinRequestList).GetComponent<CoinRequest_ListPanel>();
+            EngineHost.RunFrame();
+            OCSpeedDraggablePanel list = GameUtility.FindRecursively<OCSpeedDraggablePanel>(panel.gameObject, "MoveSet/FriendList/Panel_Request/UIPanel_Request");
+            Assert.Equal(2, list.ItemCount);
+            Assert.False(panel.GoNoMsg.activeSelf);
+
+            // Rows as the list fills them.
+            RequestCoinList[] rows = Enumerable.Range(0, 2).Select(index =>
+            {
+                GameObject row = new GameObject("Row");
+                RequestCoinList item = row.AddComponent<RequestCoinList>();
+                list.onUpdateItem(row, index);
+                return item;
+            }).ToArray();
+            Assert.Equal("SALLY", GameUtility.FindRecursively<UISysFontLabel3>(rows[1].gameObject, "U_common_id").transform.GetChild(0).GetComponent<UISysFontLabel3>().Text);
+
+            rows[0].ClickRequestBtn();
+            PressPopupOk();
+            Assert.True(rows[0].transform.Find("U_btn_RequestDone").gameObject.activeSelf);
+            Assert.False(rows[0].transform.Find("U_btn_request").gameObject.activeSelf);
+            rows[1].ClickSendBtn();
+            PressPopupOk();
+            Assert.True(EngineHost.RunUntil(() => Sent(host, "/api/item/requestSocialItem") == 1 && Sent(host, "/api/item/sendSocialItem") == 1, 5f));
+            Newtonsoft.Json.Linq.JObject request = host.Server.Requests.Single(sent => sent.ApiUrl == "/api/item/requestSocialItem").Json;
+            Assert.Equal(new long[] { 10003, GlobalService.Instance.Player.MemberNo, 3 }, new[] { (long)request["itemId"], (long)request["sender"], (long)request["receiver"] });
+            Assert.Equal(9, (long)host.Server.Requests.Single(sent => sent.ApiUrl == "/api/item/sendSocialItem").Json["receiver"]);
+        }
+    }
 }
