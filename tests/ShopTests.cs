@@ -167,13 +167,13 @@ public class ShopTests
         }
     }
 
-    static GameHost BootToGacha(string runReply, int runsUsed = 2)
+    static GameHost BootToGacha(string runReply, int runsUsed = 2, int chips = 250)
     {
         GameHost host = BootToLobby("ja-JP", server =>
         {
             server.SetReply("/api/gacha/machineList", Machines.Replace(@"""curRunCount"":2", @"""curRunCount"":" + runsUsed));
             server.SetReply("/api/gacha/getRewardPartList", RewardParts);
-            server.SetReply("/api/login/newInitialData", @"{""result"":""0"",""itemList"":[{""itemId"":10002,""amount"":250}]}");
+            server.SetReply("/api/login/newInitialData", @"{""result"":""0"",""itemList"":[{""itemId"":10002,""amount"":" + chips + "}]}");
             server.SetReply("/api/item/getReservedItemKey", @"{""result"":""0"",""rewardYn"":true}");
             server.SetReply("/api/gacha/run", runReply);
         }, GachaPrefab);
@@ -243,19 +243,22 @@ public class ShopTests
         }
     }
 
-    // The daily limit is kept before anything is sent; a sold-out answer marks every prize won.
+    // The daily limit is kept before anything is sent; a sold-out answer marks every prize won; a
+    // run the chips no longer cover is not applied.
     [Theory]
-    [InlineData(3, "0", 0)]
-    [InlineData(2, "-40002", 1)]
-    public void GachaRunRefusedShowsTheAlarm(int runsUsed, string runResult, int runsSent)
+    [InlineData(3, "0", 250, 0)]
+    [InlineData(2, "-40002", 250, 1)]
+    [InlineData(2, "0", 50, 1)]
+    public void GachaRunRefusedShowsTheAlarm(int runsUsed, string runResult, int chips, int runsSent)
     {
-        using (GameHost host = BootToGacha(@"{""result"":""" + runResult + @"""}", runsUsed))
+        using (GameHost host = BootToGacha(@"{""result"":""" + runResult + @"""}", runsUsed, chips))
         {
             PullLever();
             Assert.True(EngineHost.RunUntil(() => Opened(SolreVel.PopupName.GotchaExceptionPopup) != null, 5f));
             Assert.Equal(runsSent, Sent(host, "/api/gacha/run"));
             Assert.Null(Opened(SolreVel.PopupName.GotchaCapsuleCollect));
-            Assert.Equal(runsSent == 0 ? 7 : 0, GotchaManager.Instance.GetSelectedGotchaMachine().CheckRemainReward());
+            Assert.Equal(runResult == "0" ? 7 : 0, GotchaManager.Instance.GetSelectedGotchaMachine().CheckRemainReward());
+            Assert.Equal(runsUsed, GotchaManager.Instance.GetSelectedGotchaMachine().curRunCount);
         }
     }
 
@@ -667,5 +670,20 @@ public class ShopTests
             Assert.Equal(new long[] { 10003, GlobalService.Instance.Player.MemberNo, 3 }, new[] { (long)request["itemId"], (long)request["sender"], (long)request["receiver"] });
             Assert.Equal(9, (long)host.Server.Requests.Single(sent => sent.ApiUrl == "/api/item/sendSocialItem").Json["receiver"]);
         }
+    }
+
+    // Rubies are taken from the larger kind, ties from the free ones, never below zero.
+    [Theory]
+    [InlineData(5, 3, 4, 1, 3)]
+    [InlineData(2, 6, 4, 2, 2)]
+    [InlineData(1, 1, 3, 1, 0)]
+    public void RubiesAreSubtractedFromTheLargerKind(int paid, int free, int price, int paidLeft, int freeLeft)
+    {
+        GoodsService goods = GlobalService.Instance.Goods;
+        goods.SetPaidRuby(paid);
+        goods.SetFreeRuby(free);
+        goods.SubtractRuby(price);
+        Assert.Equal(paidLeft, goods.GetItemAmount((int)SolreVel.EItemNum.PaidRuby));
+        Assert.Equal(freeLeft, goods.GetItemAmount((int)SolreVel.EItemNum.FreeRuby));
     }
 }
