@@ -201,6 +201,11 @@ public class ShopTests
             // A machine not seen before opens the gacha screen; the sold-out one is left out.
             Assert.NotNull(Opened(SolreVel.PopupName.Gotcha));
             Assert.Equal(new[] { "1" }, AppEnvironment.Instance.GotchaPref.gotchaLog.Keys);
+            // The ticket coin that drops every 100 coins, on while the ticket machine runs.
+            GotchaTicketLog ticket = AppEnvironment.Instance.GotchaPref.ticketCoinCountDictionary.Single().Value;
+            Assert.Equal("20052", AppEnvironment.Instance.GotchaPref.ticketCoinCountDictionary.Single().Key);
+            Assert.Equal(new[] { 100, 80 }, new[] { ticket.needCount, ticket.hookingCount });
+            Assert.True(ticket.isGotchaOn);
 
             GameLobby_Main lobby = GameLobby_Main.Instance;
             SceneManager.Instance.MoveToGameLobby();
