@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -25,6 +26,7 @@ public class LobbyTests
         BlockButtonController.UnBlock();
         AppEnvironment.Instance.PlayerPref = new PlayerPreference();
         AppEnvironment.Instance.PromotionPref = new PromotionPreference();
+        typeof(PromotionPopup).GetField("promotionPopupNum", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, -1);
         GameHost host = new GameHost();
         host.StartGame();
         Assert.True(host.RunUntilScene("GameLogo", 60));
