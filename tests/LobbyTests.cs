@@ -180,6 +180,13 @@ public class LobbyTests
             // An hour to wait; the countdown ticks three seconds on screen.
             Assert.True(EngineHost.RunUntil(() => GameUtility.FindRecursively<UILabel>(ann.transform, "sec").text == "57", 5));
             Assert.Equal("00:59", GameUtility.FindRecursively<UILabel>(ann.transform, "hour").text + ":" + GameUtility.FindRecursively<UILabel>(ann.transform, "min").text);
+            // Asked again once the server says the wait is over, the row counts down two seconds
+            // and sending is back.
+            host.Server.SetReply("/api/item/cooltime/send", @"{""result"":""0"",""cooltime"":0}");
+            Assert.True(EngineHost.RunUntil(() => remain.collider.enabled, 5));
+            ann.gameObject.SendMessage("OnClickRemainTime", SendMessageOptions.RequireReceiver);
+            Assert.True(EngineHost.RunUntil(() => ann.transform.Find("Button (Send)").gameObject.activeSelf, 5));
+            Assert.Equal(7, (long)LastRequest(host, "/api/item/cooltime/send")["receiver"]);
 
             // Wake a resting friend: the greeting goes out and the row shows the wait left.
             bob.gameObject.SendMessage("OnClickWakeUp", SendMessageOptions.RequireReceiver);
