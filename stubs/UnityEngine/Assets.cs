@@ -193,6 +193,11 @@ namespace UnityEngine
 			}
 			Object blank = (Object)Activator.CreateInstance(type, true);
 			blank.name = name;
+			if (blank is Material)
+			{
+				// A material stands with the blank texture it would show.
+				((Material)blank).mainTexture = new Texture2D { name = name };
+			}
 			return blank;
 		}
 	}

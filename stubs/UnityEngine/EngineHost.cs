@@ -198,12 +198,25 @@ namespace UnityEngine
 		}
 
 		// What a scene would hold in a script's serialized fields: a blank placeholder for each reference, empty arrays and lists, "" for text.
-		static void FillSerializedFields(Component script)
+		internal static void FillSerializedFields(Component script)
 		{
 			foreach (FieldInfo field in Object.SerializedFields(script.GetType()))
 			{
 				Type type = field.FieldType;
-				if (field.GetValue(script) != null || field.DeclaringType.Assembly == typeof(Object).Assembly)
+				object value = field.GetValue(script);
+				if (value is Array && IsSceneReference(type.GetElementType()))
+				{
+					// A reference array the script sized itself holds, in a scene, an object in each slot.
+					Array slots = (Array)value;
+					for (int i = 0; i < slots.Length; i++)
+					{
+						if (slots.GetValue(i) == null)
+						{
+							slots.SetValue(Placeholder(script, field.Name, type.GetElementType()), i);
+						}
+					}
+				}
+				if (value != null || field.DeclaringType.Assembly == typeof(Object).Assembly)
 				{
 					continue;
 				}
@@ -220,23 +233,9 @@ namespace UnityEngine
 				{
 					field.SetValue(script, "");
 				}
-				else if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+				else if (IsSceneReference(type))
 				{
-					GameObject placeholder = new GameObject(field.Name, true, true);
-					placeholder.transform.m_Parent = script.transform;
-					script.transform.m_Children.Add(placeholder.transform);
-					if (type == typeof(GameObject))
-					{
-						field.SetValue(script, placeholder);
-					}
-					else if (type == typeof(Transform))
-					{
-						field.SetValue(script, placeholder.transform);
-					}
-					else if (!type.IsAbstract)
-					{
-						field.SetValue(script, placeholder.AttachComponent(type));
-					}
+					field.SetValue(script, Placeholder(script, field.Name, type));
 				}
 				else if (!type.IsAbstract && !typeof(MonoBehaviour).IsAssignableFrom(type))
 				{
@@ -248,6 +247,28 @@ namespace UnityEngine
 					field.SetValue(script, blank);
 				}
 			}
+		}
+
+		static bool IsSceneReference(Type type)
+		{
+			return type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type);
+		}
+
+		// A blank child object of the script's object standing for what the field refers to.
+		static object Placeholder(Component script, string name, Type type)
+		{
+			GameObject placeholder = new GameObject(name, true, true);
+			placeholder.transform.m_Parent = script.transform;
+			script.transform.m_Children.Add(placeholder.transform);
+			if (type == typeof(GameObject))
+			{
+				return placeholder;
+			}
+			if (type == typeof(Transform))
+			{
+				return placeholder.transform;
+			}
+			return type.IsAbstract ? null : placeholder.AttachComponent(type);
 		}
 
 		// Brings every behaviour under root in line with its object's active state: Awake once, then OnEnable/OnDisable as the state changes.

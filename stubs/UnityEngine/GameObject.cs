@@ -98,10 +98,13 @@ namespace UnityEngine
 					return component;
 				}
 			}
-			// A placeholder stands for art that is not here: it has every component asked of it.
+			// A placeholder stands for art that is not here: it has every component asked of it, filled as a scene fills one.
 			if (m_Placeholder && !type.IsAbstract && type != typeof(Transform))
 			{
-				return AddComponent(type);
+				Component component = AttachComponent(type);
+				EngineHost.FillSerializedFields(component);
+				EngineHost.Refresh(this);
+				return component;
 			}
 			return null;
 		}
