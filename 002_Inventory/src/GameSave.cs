@@ -214,9 +214,8 @@ public class GameSave : MonoBehaviour
             {
                 return true;
             }
-            // The snapshot's MaxCombo has not been set from the combo fields yet, so it is
-            // compared against unSavedMaxCombo.
-            if (protocol.MaxCombo != unSavedMaxCombo)
+            // A best combo above the one last saved is a change.
+            if (SavedMaxCombo != unSavedMaxCombo)
             {
                 return true;
             }

@@ -411,9 +411,8 @@ public class NormalStageController : GPBaseMain
                         DORTERIOGetReservedItem.Request(res.itemKey, res.itemId, res.amount, 
                                                    delegate(ResGetReservedItem reserveRes)
 						{
-                            // This checks the earlier key response, not reserveRes, so an error in
-                            // the claim response itself does not take this branch.
-                            if (res.dozerResult.IsError())
+                            // An error in the claim response closes the popup with no reward.
+                            if (reserveRes.dozerResult.IsError())
 							{
 								LazyPopupManager.Instance.Close (PopupName.GateOpenBonusPopup);
 								return;
