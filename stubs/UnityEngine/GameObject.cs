@@ -98,11 +98,15 @@ namespace UnityEngine
 					return component;
 				}
 			}
-			// A placeholder stands for art that is not here: it has every component asked of it, filled as a scene fills one.
+			// A placeholder stands for art that is not here: it has every component asked of it; a game script
+			// (Assembly-CSharp) gets what a scene would hold in its serialized fields.
 			if (m_Placeholder && !type.IsAbstract && type != typeof(Transform))
 			{
 				Component component = AttachComponent(type);
-				EngineHost.FillSerializedFields(component);
+				if (type.Assembly.GetName().Name == "Assembly-CSharp")
+				{
+					EngineHost.FillSerializedFields(component);
+				}
 				EngineHost.Refresh(this);
 				return component;
 			}
