@@ -33,7 +33,8 @@ public class GameHost : IDisposable
 		EngineHost.RegisterScene("GameLogo", typeof(GameLogo_Main));
 		EngineHost.RegisterScene("Blank");
 		EngineHost.RegisterScene("GameLobby", typeof(LazyPopupManager), typeof(GlobalBtnManager), typeof(GameLobby_Main));
-		EngineHost.RegisterScene("GameNormalStage", typeof(LazyPopupManager), typeof(GlobalBtnManager), typeof(GamePhysics), typeof(NormalStageController));
+		EngineHost.RegisterScene("GameNormalStage", typeof(LazyPopupManager), typeof(GlobalBtnManager), typeof(GamePhysics), typeof(GameSave), typeof(CoinColliderFrontController),
+			typeof(CoinColliderSideOutController), typeof(NormalStageController));
 		EngineHost.RegisterScene("GameBrownSpecialStage", typeof(LazyPopupManager), typeof(GlobalBtnManager), typeof(GamePhysics), typeof(BrownSpecialStageController));
 		EngineHost.RegisterScene("GameSallySpecialStage", typeof(LazyPopupManager), typeof(GlobalBtnManager), typeof(GamePhysics), typeof(SallySpecialStageController));
 	}

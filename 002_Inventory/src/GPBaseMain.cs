@@ -205,6 +205,8 @@ public class GPBaseMain : MonoBehaviour
 					state.slotType = (SolreVel.ItemType)(i + 1);
 				}
 			}
+			// The converted state is written back, so it is marked as the current version.
+			gameState.version = gamestateVersion;
 		}
 	}
 
