@@ -65,6 +65,14 @@ public static class StageStart
 		{
 			throw new InvalidOperationException("the lobby did not come up");
 		}
+		// A player past the quest tutorial: the server lists every tutorial quest as done.
+		List<string> history = new List<string>();
+		foreach (SolreVel.QuestTypeTutorialRewardId rewardId in Enum.GetValues(typeof(SolreVel.QuestTypeTutorialRewardId)))
+		{
+			history.Add("{\"questId\": " + (100 + (int)rewardId) + "}");
+		}
+		host.Server.SetReply("/api/ongame/start", "{\"result\": \"0\", \"onFieldItemList\": [], \"haveItemList\": [], \"tutorialHistory\": [" + string.Join(", ", history)
+			+ "], \"contestInfoList\": [], \"brownStageLetterList\": []}");
 		return host;
 	}
 

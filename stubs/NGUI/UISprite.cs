@@ -4,7 +4,7 @@ using UnityEngine;
 public class UISprite : UIWidget
 {
 	[SerializeField] UIAtlas mAtlas;
-	[SerializeField] string mSpriteName;
+	[SerializeField] string mSpriteName = "";
 	[SerializeField] float mFillAmount = 1f;
 
 	public UIAtlas atlas { get { return mAtlas; } set { mAtlas = value; } }

@@ -116,11 +116,38 @@ namespace UnityEngine
 
 		internal virtual Vector3 Size { get { return Vector3.zero; } }
 
-		// Physics is not simulated: a ray hits nothing.
+		// A ray against this collider's own box (bounds), within distance: the point where it enters.
 		public bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
 		{
 			hitInfo = new RaycastHit();
-			return false;
+			Bounds box = bounds;
+			float[] origin = { ray.origin.x, ray.origin.y, ray.origin.z };
+			float[] direction = { ray.direction.x, ray.direction.y, ray.direction.z };
+			float[] min = { box.min.x, box.min.y, box.min.z };
+			float[] max = { box.max.x, box.max.y, box.max.z };
+			float near = 0f;
+			float far = distance;
+			for (int axis = 0; axis < 3; axis++)
+			{
+				if (direction[axis] == 0f)
+				{
+					if (origin[axis] < min[axis] || origin[axis] > max[axis])
+					{
+						return false;
+					}
+					continue;
+				}
+				float enter = (min[axis] - origin[axis]) / direction[axis];
+				float leave = (max[axis] - origin[axis]) / direction[axis];
+				near = Math.Max(near, Math.Min(enter, leave));
+				far = Math.Min(far, Math.Max(enter, leave));
+				if (near > far)
+				{
+					return false;
+				}
+			}
+			hitInfo = new RaycastHit { collider = this, point = ray.origin + ray.direction * near, distance = near };
+			return true;
 		}
 	}
 
