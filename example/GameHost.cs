@@ -11,6 +11,10 @@ public class GameHost : IDisposable
 	// through the instance their Awake sets; SceneManager's loads run on through the Blank scene.
 	static readonly Type[] keptManagers = { typeof(LD_HSPController), typeof(NetManager), typeof(MissionManager), typeof(OnlineInfoManager), typeof(IncreaseCoinManager), typeof(ImageURLManager), typeof(StageUnlockData), typeof(SceneManager) };
 
+	// The normal stage scene's root objects.
+	public static readonly Type[] NormalStageRoots = { typeof(LazyPopupManager), typeof(GlobalBtnManager), typeof(GamePhysics), typeof(GameSave), typeof(CoinColliderFrontController),
+		typeof(CoinColliderSideOutController), typeof(NormalStageController) };
+
 	public readonly string DataFolder;
 	public readonly string RepositoryRoot;
 	public GameServer.GameServer Server;
@@ -33,8 +37,7 @@ public class GameHost : IDisposable
 		EngineHost.RegisterScene("GameLogo", typeof(GameLogo_Main));
 		EngineHost.RegisterScene("Blank");
 		EngineHost.RegisterScene("GameLobby", typeof(LazyPopupManager), typeof(GlobalBtnManager), typeof(GameLobby_Main));
-		EngineHost.RegisterScene("GameNormalStage", typeof(LazyPopupManager), typeof(GlobalBtnManager), typeof(GamePhysics), typeof(GameSave), typeof(CoinColliderFrontController),
-			typeof(CoinColliderSideOutController), typeof(NormalStageController));
+		EngineHost.RegisterScene("GameNormalStage", NormalStageRoots);
 		EngineHost.RegisterScene("GameBrownSpecialStage", typeof(LazyPopupManager), typeof(GlobalBtnManager), typeof(GamePhysics), typeof(BrownSpecialStageController));
 		EngineHost.RegisterScene("GameSallySpecialStage", typeof(LazyPopupManager), typeof(GlobalBtnManager), typeof(GamePhysics), typeof(SallySpecialStageController));
 	}

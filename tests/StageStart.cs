@@ -2,6 +2,8 @@
 // start's host: the stage scenes' scripts run, the server stand-in answers. Special stages reuse it.
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 public static class StageStart
@@ -48,10 +50,28 @@ public static class StageStart
 		return CoinBase.IsCoin(coinType) || coinType == SolreVel.CoinType.O_Coin_Chip ? SolreVel.CoinCategory.Coin : SolreVel.CoinCategory.Special;
 	}
 
-	// Boots to the lobby with the coin prefabs in place.
+	// The stage scene's art that its scripts read and a blank placeholder lacks: the slot machine's three reels.
+	class StageArt : MonoBehaviour
+	{
+		void Awake()
+		{
+			GameObject slotMachine = GameObject.Find("SlotMachine");
+			slotMachine.SetActive(false);
+			SlotMachineReel[] reels = new SlotMachineReel[3];
+			for (int i = 0; i < reels.Length; i++)
+			{
+				reels[i] = slotMachine.transform.Find("Reel" + i).GetComponent<NormalSlotMachineReel>();
+			}
+			typeof(BaseSlotMachine).GetField("slotReels", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(slotMachine.GetComponent<NormalSlotMachine>(), reels);
+			slotMachine.SetActive(true);
+		}
+	}
+
+	// Boots to the lobby with the coin prefabs and the stage art in place.
 	public static GameHost Boot()
 	{
 		GameHost host = new GameHost();
+		EngineHost.RegisterScene("GameNormalStage", new[] { typeof(StageArt) }.Concat(GameHost.NormalStageRoots).ToArray());
 		foreach (SolreVel.CoinType coinType in Enum.GetValues(typeof(SolreVel.CoinType)))
 		{
 			GameObject prefab = (GameObject)Resources.Load("AssetBundle/Coin/" + coinType);

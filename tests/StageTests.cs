@@ -46,6 +46,36 @@ public class StageTests
 			.SetValue(inserter, new List<Collider> { area.collider });
 	}
 
+	// Saves a board for the stage to start from: the given coins on the plate.
+	static void SaveBoard(SolreVel.GameID gameId, params SerializeCoin[] plate)
+	{
+		SaveGameState board = new SaveGameState { version = 2, gameId = gameId };
+		board.coinListInPlate.AddRange(plate);
+		GameUtility.SaveFile(board, GameStatePath(gameId), false);
+	}
+
+	// What the physics does when coins fall off the front edge: each enters the front collider's trigger.
+	static void DropOffTheFront(IEnumerable<CoinBase> coins)
+	{
+		GameObject front = GameObject.Find("CoinColliderFrontController");
+		foreach (CoinBase coin in coins)
+		{
+			front.SendMessage("OnTriggerEnter", coin.collider, SendMessageOptions.RequireReceiver);
+		}
+	}
+
+	// What the physics does when a coin falls into the slot hole: it enters the hole's trigger.
+	static void DropIntoTheSlotHole(CoinBase coin)
+	{
+		GameObject hole = GameObject.Find("SlotHole");
+		(hole.GetComponent<CoinColliderBasketChecker>() ?? hole.AddComponent<CoinColliderBasketChecker>()).SendMessage("OnTriggerEnter", coin.collider, SendMessageOptions.RequireReceiver);
+	}
+
+	static string SlotRunReply(SlotMachineType slotType, SlotMachineResultType resultType)
+	{
+		return "{\"result\": \"0\", \"key\": 5, \"slotType\": \"" + slotType + "\", \"resultType\": \"" + resultType + "\", \"itemList\": [], \"sallyGiftDropList\": []}";
+	}
+
 	static string GameStatePath(SolreVel.GameID gameId)
 	{
 		return "gamestate_" + gameId;
@@ -164,6 +194,107 @@ public class StageTests
 			// Moon's medals are those up to O_Coin_4.
 			Assert.All(dropped, coin => Assert.InRange(coin.coinType, SolreVel.CoinType.O_Coin_1, SolreVel.CoinType.O_Coin_4));
 			Assert.True(EngineHost.RunUntil(() => { Tap(0f); return stage.myCoinBox.CurrentCoinCount == 9; }, 5f));
+		}
+	}
+
+	static void Click(GameObject button)
+	{
+		button.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+	}
+
+	[Fact]
+	public void OutOfCoinsAsksForTheFirstRefillOnceThenOffersTheShop()
+	{
+		using (GameHost host = StageStart.Start(SolreVel.GameID.Moon))
+		{
+			NormalStageController stage = NormalStageController.ChildInstance;
+			PlaceDropArea(stage.gamePlay_CoinInsertController);
+			GlobalService.Instance.Goods.SetCoinAmount(0);
+
+			// The first ask fails: the refill stays unclaimed and is asked for again on the next empty tap.
+			host.Server.SetReply("/api/item/getReservedItemKey", "{\"result\": \"-1\"}");
+			Tap(0f);
+			Assert.True(EngineHost.RunUntil(() => Sent(host, "/api/item/getReservedItemKey").Count == 1, 10f));
+			EngineHost.RunUntil(() => false, 0.3f);
+			host.Server.SetReply("/api/item/getReservedItemKey", "{\"result\": \"0\", \"itemId\": 10003, \"itemKey\": 77, \"amount\": 30, \"rewardYn\": false}");
+			Tap(0f);
+			Assert.True(EngineHost.RunUntil(() => Sent(host, "/api/item/getReservedItemKey").Count == 2, 10f));
+			Assert.Equal(ReqGetReservedItemKey.ItemReservationType.FIRST_REFILL.ToString(), Sent(host, "/api/item/getReservedItemKey")[1].Json["itemReservationType"].ToString());
+
+			// The coin button lights up over the paused game; tapping it opens the refill popup, whose button claims the coins.
+			Assert.True(EngineHost.RunUntil(() => stage.gamePlay_GamePause.isGamePaused, 10f));
+			Click(GameObject.Find("Opacity Root").transform.FindChild("Camera/Anchor/Panel (Center)/Masking1 (Texture)").gameObject);
+			Assert.True(LazyPopupManager.Instance.IsOpened(SolreVel.PopupName.FirstRefill));
+			host.Server.SetReply("/api/item/getReservedItem", "{\"result\": \"0\", \"item\": {\"itemId\": 10003, \"amount\": 30}}");
+			Click(LazyPopupManager.Instance.GetOpenedPopup(SolreVel.PopupName.FirstRefill).transform.FindChild("U_btn_confirm_S").gameObject);
+			Assert.True(EngineHost.RunUntil(() => stage.myCoinBox.CurrentCoinCount == 30, 10f));
+			Assert.Equal(77, (long)Sent(host, "/api/item/getReservedItem").Single().Json["itemKey"]);
+			Assert.True(AppEnvironment.Instance.PlayerPref.IsUsedReservedItem(ReqGetReservedItemKey.ItemReservationType.FIRST_REFILL));
+
+			// Out of coins again: the out-of-coin popup, no new ask.
+			GlobalService.Instance.Goods.SetCoinAmount(0);
+			Assert.True(EngineHost.RunUntil(() => { Tap(0f); return LazyPopupManager.Instance.IsOpened(SolreVel.PopupName.OutOfCoinPopup); }, 10f));
+			Assert.Equal(2, Sent(host, "/api/item/getReservedItemKey").Count);
+		}
+	}
+
+	[Fact]
+	public void CoinsOffTheFrontPayTheirValueTimesTheirSizeAndTheThirdExpLevelsUp()
+	{
+		using (GameHost host = StageStart.Boot())
+		{
+			SaveBoard(SolreVel.GameID.Moon, new SerializeCoin { type = "O_Coin_1" }, new SerializeCoin { type = "O_Coin_3", state = SolreVel.CoinState.Big },
+				new SerializeCoin { type = "O_Coin_Chip" }, new SerializeCoin { type = "O_Coin_Chain" });
+			GlobalService.Instance.Player.Level = 1;
+			GlobalService.Instance.Player.Exp.Value = 7;
+			StageStart.Load(SolreVel.GameID.Moon);
+			NormalStageController stage = NormalStageController.ChildInstance;
+			int coins = stage.myCoinBox.CurrentCoinCount;
+			int saves = Sent(host, "/api/ongame/save").Count;
+
+			List<CoinBase> falling = Coins(stage.dozerPlate.CoinListOnPlate).Where(coin => coin.coinType != SolreVel.CoinType.O_Coin_Chain).ToList();
+			// The plain coin touches the trigger twice; it pays once.
+			DropOffTheFront(falling.Concat(falling.Take(1)));
+			Assert.True(EngineHost.RunUntil(() => stage.myCoinBox.CurrentCoinCount == coins + 7, 10f));
+			Assert.Equal("Big", falling[1].coinState.ToString());
+
+			// The third exp reaches level 2 (10 exp): saved first, then the level and its big coin.
+			Assert.True(EngineHost.RunUntil(() => GlobalService.Instance.Player.Level == 2, 10f));
+			GameServer.RecordedRequest save = Sent(host, "/api/ongame/save").Skip(saves).Single();
+			Assert.Equal(7, Amount(save, "obtainItemList", 10003));
+			Assert.Equal(1, Amount(save, "obtainItemList", 10002));
+			Assert.Equal(3, (int)save.Json["exp"]);
+			Assert.Equal(10, GlobalService.Instance.Player.Exp.Value);
+			Assert.Contains(Coins(stage.dozerPlate.CoinListOnDozerbar), coin => coin.coinType == SolreVel.CoinType.O_Coin_LevelupBig);
+		}
+	}
+
+	[Fact]
+	public void CoinsInTheSlotHoleSpinTheReelsAndPayTheServersPrize()
+	{
+		using (GameHost host = StageStart.Start(SolreVel.GameID.Moon))
+		{
+			NormalStageController stage = NormalStageController.ChildInstance;
+			Time.timeScale = 5f;
+			List<CoinBase> plate = Coins(stage.dozerPlate.CoinListOnPlate);
+			int putDown = 0;
+			stage.gamePlay_CoinQueue.RegiesterAfterGetCoin(coin => putDown++);
+
+			// A reply for another machine than Moon's is a loss; the second coin waits in the gauge meanwhile.
+			host.Server.SetReply("/api/slotmachine/v2/run", SlotRunReply(SlotMachineType.SLOT_DEFAULT_3, SlotMachineResultType.SLOT_25));
+			DropIntoTheSlotHole(plate[0]);
+			Assert.True(EngineHost.RunUntil(() => Sent(host, "/api/slotmachine/v2/run").Count == 1, 5f));
+			host.Server.SetReply("/api/slotmachine/v2/run", SlotRunReply(SlotMachineType.SLOT_DEFAULT_2, SlotMachineResultType.SLOT_25));
+			DropIntoTheSlotHole(plate[1]);
+			Assert.Equal(1, stage.gamePlay_SlotControl.SlotPoint);
+			Assert.Equal(SlotMachineType.SLOT_DEFAULT_2.ToString(), Sent(host, "/api/slotmachine/v2/run")[0].Json["slotType"].ToString());
+
+			Assert.True(EngineHost.RunUntil(() => Sent(host, "/api/slotmachine/v2/run").Count == 2, 20f));
+			Assert.Equal(0, putDown);
+			Assert.True(EngineHost.RunUntil(() => putDown == 25, 20f));
+			Transform reels = GameObject.Find("SlotMachine").transform;
+			Assert.All(new[] { "Reel0", "Reel1", "Reel2" }, reel => Assert.Equal("Slot25", GameUtility.FindRecursively<UISprite>(reels.Find(reel), "Sprite (Main)").spriteName));
+			Assert.False(stage.gamePlay_SlotControl.IsSlotWorking);
 		}
 	}
 }

@@ -20,7 +20,7 @@ public class UIWidget : MonoBehaviour
 	[SerializeField] Color mColor = Color.white;
 	[SerializeField] Pivot mPivot = Pivot.Center;
 	[SerializeField] int mDepth = 0;
-	Material mMat;
+	[SerializeField] Material mMat;
 	Texture mTex;
 	Transform mTrans;
 
