@@ -38,7 +38,8 @@ public class UIWidget : MonoBehaviour
 
 	public Transform cachedTransform { get { if (mTrans == null) mTrans = transform; return mTrans; } }
 
-	public Material material { get { return mMat; } set { mMat = value; mTex = null; } }
+	// Without its material art (a widget of a placeholder, say) the material is a blank one of its own.
+	public Material material { get { return mMat ?? (mMat = new Material { name = "Material" }); } set { mMat = value; mTex = null; } }
 
 	/// <summary>
 	/// The texture set here, else the material's.

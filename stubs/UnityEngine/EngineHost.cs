@@ -198,16 +198,11 @@ namespace UnityEngine
 			}
 		}
 
-		// What a scene would hold in a script's serialized fields: a blank placeholder for each reference, empty arrays and lists, "" for text
-		// (with artOnly, in its private ones only).
-		internal static void FillSerializedFields(Component script, bool artOnly = false)
+		// What a scene would hold in a script's serialized fields: a blank placeholder for each reference, empty arrays and lists, "" for text.
+		internal static void FillSerializedFields(Component script)
 		{
 			foreach (FieldInfo field in Object.SerializedFields(script.GetType()))
 			{
-				if (artOnly && field.IsPublic)
-				{
-					continue;
-				}
 				Type type = field.FieldType;
 				object value = field.GetValue(script);
 				if (value is Array && IsSceneReference(type.GetElementType()))

@@ -98,13 +98,15 @@ namespace UnityEngine
 					return component;
 				}
 			}
-			// A placeholder stands for art that is not here: it has every component asked of it, holding what a scene
-			// would in its serialized fields: all of them for a game script (Assembly-CSharp), its own art (the private
-			// ones: an atlas, a font, a material) for another's.
+			// A placeholder stands for art that is not here: it has every component asked of it; a game script
+			// (Assembly-CSharp) gets what a scene would hold in its serialized fields.
 			if (m_Placeholder && !type.IsAbstract && type != typeof(Transform))
 			{
 				Component component = AttachComponent(type);
-				EngineHost.FillSerializedFields(component, type.Assembly.GetName().Name != "Assembly-CSharp");
+				if (type.Assembly.GetName().Name == "Assembly-CSharp")
+				{
+					EngineHost.FillSerializedFields(component);
+				}
 				EngineHost.Refresh(this);
 				return component;
 			}
