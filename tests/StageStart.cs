@@ -67,8 +67,9 @@ public static class StageStart
 		}
 	}
 
-	// Boots to the lobby with the coin prefabs and the stage art in place.
-	public static GameHost Boot()
+	// Boots to the lobby with the coin prefabs and the stage art in place; the server gives the replies set
+	// (API URL, reply) from the sign-in on.
+	public static GameHost Boot(params string[] replies)
 	{
 		GameHost host = new GameHost();
 		EngineHost.RegisterScene("GameNormalStage", new[] { typeof(StageArt) }.Concat(GameHost.NormalStageRoots).ToArray());
@@ -81,10 +82,7 @@ public static class StageStart
 			coin.coinCategory = Category(coinType);
 			prefab.tag = "COIN";
 		}
-		if (!host.BootToLobby("123", 30f))
-		{
-			throw new InvalidOperationException("the lobby did not come up");
-		}
+		host.StartGame();
 		// A player past the quest tutorial: the server lists every tutorial quest as done.
 		List<string> history = new List<string>();
 		foreach (SolreVel.QuestTypeTutorialRewardId rewardId in Enum.GetValues(typeof(SolreVel.QuestTypeTutorialRewardId)))
@@ -93,6 +91,19 @@ public static class StageStart
 		}
 		host.Server.SetReply("/api/ongame/start", "{\"result\": \"0\", \"onFieldItemList\": [], \"haveItemList\": [], \"tutorialHistory\": [" + string.Join(", ", history)
 			+ "], \"contestInfoList\": [], \"brownStageLetterList\": []}");
+		for (int i = 0; i < replies.Length; i += 2)
+		{
+			host.Server.SetReply(replies[i], replies[i + 1]);
+		}
+		if (!host.RunUntilScene("GameLogo", 10f))
+		{
+			throw new InvalidOperationException("the title did not come up");
+		}
+		host.SignIn("123");
+		if (!host.RunUntilScene("GameLobby", 30f))
+		{
+			throw new InvalidOperationException("the lobby did not come up");
+		}
 		return host;
 	}
 

@@ -76,6 +76,13 @@ public class StageTests
 		return "{\"result\": \"0\", \"key\": 5, \"slotType\": \"" + slotType + "\", \"resultType\": \"" + resultType + "\", \"itemList\": [], \"sallyGiftDropList\": []}";
 	}
 
+	// The event list the sign-in loads, with one event of this type on every stage from yesterday to tomorrow.
+	static string[] EventReply(UserEventType eventType)
+	{
+		return new[] { "/api/event/list", "{\"result\": \"0\", \"eventInfo\": [{\"gameId\": \"All\", \"eventType\": \"" + eventType + "\", \"eventId\": 1, \"markId\": \"\", \"startDate\": \""
+			+ DateTime.Now.AddDays(-1).ToString("s") + "\", \"endDate\": \"" + DateTime.Now.AddDays(1).ToString("s") + "\"}]}" };
+	}
+
 	static string GameStatePath(SolreVel.GameID gameId)
 	{
 		return "gamestate_" + gameId;
@@ -295,6 +302,52 @@ public class StageTests
 			Transform reels = GameObject.Find("SlotMachine").transform;
 			Assert.All(new[] { "Reel0", "Reel1", "Reel2" }, reel => Assert.Equal("Slot25", GameUtility.FindRecursively<UISprite>(reels.Find(reel), "Sprite (Main)").spriteName));
 			Assert.False(stage.gamePlay_SlotControl.IsSlotWorking);
+		}
+	}
+
+	[Fact]
+	public void RewardsShowerAHundredCreditTheRestTimesTheBonusAndChangeBoardCoins()
+	{
+		using (GameHost host = StageStart.Boot(EventReply(UserEventType.COIN_DOUBLE_OBTAIN)))
+		{
+			SerializeCoin[] board = Enumerable.Range(0, 8).Select(i => new SerializeCoin { type = i < 4 ? "O_Coin_1" : "O_Coin_2" })
+				.Append(new SerializeCoin { type = "O_Coin_1", state = SolreVel.CoinState.Long }).Append(new SerializeCoin { type = "O_Coin_Chain" }).ToArray();
+			SaveBoard(SolreVel.GameID.Moon, board);
+			StageStart.Load(SolreVel.GameID.Moon);
+			NormalStageController stage = NormalStageController.ChildInstance;
+			Time.timeScale = 10f;
+			List<CoinBase> dropped = new List<CoinBase>();
+			stage.gamePlay_CoinQueue.RegiesterAfterGetCoin(coin => dropped.Add(coin));
+			int coins = stage.myCoinBox.CurrentCoinCount;
+			int saves = Sent(host, "/api/ongame/save").Count;
+
+			// 250 letter coins: 100 showered on the bar, the other 150 doubled by the coin event into the box.
+			stage.ProcessReward(SolreVel.RewardType.JackpotAlphabet, 250);
+			Assert.Equal(coins + 300, stage.myCoinBox.CurrentCoinCount);
+			// 20 slot coins or fewer fall at once.
+			stage.ProcessReward(SolreVel.RewardType.SlotMachineCoin, 20);
+			Assert.Equal(20, dropped.Count);
+			Assert.True(EngineHost.RunUntil(() => dropped.Count == 120, 10f));
+			Assert.All(dropped, coin => Assert.Equal(SolreVel.CoinType.O_Coin_1, coin.coinType));
+			GameSave.Instance.Save();
+			Assert.True(EngineHost.RunUntil(() => Sent(host, "/api/ongame/save").Count > saves, 5f));
+			Assert.Equal(120, Amount(Sent(host, "/api/ongame/save").Last(), "putdownItemList", 10003));
+
+			// Two chips take the place of two of the four plain 1-coins of normal size.
+			List<CoinBase> plate = Coins(stage.dozerPlate.CoinListOnPlate);
+			List<Vector3> ones = plate.Where(coin => coin.coinType == SolreVel.CoinType.O_Coin_1 && coin.coinState == SolreVel.CoinState.Normal).Select(coin => coin.transform.position).ToList();
+			dropped.Clear();
+			stage.dozerPlate.ChangeCoinsType(SolreVel.CoinType.O_Coin_Chip, 2);
+			Assert.Equal(2, dropped.Count);
+			Assert.All(dropped, chip => Assert.Equal(SolreVel.CoinType.O_Coin_Chip, chip.coinType));
+			Assert.All(dropped, chip => Assert.Contains(chip.transform.position, ones));
+			Assert.Equal(2, Coins(stage.dozerPlate.CoinListOnPlate).Count(coin => coin.coinType == SolreVel.CoinType.O_Coin_1 && coin.coinState == SolreVel.CoinState.Normal));
+
+			// As many coins grow as there are plain 1-coins of normal size left: 10 asked, 2 there; the long one stays long.
+			plate = Coins(stage.dozerPlate.CoinListOnPlate);
+			stage.dozerPlate.ChangeCoinsState(SolreVel.CoinState.Big, 10);
+			Assert.Equal(2, plate.Count(coin => coin.coinState == SolreVel.CoinState.Big));
+			Assert.Single(plate, coin => coin.coinState == SolreVel.CoinState.Long);
 		}
 	}
 }
