@@ -83,6 +83,11 @@ public class StageTests
 			+ DateTime.Now.AddDays(-1).ToString("s") + "\", \"endDate\": \"" + DateTime.Now.AddDays(1).ToString("s") + "\"}]}" };
 	}
 
+	static CoinBase ChainCoin(NormalStageController stage)
+	{
+		return Coins(stage.dozerPlate.CoinListOnDozerbar).Concat(Coins(stage.dozerPlate.CoinListOnPlate)).SingleOrDefault(coin => coin.coinType == SolreVel.CoinType.O_Coin_Chain);
+	}
+
 	static string GameStatePath(SolreVel.GameID gameId)
 	{
 		return "gamestate_" + gameId;
@@ -348,6 +353,39 @@ public class StageTests
 			stage.dozerPlate.ChangeCoinsState(SolreVel.CoinState.Big, 10);
 			Assert.Equal(2, plate.Count(coin => coin.coinState == SolreVel.CoinState.Big));
 			Assert.Single(plate, coin => coin.coinState == SolreVel.CoinState.Long);
+		}
+	}
+
+	[Fact]
+	public void TheFifthChainCoinPaysTheTracksShowerAndTheSixthComesNextASideDropStartsOver()
+	{
+		using (GameHost host = StageStart.Boot())
+		{
+			SaveGameState board = new SaveGameState { version = 2, gameId = SolreVel.GameID.Moon, chainCombo = 5 };
+			board.coinListInPlate.Add(new SerializeCoin { type = "O_Coin_Chain" });
+			GameUtility.SaveFile(board, GameStatePath(SolreVel.GameID.Moon), false);
+			StageStart.Load(SolreVel.GameID.Moon);
+			NormalStageController stage = NormalStageController.ChildInstance;
+			Time.timeScale = 5f;
+			int chips = GlobalService.Instance.Goods.GetChipAmount();
+			int showered = 0;
+			stage.gamePlay_CoinQueue.RegiesterAfterGetCoin(coin => showered += coin.coinType == SolreVel.CoinType.O_Coin_1 ? 1 : 0);
+
+			// Chain coin 5 pays 5 chips; the track's reward after it (ChainChipReward: 20 coins at 5) showers and is asked of the server.
+			CoinBase chain = ChainCoin(stage);
+			DropOffTheFront(new[] { chain });
+			Assert.True(EngineHost.RunUntil(() => ChainCoin(stage) != null && showered == 20, 10f));
+			Assert.Equal(6, stage.gamePlay_ChainCombo.GetChainCoinID());
+			Assert.Equal(5, (int)Sent(host, "/api/shortgoal/reward").Single().Json["orderNo"]);
+			Assert.True(EngineHost.RunUntil(() => GlobalService.Instance.Goods.GetChipAmount() == chips + 5, 5f));
+			GameSave.Instance.Save();
+			Assert.True(EngineHost.RunUntil(() => Sent(host, "/api/ongame/save").Any(save => (int)save.Json["maxCombo"] == 5), 5f));
+
+			// Chain coin 6 falls off the side: the track starts over with chain coin 1.
+			chain = ChainCoin(stage);
+			GameObject.Find("CoinColliderSideOutController").SendMessage("OnTriggerEnter", chain.collider, SendMessageOptions.RequireReceiver);
+			Assert.True(EngineHost.RunUntil(() => ChainCoin(stage) != null && ChainCoin(stage) != chain, 5f));
+			Assert.Equal(1, stage.gamePlay_ChainCombo.GetChainCoinID());
 		}
 	}
 }
