@@ -88,6 +88,16 @@ public class StageTests
 		return Coins(stage.dozerPlate.CoinListOnDozerbar).Concat(Coins(stage.dozerPlate.CoinListOnPlate)).SingleOrDefault(coin => coin.coinType == SolreVel.CoinType.O_Coin_Chain);
 	}
 
+	static SerializeCoin LetterCoin(long key, SolreVel.JackpotAlphabetType letter)
+	{
+		return new SerializeCoin { type = "O_Coin_JackpotLetter", uniqueKey = key, stampId = (int)letter, stampGrade = -1 };
+	}
+
+	static string JackpotReply(long amount, string letters, string winner = null)
+	{
+		return "{\"result\": \"0\", \"jackpotAmount\": " + amount + ", \"jackpotLetter\": {\"letterMap\": {" + letters + "}}" + (winner == null ? "" : ", \"winner\": " + winner) + "}";
+	}
+
 	static string GameStatePath(SolreVel.GameID gameId)
 	{
 		return "gamestate_" + gameId;
@@ -386,6 +396,59 @@ public class StageTests
 			GameObject.Find("CoinColliderSideOutController").SendMessage("OnTriggerEnter", chain.collider, SendMessageOptions.RequireReceiver);
 			Assert.True(EngineHost.RunUntil(() => ChainCoin(stage) != null && ChainCoin(stage) != chain, 5f));
 			Assert.Equal(1, stage.gamePlay_ChainCombo.GetChainCoinID());
+		}
+	}
+
+	[Fact]
+	public void LetterCoinsClaimTheirLettersAndTheWinningOnePaysTheJackpot()
+	{
+		using (GameHost host = StageStart.Boot())
+		{
+			SaveBoard(SolreVel.GameID.Moon, LetterCoin(31, SolreVel.JackpotAlphabetType.Coin_JackpotLetter_L), LetterCoin(32, SolreVel.JackpotAlphabetType.Coin_JackpotLetter_N),
+				LetterCoin(33, SolreVel.JackpotAlphabetType.Coin_JackpotLetter_E), new SerializeCoin { type = "O_Coin_Chain" });
+			long me = GlobalService.Instance.Player.MemberNo;
+			const long friend = 4105000000000777;
+			GlobalService.Instance.Player.Level = 5;
+			// The board's first look at the letters: a friend holds the I.
+			host.Server.SetReply("/api/jackpot/get", JackpotReply(500, "\"101\": " + friend));
+			StageStart.Load(SolreVel.GameID.Moon);
+			NormalStageController stage = NormalStageController.ChildInstance;
+			Time.timeScale = 5f;
+			Assert.True(EngineHost.RunUntil(() => JackpotManager.Instance.jackpotScore == 500, 5f));
+			Transform letters = GameUtility.FindFast("label_jackpotLetterSet", "FastFind").transform;
+			Func<int, UIFont> font = index => letters.FindChild("label_jackpotSpell_" + index).GetComponent<UILabel>().font;
+			UIFont mine = GameUtility.LoadResources("AssetBundle/JackpotFont/F_main_jackpot_user").GetComponent<UIFont>();
+			UIFont friends = GameUtility.LoadResources("AssetBundle/JackpotFont/F_main_jackpot_friend").GetComponent<UIFont>();
+			Assert.Same(friends, font(1));
+			List<CoinBase> coins = Coins(stage.dozerPlate.CoinListOnPlate).Where(coin => coin.coinType == SolreVel.CoinType.O_Coin_JackpotLetter).ToList();
+
+			// The L is the player's once its popup has flown the letter to the board.
+			host.Server.SetReply("/api/jackpot/get", JackpotReply(600, "\"100\": " + me + ", \"101\": " + friend));
+			DropOffTheFront(coins.Take(1));
+			Assert.True(EngineHost.RunUntil(() => LazyPopupManager.Instance.IsOpened(SolreVel.PopupName.JackpotLetterGetPopup), 5f));
+			Assert.True(EngineHost.RunUntil(() => font(0) == mine, 10f));
+			GameServer.RecordedRequest claim = Sent(host, "/api/jackpot/get").Last();
+			Assert.Equal(31, (long)claim.Json["key"]);
+			Assert.Equal(100, (int)claim.Json["letterId"]);
+			Assert.Same(friends, font(1));
+
+			// The N was taken meanwhile: no popup, the letters stay.
+			host.Server.SetReply("/api/jackpot/get", "{\"result\": \"" + (int)ServerStatus.Code.ValidateNotFoundJackpotLetter + "\"}");
+			int claims = Sent(host, "/api/jackpot/get").Count;
+			DropOffTheFront(coins.Skip(1).Take(1));
+			Assert.True(EngineHost.RunUntil(() => Sent(host, "/api/jackpot/get").Count > claims, 5f));
+			EngineHost.RunUntil(() => false, 0.3f);
+			Assert.False(LazyPopupManager.Instance.IsOpened(SolreVel.PopupName.JackpotLetterGetPopup));
+
+			// The E completes the word: the player's jackpot of 250 pays when the winner popup closes.
+			host.Server.SetReply("/api/jackpot/get", JackpotReply(0, "", "{\"memberNo\": " + me + ", \"jackpotAmount\": 250}"));
+			int coinsBefore = stage.myCoinBox.CurrentCoinCount;
+			DropOffTheFront(coins.Skip(2));
+			Assert.True(EngineHost.RunUntil(() => LazyPopupManager.Instance.IsOpened(SolreVel.PopupName.JackpotWinner), 15f));
+			Click(GameUtility.FindRecursively(LazyPopupManager.Instance.GetOpenedPopup(SolreVel.PopupName.JackpotWinner).transform, "Button (Close)"));
+			Assert.Equal(coinsBefore + 150, stage.myCoinBox.CurrentCoinCount);
+			Assert.True(stage.gamePlay_CoinShower.IsJackpotCoinShower());
+			Assert.Same(GameUtility.LoadResources("AssetBundle/JackpotFont/F_main_jackpot_base").GetComponent<UIFont>(), font(0));
 		}
 	}
 }
