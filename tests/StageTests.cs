@@ -98,6 +98,18 @@ public class StageTests
 		return "{\"result\": \"0\", \"jackpotAmount\": " + amount + ", \"jackpotLetter\": {\"letterMap\": {" + letters + "}}" + (winner == null ? "" : ", \"winner\": " + winner) + "}";
 	}
 
+	// The newest popup under the notice anchor, where the popup manager puts its text popups.
+	static GameObject NoticePopup()
+	{
+		Transform anchor = PopUpManager.GetNoticePopupAnchor().transform;
+		return anchor.childCount == 0 ? null : anchor.GetChild(anchor.childCount - 1).gameObject;
+	}
+
+	static Transform PopupRoot()
+	{
+		return GameObject.Find("GamePlayScene/UI Root (2D)/Anchor").transform;
+	}
+
 	static string GameStatePath(SolreVel.GameID gameId)
 	{
 		return "gamestate_" + gameId;
@@ -451,4 +463,60 @@ public class StageTests
 			Assert.Same(GameUtility.LoadResources("AssetBundle/JackpotFont/F_main_jackpot_base").GetComponent<UIFont>(), font(0));
 		}
 	}
+
+	// Waits for the spin wheel's bet buttons, which rise for a second before they can be pressed.
+	static Transform BetButtons()
+	{
+		GameObject buttons = null;
+		Assert.True(EngineHost.RunUntil(() => (buttons = GameUtility.FindRecursively(PopupRoot(), "Normal Buttons", false)) != null && buttons.activeInHierarchy, 10f));
+		EngineHost.RunUntil(() => false, 0.2f);
+		return buttons.transform;
+	}
+
+	[Fact]
+	public void SpinJewelsSpinTheWheelAndTheBetMultipliesThePrize()
+	{
+		using (GameHost host = StageStart.Boot())
+		{
+			SaveBoard(SolreVel.GameID.Moon, new SerializeCoin { type = "O_Coin_SpinJewely" }, new SerializeCoin { type = "O_Coin_SpinJewely" }, new SerializeCoin { type = "O_Coin_Chain" });
+			StageStart.Load(SolreVel.GameID.Moon);
+			NormalStageController stage = NormalStageController.ChildInstance;
+			Time.timeScale = 10f;
+			int showered = 0;
+			stage.gamePlay_CoinQueue.RegiesterAfterGetCoin(coin => showered += coin.coinType == SolreVel.CoinType.O_Coin_1 ? 1 : 0);
+			GlobalService.Instance.Goods.SetFreeRuby(0);
+			GlobalService.Instance.Goods.SetPaidRuby(0);
+			host.Server.SetReply("/api/item/getReservedItemKey", "{\"result\": \"0\", \"rewardYn\": true}");
+			host.Server.SetReply("/api/slotmachine/v2/run", "{\"result\": \"0\", \"key\": 88, \"slotType\": \"SPIN_DEFAULT\", \"resultType\": \"SPIN_3\", \"spinRubyPrice\": 3, \"orgSpinRubyPrice\": 3}");
+
+			// Each jewel flies up to the wheel in turn; the spin button asks the server, and the wheel stops on segment 3 (SpinRate: 20 coins).
+			DropOffTheFront(Coins(stage.dozerPlate.CoinListOnPlate).Where(coin => coin.coinType == SolreVel.CoinType.O_Coin_SpinJewely));
+			Assert.True(EngineHost.RunUntil(() => stage.gamePlay_SpinDirection.IsShowSpin(), 10f));
+			Click(GameUtility.FindRecursively(PopupRoot(), "Button (Spin)"));
+			Transform bet = BetButtons();
+			Assert.Equal("SPIN_DEFAULT", Sent(host, "/api/slotmachine/v2/run").Single().Json["slotType"].ToString());
+			Assert.Equal("spin_center_coin_20", GameUtility.FindRecursively<UISprite>(PopupRoot(), "Sprite (spin_center_coin_num)").spriteName);
+			Assert.Equal("3", GameUtility.FindRecursively<UILabel>(bet, "Label (Amount)").text);
+
+			// One more spin costs 3 rubies: without them the shop is offered and nothing is asked; stopping pays the 20 as they are.
+			Click(GameUtility.FindRecursively(bet, "Button (OneMore)"));
+			Assert.NotNull(NoticePopup().GetComponent<PopUp_Text_OK>());
+			NoticePopup().SendMessage("PopUpExit", SendMessageOptions.RequireReceiver);
+			Click(GameUtility.FindRecursively(bet, "Button (Stop)"));
+			Assert.True(EngineHost.RunUntil(() => !stage.gamePlay_SpinDirection.IsShowSpin(), 10f));
+			Assert.Empty(Sent(host, "/api/slotmachine/secondaryRun"));
+			Assert.Equal(88, (long)Sent(host, "/api/slotmachine/reward").Single().Json["key"]);
+
+			// With the rubies the second jewel's bet wheel stops on 10 (SpinBetRate: x5): the 20 and 100 coins shower once the camera is back down.
+			Assert.True(EngineHost.RunUntil(() => stage.gamePlay_SpinDirection.IsShowSpin(), 10f));
+			GlobalService.Instance.Goods.SetFreeRuby(3);
+			host.Server.SetReply("/api/slotmachine/secondaryRun", "{\"result\": \"0\", \"key\": 88, \"slotType\": \"SPIN_BET\", \"resultType\": \"SPIN_BET_10\"}");
+			Click(GameUtility.FindRecursively(PopupRoot(), "Button (Spin)"));
+			Click(GameUtility.FindRecursively(BetButtons(), "Button (OneMore)"));
+			Assert.True(EngineHost.RunUntil(() => !stage.gamePlay_SpinDirection.IsShowSpin() && showered == 120, 20f));
+			Assert.Equal("SPIN_BET", Sent(host, "/api/slotmachine/secondaryRun").Single().Json["secondarySlotType"].ToString());
+			Assert.Single(Sent(host, "/api/item/getReservedItemKey"));
+		}
+	}
+
 }

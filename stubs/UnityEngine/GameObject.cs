@@ -192,6 +192,11 @@ namespace UnityEngine
 		{
 			List<T> found = new List<T>();
 			CollectInChildren(this, includeInactive, found);
+			// A placeholder with none has the one asked of it, as GetComponentInChildren gives.
+			if (found.Count == 0 && m_Placeholder && (includeInactive || activeInHierarchy) && GetComponent<T>() != null)
+			{
+				found.Add(GetComponent<T>());
+			}
 			return found.ToArray();
 		}
 
