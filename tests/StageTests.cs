@@ -110,6 +110,20 @@ public class StageTests
 		return GameObject.Find("GamePlayScene/UI Root (2D)/Anchor").transform;
 	}
 
+	// An animation of the art that plays once and raises its event on its frame, as the chance board's do.
+	static void EventClip(Transform animated, string clipName)
+	{
+		tk2dSpriteAnimator animator = animated.GetComponent<tk2dSpriteAnimator>();
+		animator.Play(clipName);
+		animator.CurrentClip.wrapMode = tk2dSpriteAnimationClip.WrapMode.Once;
+		animator.CurrentClip.frames[0].triggerEvent = true;
+	}
+
+	static string ChanceReply(int itemId, int amount)
+	{
+		return "{\"result\": \"0\", \"type\": \"ITEM\", \"item\": {\"itemId\": " + itemId + ", \"amount\": " + amount + "}, \"stamp\": {\"stampId\": 20101}, \"letter\": {\"letterId\": 100}}";
+	}
+
 	static string GameStatePath(SolreVel.GameID gameId)
 	{
 		return "gamestate_" + gameId;
@@ -519,4 +533,54 @@ public class StageTests
 		}
 	}
 
+
+	[Fact]
+	public void AChanceCardAndOneMoreBoughtWithRubiesPayTheirPrizes()
+	{
+		using (GameHost host = StageStart.Start(SolreVel.GameID.Moon))
+		{
+			NormalStageController stage = NormalStageController.ChildInstance;
+			Time.timeScale = 5f;
+			// The Moon chance board's art: the character spreads the cards and each card turns over once.
+			Transform board = AssetBundlePatchManager.Instance.Load<GameObject>("Chance", "Chance_Moon").transform;
+			EventClip(board.Find("Animator (Character)"), "one_card_spread");
+			for (int i = 1; i <= 3; i++)
+			{
+				EventClip(board.Find("Card" + i + "/Animated Sprite(Card Rotate)"), "card_turn");
+			}
+			List<CoinBase> showered = new List<CoinBase>();
+			stage.gamePlay_CoinQueue.RegiesterAfterGetCoin(coin => showered.Add(coin));
+			GlobalService.Instance.Goods.SetFreeRuby(0);
+			GlobalService.Instance.Goods.SetPaidRuby(0);
+
+			// A chance from the slot machine: the first card is free.
+			host.Server.SetReply("/api/slotmachine/v2/chanceCard", ChanceReply(10003, 30));
+			stage.gamePlayChanceDirection.StartChoice(41);
+			Assert.True(EngineHost.RunUntil(() => LazyPopupManager.Instance.IsOpened(SolreVel.PopupName.Chance), 10f));
+			Transform panel = LazyPopupManager.Instance.GetOpenedPopup(SolreVel.PopupName.Chance).transform;
+			Transform cards = panel.Find("MoveSet/Board");
+			Assert.True(EngineHost.RunUntil(() => GameUtility.FindRecursively(cards, "Card2/Button (Card)").collider.enabled, 10f));
+			Assert.Equal(41, (long)Sent(host, "/api/slotmachine/v2/chanceCard").Single().Json["key"]);
+			Click(GameUtility.FindRecursively(cards, "Card2/Button (Card)"));
+			Transform buttons = GameUtility.FindRecursively(panel, "Normal Buttons").transform;
+			// The card turns over and the buttons slide up to their place.
+			Assert.True(EngineHost.RunUntil(() => buttons.localPosition.y == -340f, 10f));
+
+			// One more card costs 3 rubies: without them the shop is offered and nothing is asked.
+			Click(GameUtility.FindRecursively(buttons, "Button (OneMore)"));
+			NoticePopup().SendMessage("PopUpExit", SendMessageOptions.RequireReceiver);
+			Assert.Empty(Sent(host, "/api/slotmachine/v2/chanceCardOneMore"));
+
+			// With them a second card is bought; after it both prizes pay: 30 coins and 5 chips shower.
+			GlobalService.Instance.Goods.SetFreeRuby(4);
+			host.Server.SetReply("/api/slotmachine/v2/chanceCardOneMore", ChanceReply(10002, 5));
+			Click(GameUtility.FindRecursively(buttons, "Button (OneMore)"));
+			Assert.True(EngineHost.RunUntil(() => Sent(host, "/api/slotmachine/v2/chanceCardOneMore").Count == 1 && GameUtility.FindRecursively(cards, "Card1/Button (Card)", false).collider.enabled, 10f));
+			Assert.Equal(1, GlobalService.Instance.Goods.GetAllRuby());
+			Click(GameUtility.FindRecursively(cards, "Card1/Button (Card)"));
+			Assert.True(EngineHost.RunUntil(() => showered.Count == 35, 15f));
+			Assert.Equal(30, showered.Count(coin => coin.coinType == SolreVel.CoinType.O_Coin_1));
+			Assert.False(LazyPopupManager.Instance.IsOpened(SolreVel.PopupName.Chance));
+		}
+	}
 }

@@ -11,7 +11,8 @@ public class tk2dSpriteAnimator : MonoBehaviour
 	public Action<tk2dSpriteAnimator, tk2dSpriteAnimationClip> AnimationCompleted;
 	public Action<tk2dSpriteAnimator, tk2dSpriteAnimationClip, int> AnimationEventTriggered;
 
-	List<tk2dSpriteAnimationClip> mClips = new List<tk2dSpriteAnimationClip>();
+	// The clips it holds are part of its art, copied with it.
+	[SerializeField] List<tk2dSpriteAnimationClip> mClips = new List<tk2dSpriteAnimationClip>();
 	tk2dSpriteAnimationClip mCurrentClip;
 	float mClipTime = 0f;
 	int mFrame = -1;
