@@ -583,4 +583,36 @@ public class StageTests
 			Assert.False(LazyPopupManager.Instance.IsOpened(SolreVel.PopupName.Chance));
 		}
 	}
+
+	[Fact]
+	public void CapsulesStampTheirPrizesOneAfterAnother()
+	{
+		using (GameHost host = StageStart.Boot())
+		{
+			SaveBoard(SolreVel.GameID.Moon, new SerializeCoin { type = "O_Coin_Capsule", stampId = 201, uniqueKey = 61 }, new SerializeCoin { type = "O_Coin_Capsule", stampId = 203, uniqueKey = 63 },
+				new SerializeCoin { type = "O_Coin_Capsule", stampId = 205, uniqueKey = 65 }, new SerializeCoin { type = "O_Coin_Chain" });
+			StageStart.Load(SolreVel.GameID.Moon);
+			NormalStageController stage = NormalStageController.ChildInstance;
+			Time.timeScale = 5f;
+			List<CoinBase> capsules = Coins(stage.dozerPlate.CoinListOnPlate).Where(coin => coin.coinType == SolreVel.CoinType.O_Coin_Capsule).ToList();
+
+			// The server refuses the first capsule's stamp: nothing shows.
+			host.Server.SetReply("/api/stamp/getStamp", "{\"result\": \"-1\"}");
+			DropOffTheFront(capsules.Take(1));
+			Assert.True(EngineHost.RunUntil(() => Sent(host, "/api/stamp/getStamp").Count == 1, 5f));
+			EngineHost.RunUntil(() => false, 0.3f);
+			Assert.False(LazyPopupManager.Instance.IsOpened(SolreVel.PopupName.StampPopup));
+
+			// The other two open one after the other, each stamp added when it reaches the collection.
+			host.Server.SetReply("/api/stamp/getStamp", "{\"result\": \"0\"}");
+			DropOffTheFront(capsules.Skip(1));
+			Assert.True(EngineHost.RunUntil(() => LazyPopupManager.Instance.IsOpened(SolreVel.PopupName.StampPopup), 5f));
+			Assert.False(GlobalService.Instance.Collection.IsAlreadyPrizeId(203));
+			Assert.True(EngineHost.RunUntil(() => GlobalService.Instance.Collection.IsAlreadyPrizeId(203), 10f));
+			Assert.False(GlobalService.Instance.Collection.IsAlreadyPrizeId(205));
+			Assert.True(EngineHost.RunUntil(() => GlobalService.Instance.Collection.IsAlreadyPrizeId(205) && !LazyPopupManager.Instance.IsOpened(SolreVel.PopupName.StampPopup), 10f));
+			Assert.False(GlobalService.Instance.Collection.IsAlreadyPrizeId(201));
+			Assert.Equal(new long[] { 61, 63, 65 }, Sent(host, "/api/stamp/getStamp").Select(request => (long)request.Json["key"]));
+		}
+	}
 }

@@ -27,7 +27,8 @@ namespace UnityEngine
 			{
 				if (m_Materials == null)
 				{
-					m_Materials = new Material[] { new Material { name = name } };
+					// Without its art, one blank material showing its blank texture.
+					m_Materials = new Material[] { new Material { name = name, mainTexture = new Texture2D { name = name } } };
 				}
 				return m_Materials;
 			}
