@@ -50,11 +50,13 @@ public static class StageStart
 		return CoinBase.IsCoin(coinType) || coinType == SolreVel.CoinType.O_Coin_Chip ? SolreVel.CoinCategory.Coin : SolreVel.CoinCategory.Special;
 	}
 
-	// The stage scene's art that its scripts read and a blank placeholder lacks: the slot machine's three reels.
+	// The stage scene's art that its scripts read and a blank placeholder lacks: the slot machine's three reels,
+	// the quest tutorial's anchor among the 2D UI beside its boards.
 	class StageArt : MonoBehaviour
 	{
 		void Awake()
 		{
+			GameObject.Find("Anchor (QuestTypeTutorial)").transform.parent = GameObject.Find("UI Root (2D)").transform;
 			GameObject slotMachine = GameObject.Find("SlotMachine");
 			slotMachine.SetActive(false);
 			SlotMachineReel[] reels = new SlotMachineReel[3];

@@ -615,4 +615,50 @@ public class StageTests
 			Assert.Equal(new long[] { 61, 63, 65 }, Sent(host, "/api/stamp/getStamp").Select(request => (long)request.Json["key"]));
 		}
 	}
+
+	[Fact]
+	public void TheMoonGateBonusDropsAnObstacleThatPaysOffTheFrontAndTimersRunOut()
+	{
+		using (GameHost host = StageStart.Boot(EventReply(UserEventType.MOON_STAGE_OPEN)))
+		{
+			// On the board: an obstacle with no reward and one a second from going off.
+			SaveBoard(SolreVel.GameID.Moon, new SerializeCoin { type = "O_Coin_Obstacle_Moon", stampId = -1, time = 30 }, new SerializeCoin { type = "O_Coin_Obstacle_Moon", stampId = -1, time = 1 },
+				new SerializeCoin { type = "O_Coin_Chain" });
+			// The lobby has just opened Moon: its obstacle reward waits.
+			UserDataManager.obstacleRewardItemKey = 501;
+			host.Server.SetReply("/api/item/getReservedItemKey", "{\"result\": \"0\", \"itemId\": 10003, \"itemKey\": 77, \"amount\": 320, \"rewardYn\": false}");
+			host.Server.SetReply("/api/item/getReservedItem", "{\"result\": \"0\", \"item\": {\"itemId\": 10003, \"amount\": 320}}");
+			StageStart.Load(SolreVel.GameID.Moon);
+			NormalStageController stage = NormalStageController.ChildInstance;
+			Time.timeScale = 5f;
+			List<CoinBase> obstacles = Coins(stage.dozerPlate.CoinListOnPlate).Where(coin => coin.coinType == SolreVel.CoinType.O_Coin_Obstacle_Moon).ToList();
+			int coins = stage.myCoinBox.CurrentCoinCount;
+
+			// The one about to go off does so and leaves the board.
+			Assert.True(EngineHost.RunUntil(() => !stage.dozerPlate.CoinListOnPlate.Contains(obstacles[1].gameObject), 5f));
+			// The one without a reward pays nothing off the front.
+			DropOffTheFront(obstacles.Take(1));
+			EngineHost.RunFrame();
+			Assert.DoesNotContain(obstacles[0].gameObject, stage.dozerPlate.CoinListOnPlate);
+
+			// The gate bonus: accepting it credits the event coins and drops the waiting obstacle.
+			Assert.True(EngineHost.RunUntil(() => LazyPopupManager.Instance.IsOpened(SolreVel.PopupName.GateOpenBonusPopup), 10f));
+			Assert.Equal(ReqGetReservedItemKey.ItemReservationType.MOON_STAGE_OPEN_BONUS_COIN.ToString(), Sent(host, "/api/item/getReservedItemKey").Single().Json["itemReservationType"].ToString());
+			Click(GameUtility.FindRecursively(LazyPopupManager.Instance.GetOpenedPopup(SolreVel.PopupName.GateOpenBonusPopup).transform, "Button (accept)"));
+			CoinBaseObstacle dropped = null;
+			Assert.True(EngineHost.RunUntil(() => (dropped = Coins(stage.dozerPlate.CoinListOnDozerbar).OfType<CoinBaseObstacle>().FirstOrDefault()) != null, 10f));
+			Assert.Equal(coins + 50, stage.myCoinBox.CurrentCoinCount);
+			Assert.Equal(501, dropped.RewardKey);
+			Assert.Equal(0, UserDataManager.obstacleRewardItemKey);
+
+			// Once risen, off the front it pays the stage's bonus (StageInterrupt: 50 for Moon).
+			EngineHost.RunUntil(() => false, 0.3f);
+			DropOffTheFront(new[] { dropped });
+			Assert.True(EngineHost.RunUntil(() => Sent(host, "/api/reward/slotEvent").Count == 1, 5f));
+			GameServer.RecordedRequest bonus = Sent(host, "/api/reward/slotEvent").Single();
+			Assert.Equal(501, (long)bonus.Json["key"]);
+			Assert.Equal(50, (int)bonus.Json["amount"]);
+			Assert.Equal((int)SolreVel.GameID.Moon, (int)bonus.Json["gameId"]);
+		}
+	}
 }

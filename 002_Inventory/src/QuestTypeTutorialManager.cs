@@ -189,10 +189,9 @@ public class QuestTypeTutorialManager : MonoBehaviour {
     //--------------------------------------------------------------------------------------------
 
     public void ObtainCoin(CoinBase coin) {
-        // The handlers call CheckCompleteTutorial and RemoveTutorial, which change playingList
-        // while ForEach walks it; List.ForEach then throws InvalidOperationException. This holds
-        // for all five event methods.
-        playingList.ForEach(item => {
+        // The handlers call CheckCompleteTutorial and RemoveTutorial, which change playingList, so
+        // all five event methods walk a copy of it.
+        new List<QuestTypeTutorial>(playingList).ForEach(item => {
             if (item.ObtainCoin(coin)) {
                 CheckCompleteTutorial();
                 RemoveTutorial();
@@ -201,7 +200,7 @@ public class QuestTypeTutorialManager : MonoBehaviour {
     }
 
     public void PutdownCoin(CoinBase coin) {
-        playingList.ForEach(item => {
+        new List<QuestTypeTutorial>(playingList).ForEach(item => {
             if (item.PutdownCoin(coin)) {
                 CheckCompleteTutorial();
                 RemoveTutorial();
@@ -210,7 +209,7 @@ public class QuestTypeTutorialManager : MonoBehaviour {
     }
 
     public void FallInBasket(CoinBase coin) {
-        playingList.ForEach(item => {
+        new List<QuestTypeTutorial>(playingList).ForEach(item => {
             if (item.FallInBasket(coin)) {
                 CheckCompleteTutorial();
                 RemoveTutorial();
@@ -219,7 +218,7 @@ public class QuestTypeTutorialManager : MonoBehaviour {
     }
 
     public void FallSideout(CoinBase coin) {
-        playingList.ForEach(item => {
+        new List<QuestTypeTutorial>(playingList).ForEach(item => {
             if (item.FallSideout(coin)) {
                 CheckCompleteTutorial();
                 RemoveTutorial();
@@ -228,7 +227,7 @@ public class QuestTypeTutorialManager : MonoBehaviour {
     }
 
     public void TimeOverObstacle(CoinBase coin) {
-        playingList.ForEach(item => {
+        new List<QuestTypeTutorial>(playingList).ForEach(item => {
             if (item.TimeOverObstalce(coin)) {
                 CheckCompleteTutorial();
                 RemoveTutorial();
