@@ -661,4 +661,44 @@ public class StageTests
 			Assert.Equal((int)SolreVel.GameID.Moon, (int)bonus.Json["gameId"]);
 		}
 	}
+
+	[Fact]
+	public void TheWallItemIsSpentAndHoldsTheWallsForItsTimeThenCanBeUsedAgain()
+	{
+		using (GameHost host = StageStart.Boot())
+		{
+			// Two walls in the items of a player at the level that opens them (ItemFunction: the wall is item 10004 and lasts 30 seconds).
+			GlobalService.Instance.Goods.SetItemAmount(10004, 2);
+			GlobalService.Instance.Player.Level = Inventory.InventoryController.NormalItemShopOpenLevel;
+			StageStart.Load(SolreVel.GameID.Moon);
+			NormalStageController stage = NormalStageController.ChildInstance;
+			Time.timeScale = 30f;
+			GameObject use = GameUtility.FindRecursively(stage.inventoryController.gameObject.GetComponentsInChildren<Inventory.SlotWall>().Single().transform, "Button (Use)");
+			GameObject leftWall = GameUtility.FindFast("Wall", "FastFind").transform.Find("LeftWall").gameObject;
+			Assert.False(leftWall.activeSelf);
+			host.Server.SetReply("/api/item/useItemV2", "{\"result\": \"0\", \"itemList\": [{\"itemId\": 10004, \"amount\": 1}]}");
+
+			Click(use);
+			Assert.Equal(1, GlobalService.Instance.Goods.GetItemAmount(10004));
+			Assert.True(stage.gamePlay_Wall.IsRunning());
+			Assert.True(leftWall.activeSelf);
+			Assert.True(EngineHost.RunUntil(() => Sent(host, "/api/item/useItemV2").Count == 1, 5f));
+			Assert.Equal(10004, (int)Sent(host, "/api/item/useItemV2").Single().Json["itemId"]);
+
+			// A second tap while the walls hold does nothing.
+			float started = Time.time;
+			Click(use);
+			Assert.Equal(1, GlobalService.Instance.Goods.GetItemAmount(10004));
+
+			// After 30 seconds the walls go out and the item can be used again.
+			Assert.True(EngineHost.RunUntil(() => !stage.gamePlay_Wall.IsRunning(), 10f));
+			Assert.InRange(Time.time - started, 29f, 33f);
+			Assert.True(EngineHost.RunUntil(() => !leftWall.activeSelf, 5f));
+			host.Server.SetReply("/api/item/useItemV2", "{\"result\": \"0\", \"itemList\": [{\"itemId\": 10004, \"amount\": 0}]}");
+			Click(use);
+			Assert.True(stage.gamePlay_Wall.IsRunning());
+			Assert.True(EngineHost.RunUntil(() => Sent(host, "/api/item/useItemV2").Count == 2, 5f));
+			Assert.Equal(0, GlobalService.Instance.Goods.GetItemAmount(10004));
+		}
+	}
 }
