@@ -701,4 +701,47 @@ public class StageTests
 			Assert.Equal(0, GlobalService.Instance.Goods.GetItemAmount(10004));
 		}
 	}
+
+	// The nearest the push bar comes to the back wall (its smallest z) while frames run until the condition holds.
+	static float Deepest(Transform bar, Func<bool> until)
+	{
+		float deepest = float.MaxValue;
+		Assert.True(EngineHost.RunUntil(() => { deepest = Math.Min(deepest, bar.position.z); return until(); }, 10f));
+		return deepest;
+	}
+
+	[Fact]
+	public void ThePushBarPullsFartherForALongPushAndTheMagnetSparksForASecond()
+	{
+		using (GameHost host = StageStart.Boot())
+		{
+			GlobalService.Instance.Goods.SetItemAmount(10015, 1);
+			GlobalService.Instance.Player.Level = Inventory.InventoryController.NormalItemShopOpenLevel;
+			SaveBoard(SolreVel.GameID.Moon, new SerializeCoin { type = "O_Coin_Magnet" }, new SerializeCoin { type = "O_Coin_Chain" });
+			StageStart.Load(SolreVel.GameID.Moon);
+			NormalStageController stage = NormalStageController.ChildInstance;
+			Time.timeScale = 5f;
+			Transform bar = stage.gamePlay_PushBar.transform;
+			GameObject light = GameUtility.FindRecursively(bar, "O_Dozer_Light");
+
+			// Once the bar has come out to push, a plain cycle pulls back to 3.868; the long push item makes the next one pull to 3.502 with the bar lit.
+			Assert.True(EngineHost.RunUntil(() => bar.position.z > 4.1f, 5f));
+			float start = Time.time;
+			Assert.Equal(3.868f, Deepest(bar, () => Time.time > start + 3f), 3);
+			Click(GameUtility.FindRecursively(stage.inventoryController.gameObject.GetComponentsInChildren<Inventory.SlotLongPush>().Single().transform, "Button (Use)"));
+			Assert.True(EngineHost.RunUntil(() => light.activeSelf, 5f));
+			Assert.Equal(3.502f, Deepest(bar, () => !light.activeSelf), 3);
+			start = Time.time;
+			Assert.Equal(3.868f, Deepest(bar, () => Time.time > start + 3f), 3);
+
+			// The magnet coin lights the magnet; a second later it lets go.
+			GameObject spark = stage.gamePlay_Magnet.magnetEffect;
+			Assert.False(spark.activeSelf);
+			DropOffTheFront(Coins(stage.dozerPlate.CoinListOnPlate).Where(coin => coin.coinType == SolreVel.CoinType.O_Coin_Magnet));
+			Assert.True(EngineHost.RunUntil(() => spark.activeSelf, 5f));
+			start = Time.time;
+			Assert.True(EngineHost.RunUntil(() => !spark.activeSelf, 5f));
+			Assert.InRange(Time.time - start, 0.9f, 1.5f);
+		}
+	}
 }
