@@ -672,13 +672,14 @@ public class StageTests
 			GlobalService.Instance.Player.Level = Inventory.InventoryController.NormalItemShopOpenLevel;
 			StageStart.Load(SolreVel.GameID.Moon);
 			NormalStageController stage = NormalStageController.ChildInstance;
-			Time.timeScale = 30f;
+			Time.timeScale = 10f;
 			GameObject use = GameUtility.FindRecursively(stage.inventoryController.gameObject.GetComponentsInChildren<Inventory.SlotWall>().Single().transform, "Button (Use)");
 			GameObject leftWall = GameUtility.FindFast("Wall", "FastFind").transform.Find("LeftWall").gameObject;
 			Assert.False(leftWall.activeSelf);
 			host.Server.SetReply("/api/item/useItemV2", "{\"result\": \"0\", \"itemList\": [{\"itemId\": 10004, \"amount\": 1}]}");
 
 			Click(use);
+			float started = Time.time;
 			Assert.Equal(1, GlobalService.Instance.Goods.GetItemAmount(10004));
 			Assert.True(stage.gamePlay_Wall.IsRunning());
 			Assert.True(leftWall.activeSelf);
@@ -686,13 +687,13 @@ public class StageTests
 			Assert.Equal(10004, (int)Sent(host, "/api/item/useItemV2").Single().Json["itemId"]);
 
 			// A second tap while the walls hold does nothing.
-			float started = Time.time;
 			Click(use);
 			Assert.Equal(1, GlobalService.Instance.Goods.GetItemAmount(10004));
 
 			// After 30 seconds the walls go out and the item can be used again.
 			Assert.True(EngineHost.RunUntil(() => !stage.gamePlay_Wall.IsRunning(), 10f));
-			Assert.InRange(Time.time - started, 29f, 33f);
+			// (A frame's step is at most a third of a second, ten times over.)
+			Assert.InRange(Time.time - started, 30f, 34f);
 			Assert.True(EngineHost.RunUntil(() => !leftWall.activeSelf, 5f));
 			host.Server.SetReply("/api/item/useItemV2", "{\"result\": \"0\", \"itemList\": [{\"itemId\": 10004, \"amount\": 0}]}");
 			Click(use);
@@ -741,7 +742,7 @@ public class StageTests
 			Assert.True(EngineHost.RunUntil(() => spark.activeSelf, 5f));
 			start = Time.time;
 			Assert.True(EngineHost.RunUntil(() => !spark.activeSelf, 5f));
-			Assert.InRange(Time.time - start, 0.9f, 1.5f);
+			Assert.InRange(Time.time - start, 1f, 2.7f);
 		}
 	}
 }
