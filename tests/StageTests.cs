@@ -745,4 +745,49 @@ public class StageTests
 			Assert.InRange(Time.time - start, 1f, 2.7f);
 		}
 	}
+
+	[Fact]
+	public void TheRareShowerIsBoughtWithRubiesAndPoursAHundredCoins()
+	{
+		using (GameHost host = StageStart.Start(SolreVel.GameID.Moon))
+		{
+			NormalStageController stage = NormalStageController.ChildInstance;
+			NormalButtonMessageHandler buttons = (NormalButtonMessageHandler)stage.gamePlay_GamePopUp;
+			Time.timeScale = 5f;
+			int showered = 0;
+			stage.gamePlay_CoinQueue.RegiesterAfterGetCoin(coin => showered += coin.coinType == SolreVel.CoinType.O_Coin_1 ? 1 : 0);
+			GlobalService.Instance.Goods.SetFreeRuby(0);
+			GlobalService.Instance.Goods.SetPaidRuby(0);
+			host.Server.SetReply("/api/item/getReservedItemKey", "{\"result\": \"0\", \"itemKey\": 9, \"rewardYn\": true}");
+
+			// The shower's first offer asks whether its reserved free one was had (it was): it costs 5 rubies (RareItemInfo).
+			buttons.ClickBtnRareShower();
+			Assert.True(EngineHost.RunUntil(() => LazyPopupManager.Instance.IsOpened(SolreVel.PopupName.RareItem), 5f));
+			Assert.Equal("COIN_SHOWER_100", Sent(host, "/api/item/getReservedItemKey").Single().Json["itemReservationType"].ToString());
+			Transform popup = LazyPopupManager.Instance.GetOpenedPopup(SolreVel.PopupName.RareItem).transform;
+			GameObject buy = GameUtility.FindRecursively(popup, "Normal Buttons/Button (Buy)");
+			Assert.Equal("5", GameUtility.FindRecursively<UILabel>(buy.transform, "Label (Amount)").text);
+
+			// Without the rubies the shop is offered and nothing is bought.
+			Click(buy);
+			NoticePopup().SendMessage("PopUpExit", SendMessageOptions.RequireReceiver);
+			Assert.Empty(Sent(host, "/api/rareItem/buy"));
+
+			// With them the shower is bought, the rubies spent, and 100 coins pour onto the plate.
+			GlobalService.Instance.Goods.SetFreeRuby(5);
+			host.Server.SetReply("/api/rareItem/buy", "{\"result\": \"0\", \"rubyAmount\": 0}");
+			Click(buy);
+			Assert.True(EngineHost.RunUntil(() => showered == 100, 15f));
+			GameServer.RecordedRequest purchase = Sent(host, "/api/rareItem/buy").Single();
+			Assert.Equal("COIN_SHOWER_100", (string)purchase.Json["productId"]);
+			Assert.Equal(-1, (long)purchase.Json["itemKey"]);
+			Assert.Equal(0, GlobalService.Instance.Goods.GetAllRuby());
+			Assert.False(LazyPopupManager.Instance.IsOpened(SolreVel.PopupName.RareItem));
+
+			// The next offer asks no more.
+			buttons.ClickBtnRareShower();
+			Assert.True(LazyPopupManager.Instance.IsOpened(SolreVel.PopupName.RareItem));
+			Assert.Single(Sent(host, "/api/item/getReservedItemKey"));
+		}
+	}
 }
