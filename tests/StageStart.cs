@@ -69,7 +69,7 @@ public static class StageStart
 		}
 	}
 
-	// Boots to the lobby with the coin prefabs and the stage art in place; the server gives the replies set
+	// Boots to the lobby with the coin and pause prefabs and the stage art in place; the server gives the replies set
 	// (API URL, reply) from the sign-in on.
 	public static GameHost Boot(params string[] replies)
 	{
@@ -84,6 +84,8 @@ public static class StageStart
 			coin.coinCategory = Category(coinType);
 			prefab.tag = "COIN";
 		}
+		// The pause popup's prefab holds its script.
+		((GameObject)Resources.Load("Prefabs/Popup/Popup (Pause)")).AddComponent<PausePopup>();
 		host.StartGame();
 		// A player past the quest tutorial: the server lists every tutorial quest as done.
 		List<string> history = new List<string>();

@@ -790,4 +790,78 @@ public class StageTests
 			Assert.Single(Sent(host, "/api/item/getReservedItemKey"));
 		}
 	}
+
+	[Fact]
+	public void PauseLocksPlayContinueFreesItAndTheLobbyButtonSavesAndLeaves()
+	{
+		using (GameHost host = StageStart.Start(SolreVel.GameID.Moon))
+		{
+			NormalStageController stage = NormalStageController.ChildInstance;
+			PlaceDropArea(stage.gamePlay_CoinInsertController);
+			GlobalService.Instance.Goods.SetCoinAmount(10);
+
+			// Paused, a tap drops no coin.
+			stage.OpenPausePopup();
+			Assert.True(stage.gamePlay_GamePause.isGamePaused);
+			Tap(0f);
+			Assert.Equal(10, stage.myCoinBox.CurrentCoinCount);
+			Click(GameUtility.FindRecursively(LazyPopupManager.Instance.GetOpenedPopup(SolreVel.PopupName.Pause).transform, "Button (Continue)"));
+			Assert.False(stage.gamePlay_GamePause.isGamePaused);
+			Tap(0f);
+			Assert.Equal(9, stage.myCoinBox.CurrentCoinCount);
+
+			// The lobby button saves the progress and the board, then the lobby comes up.
+			int saves = Sent(host, "/api/ongame/save").Count;
+			host.Server.SetReply("/api/ongame/save", "{\"result\": \"0\", \"haveItemList\": [{\"itemId\": 10003, \"amount\": 9}]}");
+			int onBoard = stage.dozerPlate.CoinListOnPlate.Count + stage.dozerPlate.CoinListOnDozerbar.Count;
+			stage.gamePlay_GamePopUp.ClickBtnGoSocial();
+			Assert.True(host.RunUntilScene("GameLobby", 10f));
+			Assert.Equal(1, Amount(Sent(host, "/api/ongame/save").Skip(saves).Single(), "putdownItemList", 10003));
+			SaveGameState board = null;
+			Assert.True(GameUtility.LoadFile(ref board, GameStatePath(SolreVel.GameID.Moon), false));
+			Assert.Equal(onBoard, board.coinListInPlate.Count + board.coinListInDozerbar.Count);
+			Assert.Equal(9, GlobalService.Instance.Goods.GetCoinAmount());
+		}
+	}
+
+	[Fact]
+	public void TheQuestTutorialCountsATapThenFourBasketCoinsAndAsksForItsReward()
+	{
+		using (GameHost host = StageStart.Boot())
+		{
+			// A player new to the stage: no tutorial quest done yet, level 1.
+			host.Server.SetReply("/api/ongame/start", "{\"result\": \"0\", \"tutorialHistory\": []}");
+			GlobalService.Instance.Player.Level = 1;
+			StageStart.Load(SolreVel.GameID.Moon);
+			NormalStageController stage = NormalStageController.ChildInstance;
+			PlaceDropArea(stage.gamePlay_CoinInsertController);
+			GlobalService.Instance.Goods.SetCoinAmount(10);
+			Time.timeScale = 5f;
+			Transform board = GameObject.Find("UI Root (2D)").transform.Find("Panel (CountBoard)");
+			int coins = stage.myCoinBox.CurrentCoinCount;
+
+			// The first quest (tap once) has no reward; once done the basket quest's board shows 0 of 4.
+			Tap(0f);
+			Assert.True(EngineHost.RunUntil(() => GameUtility.FindRecursively<UILabel>(board, "Label (Total)").text == "/ 4" && board.gameObject.activeSelf, 5f));
+			Assert.Equal("0", GameUtility.FindRecursively<UILabel>(board, "Label (Current)").text);
+
+			// A coin off the front is not one in the basket.
+			List<CoinBase> plate = Coins(stage.dozerPlate.CoinListOnPlate);
+			DropOffTheFront(plate.Take(1));
+			EngineHost.RunFrame();
+			Assert.Equal("0", GameUtility.FindRecursively<UILabel>(board, "Label (Current)").text);
+
+			// Four in the basket finish it: its reward (Q_102) is asked for and its coins (TutorialReward: 10) credited.
+			foreach (CoinBase coin in plate.Skip(1).Take(4))
+			{
+				DropIntoTheSlotHole(coin);
+				EngineHost.RunFrame();
+			}
+			Assert.True(EngineHost.RunUntil(() => Sent(host, "/api/quest/tutorialReward").Count == 1, 5f));
+			Assert.Equal(102, (int)Sent(host, "/api/quest/tutorialReward").Single().Json["questId"]);
+			Assert.True(EngineHost.RunUntil(() => !stage.tutorialManager.IsTutorialPlaying(SolreVel.QuestTypeTutorialRewardId.Q_102), 15f));
+			// One coin dropped, five collected, ten given.
+			Assert.True(EngineHost.RunUntil(() => stage.myCoinBox.CurrentCoinCount == coins - 1 + 5 + 10, 10f));
+		}
+	}
 }
