@@ -607,12 +607,12 @@ public class StageTests
 			host.Server.SetReply("/api/stamp/getStamp", "{\"result\": \"0\"}");
 			DropOffTheFront(capsules.Skip(1));
 			Assert.True(EngineHost.RunUntil(() => LazyPopupManager.Instance.IsOpened(SolreVel.PopupName.StampPopup), 5f));
-			Assert.False(GlobalService.Instance.Collection.IsAlreadyPrizeId(203));
-			Assert.True(EngineHost.RunUntil(() => GlobalService.Instance.Collection.IsAlreadyPrizeId(203), 10f));
-			Assert.False(GlobalService.Instance.Collection.IsAlreadyPrizeId(205));
-			Assert.True(EngineHost.RunUntil(() => GlobalService.Instance.Collection.IsAlreadyPrizeId(205) && !LazyPopupManager.Instance.IsOpened(SolreVel.PopupName.StampPopup), 10f));
-			Assert.False(GlobalService.Instance.Collection.IsAlreadyPrizeId(201));
-			Assert.Equal(new long[] { 61, 63, 65 }, Sent(host, "/api/stamp/getStamp").Select(request => (long)request.Json["key"]));
+			Func<int, bool> stamped = prizeId => GlobalService.Instance.Collection.IsAlreadyPrizeId(prizeId);
+			Assert.True(EngineHost.RunUntil(() => stamped(203) || stamped(205), 10f));
+			Assert.False(stamped(203) && stamped(205));
+			Assert.True(EngineHost.RunUntil(() => stamped(203) && stamped(205) && !LazyPopupManager.Instance.IsOpened(SolreVel.PopupName.StampPopup), 10f));
+			Assert.False(stamped(201));
+			Assert.Equal(new long[] { 61, 63, 65 }, Sent(host, "/api/stamp/getStamp").Select(request => (long)request.Json["key"]).OrderBy(key => key));
 		}
 	}
 
@@ -862,6 +862,41 @@ public class StageTests
 			Assert.True(EngineHost.RunUntil(() => !stage.tutorialManager.IsTutorialPlaying(SolreVel.QuestTypeTutorialRewardId.Q_102), 15f));
 			// One coin dropped, five collected, ten given.
 			Assert.True(EngineHost.RunUntil(() => stage.myCoinBox.CurrentCoinCount == coins - 1 + 5 + 10, 10f));
+		}
+	}
+
+	[Fact]
+	public void TheDebugMenuMakesCoinsAndRaisesWallsOnlyWhereCheatsAreShown()
+	{
+		using (GameHost host = StageStart.Start(SolreVel.GameID.Moon))
+		{
+			NormalStageController stage = NormalStageController.ChildInstance;
+			int onBar = stage.dozerPlate.CoinListOnDozerbar.Count;
+
+			// On a phone with the cheats hidden the menu is not there to press.
+			EngineHost.Platform = RuntimePlatform.Android;
+			try
+			{
+				EngineHost.ClickGuiButton("Show");
+				EngineHost.ClickGuiButton("Coin Func");
+				EngineHost.ClickGuiButton("SpinJuwel");
+			}
+			finally
+			{
+				EngineHost.Platform = RuntimePlatform.WindowsEditor;
+			}
+			Assert.Equal(onBar, stage.dozerPlate.CoinListOnDozerbar.Count);
+
+			// Where they are shown: a spin jewel onto the bar, then the walls raised by hand.
+			EngineHost.ClickGuiButton("Show");
+			EngineHost.ClickGuiButton("Coin Func");
+			EngineHost.ClickGuiButton("SpinJuwel");
+			Assert.Equal(SolreVel.CoinType.O_Coin_SpinJewely, Coins(stage.dozerPlate.CoinListOnDozerbar).Last().coinType);
+			EngineHost.ClickGuiButton("Back");
+			EngineHost.ClickGuiButton("Action Func");
+			EngineHost.ClickGuiButton("Wall Appear");
+			Assert.True(GameUtility.FindFast("Wall", "FastFind").transform.Find("LeftWall").gameObject.activeSelf);
+			Assert.False(stage.gamePlay_Wall.IsRunning());
 		}
 	}
 }

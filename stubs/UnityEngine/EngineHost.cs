@@ -74,6 +74,14 @@ namespace UnityEngine
 			SendMessage(target, method, new object[] { message }, SendMessageOptions.RequireReceiver);
 		}
 
+		// A tap on the immediate-mode GUI button of this text: one GUI event, in which the scripts' OnGUI runs with that button pressed.
+		public static void ClickGuiButton(string text)
+		{
+			GUI.clicked = text;
+			SendToAll("OnGUI", new object[0]);
+			GUI.clicked = null;
+		}
+
 		// What the device does when the application goes to or comes back from the background.
 		public static void Pause(bool paused)
 		{

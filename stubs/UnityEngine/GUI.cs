@@ -1,4 +1,5 @@
-// Stands in for the Unity engine (UnityEngine): the immediate-mode GUI and gizmos; OnGUI is never called, nothing is drawn, so no button is pressed and every value comes back unchanged.
+// Stands in for the Unity engine (UnityEngine): the immediate-mode GUI and gizmos; nothing is drawn, and OnGUI is called only for a
+// button the host clicks (EngineHost.ClickGuiButton), the one button of that text pressed; every other value comes back unchanged.
 namespace UnityEngine
 {
 	public static class GUI
@@ -9,9 +10,22 @@ namespace UnityEngine
 		public static Color color { get; set; } = Color.white;
 		public static Color contentColor { get; set; } = Color.white;
 
+		// The text of the button the host is clicking, until a button of that text takes the click.
+		internal static string clicked;
+
 		public static bool Button(Rect position, string text)
 		{
-			return false;
+			return Click(text);
+		}
+
+		internal static bool Click(string text)
+		{
+			if (text != clicked)
+			{
+				return false;
+			}
+			clicked = null;
+			return true;
 		}
 
 		public static void Label(Rect position, string text)
@@ -50,7 +64,7 @@ namespace UnityEngine
 	{
 		public static bool Button(string text)
 		{
-			return false;
+			return GUI.Click(text);
 		}
 
 		public static void Label(string text)
