@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -64,11 +63,11 @@ public class StageTests
 		}
 	}
 
-	// What the physics does when a coin falls into the slot hole: it enters the hole's trigger.
-	static void DropIntoTheSlotHole(CoinBase coin)
+	// What the physics does when a coin falls into the moving basket: it enters the trigger of the basket's checker, which feeds the slot machine.
+	static void DropIntoTheBasket(CoinBase coin)
 	{
-		GameObject hole = GameObject.Find("SlotHole");
-		(hole.GetComponent<CoinColliderBasketChecker>() ?? hole.AddComponent<CoinColliderBasketChecker>()).SendMessage("OnTriggerEnter", coin.collider, SendMessageOptions.RequireReceiver);
+		Transform checker = GameUtility.FindFast("Basket", "FastFind").transform.Find("BasketChecker");
+		checker.GetComponent<CoinColliderBasketChecker>().SendMessage("OnTriggerEnter", coin.collider, SendMessageOptions.RequireReceiver);
 	}
 
 	static string SlotRunReply(SlotMachineType slotType, SlotMachineResultType resultType)
@@ -318,7 +317,7 @@ public class StageTests
 	}
 
 	[Fact]
-	public void CoinsInTheSlotHoleSpinTheReelsAndPayTheServersPrize()
+	public void CoinsInTheBasketSpinTheReelsAndPayTheServersPrize()
 	{
 		using (GameHost host = StageStart.Start(SolreVel.GameID.Moon))
 		{
@@ -330,10 +329,10 @@ public class StageTests
 
 			// A reply for another machine than Moon's is a loss; the second coin waits in the gauge meanwhile.
 			host.Server.SetReply("/api/slotmachine/v2/run", SlotRunReply(SlotMachineType.SLOT_DEFAULT_3, SlotMachineResultType.SLOT_25));
-			DropIntoTheSlotHole(plate[0]);
+			DropIntoTheBasket(plate[0]);
 			Assert.True(EngineHost.RunUntil(() => Sent(host, "/api/slotmachine/v2/run").Count == 1, 5f));
 			host.Server.SetReply("/api/slotmachine/v2/run", SlotRunReply(SlotMachineType.SLOT_DEFAULT_2, SlotMachineResultType.SLOT_25));
-			DropIntoTheSlotHole(plate[1]);
+			DropIntoTheBasket(plate[1]);
 			Assert.Equal(1, stage.gamePlay_SlotControl.SlotPoint);
 			Assert.Equal(SlotMachineType.SLOT_DEFAULT_2.ToString(), Sent(host, "/api/slotmachine/v2/run")[0].Json["slotType"].ToString());
 
@@ -854,7 +853,7 @@ public class StageTests
 			// Four in the basket finish it: its reward (Q_102) is asked for and its coins (TutorialReward: 10) credited.
 			foreach (CoinBase coin in plate.Skip(1).Take(4))
 			{
-				DropIntoTheSlotHole(coin);
+				DropIntoTheBasket(coin);
 				EngineHost.RunFrame();
 			}
 			Assert.True(EngineHost.RunUntil(() => Sent(host, "/api/quest/tutorialReward").Count == 1, 5f));
