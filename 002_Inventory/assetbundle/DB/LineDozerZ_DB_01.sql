@@ -688,11 +688,13 @@ INSERT INTO NoBillingCoupon (ID, Ruby, ItemAmount01, ItemAmount02, ItemAmount03,
 (6, 0, 5, 5, 5, 60, 60, 30, 30, 'coupon_3_premium');
 
 -- Rare items of the normal stages (ID = GPBaseRareItemManager.RareItemType): Price in rubies,
--- CoinShower coins, Wall seconds, Longpush in percent, Shake strength.
+-- CoinShower coins, Wall seconds, Longpush in percent, Shake strength, FirstRate and SecondRate the
+-- chance in percent of the random rare button (out of and during a normal-item time; 100 in all).
 CREATE TABLE RareItemInfo (ID INTEGER PRIMARY KEY, Price INTEGER NOT NULL, CoinShower INTEGER NOT NULL,
-  Wall INTEGER NOT NULL, Longpush INTEGER NOT NULL, Shake INTEGER NOT NULL);
-INSERT INTO RareItemInfo (ID, Price, CoinShower, Wall, Longpush, Shake) VALUES
-(1, 5, 100, 0, 0, 0), (2, 10, 30, 15, 150, 0), (3, 5, 30, 0, 0, 3), (4, 10, 5, 0, 0, 0);
+  Wall INTEGER NOT NULL, Longpush INTEGER NOT NULL, Shake INTEGER NOT NULL, FirstRate INTEGER NOT NULL,
+  SecondRate INTEGER NOT NULL);
+INSERT INTO RareItemInfo (ID, Price, CoinShower, Wall, Longpush, Shake, FirstRate, SecondRate) VALUES
+(1, 5, 100, 0, 0, 0, 40, 25), (2, 10, 30, 15, 150, 0, 30, 25), (3, 5, 30, 0, 0, 3, 20, 25), (4, 10, 5, 0, 0, 0, 10, 25);
 
 -- Rare item popup text: {0} is the price.
 CREATE TABLE RareItemText (ID INTEGER PRIMARY KEY, Text_Eng TEXT NOT NULL, Text_Jp TEXT, Text_Th TEXT, Text_Ta TEXT);
