@@ -4,7 +4,7 @@ using UnityEngine;
 public class UISprite : UIWidget
 {
 	[SerializeField] UIAtlas mAtlas;
-	[SerializeField] string mSpriteName;
+	[SerializeField] string mSpriteName = "";
 	[SerializeField] float mFillAmount = 1f;
 
 	// Without the atlas art (a sprite of a placeholder, say) the atlas is a blank one.

@@ -74,6 +74,14 @@ namespace UnityEngine
 			SendMessage(target, method, new object[] { message }, SendMessageOptions.RequireReceiver);
 		}
 
+		// A tap on the immediate-mode GUI button of this text: one GUI event, in which the scripts' OnGUI runs with that button pressed.
+		public static void ClickGuiButton(string text)
+		{
+			GUI.clicked = text;
+			SendToAll("OnGUI", new object[0]);
+			GUI.clicked = null;
+		}
+
 		// What the device does when the application goes to or comes back from the background.
 		public static void Pause(bool paused)
 		{
@@ -204,7 +212,20 @@ namespace UnityEngine
 			foreach (FieldInfo field in Object.SerializedFields(script.GetType()))
 			{
 				Type type = field.FieldType;
-				if (field.GetValue(script) != null || field.DeclaringType.Assembly == typeof(Object).Assembly)
+				object value = field.GetValue(script);
+				if (value is Array && IsSceneReference(type.GetElementType()))
+				{
+					// A reference array the script sized itself holds, in a scene, an object in each slot.
+					Array slots = (Array)value;
+					for (int i = 0; i < slots.Length; i++)
+					{
+						if (slots.GetValue(i) == null)
+						{
+							slots.SetValue(Placeholder(script, field.Name, type.GetElementType()), i);
+						}
+					}
+				}
+				if (value != null || field.DeclaringType.Assembly == typeof(Object).Assembly)
 				{
 					continue;
 				}
@@ -226,23 +247,9 @@ namespace UnityEngine
 					// A part of a prefab refers to the script of the object that holds it.
 					field.SetValue(script, Holder(script.transform.m_Parent, type));
 				}
-				else if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+				else if (IsSceneReference(type))
 				{
-					GameObject placeholder = new GameObject(field.Name, true, true);
-					placeholder.transform.m_Parent = script.transform;
-					script.transform.m_Children.Add(placeholder.transform);
-					if (type == typeof(GameObject))
-					{
-						field.SetValue(script, placeholder);
-					}
-					else if (type == typeof(Transform))
-					{
-						field.SetValue(script, placeholder.transform);
-					}
-					else if (!type.IsAbstract)
-					{
-						field.SetValue(script, placeholder.AttachComponent(type));
-					}
+					field.SetValue(script, Placeholder(script, field.Name, type));
 				}
 				else if (!type.IsAbstract && !typeof(MonoBehaviour).IsAssignableFrom(type))
 				{
@@ -267,6 +274,28 @@ namespace UnityEngine
 				}
 			}
 			return null;
+		}
+
+		static bool IsSceneReference(Type type)
+		{
+			return type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type);
+		}
+
+		// A blank child object of the script's object standing for what the field refers to.
+		static object Placeholder(Component script, string name, Type type)
+		{
+			GameObject placeholder = new GameObject(name, true, true);
+			placeholder.transform.m_Parent = script.transform;
+			script.transform.m_Children.Add(placeholder.transform);
+			if (type == typeof(GameObject))
+			{
+				return placeholder;
+			}
+			if (type == typeof(Transform))
+			{
+				return placeholder.transform;
+			}
+			return type.IsAbstract ? null : placeholder.AttachComponent(type);
 		}
 
 		// Brings every behaviour under root in line with its object's active state: Awake once, then OnEnable/OnDisable as the state changes.
