@@ -91,6 +91,17 @@ public class LobbyTests
         return GameObject.Find(parts[0]).transform.Find(parts[1]).gameObject.GetComponent<T>();
     }
 
+    // The scripts that the objects under root hold (asking a blank placeholder would give it one).
+    static List<T> Held<T>(Transform root) where T : Component
+    {
+        List<T> held = new List<T>(root.gameObject.GetComponents<T>());
+        foreach (Transform child in root)
+        {
+            held.AddRange(Held<T>(child));
+        }
+        return held;
+    }
+
     static Newtonsoft.Json.Linq.JObject LastRequest(GameHost host, string apiUrl)
     {
         return host.Server.Requests.Last(request => request.ApiUrl == apiUrl).Json;
@@ -270,8 +281,8 @@ public class LobbyTests
             PrefabHolds<MessagePopup>("Prefabs/Popup/Popup (Message)");
             InLobby<GameLobbyButtonMessageHandler>("GameLobby/Scripts/LobbyButtonMessageHandler").SendMessage("OnClickMessageBox", SendMessageOptions.RequireReceiver);
             GameObject popup = LazyPopupManager.Instance.GetOpenedPopup(SolreVel.PopupName.Message);
-            Assert.True(EngineHost.RunUntil(() => popup.GetComponentsInChildren<MessageListItem_Controller>().Length > 0, 5));
-            Transform grid = popup.GetComponentInChildren<MessageListItem_Controller>().transform.parent;
+            Assert.True(EngineHost.RunUntil(() => Held<MessageListItem_Controller>(popup.transform).Count > 0, 5));
+            Transform grid = Held<MessageListItem_Controller>(popup.transform)[0].transform.parent;
             Assert.Equal(new[] { "/api/message/getGameMsgList", "/api/message/getList" }, host.Server.Requests.Select(request => request.ApiUrl).Where(url => url.StartsWith("/api/message/get") && url != "/api/message/getUnReadCount").TakeLast(2));
 
             // Coupon, the gacha prize put after it, the comeback reward, the friend's coins, the
@@ -281,7 +292,7 @@ public class LobbyTests
             string[] buttons = { "Button (AcceptCoupon)", "Button (GachaDigital)", "Button (Accept)", "Button (Accept)", "Button (AcceptAdmin)", "Button (AcceptAdmin)" };
             Assert.Equal(buttons, rows.Select(row => buttons.Distinct().Single(button => row.transform.Find(button).gameObject.activeSelf)));
             Assert.Equal(new[] { "ANN" }, rows.Skip(3).Take(1).Select(row => row.transform.Find("Label (Id)").GetComponent<UISysFontLabel2>().Text));
-            Assert.Equal(7, popup.GetComponentInChildren<OCSpeedDraggablePanel>().ItemCount);
+            Assert.Equal(7, Held<OCSpeedDraggablePanel>(popup.transform)[0].ItemCount);
             Assert.Equal(7, GlobalService.Instance.GameMessage.TotalMsgCount);
 
             // Accept one: the admin coins are credited and the row is done.
@@ -314,8 +325,8 @@ public class LobbyTests
         {
             GameLobbyButtonMessageHandler handler = StageSelect();
             handler.SendMessage("OnClickSocial", SendMessageOptions.RequireReceiver);
-            GameGateSelectController selector = GameObject.Find("GameLobby").GetComponentInChildren<GameGateSelectController>();
-            Assert.True(EngineHost.RunUntil(() => selector != null, 5));
+            GameGateSelectController selector = Held<GameGateSelectController>(GameObject.Find("GameLobby").transform).Single();
+            Assert.True(EngineHost.RunUntil(() => selector.gameObject.activeInHierarchy, 5));
             Transform grid = selector.transform.Find("U_GamePanel/Grid");
             Assert.Equal("00.Special ComingSoon,01.SallySpecial,02.BrownSpecial,03.Brown,04.Moon,05.Cony,06.James,07.Jessica,08.Leonard,09.Normal ComingSoon",
                 string.Join(",", grid.Cast<Transform>().Select(gate => gate.name)));
@@ -327,7 +338,7 @@ public class LobbyTests
             GameObject shortcut = selector.transform.Find("Button (NormalStage)").gameObject;
             selector.SendMessage("OnClickGotoNormalStage", shortcut, SendMessageOptions.RequireReceiver);
             Assert.True(EngineHost.RunUntil(() => CenteredGate() != null && CenteredGate().name == "03.Brown", 5));
-            NormalStageGateDetailInfoController details = selector.GetComponentInChildren<NormalStageGateDetailInfoController>();
+            NormalStageGateDetailInfoController details = Held<NormalStageGateDetailInfoController>(selector.transform).Single();
             Assert.Equal(SolreVel.GameID.Brown, details.selectGameId);
             Assert.True(details.transform.Find("StampList").gameObject.activeSelf);
 
@@ -347,8 +358,8 @@ public class LobbyTests
             ("/api/login/newInitialData", @"{""result"":""0"",""itemList"":[{""itemId"":10002,""amount"":50},{""itemId"":10003,""amount"":80}],""questList"":[],""stampList"":[],""gameRecordList"":[],""storyInfo"":[],""inviteQuestList"":[]}")))
         {
             StageSelect().SendMessage("OnClickSocial", SendMessageOptions.RequireReceiver);
-            GameGateSelectController selector = GameObject.Find("GameLobby").GetComponentInChildren<GameGateSelectController>();
-            Assert.True(EngineHost.RunUntil(() => selector != null, 5));
+            GameGateSelectController selector = Held<GameGateSelectController>(GameObject.Find("GameLobby").transform).Single();
+            Assert.True(EngineHost.RunUntil(() => selector.gameObject.activeInHierarchy, 5));
             selector.SendMessage("OnClickGotoNormalStage", selector.transform.Find("Button (NormalStage)").gameObject, SendMessageOptions.RequireReceiver);
             Assert.True(EngineHost.RunUntil(() => CenteredGate() != null && CenteredGate().name == "03.Brown", 5));
 
@@ -398,8 +409,8 @@ public class LobbyTests
                 {""gameId"":1,""themeId"":4,""startDate"":""" + DateTime.Now.AddDays(2).ToString("s") + @"""}]}");
             GameLobbyButtonMessageHandler handler = StageSelect();
             handler.SendMessage("OnClickSocial", SendMessageOptions.RequireReceiver);
-            GameGateSelectController selector = GameObject.Find("GameLobby").GetComponentInChildren<GameGateSelectController>();
-            Assert.True(EngineHost.RunUntil(() => selector != null, 5));
+            GameGateSelectController selector = Held<GameGateSelectController>(GameObject.Find("GameLobby").transform).Single();
+            Assert.True(EngineHost.RunUntil(() => selector.gameObject.activeInHierarchy, 5));
             selector.SendMessage("OnClickGotoNormalStage", selector.transform.Find("Button (NormalStage)").gameObject, SendMessageOptions.RequireReceiver);
             Assert.True(EngineHost.RunUntil(() => CenteredGate() != null && CenteredGate().name == "03.Brown", 5));
             GameObject gate = CenteredGate();
@@ -407,9 +418,9 @@ public class LobbyTests
 
             handler.SendMessage("OnClickCostume", SendMessageOptions.RequireReceiver);
             ThemeSelectPopup popup = LazyPopupManager.Instance.GetOpenedPopup(SolreVel.PopupName.SelectTheme).GetComponent<ThemeSelectPopup>();
-            Assert.True(EngineHost.RunUntil(() => popup.GetComponentsInChildren<ThemeListItem>().Length > 0, 5));
+            Assert.True(EngineHost.RunUntil(() => Held<ThemeListItem>(popup.transform).Count > 0, 5));
             // The theme not started yet is not listed; theme 2 waits for Brown's second stamp card.
-            Transform grid = popup.GetComponentInChildren<ThemeListItem>().transform.parent;
+            Transform grid = Held<ThemeListItem>(popup.transform)[0].transform.parent;
             Assert.Equal("ListItem01,ListItem02,ListItem03,ListItem99", string.Join(",", grid.Cast<Transform>().Where(item => item.gameObject.activeSelf).Select(item => item.name).OrderBy(name => name)));
             Assert.True(grid.Find("ListItem02/Locked").gameObject.activeSelf);
             Assert.True(grid.Find("ListItem01").GetComponent<UICheckbox>().isChecked);
@@ -458,8 +469,8 @@ public class LobbyTests
             record.Find("UserRecord").SendMessage("OnClickFrameCabinet", SendMessageOptions.RequireReceiver);
             Assert.True(EngineHost.RunUntil(() => LazyPopupManager.Instance.GetOpenedPopup(SolreVel.PopupName.FrameCabinet) != null, 5));
             FrameCabinetPopup cabinet = LazyPopupManager.Instance.GetOpenedPopup(SolreVel.PopupName.FrameCabinet).GetComponent<FrameCabinetPopup>();
-            FrameCabinetListItem[] shelves = cabinet.GetComponentsInChildren<FrameCabinetListItem>();
-            Assert.Equal(4, shelves.Length);
+            List<FrameCabinetListItem> shelves = Held<FrameCabinetListItem>(cabinet.transform);
+            Assert.Equal(4, shelves.Count);
             Assert.True(shelves[0].transform.Find("Frame02/Sprite (New)").gameObject.activeSelf);
             Assert.True(shelves[1].transform.Find("Frame01/Sprite (Coming)").gameObject.activeSelf);
 

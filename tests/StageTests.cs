@@ -434,6 +434,8 @@ public class StageTests
 			long me = GlobalService.Instance.Player.MemberNo;
 			const long friend = 4105000000000777;
 			GlobalService.Instance.Player.Level = 5;
+			// Moon is open to this player (its open item is held), so no stage-open popup stops play.
+			GlobalService.Instance.Goods.SetItemAmount(StageUnlockDataBase.GetOpenStageItemIdForGameId(SolreVel.GameID.Moon), 1);
 			// The board's first look at the letters: a friend holds the I.
 			host.Server.SetReply("/api/jackpot/get", JackpotReply(500, "\"101\": " + friend));
 			StageStart.Load(SolreVel.GameID.Moon);
