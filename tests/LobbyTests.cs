@@ -523,4 +523,38 @@ public class LobbyTests
             Assert.Contains(StageOpenPopup.CharacterOpenType.ConyOpen, AppEnvironment.Instance.AlreadyShowPopupFlag.CharacterOpenPopup);
         }
     }
+
+    [Fact]
+    public void LevelUpShowsTheTableRewardsAndTakesTheBalancesFromTheServer()
+    {
+        // Level 3 with its 30 exp; reaching level 4 gives 8 chips and, for a new player, a
+        // Wall15 and a Basket.
+        using (GameHost host = StageStart.Boot("/api/user/getUserRecord", @"{""result"":""0"",""level"":3,""exp"":30,""prizeList"":[],""accumulateCoinCountList"":[],""stageItem"":[]}",
+            "/getItemList", @"{""result"":""0"",""itemList"":[{""itemId"":10002,""amount"":58},{""itemId"":10003,""amount"":40},{""itemId"":10004,""amount"":1},{""itemId"":10018,""amount"":1}]}"))
+        {
+            StageStart.Load(SolreVel.GameID.Brown);
+            GPBaseLevelManager levels = GPBaseMain.Instance.gamePlay_LevelManager;
+            int gains = 1;
+            while (!levels.AddExp(SolreVel.CoinType.O_Coin_1))
+            {
+                gains++;
+            }
+            Assert.Equal(30, gains);
+            Assert.True(EngineHost.RunUntil(() => LazyPopupManager.Instance.IsOpened(SolreVel.PopupName.LevelUp), 5));
+            Assert.Equal(4, GlobalService.Instance.Player.Level);
+            LevelUpPopup popup = LazyPopupManager.Instance.GetOpenedPopup(SolreVel.PopupName.LevelUp).GetComponent<LevelUpPopup>();
+            Assert.Equal(new[] { "4", "+8", "+0" }, new[] { "Label (Level)", "label_levelUpRewardChip", "label_levelUpRewardRuby" }.Select(name => GameUtility.FindRecursively<UILabel>(popup.transform, name).text));
+            Transform newbie = popup.transform.Find("rewardType2");
+            Assert.True(EngineHost.RunUntil(() => newbie.Find("Sprite (levelup_reward2)").GetComponent<UISprite>().spriteName != "", 5));
+            Assert.Equal(new[] { "levelup_n_Wall15", "levelup_n_Basket" }, new[] { "Sprite (levelup_reward1)", "Sprite (levelup_reward2)" }.Select(name => newbie.Find(name).GetComponent<UISprite>().spriteName));
+            Assert.Equal("+1", newbie.Find("LabelReward2").GetComponent<UILabel>().text);
+
+            // OK: the rewards fly to their places, then the balances come from the server's list.
+            Time.timeScale = 4f;
+            popup.SendMessage("OnClickOk", SendMessageOptions.RequireReceiver);
+            Assert.True(EngineHost.RunUntil(() => !LazyPopupManager.Instance.IsOpened(SolreVel.PopupName.LevelUp), 10));
+            Assert.Equal(new[] { 58, 1, 1 }, new[] { 10002, 10004, 10018 }.Select(GlobalService.Instance.Goods.GetItemAmount));
+            Assert.Equal(58, GlobalService.Instance.Goods.GetChipAmount());
+        }
+    }
 }
