@@ -38,12 +38,7 @@ public class ShopTests
         CultureInfo.CurrentUICulture = new CultureInfo(culture);
         try
         {
-            // The game's own wipe, and the switches as a new process has them: what an earlier test
-            // left in the game's singletons goes.
-            AppEnvironment.Instance.DeleteUserData();
-            GotchaManager.isGachaOn = true;
-            UserDataManager.noticePopupViewOnce = false;
-            BlockButtonController.UnBlock();
+            FreshInstall();
             host.StartGame();
             Assert.True(host.RunUntilScene("GameLogo", 5f));
             serverUrl = host.ServerUrl;
@@ -56,6 +51,16 @@ public class ShopTests
             CultureInfo.CurrentUICulture = previous;
         }
         return host;
+    }
+
+    // The game's own wipe, and the switches as a new process has them: what an earlier test left in
+    // the game's singletons goes.
+    static void FreshInstall()
+    {
+        AppEnvironment.Instance.DeleteUserData();
+        GotchaManager.isGachaOn = true;
+        UserDataManager.noticePopupViewOnce = false;
+        BlockButtonController.UnBlock();
     }
 
     // The blank prefab a Resources path loads, kept inactive as a popup's prefab is.
@@ -690,5 +695,155 @@ public class ShopTests
         goods.SubtractRuby(price);
         Assert.Equal(paidLeft, goods.GetItemAmount((int)SolreVel.EItemNum.PaidRuby));
         Assert.Equal(freeLeft, goods.GetItemAmount((int)SolreVel.EItemNum.FreeRuby));
+    }
+
+    // Signs a fresh install in on a phone of the given language, ready for a stage; the server gives
+    // the replies set (API URL, reply).
+    static GameHost BootForStage(string culture, params string[] replies)
+    {
+        GameHost host = new GameHost();
+        CultureInfo previous = CultureInfo.CurrentUICulture;
+        CultureInfo.CurrentUICulture = new CultureInfo(culture);
+        try
+        {
+            FreshInstall();
+            return StageStart.Boot(host, replies);
+        }
+        finally
+        {
+            CultureInfo.CurrentUICulture = previous;
+        }
+    }
+
+    // The server counts 97 coins dropped since the last ticket: the third coin tapped in brings the
+    // ticket coin, which is the player's once it falls off the front, and the next save reports both.
+    [Fact]
+    public void EveryHundredthCoinDroppedBringsAGachaTicketCoin()
+    {
+        using (GameHost host = BootForStage("ja-JP", "/api/gacha/machineList", Machines.Replace(@"""putdownCoinRemainCount"":5", @"""putdownCoinRemainCount"":97")))
+        {
+            StageStart.Load(SolreVel.GameID.Moon);
+            NormalStageController stage = NormalStageController.ChildInstance;
+            StageTests.PlaceDropArea(stage.gamePlay_CoinInsertController);
+            GlobalService.Instance.Goods.SetCoinAmount(40);
+            Func<List<CoinGachaTicket>> tickets = () => stage.dozerPlate.CoinListOnDozerbar.Concat(stage.dozerPlate.CoinListOnPlate)
+                .Select(coin => coin.GetComponent<CoinBase>()).OfType<CoinGachaTicket>().ToList();
+            StageTests.Tap(0f);
+            StageTests.Tap(0f);
+            Assert.Empty(tickets());
+            StageTests.Tap(0f);
+            CoinGachaTicket ticket = tickets().Single();
+            Assert.StartsWith(GlobalService.Instance.Player.MemberNo.ToString(), ticket.ticketKey);
+
+            StageTests.DropOffTheFront(new CoinBase[] { ticket });
+            Assert.True(EngineHost.RunUntil(() => GlobalService.Instance.Goods.GetGotchaTicketAmount(20052) == 1, 5f));
+            int saves = Sent(host, "/api/ongame/save");
+            Time.timeScale = 60f;
+            Assert.True(EngineHost.RunUntil(() => Sent(host, "/api/ongame/save") > saves, 5f));
+            Newtonsoft.Json.Linq.JObject save = host.Server.Requests.Last(request => request.ApiUrl == "/api/ongame/save").Json;
+            Assert.Equal(ticket.ticketKey, (string)save["dropTicketItemList"].Single()["ticketKey"]);
+            Assert.Equal(ticket.ticketKey, (string)save["obtainTicketItemList"].Single()["ticketKey"]);
+            Assert.Equal(3, (int)save["userPutdownItemList"].Single()["amount"]);
+        }
+    }
+
+    // On reaching level 11 the surprise sale is offered once, at the sale table's price; buying goes
+    // to the store, which answers unpaid, and closing asks first, as the offer does not come again.
+    [Fact]
+    public void TheSurpriseRubySaleIsOfferedOnReachingLevelEleven()
+    {
+        using (GameHost host = BootForStage("ja-JP"))
+        {
+            GameObject prefab = AssetBundlePatchManager.Instance.Load<GameObject>("Popup03", "Popup (SurpriseSaleChance)");
+            prefab.SetActive(false);
+            prefab.AddComponent<SurpriseRubySaleChancePopup>();
+            GlobalService.Instance.Player.Level = 10;
+            GlobalService.Instance.Player.Exp.Value = 548;
+            StageStart.Load(SolreVel.GameID.Moon);
+            NormalStageController stage = NormalStageController.ChildInstance;
+
+            StageTests.DropOffTheFront(StageTests.Coins(stage.dozerPlate.CoinListOnPlate).Take(2));
+            Assert.True(EngineHost.RunUntil(() => Opened(SolreVel.PopupName.LevelUp) != null, 10f));
+            Assert.Equal(11, GlobalService.Instance.Player.Level);
+            Opened(SolreVel.PopupName.LevelUp).SendMessage("OnClickOk", SendMessageOptions.RequireReceiver);
+            Assert.True(EngineHost.RunUntil(() => Opened(SolreVel.PopupName.SurpriseSaleChance) != null, 10f));
+            GameObject popup = Opened(SolreVel.PopupName.SurpriseSaleChance);
+            EngineHost.RunFrame();
+            Assert.Equal("\u00a5480", GameUtility.FindRecursively<UILabel>(popup, "MoveSet/Button (Buy)/Label (Price)").text);
+            Assert.True(AppEnvironment.Instance.PlayerPref.IsUsedReservedItem(ReqGetReservedItemKey.ItemReservationType.FIRST_RUBY_DISCOUNT));
+
+            EngineHost.SetJavaAnswer("hsp_result_isSuccess", args => (int)args[0] == 0);
+            OnPhone(() =>
+            {
+                GameUtility.FindRecursively(popup, "MoveSet/Button (Buy)").SendMessage("BuyRuby", SendMessageOptions.RequireReceiver);
+                Assert.Equal(string.Format(Text(MessageStr.LocalizationId.RubyBuy), 12, "\u00a5480", "\n"), PopupText());
+                PressPopupOk();
+                Assert.Equal("ruby_sale_12", LastJavaCall("hsp_payment_purchase").Args[0]);
+                JavaReplies("hsp_payment_purchase", "hsp_payment_purchase_onPurchase", "8");
+            });
+            EngineHost.RunFrame();
+            Assert.Equal(0, Sent(host, "/paidRubyUpdate"));
+
+            // Closing asks first; going back keeps the offer, OK lets it go.
+            popup.SendMessage("OnClickClose", SendMessageOptions.RequireReceiver);
+            GameObject confirm = GameUtility.FindRecursively(popup, "MoveSet/ConfirmPopup");
+            Assert.True(confirm.activeSelf);
+            Assert.Equal(Text(MessageStr.LocalizationId.OnlyOneRubySaleEvent), GameUtility.FindRecursively<UISysFontLabel3>(confirm, "MoveSet/Label (Description)").Text);
+            popup.SendMessage("OnClickBack_Confirm", SendMessageOptions.RequireReceiver);
+            Assert.NotNull(Opened(SolreVel.PopupName.SurpriseSaleChance));
+            popup.SendMessage("OnClickOk_Confirm", SendMessageOptions.RequireReceiver);
+            Assert.True(EngineHost.RunUntil(() => Opened(SolreVel.PopupName.SurpriseSaleChance) == null, 5f));
+        }
+    }
+
+    static string StageEvent(string gameId, UserEventType eventType)
+    {
+        return @"{""gameId"":""" + gameId + @""",""eventType"":""" + eventType + @""",""markId"":""NOW"",""startDate"":""" + DateTime.Now.AddDays(-1).ToString("s")
+            + @""",""endDate"":""" + DateTime.Now.AddDays(1).ToString("s") + @"""}";
+    }
+
+    // The Brown stage's chip gacha: the first run is free, then it costs the sale's price while the
+    // sale runs, which the chips must cover.
+    [Fact]
+    public void TheSpecialStagesChipGachaRunsFreeOnceThenAtTheSalePrice()
+    {
+        using (GameHost host = BootForStage("en-US",
+            "/api/event/list", @"{""result"":""0"",""eventInfo"":[" + StageEvent("BrownSpecial", UserEventType.BROWN_SPECIAL_STAGE_ACT) + ","
+                + StageEvent("All", UserEventType.CHIP_GACAH_SALE_EVENT) + "]}",
+            "/api/event/chipGachaSaleInfo", @"{""result"":""0"",""productList"":[{""productId"":""CHIP_GACHA_GAME_MONEY"",""price"":200}]}",
+            "/api/login/newInitialData", @"{""result"":""0"",""itemList"":[{""itemId"":10002,""amount"":150}]}",
+            "/api/item/getReservedItemKey", @"{""result"":""0"",""rewardYn"":false}",
+            "/api/chipGacha/runChipGacha", @"{""result"":""0"",""itemId"":13003,""amount"":2,""itemList"":[{""itemId"":10002,""amount"":150},{""itemId"":13003,""amount"":2}]}"))
+        {
+            GameObject prefab = AssetBundlePatchManager.Instance.Load<GameObject>("Popup04", "Popup (SpecialGacha)");
+            prefab.SetActive(false);
+            prefab.AddComponent<SpecialGachaPopup>();
+            StageStart.Load(SolreVel.GameID.BrownSpecial);
+            GameObject.Find("StageButtonMessageHandler").SendMessage("OnClickGacha", SendMessageOptions.RequireReceiver);
+            GameObject popup = Opened(SolreVel.PopupName.SpecialGacha);
+            GameObject normal = GameUtility.FindRecursively(popup, "MoveSet/Panel (Gacha)/MoveSet/Normal Buttons");
+            Assert.True(EngineHost.RunUntil(() => normal.activeSelf, 5f));
+            Assert.Equal("CHIP_GACHA_FREE", (string)host.Server.Requests.Last(request => request.ApiUrl == "/api/item/getReservedItemKey").Json["itemReservationType"]);
+            Assert.Equal("0", GameUtility.FindRecursively<UILabel>(normal, "Button (Buy)/Label (Amount)").text);
+            Assert.True(GameUtility.FindRecursively(normal, "Button (Buy)/Sprite (FreeIcon)").activeSelf);
+
+            popup.SendMessage("OnClickBuy", SendMessageOptions.RequireReceiver);
+            Assert.True(EngineHost.RunUntil(() => GameUtility.FindRecursively(popup, "MoveSet/Panel (Reward)").activeSelf, 5f));
+            Newtonsoft.Json.Linq.JObject run = host.Server.Requests.Single(request => request.ApiUrl == "/api/chipGacha/runChipGacha").Json;
+            Assert.True((bool)run["freeChipGacha"]);
+            Assert.Equal((int)SolreVel.GameID.BrownSpecial, (int)run["gameId"]);
+            Assert.Equal(string.Format(MessageStr.GetLocalizationText(539), MessageStr.GetGoodsName(SolreVel.EItemNum.WallPush), 2),
+                GameUtility.FindRecursively<UISysFontLabel3>(popup, "MoveSet/Panel (Reward)/MoveSet/ItemPanel/Label (Message)").Text);
+            Assert.Equal(2, GlobalService.Instance.Goods.GetItemAmount(13003));
+
+            // Again: the sale price, struck beside the usual one, more than the chips held.
+            popup.SendMessage("OnClickAgain", SendMessageOptions.RequireReceiver);
+            GameObject sale = GameUtility.FindRecursively(popup, "MoveSet/Panel (Gacha)/MoveSet/Event Buttons");
+            Assert.True(sale.activeSelf);
+            Assert.Equal(new[] { "300", "200" }, new[] { "Label (Amount)", "Label (AmountSale)" }.Select(label => GameUtility.FindRecursively<UILabel>(sale, "Button (Buy)/" + label).text));
+            popup.SendMessage("OnClickBuy", SendMessageOptions.RequireReceiver);
+            Assert.True(GameUtility.FindRecursively(popup, "MoveSet/Panel (Gacha)/MoveSet/NotEnoughChip").activeSelf);
+            Assert.Equal(1, Sent(host, "/api/chipGacha/runChipGacha"));
+        }
     }
 }

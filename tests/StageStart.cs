@@ -73,7 +73,12 @@ public static class StageStart
 	// (API URL, reply) from the sign-in on.
 	public static GameHost Boot(params string[] replies)
 	{
-		GameHost host = new GameHost();
+		return Boot(new GameHost(), replies);
+	}
+
+	// The same on a host made by the caller, who may set the game up first as a fresh install.
+	public static GameHost Boot(GameHost host, params string[] replies)
+	{
 		EngineHost.RegisterScene("GameNormalStage", new[] { typeof(StageArt) }.Concat(GameHost.NormalStageRoots).ToArray());
 		foreach (SolreVel.CoinType coinType in Enum.GetValues(typeof(SolreVel.CoinType)))
 		{

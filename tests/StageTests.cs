@@ -7,7 +7,7 @@ using Xunit;
 // The normal stage (jobs C1-C19), started as the lobby starts it, driven through its own scripts.
 public class StageTests
 {
-	static List<CoinBase> Coins(List<GameObject> list)
+	internal static List<CoinBase> Coins(List<GameObject> list)
 	{
 		return list.Select(coin => coin.GetComponent<CoinBase>()).ToList();
 	}
@@ -28,7 +28,7 @@ public class StageTests
 	}
 
 	// A touch on the screen for one frame, as the player taps where the coin should fall.
-	static void Tap(float worldX)
+	internal static void Tap(float worldX)
 	{
 		Input.touches = new[] { TouchAt(worldX) };
 		EngineHost.RunFrame();
@@ -36,7 +36,7 @@ public class StageTests
 	}
 
 	// The drop area the coin inserter's colliders stand for in the scene: a box in front of its camera.
-	static void PlaceDropArea(GPBaseCoinInsertController inserter)
+	internal static void PlaceDropArea(GPBaseCoinInsertController inserter)
 	{
 		GameObject area = new GameObject("DropArea");
 		area.transform.position = inserter.GameCamera.transform.position + new Vector3(0f, 0f, 5f);
@@ -54,7 +54,7 @@ public class StageTests
 	}
 
 	// What the physics does when coins fall off the front edge: each enters the front collider's trigger.
-	static void DropOffTheFront(IEnumerable<CoinBase> coins)
+	internal static void DropOffTheFront(IEnumerable<CoinBase> coins)
 	{
 		GameObject front = GameObject.Find("CoinColliderFrontController");
 		foreach (CoinBase coin in coins)
