@@ -752,13 +752,15 @@ public class ShopTests
     [Fact]
     public void TheSurpriseRubySaleIsOfferedOnReachingLevelEleven()
     {
-        using (GameHost host = BootForStage("ja-JP"))
+        // Moon is open to this player: its open item is held, so no stage-open popup comes first.
+        using (GameHost host = BootForStage("ja-JP", "/getItemList", @"{""result"":""0"",""itemList"":[{""itemId"":10020,""amount"":1}]}"))
         {
             GameObject prefab = AssetBundlePatchManager.Instance.Load<GameObject>("Popup03", "Popup (SurpriseSaleChance)");
             prefab.SetActive(false);
             prefab.AddComponent<SurpriseRubySaleChancePopup>();
             GlobalService.Instance.Player.Level = 10;
             GlobalService.Instance.Player.Exp.Value = 548;
+            GlobalService.Instance.Goods.SetItemAmount(StageUnlockDataBase.GetOpenStageItemIdForGameId(SolreVel.GameID.Moon), 1);
             StageStart.Load(SolreVel.GameID.Moon);
             NormalStageController stage = NormalStageController.ChildInstance;
 
