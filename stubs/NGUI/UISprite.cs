@@ -4,7 +4,7 @@ using UnityEngine;
 public class UISprite : UIWidget
 {
 	[SerializeField] UIAtlas mAtlas;
-	[SerializeField] string mSpriteName;
+	[SerializeField] string mSpriteName = "";
 	[SerializeField] float mFillAmount = 1f;
 
 	// A sprite of the scene's art has its atlas; without that art, a blank one.
