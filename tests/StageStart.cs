@@ -29,6 +29,16 @@ public static class StageStart
 		{ SolreVel.CoinType.O_Coin_Obstacle_James, typeof(CoinObstacleJames) },
 		{ SolreVel.CoinType.O_Coin_Obstacle_Jessica, typeof(CoinObstacleJessica) },
 		{ SolreVel.CoinType.O_Coin_Obstacle_Leonard, typeof(CoinObstacleLeonard) },
+		{ SolreVel.CoinType.O_Coin_BrownSpecialCrown, typeof(BrownSpecialCoinCrown) },
+		{ SolreVel.CoinType.O_Coin_LongCoin, typeof(CoinBuff) },
+		{ SolreVel.CoinType.O_Coin_BigCoin, typeof(CoinBuff) },
+		{ SolreVel.CoinType.O_Coin_CoinShower25, typeof(CoinBuff) },
+		{ SolreVel.CoinType.O_Coin_CoinShower50, typeof(CoinBuff) },
+		{ SolreVel.CoinType.O_Coin_SpeedPush, typeof(CoinBuff) },
+		{ SolreVel.CoinType.O_Coin_Shake, typeof(CoinBuff) },
+		{ SolreVel.CoinType.O_Coin_Burst, typeof(CoinBuff) },
+		{ SolreVel.CoinType.O_Coin_SallySpecial_BossReward, typeof(CoinSallySpecialBossReward) },
+		{ SolreVel.CoinType.O_Coin_SallySpecial_BossReward_Ruby, typeof(CoinSallySpecialBossRewardRuby) },
 	};
 
 	static SolreVel.CoinCategory Category(SolreVel.CoinType coinType)
@@ -48,8 +58,8 @@ public static class StageStart
 		return CoinBase.IsCoin(coinType) || coinType == SolreVel.CoinType.O_Coin_Chip ? SolreVel.CoinCategory.Coin : SolreVel.CoinCategory.Special;
 	}
 
-	// Boots to the lobby with the coin prefabs in place.
-	public static GameHost Boot()
+	// Boots to the lobby with the coin prefabs in place; the replies given are set before the player signs in.
+	public static GameHost Boot(params (string apiUrl, string json)[] replies)
 	{
 		GameHost host = new GameHost();
 		foreach (SolreVel.CoinType coinType in Enum.GetValues(typeof(SolreVel.CoinType)))
@@ -61,7 +71,17 @@ public static class StageStart
 			coin.coinCategory = Category(coinType);
 			prefab.tag = "COIN";
 		}
-		if (!host.BootToLobby("123", 30f))
+		host.StartGame();
+		foreach ((string apiUrl, string json) in replies)
+		{
+			host.Server.SetReply(apiUrl, json);
+		}
+		if (!host.RunUntilScene("GameLogo", 30f))
+		{
+			throw new InvalidOperationException("the title did not come up");
+		}
+		host.SignIn("123");
+		if (!host.RunUntilScene("GameLobby", 30f))
 		{
 			throw new InvalidOperationException("the lobby did not come up");
 		}

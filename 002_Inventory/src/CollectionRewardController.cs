@@ -356,7 +356,7 @@ public class CollectionRewardController : BlockButtonController
 		SystemPopup.Instance.SetContentText(string.Format(MessageStr.GetLocalizationText(MessageStr.LocalizationId.StampBuy), destStampId, stampPrice, "\n"));
         SystemPopup.Instance.SetOkEvent(RequestBuyStampByGameMoney);
         // The buy dialog is closable and closing sends no request; only OK buys.
-        SystemPopup.Instance.OnClose();
+        SystemPopup.Instance.SetCloseEvent(null);
         SystemPopup.Instance.Show();
 	}
 

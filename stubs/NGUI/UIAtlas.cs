@@ -9,5 +9,6 @@ public class UIAtlas : MonoBehaviour
 		public Rect outer;
 	}
 
-	public Material spriteMaterial;
+	// Without the atlas art, a blank material.
+	public Material spriteMaterial = new Material();
 }

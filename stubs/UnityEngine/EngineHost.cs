@@ -234,6 +234,11 @@ namespace UnityEngine
 				{
 					field.SetValue(script, "");
 				}
+				else if (typeof(Component).IsAssignableFrom(type) && type != typeof(Transform) && EnclosingComponent(script, type) != null)
+				{
+					// A script's reference to the script of an enclosing object (its "parent") is that object's.
+					field.SetValue(script, EnclosingComponent(script, type));
+				}
 				else if (IsSceneReference(type))
 				{
 					field.SetValue(script, Placeholder(script, field.Name, type));
@@ -270,6 +275,19 @@ namespace UnityEngine
 				return placeholder.transform;
 			}
 			return type.IsAbstract ? null : placeholder.AttachComponent(type);
+		}
+
+		static Component EnclosingComponent(Component script, Type type)
+		{
+			for (Transform enclosing = script.transform.m_Parent; enclosing != null; enclosing = enclosing.m_Parent)
+			{
+				Component found = enclosing.m_GameObject.m_Components.Find(component => type.IsInstanceOfType(component) && !component.m_Destroyed);
+				if (found != null)
+				{
+					return found;
+				}
+			}
+			return null;
 		}
 
 		// Brings every behaviour under root in line with its object's active state: Awake once, then OnEnable/OnDisable as the state changes.
