@@ -2,6 +2,8 @@
 // start's host: the stage scenes' scripts run, the server stand-in answers. Special stages reuse it.
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 public static class StageStart
@@ -58,10 +60,29 @@ public static class StageStart
 		return CoinBase.IsCoin(coinType) || coinType == SolreVel.CoinType.O_Coin_Chip ? SolreVel.CoinCategory.Coin : SolreVel.CoinCategory.Special;
 	}
 
-	// Boots to the lobby with the coin prefabs in place; the replies given are set before the player signs in.
-	public static GameHost Boot(params (string apiUrl, string json)[] replies)
+	// The stage scene's art that its scripts read and a blank placeholder lacks: the slot machine's three reels.
+	class StageArt : MonoBehaviour
+	{
+		void Awake()
+		{
+			GameObject slotMachine = GameObject.Find("SlotMachine");
+			slotMachine.SetActive(false);
+			SlotMachineReel[] reels = new SlotMachineReel[3];
+			for (int i = 0; i < reels.Length; i++)
+			{
+				reels[i] = slotMachine.transform.Find("Reel" + i).GetComponent<NormalSlotMachineReel>();
+			}
+			typeof(BaseSlotMachine).GetField("slotReels", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(slotMachine.GetComponent<NormalSlotMachine>(), reels);
+			slotMachine.SetActive(true);
+		}
+	}
+
+	// Boots to the lobby with the coin prefabs and the stage art in place; the server gives the replies set
+	// (API URL, reply) from the sign-in on.
+	public static GameHost Boot(params string[] replies)
 	{
 		GameHost host = new GameHost();
+		EngineHost.RegisterScene("GameNormalStage", new[] { typeof(StageArt) }.Concat(GameHost.NormalStageRoots).ToArray());
 		foreach (SolreVel.CoinType coinType in Enum.GetValues(typeof(SolreVel.CoinType)))
 		{
 			GameObject prefab = (GameObject)Resources.Load("AssetBundle/Coin/" + coinType);
@@ -72,19 +93,6 @@ public static class StageStart
 			prefab.tag = "COIN";
 		}
 		host.StartGame();
-		foreach ((string apiUrl, string json) in replies)
-		{
-			host.Server.SetReply(apiUrl, json);
-		}
-		if (!host.RunUntilScene("GameLogo", 30f))
-		{
-			throw new InvalidOperationException("the title did not come up");
-		}
-		host.SignIn("123");
-		if (!host.RunUntilScene("GameLobby", 30f))
-		{
-			throw new InvalidOperationException("the lobby did not come up");
-		}
 		// A player past the quest tutorial: the server lists every tutorial quest as done.
 		List<string> history = new List<string>();
 		foreach (SolreVel.QuestTypeTutorialRewardId rewardId in Enum.GetValues(typeof(SolreVel.QuestTypeTutorialRewardId)))
@@ -93,6 +101,19 @@ public static class StageStart
 		}
 		host.Server.SetReply("/api/ongame/start", "{\"result\": \"0\", \"onFieldItemList\": [], \"haveItemList\": [], \"tutorialHistory\": [" + string.Join(", ", history)
 			+ "], \"contestInfoList\": [], \"brownStageLetterList\": []}");
+		for (int i = 0; i < replies.Length; i += 2)
+		{
+			host.Server.SetReply(replies[i], replies[i + 1]);
+		}
+		if (!host.RunUntilScene("GameLogo", 10f))
+		{
+			throw new InvalidOperationException("the title did not come up");
+		}
+		host.SignIn("123");
+		if (!host.RunUntilScene("GameLobby", 30f))
+		{
+			throw new InvalidOperationException("the lobby did not come up");
+		}
 		return host;
 	}
 

@@ -46,6 +46,48 @@ public class StageTests
 			.SetValue(inserter, new List<Collider> { area.collider });
 	}
 
+	// Saves a board for the stage to start from: the given coins on the plate.
+	static void SaveBoard(SolreVel.GameID gameId, params SerializeCoin[] plate)
+	{
+		SaveGameState board = new SaveGameState { version = 2, gameId = gameId };
+		board.coinListInPlate.AddRange(plate);
+		GameUtility.SaveFile(board, GameStatePath(gameId), false);
+	}
+
+	// What the physics does when coins fall off the front edge: each enters the front collider's trigger.
+	static void DropOffTheFront(IEnumerable<CoinBase> coins)
+	{
+		GameObject front = GameObject.Find("CoinColliderFrontController");
+		foreach (CoinBase coin in coins)
+		{
+			front.SendMessage("OnTriggerEnter", coin.collider, SendMessageOptions.RequireReceiver);
+		}
+	}
+
+	// What the physics does when a coin falls into the slot hole: it enters the hole's trigger.
+	static void DropIntoTheSlotHole(CoinBase coin)
+	{
+		GameObject hole = GameObject.Find("SlotHole");
+		(hole.GetComponent<CoinColliderBasketChecker>() ?? hole.AddComponent<CoinColliderBasketChecker>()).SendMessage("OnTriggerEnter", coin.collider, SendMessageOptions.RequireReceiver);
+	}
+
+	static string SlotRunReply(SlotMachineType slotType, SlotMachineResultType resultType)
+	{
+		return "{\"result\": \"0\", \"key\": 5, \"slotType\": \"" + slotType + "\", \"resultType\": \"" + resultType + "\", \"itemList\": [], \"sallyGiftDropList\": []}";
+	}
+
+	// The event list the sign-in loads, with one event of this type on every stage from yesterday to tomorrow.
+	static string[] EventReply(UserEventType eventType)
+	{
+		return new[] { "/api/event/list", "{\"result\": \"0\", \"eventInfo\": [{\"gameId\": \"All\", \"eventType\": \"" + eventType + "\", \"eventId\": 1, \"markId\": \"\", \"startDate\": \""
+			+ DateTime.Now.AddDays(-1).ToString("s") + "\", \"endDate\": \"" + DateTime.Now.AddDays(1).ToString("s") + "\"}]}" };
+	}
+
+	static CoinBase ChainCoin(NormalStageController stage)
+	{
+		return Coins(stage.dozerPlate.CoinListOnDozerbar).Concat(Coins(stage.dozerPlate.CoinListOnPlate)).SingleOrDefault(coin => coin.coinType == SolreVel.CoinType.O_Coin_Chain);
+	}
+
 	static string GameStatePath(SolreVel.GameID gameId)
 	{
 		return "gamestate_" + gameId;
@@ -164,6 +206,186 @@ public class StageTests
 			// Moon's medals are those up to O_Coin_4.
 			Assert.All(dropped, coin => Assert.InRange(coin.coinType, SolreVel.CoinType.O_Coin_1, SolreVel.CoinType.O_Coin_4));
 			Assert.True(EngineHost.RunUntil(() => { Tap(0f); return stage.myCoinBox.CurrentCoinCount == 9; }, 5f));
+		}
+	}
+
+	static void Click(GameObject button)
+	{
+		button.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+	}
+
+	[Fact]
+	public void OutOfCoinsAsksForTheFirstRefillOnceThenOffersTheShop()
+	{
+		using (GameHost host = StageStart.Start(SolreVel.GameID.Moon))
+		{
+			NormalStageController stage = NormalStageController.ChildInstance;
+			PlaceDropArea(stage.gamePlay_CoinInsertController);
+			GlobalService.Instance.Goods.SetCoinAmount(0);
+
+			// The first ask fails: the refill stays unclaimed and is asked for again on the next empty tap.
+			host.Server.SetReply("/api/item/getReservedItemKey", "{\"result\": \"-1\"}");
+			Tap(0f);
+			Assert.True(EngineHost.RunUntil(() => Sent(host, "/api/item/getReservedItemKey").Count == 1, 10f));
+			EngineHost.RunUntil(() => false, 0.3f);
+			host.Server.SetReply("/api/item/getReservedItemKey", "{\"result\": \"0\", \"itemId\": 10003, \"itemKey\": 77, \"amount\": 30, \"rewardYn\": false}");
+			Tap(0f);
+			Assert.True(EngineHost.RunUntil(() => Sent(host, "/api/item/getReservedItemKey").Count == 2, 10f));
+			Assert.Equal(ReqGetReservedItemKey.ItemReservationType.FIRST_REFILL.ToString(), Sent(host, "/api/item/getReservedItemKey")[1].Json["itemReservationType"].ToString());
+
+			// The coin button lights up over the paused game; tapping it opens the refill popup, whose button claims the coins.
+			Assert.True(EngineHost.RunUntil(() => stage.gamePlay_GamePause.isGamePaused, 10f));
+			Click(GameObject.Find("Opacity Root").transform.FindChild("Camera/Anchor/Panel (Center)/Masking1 (Texture)").gameObject);
+			Assert.True(LazyPopupManager.Instance.IsOpened(SolreVel.PopupName.FirstRefill));
+			host.Server.SetReply("/api/item/getReservedItem", "{\"result\": \"0\", \"item\": {\"itemId\": 10003, \"amount\": 30}}");
+			Click(LazyPopupManager.Instance.GetOpenedPopup(SolreVel.PopupName.FirstRefill).transform.FindChild("U_btn_confirm_S").gameObject);
+			Assert.True(EngineHost.RunUntil(() => stage.myCoinBox.CurrentCoinCount == 30, 10f));
+			Assert.Equal(77, (long)Sent(host, "/api/item/getReservedItem").Single().Json["itemKey"]);
+			Assert.True(AppEnvironment.Instance.PlayerPref.IsUsedReservedItem(ReqGetReservedItemKey.ItemReservationType.FIRST_REFILL));
+
+			// Out of coins again: the out-of-coin popup, no new ask.
+			GlobalService.Instance.Goods.SetCoinAmount(0);
+			Assert.True(EngineHost.RunUntil(() => { Tap(0f); return LazyPopupManager.Instance.IsOpened(SolreVel.PopupName.OutOfCoinPopup); }, 10f));
+			Assert.Equal(2, Sent(host, "/api/item/getReservedItemKey").Count);
+		}
+	}
+
+	[Fact]
+	public void CoinsOffTheFrontPayTheirValueTimesTheirSizeAndTheThirdExpLevelsUp()
+	{
+		using (GameHost host = StageStart.Boot())
+		{
+			SaveBoard(SolreVel.GameID.Moon, new SerializeCoin { type = "O_Coin_1" }, new SerializeCoin { type = "O_Coin_3", state = SolreVel.CoinState.Big },
+				new SerializeCoin { type = "O_Coin_Chip" }, new SerializeCoin { type = "O_Coin_Chain" });
+			GlobalService.Instance.Player.Level = 1;
+			GlobalService.Instance.Player.Exp.Value = 7;
+			StageStart.Load(SolreVel.GameID.Moon);
+			NormalStageController stage = NormalStageController.ChildInstance;
+			int coins = stage.myCoinBox.CurrentCoinCount;
+			int saves = Sent(host, "/api/ongame/save").Count;
+
+			List<CoinBase> falling = Coins(stage.dozerPlate.CoinListOnPlate).Where(coin => coin.coinType != SolreVel.CoinType.O_Coin_Chain).ToList();
+			// The plain coin touches the trigger twice; it pays once.
+			DropOffTheFront(falling.Concat(falling.Take(1)));
+			Assert.True(EngineHost.RunUntil(() => stage.myCoinBox.CurrentCoinCount == coins + 7, 10f));
+			Assert.Equal("Big", falling[1].coinState.ToString());
+
+			// The third exp reaches level 2 (10 exp): saved first, then the level and its big coin.
+			Assert.True(EngineHost.RunUntil(() => GlobalService.Instance.Player.Level == 2, 10f));
+			GameServer.RecordedRequest save = Sent(host, "/api/ongame/save").Skip(saves).Single();
+			Assert.Equal(7, Amount(save, "obtainItemList", 10003));
+			Assert.Equal(1, Amount(save, "obtainItemList", 10002));
+			Assert.Equal(3, (int)save.Json["exp"]);
+			Assert.Equal(10, GlobalService.Instance.Player.Exp.Value);
+			Assert.Contains(Coins(stage.dozerPlate.CoinListOnDozerbar), coin => coin.coinType == SolreVel.CoinType.O_Coin_LevelupBig);
+		}
+	}
+
+	[Fact]
+	public void CoinsInTheSlotHoleSpinTheReelsAndPayTheServersPrize()
+	{
+		using (GameHost host = StageStart.Start(SolreVel.GameID.Moon))
+		{
+			NormalStageController stage = NormalStageController.ChildInstance;
+			Time.timeScale = 5f;
+			List<CoinBase> plate = Coins(stage.dozerPlate.CoinListOnPlate);
+			int putDown = 0;
+			stage.gamePlay_CoinQueue.RegiesterAfterGetCoin(coin => putDown++);
+
+			// A reply for another machine than Moon's is a loss; the second coin waits in the gauge meanwhile.
+			host.Server.SetReply("/api/slotmachine/v2/run", SlotRunReply(SlotMachineType.SLOT_DEFAULT_3, SlotMachineResultType.SLOT_25));
+			DropIntoTheSlotHole(plate[0]);
+			Assert.True(EngineHost.RunUntil(() => Sent(host, "/api/slotmachine/v2/run").Count == 1, 5f));
+			host.Server.SetReply("/api/slotmachine/v2/run", SlotRunReply(SlotMachineType.SLOT_DEFAULT_2, SlotMachineResultType.SLOT_25));
+			DropIntoTheSlotHole(plate[1]);
+			Assert.Equal(1, stage.gamePlay_SlotControl.SlotPoint);
+			Assert.Equal(SlotMachineType.SLOT_DEFAULT_2.ToString(), Sent(host, "/api/slotmachine/v2/run")[0].Json["slotType"].ToString());
+
+			Assert.True(EngineHost.RunUntil(() => Sent(host, "/api/slotmachine/v2/run").Count == 2, 20f));
+			Assert.Equal(0, putDown);
+			Assert.True(EngineHost.RunUntil(() => putDown == 25, 20f));
+			Transform reels = GameObject.Find("SlotMachine").transform;
+			Assert.All(new[] { "Reel0", "Reel1", "Reel2" }, reel => Assert.Equal("Slot25", GameUtility.FindRecursively<UISprite>(reels.Find(reel), "Sprite (Main)").spriteName));
+			Assert.False(stage.gamePlay_SlotControl.IsSlotWorking);
+		}
+	}
+
+	[Fact]
+	public void RewardsShowerAHundredCreditTheRestTimesTheBonusAndChangeBoardCoins()
+	{
+		using (GameHost host = StageStart.Boot(EventReply(UserEventType.COIN_DOUBLE_OBTAIN)))
+		{
+			SerializeCoin[] board = Enumerable.Range(0, 8).Select(i => new SerializeCoin { type = i < 4 ? "O_Coin_1" : "O_Coin_2" })
+				.Append(new SerializeCoin { type = "O_Coin_1", state = SolreVel.CoinState.Long }).Append(new SerializeCoin { type = "O_Coin_Chain" }).ToArray();
+			SaveBoard(SolreVel.GameID.Moon, board);
+			StageStart.Load(SolreVel.GameID.Moon);
+			NormalStageController stage = NormalStageController.ChildInstance;
+			Time.timeScale = 10f;
+			List<CoinBase> dropped = new List<CoinBase>();
+			stage.gamePlay_CoinQueue.RegiesterAfterGetCoin(coin => dropped.Add(coin));
+			int coins = stage.myCoinBox.CurrentCoinCount;
+			int saves = Sent(host, "/api/ongame/save").Count;
+
+			// 250 letter coins: 100 showered on the bar, the other 150 doubled by the coin event into the box.
+			stage.ProcessReward(SolreVel.RewardType.JackpotAlphabet, 250);
+			Assert.Equal(coins + 300, stage.myCoinBox.CurrentCoinCount);
+			// 20 slot coins or fewer fall at once.
+			stage.ProcessReward(SolreVel.RewardType.SlotMachineCoin, 20);
+			Assert.Equal(20, dropped.Count);
+			Assert.True(EngineHost.RunUntil(() => dropped.Count == 120, 10f));
+			Assert.All(dropped, coin => Assert.Equal(SolreVel.CoinType.O_Coin_1, coin.coinType));
+			GameSave.Instance.Save();
+			Assert.True(EngineHost.RunUntil(() => Sent(host, "/api/ongame/save").Count > saves, 5f));
+			Assert.Equal(120, Amount(Sent(host, "/api/ongame/save").Last(), "putdownItemList", 10003));
+
+			// Two chips take the place of two of the four plain 1-coins of normal size.
+			List<CoinBase> plate = Coins(stage.dozerPlate.CoinListOnPlate);
+			List<Vector3> ones = plate.Where(coin => coin.coinType == SolreVel.CoinType.O_Coin_1 && coin.coinState == SolreVel.CoinState.Normal).Select(coin => coin.transform.position).ToList();
+			dropped.Clear();
+			stage.dozerPlate.ChangeCoinsType(SolreVel.CoinType.O_Coin_Chip, 2);
+			Assert.Equal(2, dropped.Count);
+			Assert.All(dropped, chip => Assert.Equal(SolreVel.CoinType.O_Coin_Chip, chip.coinType));
+			Assert.All(dropped, chip => Assert.Contains(chip.transform.position, ones));
+			Assert.Equal(2, Coins(stage.dozerPlate.CoinListOnPlate).Count(coin => coin.coinType == SolreVel.CoinType.O_Coin_1 && coin.coinState == SolreVel.CoinState.Normal));
+
+			// As many coins grow as there are plain 1-coins of normal size left: 10 asked, 2 there; the long one stays long.
+			plate = Coins(stage.dozerPlate.CoinListOnPlate);
+			stage.dozerPlate.ChangeCoinsState(SolreVel.CoinState.Big, 10);
+			Assert.Equal(2, plate.Count(coin => coin.coinState == SolreVel.CoinState.Big));
+			Assert.Single(plate, coin => coin.coinState == SolreVel.CoinState.Long);
+		}
+	}
+
+	[Fact]
+	public void TheFifthChainCoinPaysTheTracksShowerAndTheSixthComesNextASideDropStartsOver()
+	{
+		using (GameHost host = StageStart.Boot())
+		{
+			SaveGameState board = new SaveGameState { version = 2, gameId = SolreVel.GameID.Moon, chainCombo = 5 };
+			board.coinListInPlate.Add(new SerializeCoin { type = "O_Coin_Chain" });
+			GameUtility.SaveFile(board, GameStatePath(SolreVel.GameID.Moon), false);
+			StageStart.Load(SolreVel.GameID.Moon);
+			NormalStageController stage = NormalStageController.ChildInstance;
+			Time.timeScale = 5f;
+			int chips = GlobalService.Instance.Goods.GetChipAmount();
+			int showered = 0;
+			stage.gamePlay_CoinQueue.RegiesterAfterGetCoin(coin => showered += coin.coinType == SolreVel.CoinType.O_Coin_1 ? 1 : 0);
+
+			// Chain coin 5 pays 5 chips; the track's reward after it (ChainChipReward: 20 coins at 5) showers and is asked of the server.
+			CoinBase chain = ChainCoin(stage);
+			DropOffTheFront(new[] { chain });
+			Assert.True(EngineHost.RunUntil(() => ChainCoin(stage) != null && showered == 20, 10f));
+			Assert.Equal(6, stage.gamePlay_ChainCombo.GetChainCoinID());
+			Assert.Equal(5, (int)Sent(host, "/api/shortgoal/reward").Single().Json["orderNo"]);
+			Assert.True(EngineHost.RunUntil(() => GlobalService.Instance.Goods.GetChipAmount() == chips + 5, 5f));
+			GameSave.Instance.Save();
+			Assert.True(EngineHost.RunUntil(() => Sent(host, "/api/ongame/save").Any(save => (int)save.Json["maxCombo"] == 5), 5f));
+
+			// Chain coin 6 falls off the side: the track starts over with chain coin 1.
+			chain = ChainCoin(stage);
+			GameObject.Find("CoinColliderSideOutController").SendMessage("OnTriggerEnter", chain.collider, SendMessageOptions.RequireReceiver);
+			Assert.True(EngineHost.RunUntil(() => ChainCoin(stage) != null && ChainCoin(stage) != chain, 5f));
+			Assert.Equal(1, stage.gamePlay_ChainCombo.GetChainCoinID());
 		}
 	}
 }
