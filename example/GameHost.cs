@@ -15,6 +15,12 @@ public class GameHost : IDisposable
 	public static readonly Type[] NormalStageRoots = { typeof(LazyPopupManager), typeof(GlobalBtnManager), typeof(GamePhysics), typeof(GameSave), typeof(CoinColliderFrontController),
 		typeof(CoinColliderSideOutController), typeof(NormalStageController) };
 
+	// The special stage scenes' root objects.
+	public static readonly Type[] BrownSpecialStageRoots = { typeof(LazyPopupManager), typeof(GlobalBtnManager), typeof(GamePhysics), typeof(GameSave), typeof(CoinColliderFrontController),
+		typeof(CoinColliderSideOutController), typeof(BrownSpecialStageController) };
+	public static readonly Type[] SallySpecialStageRoots = { typeof(LazyPopupManager), typeof(GlobalBtnManager), typeof(GamePhysics), typeof(GameSave), typeof(CoinColliderFrontController),
+		typeof(CoinColliderSideOutController), typeof(SallySpecialStageController) };
+
 	public readonly string DataFolder;
 	public readonly string RepositoryRoot;
 	public GameServer.GameServer Server;
@@ -38,8 +44,8 @@ public class GameHost : IDisposable
 		EngineHost.RegisterScene("Blank");
 		EngineHost.RegisterScene("GameLobby", typeof(LazyPopupManager), typeof(GlobalBtnManager), typeof(GameLobby_Main));
 		EngineHost.RegisterScene("GameNormalStage", NormalStageRoots);
-		EngineHost.RegisterScene("GameBrownSpecialStage", typeof(LazyPopupManager), typeof(GlobalBtnManager), typeof(GamePhysics), typeof(BrownSpecialStageController));
-		EngineHost.RegisterScene("GameSallySpecialStage", typeof(LazyPopupManager), typeof(GlobalBtnManager), typeof(GamePhysics), typeof(SallySpecialStageController));
+		EngineHost.RegisterScene("GameBrownSpecialStage", BrownSpecialStageRoots);
+		EngineHost.RegisterScene("GameSallySpecialStage", SallySpecialStageRoots);
 	}
 
 	static string FindRepositoryRoot(string folder)

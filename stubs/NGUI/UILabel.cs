@@ -11,7 +11,8 @@ public class UILabel : UIWidget
 	[SerializeField] bool mShrinkToFit = false;
 	bool mShowLastChar = false;
 
-	public UIFont font { get { return mFont; } set { mFont = value; } }
+	// Without the font art (a label of a placeholder, say) the font is a blank one.
+	public UIFont font { get { return mFont ?? (mFont = Resources.Load<UIFont>("Font")); } set { mFont = value; } }
 
 	public string text { get { return mText; } set { mText = value ?? ""; } }
 
