@@ -244,4 +244,170 @@ public class SpecialStageTests
 			Assert.True(LazyPopupManager.Instance.IsOpened(SolreVel.PopupName.RareItem));
 		}
 	}
+
+	static string Stamps(IEnumerable<(int prizeId, int count)> stamps)
+	{
+		return "[" + string.Join(", ", stamps.Select(stamp => "{\"prizeId\": " + stamp.prizeId + ", \"cnt\": " + stamp.count + "}")) + "]";
+	}
+
+	// A lobby button's handler on its scene object, as NGUI sends it the button's message.
+	static void Click(string handler)
+	{
+		GameObject.Find("GameLobbyButtonMessageHandler").GetComponent<GameLobbyButtonMessageHandler>().SendMessage(handler, SendMessageOptions.RequireReceiver);
+	}
+
+	[Fact]
+	public void CollectionSellsAndBuysStampsToACompleteCardAndClaimsTheSecondCardsCoolTimeReward()
+	{
+		// Brown's first card (prize ids 101-109) lacks stamp 9 and holds stamp 2 three times; the second card
+		// (1101-1109) is complete and its cool time is over.
+		List<(int, int)> stamps = Enumerable.Range(1, 8).Select(stamp => (100 + stamp, stamp == 2 ? 3 : 1)).Concat(Enumerable.Range(1101, 9).Select(prizeId => (prizeId, 1))).ToList();
+		using (GameHost host = StageStart.Boot("/getItemList", "{\"result\": \"0\", \"itemList\": [{\"itemId\": 10002, \"amount\": 300}]}",
+			"/api/stamp/getUserStampList", "{\"result\": \"0\", \"stampList\": " + Stamps(stamps) + ", \"collectionSetList\": [{\"gameId\": 1, \"useDate\": \"" + Date(-1) + "\"}]}"))
+		{
+			Click("OnClickCollection");
+			Assert.True(EngineHost.RunUntil(() => LazyPopupManager.Instance.IsOpened(SolreVel.PopupName.Collection), 5f));
+			GameObject popup = LazyPopupManager.Instance.GetOpenedPopup(SolreVel.PopupName.Collection);
+			CollectionStampCard card = GlobalService.Instance.Collection.MachineDic[SolreVel.GameID.Brown].GetStampCard(0);
+			Assert.Equal(8, card.StampCount);
+			Assert.False(card.IsComplete);
+			Assert.True(GlobalService.Instance.Collection.IsCompleteCollection(SolreVel.GameID.Brown, 1));
+			// The stickers appear one by one; each carries its stamp.
+			GameObject[] stickerObjects = (GameObject[])typeof(CollectionStampCardController).GetField("_stickers", BindingFlags.NonPublic | BindingFlags.Instance)
+				.GetValue(popup.GetComponent<CollectionStampCardController>());
+			List<CollectionStampButtonValue> stickers = stickerObjects.Select(sticker => sticker.GetComponent<CollectionStampButtonValue>()).ToList();
+			Assert.True(EngineHost.RunUntil(() => stickers.Count(sticker => sticker.StampId > 0) == 9, 3f));
+			CollectionRewardController reward = popup.GetComponent<CollectionRewardController>();
+
+			// Two of the three copies of stamp 2 sold: one stays on the card, the chips come from the reply.
+			popup.SendMessage("OnOpenReward", stickers.Single(sticker => sticker.StampId == 2).gameObject, SendMessageOptions.RequireReceiver);
+			reward.OnOpenSellStamp();
+			PopUp_Text_OK sellPopup = PopUpManager.GetPopupAnchor().GetComponentsInChildren<PopUp_Text_OK>().Last();
+			sellPopup.GetComponent<ItemAccountManager>().ClickPlusBtn();
+			host.Server.SetReply("/api/stamp/stampSell", "{\"result\": \"0\", \"resultItem\": {\"itemId\": 10002, \"amount\": 100}}");
+			sellPopup.PopUpOK();
+			Assert.True(EngineHost.RunUntil(() => card.GetStampExtraCount(2) == 1, 5f));
+			Assert.Equal("STAMP_102_GAMEMONEY", (string)Sent(host, "/api/stamp/stampSell").Single().Json["productId"]);
+			Assert.Equal(2, (int)Sent(host, "/api/stamp/stampSell").Single().Json["amount"]);
+			Assert.Equal(400, GlobalService.Instance.Goods.GetChipAmount());
+			SystemPopup.Instance.OnOk();
+
+			// Stamp 9 costs 400 chips: asked with 300 it is refused before any request, with 400 it is bought and
+			// completes the card, whose completion popup follows.
+			popup.SendMessage("OnCloseReward", SendMessageOptions.RequireReceiver);
+			popup.SendMessage("OnOpenReward", stickers.Single(sticker => sticker.StampId == 9).gameObject, SendMessageOptions.RequireReceiver);
+			GlobalService.Instance.Goods.SetChipAmount(300);
+			reward.OnOpenBuyStamp();
+			SystemPopup.Instance.OnOk();
+			GlobalService.Instance.Goods.SetChipAmount(400);
+			reward.OnOpenBuyStamp();
+			SystemPopup.Instance.OnOk();
+			Assert.True(EngineHost.RunUntil(() => card.IsComplete, 5f));
+			Assert.Equal("STAMP_109_GAMEMONEY", (string)Sent(host, "/api/stamp/buy").Single().Json["productList"][0]["productId"]);
+			Assert.Equal(0, GlobalService.Instance.Goods.GetChipAmount());
+			Assert.True(GlobalService.Instance.Collection.IsFirstCompleteCollection(SolreVel.GameID.Brown, 0));
+			SystemPopup.Instance.OnOk();
+			Assert.True(LazyPopupManager.Instance.IsOpened(SolreVel.PopupName.CollectionComplete));
+
+			// The second card's reward, its cool time over, is claimed for this machine and card; the reply's
+			// items and next cool time are taken.
+			popup.SendMessage("OnCloseReward", SendMessageOptions.RequireReceiver);
+			popup.SendMessage("OnRightStampCard", SendMessageOptions.RequireReceiver);
+			host.Server.SetReply("/api/theme/stage/coolTimeRewardByStageV2", "{\"result\": \"0\", \"setInfoList\": [{\"gameId\": 1, \"useDate\": \"" + Date(1) + "\"}], "
+				+ "\"itemList\": [{\"itemId\": 10002, \"amount\": 300}], \"rewardItem\": {\"itemId\": 10002, \"amount\": 300}}");
+			popup.SendMessage("OnClick2ndReward", SendMessageOptions.RequireReceiver);
+			Assert.True(EngineHost.RunUntil(() => GlobalService.Instance.Goods.GetChipAmount() == 300, 5f));
+			Assert.Equal(1, (int)Sent(host, "/api/theme/stage/coolTimeRewardByStageV2").Single().Json["gameId"]);
+			Assert.False(GlobalService.Instance.Collection.MachineDic[SolreVel.GameID.Brown].IsGet2ndReward());
+		}
+	}
+
+	// The story list and the player's progress the sign-in loads: three stories of six parts (one per
+	// character game), each part to collect three times.
+	static string[] StoryAlbumReplies(StoryAlbumState firstState, int leonardAmount)
+	{
+		Func<int, int, int> itemId = (story, part) => 54000 + (story - 1) * 100 + part;
+		string stories = string.Join(", ", Enumerable.Range(1, 3).Select(story => "{\"storyId\": " + story + ", \"rewardFrameId\": " + (10100 + story) + ", \"storyItemInfo\": ["
+			+ string.Join(", ", Enumerable.Range(1, 6).Select(part => "{\"storyItemId\": " + itemId(story, part) + ", \"storyId\": " + story + ", \"goalAmount\": 3, "
+			+ "\"rewardItemId\": 10002, \"rewardAmount\": " + 10 * part + "}")) + "]}"));
+		string progress = string.Join(", ", Enumerable.Range(1, 3).Select(story => "{\"storyId\": " + story + ", \"storyState\": \"" + (story == 1 ? firstState : StoryAlbumState.OPEN)
+			+ "\", \"userStoryItemInfo\": [" + string.Join(", ", Enumerable.Range(1, 6).Select(part => "{\"storyItemId\": " + itemId(story, part) + ", \"storyId\": " + story
+			+ ", \"curItemAmount\": " + (story > 1 ? 0 : part < 6 ? 3 : leonardAmount) + ", \"rewardYn\": " + (story == 1 && part < 6 ? "true" : "false") + "}")) + "]}"));
+		return new[] { "/api/storyalbum/getStoryAlbumInfo", "{\"result\": \"0\", \"storyInfo\": [" + stories + "]}",
+			"/api/storyalbum/getUserStoryAlbumList", "{\"result\": \"0\", \"userStoryInfo\": [" + progress + "]}" };
+	}
+
+	[Fact]
+	public void StoryAlbumShowsThePlayedStorysPartsAndTheLastPartsRewardCompletesItWithTheFinalReward()
+	{
+		using (GameHost host = StageStart.Boot(StoryAlbumReplies(StoryAlbumState.PLAY, 3)))
+		{
+			Click("OnClickStoryAlbum");
+			GameObject popup = LazyPopupManager.Instance.GetOpenedPopup(SolreVel.PopupName.StoryAlbum);
+			popup.GetComponent<StoryAlbumPageModel>();
+			popup.GetComponent<StoryAlbumPageController>();
+			EngineHost.RunFrame();
+			Transform parts = popup.transform.Find("MoveSet/State (Play)/Grid");
+			Assert.True(popup.transform.Find("MoveSet/State (Play)").gameObject.activeSelf);
+			Assert.False(popup.transform.Find("MoveSet/Background/Sprite (ArrowLeft)").gameObject.activeSelf);
+			// Five parts collected and rewarded show cleared; Leonard's, collected but not rewarded, offers its reward.
+			Assert.True(parts.Find("Item_Brown/State (Clear)").gameObject.activeSelf);
+			Assert.Equal("(3/3)", parts.Find("Item_Brown/Label (ItemAmount)").GetComponent<UILabel>().text);
+			Assert.True(parts.Find("Item_Leonard/State (Accept)").gameObject.activeSelf);
+			Assert.False(parts.Find("Item_Leonard/State (Clear)").gameObject.activeSelf);
+
+			// A refused claim changes nothing; the claim the server takes completes the story: the complete page and
+			// the final reward with the story's frame.
+			string[] completed = StoryAlbumReplies(StoryAlbumState.COMPLETE, 3);
+			GameObject exception = popup.transform.Find("MoveSet/ExceptionPopup").gameObject;
+			popup.SendMessage("OnClickGatheringRewardAccept", parts.Find("Item_Leonard/State (Accept)/Button (Accept)").gameObject, SendMessageOptions.RequireReceiver);
+			host.Server.SetReply("/api/storyalbum/getItemReward", "{\"result\": \"-1\"}");
+			exception.SendMessage("OnClickOk_PartsReward", SendMessageOptions.RequireReceiver);
+			Assert.True(EngineHost.RunUntil(() => Sent(host, "/api/storyalbum/getItemReward").Count == 1, 5f));
+			EngineHost.RunUntil(() => false, 0.2f);
+			Assert.Equal(StoryAlbumState.PLAY, GlobalService.Instance.StoryAlbum.GetUserStoryAlbum(1).storyState);
+			host.Server.SetReply("/api/storyalbum/getItemReward", completed[3].Replace("\"rewardYn\": false", "\"rewardYn\": true"));
+			exception.SendMessage("OnClickOk_PartsReward", SendMessageOptions.RequireReceiver);
+			Assert.True(EngineHost.RunUntil(() => GlobalService.Instance.StoryAlbum.GetUserStoryAlbum(1).storyState == StoryAlbumState.COMPLETE, 5f));
+			Assert.Equal(54006, (int)Sent(host, "/api/storyalbum/getItemReward").Last().Json["itemId"]);
+			Assert.True(popup.transform.Find("MoveSet/State (Complete)").gameObject.activeSelf);
+			Assert.False(popup.transform.Find("MoveSet/State (Play)").gameObject.activeSelf);
+			Assert.True(exception.transform.Find("Popup (FinalReward)").gameObject.activeSelf);
+			Assert.Equal(1, exception.transform.Find("Popup (FinalReward)/MoveSet/FrameSet").childCount);
+		}
+	}
+
+	[Fact]
+	public void StageGatesShowTheMarkOfTheirRunningEvent()
+	{
+		string events = Events(("Moon", UserEventType.COIN_DOUBLE_OBTAIN, "FEVER"), ("Brown", UserEventType.COIN_DOUBLE_OBTAIN, "OPEN"), ("Cony", UserEventType.COIN_DOUBLE_OBTAIN, "OPEN"),
+			("Leonard", UserEventType.CHIP_DOUBLE_OBTAIN, "SPARKLE"))
+			.Replace("]}", ", {\"gameId\": \"James\", \"eventType\": \"COIN_DOUBLE_OBTAIN\", \"markId\": \"DOUBLE\", \"startDate\": \"" + Date(-2) + "\", \"endDate\": \"" + Date(-1) + "\"}]}");
+		using (GameHost host = StageStart.Boot("/api/event/list", events))
+		{
+			// A gate made for each game, as the lobby's gate selector makes them.
+			Func<SolreVel.GameID, StageEventMark> gate = gameId =>
+			{
+				NormalStageGate board = GameObject.Find("Gate " + gameId).GetComponent<NormalStageGate>();
+				board.Make(gameId);
+				return board.transform.Find("EventMark").GetComponent<StageEventMark>();
+			};
+			StageEventMark moon = gate(SolreVel.GameID.Moon);
+			StageEventMark brown = gate(SolreVel.GameID.Brown);
+			StageEventMark cony = gate(SolreVel.GameID.Cony);
+			StageEventMark leonard = gate(SolreVel.GameID.Leonard);
+			StageEventMark james = gate(SolreVel.GameID.James);
+			EngineHost.RunFrame();
+			Func<StageEventMark, string> title = mark => mark.transform.Find("Sprite (EventTitle)").gameObject.activeSelf ? mark.transform.Find("Sprite (EventTitle)").GetComponent<UISprite>().spriteName : null;
+			Assert.Equal("stage_event_text_fever1", title(moon));
+			// An open mark shows only on a stage not open yet (Brown is open from the start); an event that has ended
+			// shows none; a mark the game does not know shows as running.
+			Assert.Equal("stage_event_text_open1", title(cony));
+			Assert.Null(title(brown));
+			Assert.Null(title(james));
+			Assert.Equal("stage_event_text_now1", title(leonard));
+			Assert.True(EngineHost.RunUntil(() => title(moon) == "stage_event_text_fever2", 3f));
+			Assert.Equal("stage_event_bg03", moon.transform.Find("Sprite (EventBg)").GetComponent<UISprite>().spriteName);
+		}
+	}
 }
