@@ -51,9 +51,9 @@ public class StateMachineEngine
 			switch (method.Name.Substring(separator + 1))
 			{
 			case "Enter":
-				mapping.EnterMethodName = method.Name;
 				if (method.ReturnType == typeof(IEnumerator))
 				{
+					mapping.EnterMethodName = method.Name;
 					mapping.Enter = (Func<IEnumerator>)Delegate.CreateDelegate(typeof(Func<IEnumerator>), component, method);
 				}
 				else
@@ -82,6 +82,11 @@ public class StateMachineEngine
 	{
 		if (currentState != null)
 		{
+			// Leaving a state stops its enter coroutine (not the coroutines that one started).
+			if (currentState.EnterMethodName != null)
+			{
+				component.StopCoroutine(currentState.EnterMethodName);
+			}
 			currentState.Exit();
 		}
 		SetState(newState);
@@ -93,7 +98,15 @@ public class StateMachineEngine
 	public void SetState(Enum newState)
 	{
 		currentState = stateLookup[newState];
-		component.StartCoroutine(currentState.Enter());
+		// An enter coroutine runs under its method's name, so that leaving the state can stop it.
+		if (currentState.EnterMethodName != null)
+		{
+			component.StartCoroutine(currentState.EnterMethodName);
+		}
+		else
+		{
+			component.StartCoroutine(currentState.Enter());
+		}
 	}
 
 	public Enum GetState()
