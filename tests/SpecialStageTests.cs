@@ -27,6 +27,30 @@ public class SpecialStageTests
 		}
 	}
 
+	// What the Sally special stage scene holds that blank placeholders lack: the monster prefabs' scripts and the
+	// rail's ends, belt speed and spawn point.
+	class SallyStageArt : MonoBehaviour
+	{
+		void Awake()
+		{
+			for (int level = 1; level <= SallySpecialStageService.maxStage; level++)
+			{
+				AssetBundlePatchManager.Instance.LoadPrefab("Monster", string.Format("Monster{0:00}", level)).AddComponent<SallySpecialMonster>();
+				AssetBundlePatchManager.Instance.LoadPrefab("Monster", string.Format("BossMonster{0:00}", level)).AddComponent<SallySpecialBossMonster>();
+			}
+			AssetBundlePatchManager.Instance.LoadPrefab("Monster", "MonsterSally").AddComponent<SallySpecialSallyMonster>();
+			GameObject railSystem = GameObject.Find("RailSystem");
+			railSystem.SetActive(false);
+			SallySpecialRailController rail = railSystem.GetComponent<SallySpecialRailController>();
+			rail.railSpeed = 20f;
+			rail.leftEndPosition = -1f;
+			rail.rightEndPosition = 1f;
+			rail.leaveTheStagePosition = -3f;
+			railSystem.GetComponent<SallySpecialMonsterRegen>().regenPosition = new Vector3(0.5f, 0f, 0f);
+			railSystem.SetActive(true);
+		}
+	}
+
 	static string Date(double days)
 	{
 		return DateTime.Now.AddDays(days).ToString("s");
@@ -408,6 +432,131 @@ public class SpecialStageTests
 			Assert.Equal("stage_event_text_now1", title(leonard));
 			Assert.True(EngineHost.RunUntil(() => title(moon) == "stage_event_text_fever2", 3f));
 			Assert.Equal("stage_event_bg03", moon.transform.Find("Sprite (EventBg)").GetComponent<UISprite>().spriteName);
+		}
+	}
+
+	// Signs in (the Sally stage's event running), then starts the Sally special stage at this level and kill count.
+	static GameHost StartSallyStage(int level, int kills, bool tutorialDone)
+	{
+		GameHost host = StageStart.Boot("/api/event/list", Events(("SallySpecial", UserEventType.SALLY_SPECIAL_STAGE_ACT, "NOW")), "/api/ongame/start",
+			"{\"result\": \"0\", \"onFieldItemList\": [], \"haveItemList\": [], \"tutorialHistory\": [], \"contestInfoList\": [], \"brownStageLetterList\": [], \"sallyDifficulty\": "
+			+ level + ", \"sallyMobCnt\": " + kills + ", \"bossLifeCnt\": 0}");
+		AppEnvironment.Instance.PlayerPref.SallyTutorial = tutorialDone;
+		EngineHost.RegisterScene("GameSallySpecialStage", new[] { typeof(SallyStageArt) }.Concat(GameHost.SallySpecialStageRoots).ToArray());
+		StageStart.Load(SolreVel.GameID.SallySpecial);
+		return host;
+	}
+
+	// What the physics does when a shot coin reaches a monster: it enters the monster's trigger.
+	static void Shoot(GameObject monster)
+	{
+		CoinBase coin = GPBaseMain.Instance.dozerPlate.CoinListOnPlate.First().GetComponent<CoinBase>();
+		monster.SendMessage("OnTriggerEnter", coin.collider, SendMessageOptions.RequireReceiver);
+	}
+
+	static List<GameObject> Monsters()
+	{
+		return SallySpecialStageController.Instance.railController.RegenController.RegenedMonsterList;
+	}
+
+	[Fact]
+	public void SallyTutorialThenKillsBringTheBossWhoseDefeatPaysAndRaisesTheLevel()
+	{
+		using (GameHost host = StartSallyStage(1, 8, false))
+		{
+			// The tutorial: one monster, then a row of three; a kill ends each step, then the rail starts.
+			UIButtonMessage start = GameObject.Find("Anchor (Tutorial)").transform.Find("Panel (Begin)/Button (Start)").GetComponent<UIButtonMessage>();
+			Assert.True(EngineHost.RunUntil(() => start.onAction != null, 2f));
+			start.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+			Func<List<GameObject>> tutorialMonsters = () => GameObject.Find("RailSystem").transform.Cast<Transform>().Select(child => child.gameObject)
+				.Where(child => child.activeSelf && (child.name == "Monster01" || child.name == "MonsterSally") && child.collider.enabled).ToList();
+			Assert.True(EngineHost.RunUntil(() => tutorialMonsters().Count == 1, 2f));
+			Shoot(tutorialMonsters().Single());
+			Assert.True(EngineHost.RunUntil(() => tutorialMonsters().Count == 3, 5f));
+			Shoot(tutorialMonsters().Single(monster => monster.name == "MonsterSally"));
+			Assert.True(EngineHost.RunUntil(() => Monsters().Count == 11, 6f));
+			Assert.True(AppEnvironment.Instance.PlayerPref.SallyTutorial);
+
+			// Level 1's monsters, one hit each; a hit on a dying monster is no second kill. The tenth kill sends
+			// them off and brings the boss with level 1's 10 hp.
+			UILabel killCount = GameUtility.FindRecursively<UILabel>(SallySpecialStageController.Instance.statusBoardController.gameObject, "KillCount/Label (Count)");
+			Assert.Equal("8 / 10", killCount.text);
+			Assert.All(Monsters(), monster => Assert.Contains(monster.name, new[] { "Monster01", "MonsterSally" }));
+			List<GameObject> targets = Monsters().Take(2).ToList();
+			Assert.True(EngineHost.RunUntil(() => targets.All(monster => monster.collider.enabled), 5f));
+			Shoot(targets[0]);
+			Shoot(targets[0]);
+			EngineHost.RunUntil(() => false, 0.6f);
+			Assert.Equal("9 / 10", killCount.text);
+			Shoot(targets[1]);
+			Assert.True(EngineHost.RunUntil(() => SallySpecialStageController.Instance.railController.IsBossMode(), 5f));
+			SallySpecialBossMonster boss = Monsters().Single().GetComponent<SallySpecialBossMonster>();
+			Assert.Equal("BossMonster01", boss.name);
+			Assert.Equal("10 / 10", GameUtility.FindRecursively<UILabel>(boss.gameObject, "HpBar/Label (Gauge)").text);
+
+			// Hit down (through its guard and heals), the boss drops level 1's 30 coins and the server's rewards,
+			// and the next level starts with its own kill count.
+			host.Server.SetReply("/api/sallyStage/getBossClearReward", "{\"result\": \"0\", \"rewardInfo\": [{\"itemId\": 13005, \"amount\": 1, \"itemKey\": 501}, "
+				+ "{\"itemId\": 10000, \"amount\": 5, \"itemKey\": 502}]}");
+			Assert.True(EngineHost.RunUntil(() => boss.collider.enabled, 5f));
+			Assert.True(EngineHost.RunUntil(() =>
+			{
+				Shoot(boss.gameObject);
+				return Sent(host, "/api/sallyStage/getBossClearReward").Count == 1;
+			}, 10f));
+			Assert.Equal(1, (int)Sent(host, "/api/sallyStage/getBossClearReward").Single().Json["bossStageId"]);
+			Assert.True(EngineHost.RunUntil(() => !SallySpecialStageController.Instance.railController.IsBossMode(), 10f));
+			Assert.Equal(2, SallySpecialStageService.Instance.stageLevel);
+			Assert.Equal("0 / 12", killCount.text);
+			Assert.Equal(5, OnDozer<CoinSallySpecialBossRewardRuby>(SolreVel.CoinType.O_Coin_SallySpecial_BossReward_Ruby).Single().perAmount);
+			Assert.Single(OnDozer<CoinBase>(SolreVel.CoinType.O_Coin_SallySpecial_BossReward_BigCoin));
+			Assert.All(Monsters(), monster => Assert.Contains(monster.name, new[] { "Monster02", "MonsterSally" }));
+
+			// The dropped reward is claimed when it falls in.
+			CoinSallySpecialBossReward item = OnDozer<CoinSallySpecialBossReward>(SolreVel.CoinType.O_Coin_SallySpecial_BossReward).Single();
+			DropOffTheFront(item);
+			Assert.True(EngineHost.RunUntil(() => Sent(host, "/api/sallyStage/obtSallyBossReward").Count == 1, 5f));
+			Assert.Equal(501L, (long)Sent(host, "/api/sallyStage/obtSallyBossReward").Single().Json["obtainRewardItem"][0]["rewardItemKey"]);
+		}
+	}
+
+	[Fact]
+	public void SallyRareItemInTheBossFightIsFreezingOrPowerUpAndTheFreeOneTakesEffect()
+	{
+		// All ten kills made: the boss comes at once.
+		using (GameHost host = StartSallyStage(1, 10, true))
+		{
+			Assert.True(EngineHost.RunUntil(() => SallySpecialStageController.Instance.railController.IsBossMode() && Monsters().Single().collider.enabled, 5f));
+			SallySpecialRareItemController rareItem = SallySpecialStageController.Instance.rareItemController;
+			UISprite icon = GameUtility.FindRecursively<UISprite>(rareItem.gameObject, "Button (RareItem)/ScaleUp/Sprite (Item)");
+
+			// A minute on, the button offers one of the boss fight's two items.
+			UserDataManager.differentTime += TimeSpan.FromSeconds(61);
+			Assert.True(EngineHost.RunUntil(() => icon.spriteName != "", 2f));
+			Assert.Contains(icon.spriteName, new[] { "Special_rare_popup_freezing", "Special_rare_popup_powerup" });
+			bool freezing = icon.spriteName == "Special_rare_popup_freezing";
+
+			// A tap while the game is paused does nothing; after the pause the free item is bought with its key.
+			GPBaseMain.Instance.OpenPausePopup();
+			rareItem.SendMessage("OnClickRare", SendMessageOptions.RequireReceiver);
+			LazyPopupManager.Instance.Close(SolreVel.PopupName.Pause);
+			Assert.True(EngineHost.RunUntil(() => !GPBaseMain.Instance.gamePlay_GamePause.isGamePaused, 3f));
+			Assert.Empty(Sent(host, "/api/item/getReservedItemKey"));
+			host.Server.SetReply("/api/item/getReservedItemKey", "{\"result\": \"0\", \"itemKey\": 88, \"rewardYn\": false}");
+			rareItem.SendMessage("OnClickRare", SendMessageOptions.RequireReceiver);
+			Assert.True(EngineHost.RunUntil(() => LazyPopupManager.Instance.IsOpened(SolreVel.PopupName.RareItem), 5f));
+			Assert.Equal(freezing ? "FREEZING" : "POWER_UP", (string)Sent(host, "/api/item/getReservedItemKey").Single().Json["itemReservationType"]);
+			LazyPopupManager.Instance.GetOpenedPopup(SolreVel.PopupName.RareItem).SendMessage("OnClickBuy", SendMessageOptions.RequireReceiver);
+			Assert.True(EngineHost.RunUntil(() => !LazyPopupManager.Instance.IsOpened(SolreVel.PopupName.RareItem), 5f));
+			Assert.Equal(freezing ? "sally_rare_freezing" : "sally_rare_powerup", (string)Sent(host, "/api/rareItem/buy").Single().Json["productId"]);
+			if (freezing)
+			{
+				Assert.True(GameUtility.FindRecursively(Monsters().Single(), "Other/Freezing").activeSelf);
+			}
+			else
+			{
+				Assert.Equal(3, SallySpecialStageController.Instance.turretController.CoinPower);
+			}
 		}
 	}
 }
