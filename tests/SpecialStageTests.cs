@@ -559,4 +559,124 @@ public class SpecialStageTests
 			}
 		}
 	}
+
+	static string DetectiveSally(int amount, bool rewarded)
+	{
+		return "{\"result\": \"0\", \"eventInfo\": {\"itemId\": 50021, \"startDate\": \"" + Date(-1) + "\", \"endDate\": \"" + Date(1) + "\", \"repeatYn\": false, \"goalAmount\": 3}, "
+			+ "\"curItemAmount\": " + amount + ", \"userRewardInfo\": {\"completeYn\": " + (amount >= 3 ? "true" : "false") + ", \"rewardItemId\": 10000, \"rewardAmount\": 10, "
+			+ "\"rewardYn\": " + (rewarded ? "true" : "false") + ", \"historyId\": 77}}";
+	}
+
+	[Fact]
+	public void DetectiveSallyCountsTheWantedCoinsAndItsPopupShowsTheStateOfTheHuntThenTheClaimedReward()
+	{
+		using (GameHost host = StageStart.Boot("/api/event/list", Events(("All", UserEventType.DETECTIVE_SALLY_EVENT, "NOW")), "/api/event/detectiveSallyEventInfo", DetectiveSally(1, false)))
+		{
+			// The board saved last time holds two wanted coins.
+			SaveGameState saved = new SaveGameState { version = 2, gameId = SolreVel.GameID.Moon };
+			saved.coinListInPlate.Add(new SerializeCoin { type = "O_Coin_SallyWanted", stampId = 50021, uniqueKey = 901 });
+			saved.coinListInPlate.Add(new SerializeCoin { type = "O_Coin_SallyWanted", stampId = 50021, uniqueKey = 902 });
+			saved.coinListInPlate.Add(new SerializeCoin { type = "O_Coin_Chain" });
+			GameUtility.SaveFile(saved, "gamestate_" + SolreVel.GameID.Moon, false);
+			StageStart.Load(SolreVel.GameID.Moon);
+			UILabel amount = GameUtility.FindRecursively<UILabel>(GameObject.Find("DetectiveSally"), "Label (Amount)");
+			Assert.Equal("1 / 3", amount.text);
+			List<CoinSallyWanted> wanted = GPBaseMain.Instance.dozerPlate.CoinListOnPlate.Where(coin => coin.GetComponent<CoinBase>().coinType == SolreVel.CoinType.O_Coin_SallyWanted)
+				.Select(coin => coin.GetComponent<CoinSallyWanted>()).ToList();
+
+			// Below the goal the popup shows the hunt going on.
+			GameObject handler = GPBaseMain.Instance.gamePlay_GamePopUp.gameObject;
+			handler.SendMessage("OnClickOpenAnniversaryPopup", SendMessageOptions.RequireReceiver);
+			Assert.True(EngineHost.RunUntil(() => LazyPopupManager.Instance.IsOpened(SolreVel.PopupName.DetectiveSallyPopup), 5f));
+			GameObject popup = LazyPopupManager.Instance.GetOpenedPopup(SolreVel.PopupName.DetectiveSallyPopup);
+			Assert.True(GameUtility.FindRecursively(popup, "PlayMode").activeSelf);
+			Assert.False(GameUtility.FindRecursively(popup, "AcceptMode").activeSelf);
+			Assert.Equal("1", GameUtility.FindRecursively<UILabel>(popup, "Label (UserCnt)").text);
+			popup.SendMessage("OnClickClose", SendMessageOptions.RequireReceiver);
+			Assert.True(EngineHost.RunUntil(() => !LazyPopupManager.Instance.IsOpened(SolreVel.PopupName.DetectiveSallyPopup), 3f));
+
+			// Each wanted coin that falls in counts at once and is sent with its key; the server's count follows.
+			host.Server.SetReply("/api/detectivesally/getItem", DetectiveSally(3, false));
+			DropOffTheFront(wanted[0]);
+			DropOffTheFront(wanted[1]);
+			Assert.True(EngineHost.RunUntil(() => Sent(host, "/api/detectivesally/getItem").Count == 2, 5f));
+			Assert.Equal(new[] { 901L, 902L }, Sent(host, "/api/detectivesally/getItem").Select(request => (long)request.Json["itemKey"]));
+			Assert.True(EngineHost.RunUntil(() => amount.text == "3 / 3", 5f));
+
+			// At the goal with the reward not taken: the accept view; a refused claim keeps it, the claim the server
+			// takes shows the reward.
+			host.Server.SetReply("/api/event/detectiveSallyEventInfo", DetectiveSally(3, false));
+			handler.SendMessage("OnClickOpenAnniversaryPopup", SendMessageOptions.RequireReceiver);
+			Assert.True(EngineHost.RunUntil(() => LazyPopupManager.Instance.IsOpened(SolreVel.PopupName.DetectiveSallyPopup), 5f));
+			popup = LazyPopupManager.Instance.GetOpenedPopup(SolreVel.PopupName.DetectiveSallyPopup);
+			Assert.True(GameUtility.FindRecursively(popup, "AcceptMode").activeSelf);
+			Assert.Equal(1f, GameUtility.FindRecursively<UISlider>(popup, "Slider (Progress)").sliderValue);
+			host.Server.SetReply("/api/detectivesally/getReward", "{\"result\": \"-1\"}");
+			popup.SendMessage("OnClickAccept", SendMessageOptions.RequireReceiver);
+			Assert.True(EngineHost.RunUntil(() => Sent(host, "/api/detectivesally/getReward").Count == 1, 5f));
+			EngineHost.RunUntil(() => false, 0.2f);
+			Assert.True(GameUtility.FindRecursively(popup, "AcceptMode").activeSelf);
+			host.Server.SetReply("/api/detectivesally/getReward", DetectiveSally(3, true));
+			popup.SendMessage("OnClickAccept", SendMessageOptions.RequireReceiver);
+			GameObject complete = GameUtility.FindRecursively(popup, "CompleteMode");
+			Assert.True(EngineHost.RunUntil(() => complete.activeSelf && !GameUtility.FindRecursively(popup, "AcceptMode").activeSelf, 3f));
+			Assert.Equal(77L, (long)Sent(host, "/api/detectivesally/getReward").Last().Json["historyId"]);
+			Assert.Equal("x10", GameUtility.FindRecursively<UILabel>(complete, "Label (Amount)").text);
+			Assert.True(GlobalService.Instance.DetectiveSally.DetectiveSallyInfo.userRewardInfo.rewardYn);
+		}
+	}
+
+	static string GiftBoard(int picked, bool newBoard, int pickedItemId = 0)
+	{
+		string boxes = string.Join(", ", Enumerable.Range(0, 6).Select(box => "{\"itemId\": " + (box == 0 ? 10000 : 10003) + ", \"amount\": " + (box + 1) * 10 + ", \"rewardId\": \""
+			+ (box == 0 ? "SS_RUBY_100" : "SS_WALL_10") + "\", \"choiceYn\": " + (box < picked ? "true" : "false") + ", \"choiceNum\": " + (box < picked ? box : -1) + "}"));
+		string choice = picked == 0 ? "null" : "{\"itemId\": " + pickedItemId + ", \"amount\": 10, \"rewardId\": \"SS_WALL_10\", \"choiceYn\": true, \"choiceNum\": " + (picked - 1) + "}";
+		return "{\"result\": \"0\", \"newCreateRewardInfoYn\": " + (newBoard ? "true" : "false") + ", \"historyId\": " + (newBoard ? 31 : 30) + ", \"rewardBoxInfo\": [" + boxes
+			+ "], \"choiceBoxInfo\": " + choice + ", \"itemList\": [{\"itemId\": 80001, \"amount\": " + (15 - 5 * picked) + "}]}";
+	}
+
+	[Fact]
+	public void SallyGiftExchangeTakesThreePicksOfTheBoardThenDealsANewOne()
+	{
+		using (GameHost host = StageStart.Boot("/api/event/list", Events(("All", UserEventType.SALLY_GIFT_EXCHANGE_EVENT, "NOW")), "/api/event/sallyGiftExchangeInfo",
+			"{\"result\": \"0\", \"dropItemId\": 80001, \"payAmount\": 5}",
+			"/api/ongame/save", "{\"result\": \"0\", \"haveItemList\": [{\"itemId\": 80001, \"amount\": 15}]}", "/api/sallygift/getGiftInfo", GiftBoard(0, false)))
+		{
+			StageStart.Load(SolreVel.GameID.Moon);
+			GPBaseMain.Instance.gamePlay_GamePopUp.SendMessage("OnClickSallyGiftExchnage", SendMessageOptions.RequireReceiver);
+			Assert.True(EngineHost.RunUntil(() => LazyPopupManager.Instance.IsOpened(SolreVel.PopupName.SallyGiftExchangePopup), 5f));
+			GameObject popup = LazyPopupManager.Instance.GetOpenedPopup(SolreVel.PopupName.SallyGiftExchangePopup);
+			UILabel gifts = GameUtility.FindRecursively<UILabel>(popup, "MoveSet/RewardBoard/Label (Amount)");
+			Assert.Equal("15", gifts.text);
+			Transform rewards = popup.transform.Find("MoveSet/Rewards");
+			Transform exception = popup.transform.Find("MoveSet/ExceptionPopup");
+
+			// Each pick costs five gifts and opens its box; the third one's reward, once seen, brings a new board.
+			for (int pick = 1; pick <= 3; pick++)
+			{
+				GameObject button = rewards.Find(string.Format("Item{0:00}/Button", pick)).gameObject;
+				button.GetComponent<UserObject>().IntegerValue = pick - 1;
+				host.Server.SetReply("/api/sallygift/choiceGiftReward", GiftBoard(pick, false, 10003));
+				if (pick == 3)
+				{
+					host.Server.SetReply("/api/sallygift/getGiftInfo", GiftBoard(0, true));
+				}
+				popup.SendMessage("OnClickRewardBox", button, SendMessageOptions.RequireReceiver);
+				Assert.True(EngineHost.RunUntil(() => exception.Find("Popup (Reward)").gameObject.activeSelf && exception.Find("Popup (Reward)").GetComponent<PopupTransition>() != null
+					&& Sent(host, "/api/sallygift/choiceGiftReward").Count == pick && gifts.text == (15 - 5 * pick).ToString(), 5f));
+				EngineHost.RunUntil(() => false, 1.1f);
+				Assert.Equal(pick - 1, (int)Sent(host, "/api/sallygift/choiceGiftReward").Last().Json["choiceNum"]);
+				Assert.Equal(30L, (long)Sent(host, "/api/sallygift/choiceGiftReward").Last().Json["historyId"]);
+				exception.SendMessage("OnClickOk_Reward", SendMessageOptions.RequireReceiver);
+			}
+			Assert.True(EngineHost.RunUntil(() => GlobalService.Instance.SallyGiftExchange.GetHistoryId() == 31, 5f));
+			Assert.Equal(2, Sent(host, "/api/sallygift/getGiftInfo").Count);
+			Assert.Equal(0, GlobalService.Instance.SallyGiftExchange.GetChoicedCount());
+
+			// With no gifts left a pick only says so.
+			popup.SendMessage("OnClickRewardBox", rewards.Find("Item04/Button").gameObject, SendMessageOptions.RequireReceiver);
+			Assert.True(exception.Find("Popup (NotEnough)").gameObject.activeSelf);
+			Assert.Equal(3, Sent(host, "/api/sallygift/choiceGiftReward").Count);
+		}
+	}
 }

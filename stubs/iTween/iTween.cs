@@ -350,7 +350,8 @@ public class iTween : MonoBehaviour
 
 	void Update()
 	{
-		if (paused) return;
+		// An iTween of a placeholder (scene art that is not here) has no tween to run.
+		if (paused || args == null) return;
 
 		if (!started)
 		{

@@ -549,7 +549,7 @@ INSERT INTO MedalList (ID, OpenLevel, OpenStage, GetCoin, SpecialMedal_Rate, Poi
 (19, 0, 0, 0, 0, 'O_Coin_JackpotJuwel'), (20, 0, 0, 100, 0, 'O_Coin_ChipBox100'), (21, 0, 0, 0, 0, 'O_Coin_Ticket_20052'),
 (22, 0, 0, 100, 0, 'O_Coin_GoldBar100'), (23, 0, 0, 0, 0, 'O_Coin_Item_BigBasket'), (24, 0, 0, 0, 0, 'O_Coin_Item_Choice'),
 (25, 0, 0, 0, 0, 'O_Coin_Item_LongPush'), (26, 0, 0, 0, 0, 'O_Coin_Item_Wall'), (27, 0, 0, 2, 0, 'O_Coin_Ruby2'),
-(28, 0, 0, 1, 0, 'O_Coin_Ruby1');
+(28, 0, 0, 1, 0, 'O_Coin_Ruby1'), (30, 0, 0, 1, 0, 'O_Coin_SallyWanted'), (31, 0, 0, 1, 0, 'O_Coin_SallyGiftExchangeItem');
 
 -- Stage obstacles, in the order Moon, Cony, James, Jessica, Leonard: Stage = their GameID, Time1
 -- and Time2 the obstacle timers in seconds, Reward the coins for clearing one.
