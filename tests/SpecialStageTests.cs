@@ -679,4 +679,63 @@ public class SpecialStageTests
 			Assert.Equal(3, Sent(host, "/api/sallygift/choiceGiftReward").Count);
 		}
 	}
+
+	static List<CoinBase> OnBoard(SolreVel.CoinType coinType)
+	{
+		return GPBaseMain.Instance.dozerPlate.CoinListOnDozerbar.Concat(GPBaseMain.Instance.dozerPlate.CoinListOnPlate).Select(coin => coin.GetComponent<CoinBase>())
+			.Where(coin => coin.coinType == coinType).ToList();
+	}
+
+	[Fact]
+	public void DailyMissionCountsItsKindOfCoinThenSendsTheCompletionAndItsShoweredRewardsAreClaimed()
+	{
+		// Moon's mission 204 is to get chips: one of three so far.
+		string mission = "{\"result\": \"0\", \"dailyMissionInfo\": {\"point\": 1, \"goalPoint\": 3, \"characterType\": \"MOON\", \"missionId\": 204, \"rewardYn\": false, "
+			+ "\"historyId\": 66, \"amount\": 100, \"rewardId\": \"GOLD_BAR\"}}";
+		using (GameHost host = StageStart.Boot("/api/mission/dailyMission", mission))
+		{
+			SaveGameState saved = new SaveGameState { version = 2, gameId = SolreVel.GameID.Moon };
+			foreach (string coin in new[] { "O_Coin_2", "O_Coin_Chip", "O_Coin_Chip", "O_Coin_Chain" })
+			{
+				saved.coinListInPlate.Add(new SerializeCoin { type = coin });
+			}
+			GameUtility.SaveFile(saved, "gamestate_" + SolreVel.GameID.Moon, false);
+			StageStart.Load(SolreVel.GameID.Moon);
+			GameObject gauge = GameObject.Find("U_mainLineMission");
+			gauge.GetComponent<LineMissionController>();
+			EngineHost.RunFrame();
+			UISlider slider = gauge.GetComponent<UISlider>();
+			Assert.Equal(1f / 3f, slider.sliderValue, 3);
+
+			// A coin of another kind counts nothing; each chip counts one, and the third completes the mission.
+			List<CoinBase> chips = OnBoard(SolreVel.CoinType.O_Coin_Chip);
+			DropOffTheFront(OnBoard(SolreVel.CoinType.O_Coin_2).Single());
+			DropOffTheFront(chips[0]);
+			EngineHost.RunFrame();
+			Assert.Equal(2f / 3f, slider.sliderValue, 3);
+			string reward = "{\"rewardId\": \"GOLD_BAR\", \"itemId\": 10003, \"amount\": 100, \"historyId\": 66, \"missionRewardId\": \"";
+			host.Server.SetReply("/api/mission/dailyMissionComplete", "{\"result\": \"0\", \"missionRewardInfo\": [" + reward + "R1\"}, " + reward + "R2\"}]}");
+			DropOffTheFront(chips[1]);
+			Assert.True(EngineHost.RunUntil(() => LazyPopupManager.Instance.IsOpened(SolreVel.PopupName.DailyMissionRewardPopup), 5f));
+			Assert.Equal(66L, (long)Sent(host, "/api/mission/dailyMissionComplete").Single().Json["historyId"]);
+			Assert.False(gauge.activeSelf);
+
+			// Closing the reward popup showers one gold bar per reward; each that falls in claims its reward.
+			GameObject popup = LazyPopupManager.Instance.GetOpenedPopup(SolreVel.PopupName.DailyMissionRewardPopup);
+			EngineHost.RunFrame();
+			GameUtility.FindRecursively(popup, "Button (Cancle)").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+			Assert.True(EngineHost.RunUntil(() => OnBoard(SolreVel.CoinType.O_Coin_GoldBar100).Count == 2, 5f));
+			foreach (CoinBase goldBar in OnBoard(SolreVel.CoinType.O_Coin_GoldBar100))
+			{
+				DropOffTheFront(goldBar);
+			}
+			Assert.True(EngineHost.RunUntil(() => Sent(host, "/api/mission/receiveDailyMissionReward").Count == 2, 5f));
+			Assert.Equal(new[] { "R1", "R2" }, Sent(host, "/api/mission/receiveDailyMissionReward").Select(request => (string)request.Json["missionRewardId"]));
+
+			// Past the next 6 o'clock the day's new mission is asked for.
+			int asked = Sent(host, "/api/mission/dailyMission").Count;
+			UserDataManager.differentTime += GlobalService.Instance.DailyMission.dailyMissionGetTime - AppEnvironment.Instance.GetNowTime() + TimeSpan.FromMinutes(1);
+			Assert.True(EngineHost.RunUntil(() => Sent(host, "/api/mission/dailyMission").Count > asked, 3f));
+		}
+	}
 }
