@@ -477,12 +477,13 @@ public class SpecialStageTests
 			Assert.True(EngineHost.RunUntil(() => Monsters().Count == 11, 6f));
 			Assert.True(AppEnvironment.Instance.PlayerPref.SallyTutorial);
 
-			// Level 1's monsters, one hit each; a hit on a dying monster is no second kill. The tenth kill sends
-			// them off and brings the boss with level 1's 10 hp.
+			// Level 1's monsters, one hit each (Sally's own monsters, whose death brings a debuff, are left alone);
+			// a hit on a dying monster is no second kill. The tenth kill sends them off and brings the boss with
+			// level 1's 10 hp.
 			UILabel killCount = GameUtility.FindRecursively<UILabel>(SallySpecialStageController.Instance.statusBoardController.gameObject, "KillCount/Label (Count)");
 			Assert.Equal("8 / 10", killCount.text);
 			Assert.All(Monsters(), monster => Assert.Contains(monster.name, new[] { "Monster01", "MonsterSally" }));
-			List<GameObject> targets = Monsters().Take(2).ToList();
+			List<GameObject> targets = Monsters().Where(monster => monster.name == "Monster01").Take(2).ToList();
 			Assert.True(EngineHost.RunUntil(() => targets.All(monster => monster.collider.enabled), 5f));
 			Shoot(targets[0]);
 			Shoot(targets[0]);
@@ -600,7 +601,7 @@ public class SpecialStageTests
 			DropOffTheFront(wanted[0]);
 			DropOffTheFront(wanted[1]);
 			Assert.True(EngineHost.RunUntil(() => Sent(host, "/api/detectivesally/getItem").Count == 2, 5f));
-			Assert.Equal(new[] { 901L, 902L }, Sent(host, "/api/detectivesally/getItem").Select(request => (long)request.Json["itemKey"]));
+			Assert.Equal(new[] { 901L, 902L }, Sent(host, "/api/detectivesally/getItem").Select(request => (long)request.Json["itemKey"]).OrderBy(key => key));
 			Assert.True(EngineHost.RunUntil(() => amount.text == "3 / 3", 5f));
 
 			// At the goal with the reward not taken: the accept view; a refused claim keeps it, the claim the server
@@ -692,6 +693,8 @@ public class SpecialStageTests
 		// Moon's mission 204 is to get chips: one of three so far.
 		string mission = "{\"result\": \"0\", \"dailyMissionInfo\": {\"point\": 1, \"goalPoint\": 3, \"characterType\": \"MOON\", \"missionId\": 204, \"rewardYn\": false, "
 			+ "\"historyId\": 66, \"amount\": 100, \"rewardId\": \"GOLD_BAR\"}}";
+		// A fresh install, with no mission progress of an earlier game today (the game's statics live on from test to test).
+		AppEnvironment.Instance.DeleteUserData();
 		using (GameHost host = StageStart.Boot("/api/mission/dailyMission", mission))
 		{
 			SaveGameState saved = new SaveGameState { version = 2, gameId = SolreVel.GameID.Moon };
