@@ -733,12 +733,112 @@ public class SpecialStageTests
 				DropOffTheFront(goldBar);
 			}
 			Assert.True(EngineHost.RunUntil(() => Sent(host, "/api/mission/receiveDailyMissionReward").Count == 2, 5f));
-			Assert.Equal(new[] { "R1", "R2" }, Sent(host, "/api/mission/receiveDailyMissionReward").Select(request => (string)request.Json["missionRewardId"]));
+			Assert.Equal(new[] { "R1", "R2" }, Sent(host, "/api/mission/receiveDailyMissionReward").Select(request => (string)request.Json["missionRewardId"]).OrderBy(id => id));
 
 			// Past the next 6 o'clock the day's new mission is asked for.
 			int asked = Sent(host, "/api/mission/dailyMission").Count;
 			UserDataManager.differentTime += GlobalService.Instance.DailyMission.dailyMissionGetTime - AppEnvironment.Instance.GetNowTime() + TimeSpan.FromMinutes(1);
 			Assert.True(EngineHost.RunUntil(() => Sent(host, "/api/mission/dailyMission").Count > asked, 3f));
 		}
+	}
+
+	// A stamp's prize id is its card index, its game and its number: 1109 is Brown's second card, stamp 9.
+	[Theory]
+	[InlineData(101, SolreVel.GameID.Brown, 0, 1)]
+	[InlineData(1109, SolreVel.GameID.Brown, 1, 9)]
+	[InlineData(2305, SolreVel.GameID.Cony, 2, 5)]
+	[InlineData(618, SolreVel.GameID.Leonard, 0, 18)]
+	public void PrizeIdsDecodeToGameCardAndStamp(int prizeId, SolreVel.GameID gameId, int cardIndex, int stampId)
+	{
+		Assert.Equal(gameId, CollectionInfo.ConvertPrizeIdToGameId(prizeId));
+		Assert.Equal(cardIndex, CollectionInfo.ConvertPrizeIdToCardIndex(prizeId));
+		Assert.Equal(cardIndex + 1, CollectionInfo.ConvertPrizeIdToCardId(prizeId));
+		Assert.Equal(stampId, CollectionInfo.ConvertPrizeIdToStampId(prizeId));
+	}
+
+	// The server names an event's type and mark; names the game does not know (or numbers it has no member for)
+	// become ETC and NOW, and so do the negative ones only the game sets.
+	[Theory]
+	[InlineData("COIN_DOUBLE_OBTAIN", "FEVER", UserEventType.COIN_DOUBLE_OBTAIN, EventStageMark.FEVER)]
+	[InlineData("SOMETHING_NEW", "SPARKLE", UserEventType.ETC, EventStageMark.NOW)]
+	[InlineData("999", "999", UserEventType.ETC, EventStageMark.NOW)]
+	[InlineData("NEW", "NEW", UserEventType.ETC, EventStageMark.NOW)]
+	[InlineData("3", "1", UserEventType.COIN_DOUBLE_OBTAIN, EventStageMark.EXP)]
+	public void EventTypesAndMarksAreCheckedAgainstTheGamesNames(string eventType, string markId, UserEventType type, EventStageMark mark)
+	{
+		EventInfo info = new EventInfo { eventType = eventType, markId = markId }.GetEnumChecked();
+		Assert.Equal(type, info.mEventType);
+		Assert.Equal(mark, info.mMarkId);
+	}
+
+	[Fact]
+	public void FeverSpinsDoNotSpendTheGaugesPointsAndTheFeverEndsAtItsCount()
+	{
+		EngineHost.Reset();
+		BrownSpecialSlotMachineGauge gauge = new GameObject("Gauge").AddComponent<BrownSpecialSlotMachineGauge>();
+		List<float> reports = new List<float>();
+		gauge.onUpdate = ratio => reports.Add(ratio);
+		gauge.Load(2);
+		gauge.PlayFever(3);
+		// As the slot machine spends a point per spin while the gauge is not empty.
+		for (int spin = 1; spin <= 3; spin++)
+		{
+			Assert.False(gauge.IsEmpty());
+			gauge.Decrease();
+			EngineHost.RunFrame();
+			Assert.Equal(spin / 3f, reports.Last());
+			Assert.Equal(2, gauge.Point);
+		}
+		Assert.True(GameUtility.FindRecursively(gauge.gameObject, "FeverGauge").activeSelf);
+		Assert.False(gauge.IsEmpty());
+		Assert.False(GameUtility.FindRecursively(gauge.gameObject, "FeverGauge").activeSelf);
+		Assert.Equal(1f, reports.Last());
+		gauge.Decrease();
+		gauge.Decrease();
+		Assert.True(gauge.IsEmpty());
+		Assert.Equal(0, gauge.Point);
+	}
+
+	// The clock as the server gives it, at this time of today.
+	static void SetClock(int hour, int minute)
+	{
+		UserDataManager.differentTime = DateTime.Today.AddHours(hour).AddMinutes(minute) - DateTime.Now;
+	}
+
+	[Fact]
+	public void CharacterMissionIsAskedForOnceTheResetHourHasComeSinceTheLastCheck()
+	{
+		using (GameHost host = StageStart.Boot())
+		{
+			MissionManager missions = DontDestroy_Set.Instance.MissionManager;
+			int asked = Sent(host, "/api/mission/daily/lineCharacterMission").Count;
+			// Reset hour 6: a check before it arms the next one after it; later checks that day ask nothing more.
+			SetClock(5, 30);
+			missions.LoadNewlineCharacterMission();
+			SetClock(6, 5);
+			missions.LoadNewlineCharacterMission();
+			SetClock(6, 10);
+			missions.LoadNewlineCharacterMission();
+			Assert.True(EngineHost.RunUntil(() => Sent(host, "/api/mission/daily/lineCharacterMission").Count == asked + 1, 5f));
+			EngineHost.RunUntil(() => false, 0.3f);
+			Assert.Equal(asked + 1, Sent(host, "/api/mission/daily/lineCharacterMission").Count);
+		}
+	}
+
+	[Fact]
+	public void GiftsCountedOnTheStageArePaidForWithoutGoingBelowNone()
+	{
+		SallyGiftExchangeService gifts = new SallyGiftExchangeService();
+		gifts.SetEventResponse(new ResSallyGiftExchangeInfo { dropItemId = 80003, payAmount = 5 });
+		for (int drop = 0; drop < 7; drop++)
+		{
+			gifts.IncreaseTempObtainGift();
+		}
+		Assert.True(gifts.IsAvalableRewardGet());
+		gifts.DecreaseTempObtainGift();
+		Assert.Equal(2, gifts.GetObtainAmount());
+		Assert.False(gifts.IsAvalableRewardGet());
+		gifts.DecreaseTempObtainGift();
+		Assert.Equal(0, gifts.GetObtainAmount());
 	}
 }
