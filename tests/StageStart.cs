@@ -60,11 +60,13 @@ public static class StageStart
 		return CoinBase.IsCoin(coinType) || coinType == SolreVel.CoinType.O_Coin_Chip ? SolreVel.CoinCategory.Coin : SolreVel.CoinCategory.Special;
 	}
 
-	// The stage scene's art that its scripts read and a blank placeholder lacks: the slot machine's three reels.
+	// The stage scene's art that its scripts read and a blank placeholder lacks: the slot machine's three reels,
+	// the quest tutorial's anchor among the 2D UI beside its boards.
 	class StageArt : MonoBehaviour
 	{
 		void Awake()
 		{
+			GameObject.Find("Anchor (QuestTypeTutorial)").transform.parent = GameObject.Find("UI Root (2D)").transform;
 			GameObject slotMachine = GameObject.Find("SlotMachine");
 			slotMachine.SetActive(false);
 			SlotMachineReel[] reels = new SlotMachineReel[3];
@@ -77,11 +79,16 @@ public static class StageStart
 		}
 	}
 
-	// Boots to the lobby with the coin prefabs and the stage art in place; the server gives the replies set
+	// Boots to the lobby with the coin and pause prefabs and the stage art in place; the server gives the replies set
 	// (API URL, reply) from the sign-in on.
 	public static GameHost Boot(params string[] replies)
 	{
-		GameHost host = new GameHost();
+		return Boot(new GameHost(), replies);
+	}
+
+	// The same on a host made by the caller, who may set the game up first as a fresh install.
+	public static GameHost Boot(GameHost host, params string[] replies)
+	{
 		EngineHost.RegisterScene("GameNormalStage", new[] { typeof(StageArt) }.Concat(GameHost.NormalStageRoots).ToArray());
 		foreach (SolreVel.CoinType coinType in Enum.GetValues(typeof(SolreVel.CoinType)))
 		{
@@ -92,6 +99,8 @@ public static class StageStart
 			coin.coinCategory = Category(coinType);
 			prefab.tag = "COIN";
 		}
+		// The pause popup's prefab holds its script.
+		((GameObject)Resources.Load("Prefabs/Popup/Popup (Pause)")).AddComponent<PausePopup>();
 		host.StartGame();
 		// A player past the quest tutorial: the server lists every tutorial quest as done.
 		List<string> history = new List<string>();
