@@ -31,6 +31,16 @@ public static class StageStart
 		{ SolreVel.CoinType.O_Coin_Obstacle_James, typeof(CoinObstacleJames) },
 		{ SolreVel.CoinType.O_Coin_Obstacle_Jessica, typeof(CoinObstacleJessica) },
 		{ SolreVel.CoinType.O_Coin_Obstacle_Leonard, typeof(CoinObstacleLeonard) },
+		{ SolreVel.CoinType.O_Coin_BrownSpecialCrown, typeof(BrownSpecialCoinCrown) },
+		{ SolreVel.CoinType.O_Coin_LongCoin, typeof(CoinBuff) },
+		{ SolreVel.CoinType.O_Coin_BigCoin, typeof(CoinBuff) },
+		{ SolreVel.CoinType.O_Coin_CoinShower25, typeof(CoinBuff) },
+		{ SolreVel.CoinType.O_Coin_CoinShower50, typeof(CoinBuff) },
+		{ SolreVel.CoinType.O_Coin_SpeedPush, typeof(CoinBuff) },
+		{ SolreVel.CoinType.O_Coin_Shake, typeof(CoinBuff) },
+		{ SolreVel.CoinType.O_Coin_Burst, typeof(CoinBuff) },
+		{ SolreVel.CoinType.O_Coin_SallySpecial_BossReward, typeof(CoinSallySpecialBossReward) },
+		{ SolreVel.CoinType.O_Coin_SallySpecial_BossReward_Ruby, typeof(CoinSallySpecialBossRewardRuby) },
 	};
 
 	static SolreVel.CoinCategory Category(SolreVel.CoinType coinType)

@@ -242,7 +242,7 @@ namespace UnityEngine
 				{
 					field.SetValue(script, "");
 				}
-				else if (typeof(MonoBehaviour).IsAssignableFrom(type) && Holder(script.transform.m_Parent, type) != null)
+				else if (typeof(Component).IsAssignableFrom(type) && type != typeof(Transform) && Holder(script.transform.m_Parent, type) != null)
 				{
 					// A part of a prefab refers to the script of the object that holds it.
 					field.SetValue(script, Holder(script.transform.m_Parent, type));
