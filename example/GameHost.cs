@@ -78,7 +78,9 @@ public class GameHost : IDisposable
 
 	public bool RunUntilScene(string sceneName, float timeoutSeconds)
 	{
-		return EngineHost.RunUntil(() => Application.loadedLevelName == sceneName, timeoutSeconds);
+		bool loaded = EngineHost.RunUntil(() => Application.loadedLevelName == sceneName, timeoutSeconds);
+		Console.WriteLine(loaded ? "Scene " + sceneName + " is up." : "Scene " + sceneName + " did not come up.");
+		return loaded;
 	}
 
 	// What a player does on the title screen: types the member id and the server URL, then presses Start.

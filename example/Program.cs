@@ -15,6 +15,10 @@ public static class Program
 		{
 			Console.WriteLine("Data folder: " + host.DataFolder);
 			bool lobby = host.BootToLobby(MemberId, TimeLimitSeconds);
+			foreach (GameServer.RecordedRequest request in host.Server.Requests.ToArray())
+			{
+				Console.WriteLine("Server answered: " + request.ApiUrl);
+			}
 			Console.WriteLine(lobby ? "The lobby is up." : "The lobby did not come up within " + TimeLimitSeconds + " s.");
 			return lobby ? 0 : 1;
 		}
