@@ -127,12 +127,6 @@ public class LobbyTests
     }
 
     // The newest popup under the notice anchor, where the popup manager puts them.
-    static GameObject NoticePopup()
-    {
-        Transform anchor = PopUpManager.GetNoticePopupAnchor().transform;
-        return anchor.GetChild(anchor.childCount - 1).gameObject;
-    }
-
     [Fact]
     public void FriendRankingPutsThePlayerFirstAndSortsFriendsByCoinsThenStatus()
     {
@@ -180,7 +174,7 @@ public class LobbyTests
 
             // Send coins: the confirm popup names the ten coins; OK sends them and the row counts down.
             ann.gameObject.SendMessage("OnClickCoinSend", SendMessageOptions.RequireReceiver);
-            GameObject popup = NoticePopup();
+            GameObject popup = StageTests.NoticePopup();
             Assert.Contains("10", popup.transform.Find("MoveSet/U_label_popup_text").GetComponentInChildren<UILabel>().text);
             popup.SendMessage("PopUpOK", SendMessageOptions.RequireReceiver);
             Transform remain = ann.transform.Find("Button (Remain)");
@@ -381,15 +375,15 @@ public class LobbyTests
             Assert.True(popup.transform.Find("Button (Unlock)").gameObject.activeSelf);
             host.Server.SetReply("/api/stage/open", @"{""result"":""-30001""}");
             popup.SendMessage("OnClickUnlock", SendMessageOptions.RequireReceiver);
-            NoticePopup().SendMessage("PopUpOK", SendMessageOptions.RequireReceiver);
+            StageTests.NoticePopup().SendMessage("PopUpOK", SendMessageOptions.RequireReceiver);
             Assert.True(EngineHost.RunUntil(() => PopUpManager.GetNoticePopupAnchor().transform.childCount > 0
-                && NoticePopup().transform.Find("MoveSet/U_label_popup_text").GetComponentInChildren<UILabel>().text == "Not enough chips.", 5));
+                && StageTests.NoticePopup().transform.Find("MoveSet/U_label_popup_text").GetComponentInChildren<UILabel>().text == "Not enough chips.", 5));
             Assert.Equal("MOON_STAGE_OPEN", (string)LastRequest(host, "/api/stage/open")["productId"]);
             Assert.True(popup.gameObject.activeSelf);
 
             host.Server.SetReply("/api/stage/open", @"{""result"":""0"",""openItem"":{""itemId"":10020,""amount"":1,""itemKey"":77},""itemList"":[{""itemId"":10020,""amount"":1},{""itemId"":10002,""amount"":50}]}");
             popup.SendMessage("OnClickUnlock", SendMessageOptions.RequireReceiver);
-            NoticePopup().SendMessage("PopUpOK", SendMessageOptions.RequireReceiver);
+            StageTests.NoticePopup().SendMessage("PopUpOK", SendMessageOptions.RequireReceiver);
             Assert.True(EngineHost.RunUntil(() => MachineManager.Instance.IsUnlockGameGate(SolreVel.GameID.Moon), 5));
             Assert.Equal(77, UserDataManager.obstacleRewardItemKey);
             Assert.True(EngineHost.RunUntil(() => LazyPopupManager.Instance.GetOpenedPopup(SolreVel.PopupName.MachineUnlock) == null, 5));
@@ -503,7 +497,7 @@ public class LobbyTests
             LazyPopupManager.Instance.RegisterOpenEvent(opened.Add);
             // The nickname note, once per player, and the first of the chain, the notice for
             // this device.
-            Assert.Equal("Set a nickname first.", NoticePopup().transform.Find("MoveSet/U_label_popup_text").GetComponentInChildren<UILabel>().text);
+            Assert.Equal("Set a nickname first.", StageTests.NoticePopup().transform.Find("MoveSet/U_label_popup_text").GetComponentInChildren<UILabel>().text);
             Assert.True(AppEnvironment.Instance.PlayerPref.FirstEnterFriendList);
             Assert.True(LazyPopupManager.Instance.IsOpened(SolreVel.PopupName.PromotionPopup));
             Assert.False(LazyPopupManager.Instance.IsOpened(SolreVel.PopupName.StageOpen));

@@ -89,11 +89,6 @@ public class SpecialStageTests
 			+ Letter(99, SolreVel.JackpotAlphabetType.Coin_JackpotLetter_T, SolreVel.JackpotAlphabetType.Coin_JackpotLetter_J) + "}";
 	}
 
-	static List<GameServer.RecordedRequest> Sent(GameHost host, string apiUrl)
-	{
-		return host.Server.Requests.Where(request => request.ApiUrl == apiUrl).ToList();
-	}
-
 	static List<T> OnDozer<T>(SolreVel.CoinType coinType) where T : CoinBase
 	{
 		return GPBaseMain.Instance.dozerPlate.CoinListOnDozerbar.Where(coin => coin.GetComponent<CoinBase>().coinType == coinType).Select(coin => coin.GetComponent<T>()).ToList();
@@ -109,7 +104,7 @@ public class SpecialStageTests
 	// What the physics does when a coin falls off the front edge into the centre: it enters the front collider's trigger.
 	static void DropOffTheFront(CoinBase coin)
 	{
-		GameObject.Find("CoinColliderFrontController").SendMessage("OnTriggerEnter", coin.collider, SendMessageOptions.RequireReceiver);
+		StageTests.DropOffTheFront(new[] { coin });
 	}
 
 	// Runs frames until the slot machine's spin (reels, effect, reward) is over.
@@ -138,12 +133,12 @@ public class SpecialStageTests
 			Assert.Equal(new[] { 11L, 12L }, letters.Select(letter => letter.key));
 			Assert.Equal(new[] { SolreVel.JackpotAlphabetType.Coin_JackpotLetter_C, SolreVel.JackpotAlphabetType.Coin_JackpotLetter_P }, letters.Select(letter => letter.mainLetterId));
 			Assert.Equal(SolreVel.JackpotAlphabetType.Coin_JackpotLetter_K, letters[0].subLetterId);
-			Assert.False((bool)Sent(host, "/api/slotmachine/runBySpecialStage").Single().Json["existPrepareLetter"]);
+			Assert.False((bool)StageTests.Sent(host, "/api/slotmachine/runBySpecialStage").Single().Json["existPrepareLetter"]);
 
 			// A letter the server does not know is dropped without a popup or a change of the board.
 			host.Server.SetReply("/api/jackpot/getBrownStage", "{\"result\": \"-20002\"}");
 			DropOffTheFront(letters[0]);
-			Assert.True(EngineHost.RunUntil(() => Sent(host, "/api/jackpot/getBrownStage").Count == 1, 5f));
+			Assert.True(EngineHost.RunUntil(() => StageTests.Sent(host, "/api/jackpot/getBrownStage").Count == 1, 5f));
 			EngineHost.RunUntil(() => false, 0.2f);
 			Assert.False(LazyPopupManager.Instance.IsOpened(SolreVel.PopupName.JackpotLetterGetPopup));
 			Assert.Equal(new[] { 104, 105 }, BrownSpecialStageService.Instance.letterList);
@@ -155,7 +150,7 @@ public class SpecialStageTests
 				+ "\"completeJackpot\": true, \"rewardJackpotAmount\": 250, \"jackpotTotalCnt\": 4, \"jackpotCoinTotalCnt\": 1234817}");
 			DropOffTheFront(letters[1]);
 			Assert.True(EngineHost.RunUntil(() => LazyPopupManager.Instance.IsOpened(SolreVel.PopupName.JackpotLetterGetPopup), 5f));
-			Assert.Equal(12L, (long)Sent(host, "/api/jackpot/getBrownStage").Last().Json["key"]);
+			Assert.Equal(12L, (long)StageTests.Sent(host, "/api/jackpot/getBrownStage").Last().Json["key"]);
 			Assert.True(EngineHost.RunUntil(() => LazyPopupManager.Instance.IsOpened(SolreVel.PopupName.JackpotWinner), 10f));
 			Assert.True(board.transform.Find("Letter_P/Sprite (Get)").gameObject.activeSelf);
 			GameObject win = LazyPopupManager.Instance.GetOpenedPopup(SolreVel.PopupName.JackpotWinner);
@@ -205,17 +200,17 @@ public class SpecialStageTests
 			host.Server.SetReply("/api/brownContest/joinContest", "{\"result\": \"-1\"}");
 			host.Server.SetReply("/api/brownContest/getContestRank", RankReply(150000, 20));
 			popup.SendMessage("OnClickContestAccept", SendMessageOptions.RequireReceiver);
-			Assert.True(EngineHost.RunUntil(() => Sent(host, "/api/brownContest/joinContest").Count == 1, 5f));
+			Assert.True(EngineHost.RunUntil(() => StageTests.Sent(host, "/api/brownContest/joinContest").Count == 1, 5f));
 			EngineHost.RunUntil(() => false, 0.3f);
-			Assert.Empty(Sent(host, "/api/brownContest/getContestRank"));
+			Assert.Empty(StageTests.Sent(host, "/api/brownContest/getContestRank"));
 			Assert.False(BrownSpecialStageService.Instance.GetContest(BrownContestType.KING_JACKPOT_COIN).joinYn);
 			host.Server.SetReply("/api/brownContest/joinContest", "{\"result\": \"0\", \"contestInfoList\": []}");
 			popup.SendMessage("OnClickContestAccept", SendMessageOptions.RequireReceiver);
 			GameObject kingPanel = GameUtility.FindRecursively(popup, "Panel (King Of Jackpot)");
 			UILabel myRank = GameUtility.FindRecursively<UILabel>(kingPanel, "Ranking View/Label (MyRank)");
 			Assert.True(EngineHost.RunUntil(() => myRank.text == "100000+", 5f));
-			Assert.Equal(7L, (long)Sent(host, "/api/brownContest/joinContest").Last().Json["contestId"]);
-			Assert.Equal("KING_JACKPOT_COIN", (string)Sent(host, "/api/brownContest/getContestRank").Single().Json["contestType"]);
+			Assert.Equal(7L, (long)StageTests.Sent(host, "/api/brownContest/joinContest").Last().Json["contestId"]);
+			Assert.Equal("KING_JACKPOT_COIN", (string)StageTests.Sent(host, "/api/brownContest/getContestRank").Single().Json["contestType"]);
 			Assert.Equal("9000", GameUtility.FindRecursively<UILabel>(kingPanel, "Ranking View/Ranker01/Label (Score)").text);
 			Assert.False(GameUtility.FindRecursively<UILabel>(kingPanel, "Ranking View/Ranker02/Label (Score)").gameObject.activeSelf);
 			Assert.True(BrownSpecialStageService.Instance.GetContest(BrownContestType.KING_JACKPOT_COIN).joinYn);
@@ -226,7 +221,7 @@ public class SpecialStageTests
 			GameObject resultPanel = GameUtility.FindRecursively(popup, "Panel (Result)");
 			UILabel resultRank = GameUtility.FindRecursively<UILabel>(resultPanel, "Ranking View/Label (MyRank)");
 			Assert.True(EngineHost.RunUntil(() => resultRank.text == "-", 5f));
-			Assert.Equal(5L, (long)Sent(host, "/api/brownContest/getContestRank").Last().Json["contestId"]);
+			Assert.Equal(5L, (long)StageTests.Sent(host, "/api/brownContest/getContestRank").Last().Json["contestId"]);
 			Assert.True(GameUtility.FindRecursively(resultPanel, "Label (NextTime)").activeSelf);
 		}
 	}
@@ -246,12 +241,12 @@ public class SpecialStageTests
 				SolreVel.JackpotAlphabetType.Coin_JackpotLetter_A) + ", " + Letter(22, SolreVel.JackpotAlphabetType.Coin_JackpotLetter_Crown, SolreVel.JackpotAlphabetType.Coin_JackpotLetter_Null) + "]}");
 			rareItem.SendMessage("OnClickRare", SendMessageOptions.RequireReceiver);
 			Assert.True(EngineHost.RunUntil(() => LazyPopupManager.Instance.IsOpened(SolreVel.PopupName.RareItem), 5f));
-			Assert.Equal("BROWN_JACKPOT_SHOWER", (string)Sent(host, "/api/item/getReservedItemKey").Single().Json["itemReservationType"]);
+			Assert.Equal("BROWN_JACKPOT_SHOWER", (string)StageTests.Sent(host, "/api/item/getReservedItemKey").Single().Json["itemReservationType"]);
 			GameObject popup = LazyPopupManager.Instance.GetOpenedPopup(SolreVel.PopupName.RareItem);
 			Assert.Equal("0", GameUtility.FindRecursively<UILabel>(popup, "Normal Buttons/Button (Buy)/Label (Amount)").text);
 			popup.SendMessage("OnClickBuy", SendMessageOptions.RequireReceiver);
 			Assert.True(EngineHost.RunUntil(() => OnDozer<BrownSpecialCoinCrown>(SolreVel.CoinType.O_Coin_BrownSpecialCrown).Count == 1, 5f));
-			Assert.Equal(77L, (long)Sent(host, "/api/rareItem/buy").Single().Json["itemKey"]);
+			Assert.Equal(77L, (long)StageTests.Sent(host, "/api/rareItem/buy").Single().Json["itemKey"]);
 			Assert.Equal(new[] { 21L }, OnDozer<CoinJackpotLetter>(SolreVel.CoinType.O_Coin_JackpotLetter).Select(letter => letter.key));
 			Assert.Equal(22L, OnDozer<BrownSpecialCoinCrown>(SolreVel.CoinType.O_Coin_BrownSpecialCrown).Single().key);
 
@@ -263,8 +258,8 @@ public class SpecialStageTests
 			Assert.Equal("10", GameUtility.FindRecursively<UILabel>(popup, "Normal Buttons/Button (Buy)/Label (Amount)").text);
 			popup.SendMessage("OnClickBuy", SendMessageOptions.RequireReceiver);
 			EngineHost.RunUntil(() => false, 0.3f);
-			Assert.Single(Sent(host, "/api/item/getReservedItemKey"));
-			Assert.Single(Sent(host, "/api/rareItem/buy"));
+			Assert.Single(StageTests.Sent(host, "/api/item/getReservedItemKey"));
+			Assert.Single(StageTests.Sent(host, "/api/rareItem/buy"));
 			Assert.True(LazyPopupManager.Instance.IsOpened(SolreVel.PopupName.RareItem));
 		}
 	}
@@ -311,8 +306,8 @@ public class SpecialStageTests
 			host.Server.SetReply("/api/stamp/stampSell", "{\"result\": \"0\", \"resultItem\": {\"itemId\": 10002, \"amount\": 100}}");
 			sellPopup.PopUpOK();
 			Assert.True(EngineHost.RunUntil(() => card.GetStampExtraCount(2) == 1, 5f));
-			Assert.Equal("STAMP_102_GAMEMONEY", (string)Sent(host, "/api/stamp/stampSell").Single().Json["productId"]);
-			Assert.Equal(2, (int)Sent(host, "/api/stamp/stampSell").Single().Json["amount"]);
+			Assert.Equal("STAMP_102_GAMEMONEY", (string)StageTests.Sent(host, "/api/stamp/stampSell").Single().Json["productId"]);
+			Assert.Equal(2, (int)StageTests.Sent(host, "/api/stamp/stampSell").Single().Json["amount"]);
 			Assert.Equal(400, GlobalService.Instance.Goods.GetChipAmount());
 			SystemPopup.Instance.OnOk();
 
@@ -327,7 +322,7 @@ public class SpecialStageTests
 			reward.OnOpenBuyStamp();
 			SystemPopup.Instance.OnOk();
 			Assert.True(EngineHost.RunUntil(() => card.IsComplete, 5f));
-			Assert.Equal("STAMP_109_GAMEMONEY", (string)Sent(host, "/api/stamp/buy").Single().Json["productList"][0]["productId"]);
+			Assert.Equal("STAMP_109_GAMEMONEY", (string)StageTests.Sent(host, "/api/stamp/buy").Single().Json["productList"][0]["productId"]);
 			Assert.Equal(0, GlobalService.Instance.Goods.GetChipAmount());
 			Assert.True(GlobalService.Instance.Collection.IsFirstCompleteCollection(SolreVel.GameID.Brown, 0));
 			SystemPopup.Instance.OnOk();
@@ -341,7 +336,7 @@ public class SpecialStageTests
 				+ "\"itemList\": [{\"itemId\": 10002, \"amount\": 300}], \"rewardItem\": {\"itemId\": 10002, \"amount\": 300}}");
 			popup.SendMessage("OnClick2ndReward", SendMessageOptions.RequireReceiver);
 			Assert.True(EngineHost.RunUntil(() => GlobalService.Instance.Goods.GetChipAmount() == 300, 5f));
-			Assert.Equal(1, (int)Sent(host, "/api/theme/stage/coolTimeRewardByStageV2").Single().Json["gameId"]);
+			Assert.Equal(1, (int)StageTests.Sent(host, "/api/theme/stage/coolTimeRewardByStageV2").Single().Json["gameId"]);
 			Assert.False(GlobalService.Instance.Collection.MachineDic[SolreVel.GameID.Brown].IsGet2ndReward());
 		}
 	}
@@ -387,13 +382,13 @@ public class SpecialStageTests
 			popup.SendMessage("OnClickGatheringRewardAccept", parts.Find("Item_Leonard/State (Accept)/Button (Accept)").gameObject, SendMessageOptions.RequireReceiver);
 			host.Server.SetReply("/api/storyalbum/getItemReward", "{\"result\": \"-1\"}");
 			exception.SendMessage("OnClickOk_PartsReward", SendMessageOptions.RequireReceiver);
-			Assert.True(EngineHost.RunUntil(() => Sent(host, "/api/storyalbum/getItemReward").Count == 1, 5f));
+			Assert.True(EngineHost.RunUntil(() => StageTests.Sent(host, "/api/storyalbum/getItemReward").Count == 1, 5f));
 			EngineHost.RunUntil(() => false, 0.2f);
 			Assert.Equal(StoryAlbumState.PLAY, GlobalService.Instance.StoryAlbum.GetUserStoryAlbum(1).storyState);
 			host.Server.SetReply("/api/storyalbum/getItemReward", completed[3].Replace("\"rewardYn\": false", "\"rewardYn\": true"));
 			exception.SendMessage("OnClickOk_PartsReward", SendMessageOptions.RequireReceiver);
 			Assert.True(EngineHost.RunUntil(() => GlobalService.Instance.StoryAlbum.GetUserStoryAlbum(1).storyState == StoryAlbumState.COMPLETE, 5f));
-			Assert.Equal(54006, (int)Sent(host, "/api/storyalbum/getItemReward").Last().Json["itemId"]);
+			Assert.Equal(54006, (int)StageTests.Sent(host, "/api/storyalbum/getItemReward").Last().Json["itemId"]);
 			Assert.True(popup.transform.Find("MoveSet/State (Complete)").gameObject.activeSelf);
 			Assert.False(popup.transform.Find("MoveSet/State (Play)").gameObject.activeSelf);
 			Assert.True(exception.transform.Find("Popup (FinalReward)").gameObject.activeSelf);
@@ -503,9 +498,9 @@ public class SpecialStageTests
 			Assert.True(EngineHost.RunUntil(() =>
 			{
 				Shoot(boss.gameObject);
-				return Sent(host, "/api/sallyStage/getBossClearReward").Count == 1;
+				return StageTests.Sent(host, "/api/sallyStage/getBossClearReward").Count == 1;
 			}, 10f));
-			Assert.Equal(1, (int)Sent(host, "/api/sallyStage/getBossClearReward").Single().Json["bossStageId"]);
+			Assert.Equal(1, (int)StageTests.Sent(host, "/api/sallyStage/getBossClearReward").Single().Json["bossStageId"]);
 			Assert.True(EngineHost.RunUntil(() => !SallySpecialStageController.Instance.railController.IsBossMode(), 10f));
 			Assert.Equal(2, SallySpecialStageService.Instance.stageLevel);
 			Assert.Equal("0 / 12", killCount.text);
@@ -516,8 +511,8 @@ public class SpecialStageTests
 			// The dropped reward is claimed when it falls in.
 			CoinSallySpecialBossReward item = OnDozer<CoinSallySpecialBossReward>(SolreVel.CoinType.O_Coin_SallySpecial_BossReward).Single();
 			DropOffTheFront(item);
-			Assert.True(EngineHost.RunUntil(() => Sent(host, "/api/sallyStage/obtSallyBossReward").Count == 1, 5f));
-			Assert.Equal(501L, (long)Sent(host, "/api/sallyStage/obtSallyBossReward").Single().Json["obtainRewardItem"][0]["rewardItemKey"]);
+			Assert.True(EngineHost.RunUntil(() => StageTests.Sent(host, "/api/sallyStage/obtSallyBossReward").Count == 1, 5f));
+			Assert.Equal(501L, (long)StageTests.Sent(host, "/api/sallyStage/obtSallyBossReward").Single().Json["obtainRewardItem"][0]["rewardItemKey"]);
 		}
 	}
 
@@ -542,14 +537,14 @@ public class SpecialStageTests
 			rareItem.SendMessage("OnClickRare", SendMessageOptions.RequireReceiver);
 			LazyPopupManager.Instance.GetOpenedPopup(SolreVel.PopupName.Pause).SendMessage("OnContinueButtonClick", SendMessageOptions.RequireReceiver);
 			Assert.True(EngineHost.RunUntil(() => !GPBaseMain.Instance.gamePlay_GamePause.isGamePaused, 3f));
-			Assert.Empty(Sent(host, "/api/item/getReservedItemKey"));
+			Assert.Empty(StageTests.Sent(host, "/api/item/getReservedItemKey"));
 			host.Server.SetReply("/api/item/getReservedItemKey", "{\"result\": \"0\", \"itemKey\": 88, \"rewardYn\": false}");
 			rareItem.SendMessage("OnClickRare", SendMessageOptions.RequireReceiver);
 			Assert.True(EngineHost.RunUntil(() => LazyPopupManager.Instance.IsOpened(SolreVel.PopupName.RareItem), 5f));
-			Assert.Equal(freezing ? "FREEZING" : "POWER_UP", (string)Sent(host, "/api/item/getReservedItemKey").Single().Json["itemReservationType"]);
+			Assert.Equal(freezing ? "FREEZING" : "POWER_UP", (string)StageTests.Sent(host, "/api/item/getReservedItemKey").Single().Json["itemReservationType"]);
 			LazyPopupManager.Instance.GetOpenedPopup(SolreVel.PopupName.RareItem).SendMessage("OnClickBuy", SendMessageOptions.RequireReceiver);
 			Assert.True(EngineHost.RunUntil(() => !LazyPopupManager.Instance.IsOpened(SolreVel.PopupName.RareItem), 5f));
-			Assert.Equal(freezing ? "sally_rare_freezing" : "sally_rare_powerup", (string)Sent(host, "/api/rareItem/buy").Single().Json["productId"]);
+			Assert.Equal(freezing ? "sally_rare_freezing" : "sally_rare_powerup", (string)StageTests.Sent(host, "/api/rareItem/buy").Single().Json["productId"]);
 			if (freezing)
 			{
 				Assert.True(GameUtility.FindRecursively(Monsters().Single(), "Other/Freezing").activeSelf);
@@ -600,8 +595,8 @@ public class SpecialStageTests
 			host.Server.SetReply("/api/detectivesally/getItem", DetectiveSally(3, false));
 			DropOffTheFront(wanted[0]);
 			DropOffTheFront(wanted[1]);
-			Assert.True(EngineHost.RunUntil(() => Sent(host, "/api/detectivesally/getItem").Count == 2, 5f));
-			Assert.Equal(new[] { 901L, 902L }, Sent(host, "/api/detectivesally/getItem").Select(request => (long)request.Json["itemKey"]).OrderBy(key => key));
+			Assert.True(EngineHost.RunUntil(() => StageTests.Sent(host, "/api/detectivesally/getItem").Count == 2, 5f));
+			Assert.Equal(new[] { 901L, 902L }, StageTests.Sent(host, "/api/detectivesally/getItem").Select(request => (long)request.Json["itemKey"]).OrderBy(key => key));
 			Assert.True(EngineHost.RunUntil(() => amount.text == "3 / 3", 5f));
 
 			// At the goal with the reward not taken: the accept view; a refused claim keeps it, the claim the server
@@ -614,14 +609,14 @@ public class SpecialStageTests
 			Assert.Equal(1f, GameUtility.FindRecursively<UISlider>(popup, "Slider (Progress)").sliderValue);
 			host.Server.SetReply("/api/detectivesally/getReward", "{\"result\": \"-1\"}");
 			popup.SendMessage("OnClickAccept", SendMessageOptions.RequireReceiver);
-			Assert.True(EngineHost.RunUntil(() => Sent(host, "/api/detectivesally/getReward").Count == 1, 5f));
+			Assert.True(EngineHost.RunUntil(() => StageTests.Sent(host, "/api/detectivesally/getReward").Count == 1, 5f));
 			EngineHost.RunUntil(() => false, 0.2f);
 			Assert.True(GameUtility.FindRecursively(popup, "AcceptMode").activeSelf);
 			host.Server.SetReply("/api/detectivesally/getReward", DetectiveSally(3, true));
 			popup.SendMessage("OnClickAccept", SendMessageOptions.RequireReceiver);
 			GameObject complete = GameUtility.FindRecursively(popup, "CompleteMode");
 			Assert.True(EngineHost.RunUntil(() => complete.activeSelf && !GameUtility.FindRecursively(popup, "AcceptMode").activeSelf, 3f));
-			Assert.Equal(77L, (long)Sent(host, "/api/detectivesally/getReward").Last().Json["historyId"]);
+			Assert.Equal(77L, (long)StageTests.Sent(host, "/api/detectivesally/getReward").Last().Json["historyId"]);
 			Assert.Equal("x10", GameUtility.FindRecursively<UILabel>(complete, "Label (Amount)").text);
 			Assert.True(GlobalService.Instance.DetectiveSally.DetectiveSallyInfo.userRewardInfo.rewardYn);
 		}
@@ -664,20 +659,20 @@ public class SpecialStageTests
 				}
 				popup.SendMessage("OnClickRewardBox", button, SendMessageOptions.RequireReceiver);
 				Assert.True(EngineHost.RunUntil(() => exception.Find("Popup (Reward)").gameObject.activeSelf && exception.Find("Popup (Reward)").GetComponent<PopupTransition>() != null
-					&& Sent(host, "/api/sallygift/choiceGiftReward").Count == pick && gifts.text == (15 - 5 * pick).ToString(), 5f));
+					&& StageTests.Sent(host, "/api/sallygift/choiceGiftReward").Count == pick && gifts.text == (15 - 5 * pick).ToString(), 5f));
 				EngineHost.RunUntil(() => false, 1.1f);
-				Assert.Equal(pick - 1, (int)Sent(host, "/api/sallygift/choiceGiftReward").Last().Json["choiceNum"]);
-				Assert.Equal(30L, (long)Sent(host, "/api/sallygift/choiceGiftReward").Last().Json["historyId"]);
+				Assert.Equal(pick - 1, (int)StageTests.Sent(host, "/api/sallygift/choiceGiftReward").Last().Json["choiceNum"]);
+				Assert.Equal(30L, (long)StageTests.Sent(host, "/api/sallygift/choiceGiftReward").Last().Json["historyId"]);
 				exception.SendMessage("OnClickOk_Reward", SendMessageOptions.RequireReceiver);
 			}
 			Assert.True(EngineHost.RunUntil(() => GlobalService.Instance.SallyGiftExchange.GetHistoryId() == 31, 5f));
-			Assert.Equal(2, Sent(host, "/api/sallygift/getGiftInfo").Count);
+			Assert.Equal(2, StageTests.Sent(host, "/api/sallygift/getGiftInfo").Count);
 			Assert.Equal(0, GlobalService.Instance.SallyGiftExchange.GetChoicedCount());
 
 			// With no gifts left a pick only says so.
 			popup.SendMessage("OnClickRewardBox", rewards.Find("Item04/Button").gameObject, SendMessageOptions.RequireReceiver);
 			Assert.True(exception.Find("Popup (NotEnough)").gameObject.activeSelf);
-			Assert.Equal(3, Sent(host, "/api/sallygift/choiceGiftReward").Count);
+			Assert.Equal(3, StageTests.Sent(host, "/api/sallygift/choiceGiftReward").Count);
 		}
 	}
 
@@ -720,7 +715,7 @@ public class SpecialStageTests
 			host.Server.SetReply("/api/mission/dailyMissionComplete", "{\"result\": \"0\", \"missionRewardInfo\": [" + reward + "R1\"}, " + reward + "R2\"}]}");
 			DropOffTheFront(chips[1]);
 			Assert.True(EngineHost.RunUntil(() => LazyPopupManager.Instance.IsOpened(SolreVel.PopupName.DailyMissionRewardPopup), 5f));
-			Assert.Equal(66L, (long)Sent(host, "/api/mission/dailyMissionComplete").Single().Json["historyId"]);
+			Assert.Equal(66L, (long)StageTests.Sent(host, "/api/mission/dailyMissionComplete").Single().Json["historyId"]);
 			Assert.False(gauge.activeSelf);
 
 			// Closing the reward popup showers one gold bar per reward; each that falls in claims its reward.
@@ -732,13 +727,13 @@ public class SpecialStageTests
 			{
 				DropOffTheFront(goldBar);
 			}
-			Assert.True(EngineHost.RunUntil(() => Sent(host, "/api/mission/receiveDailyMissionReward").Count == 2, 5f));
-			Assert.Equal(new[] { "R1", "R2" }, Sent(host, "/api/mission/receiveDailyMissionReward").Select(request => (string)request.Json["missionRewardId"]).OrderBy(id => id));
+			Assert.True(EngineHost.RunUntil(() => StageTests.Sent(host, "/api/mission/receiveDailyMissionReward").Count == 2, 5f));
+			Assert.Equal(new[] { "R1", "R2" }, StageTests.Sent(host, "/api/mission/receiveDailyMissionReward").Select(request => (string)request.Json["missionRewardId"]).OrderBy(id => id));
 
 			// Past the next 6 o'clock the day's new mission is asked for.
-			int asked = Sent(host, "/api/mission/dailyMission").Count;
+			int asked = StageTests.Sent(host, "/api/mission/dailyMission").Count;
 			UserDataManager.differentTime += GlobalService.Instance.DailyMission.dailyMissionGetTime - AppEnvironment.Instance.GetNowTime() + TimeSpan.FromMinutes(1);
-			Assert.True(EngineHost.RunUntil(() => Sent(host, "/api/mission/dailyMission").Count > asked, 3f));
+			Assert.True(EngineHost.RunUntil(() => StageTests.Sent(host, "/api/mission/dailyMission").Count > asked, 3f));
 		}
 	}
 
@@ -811,7 +806,7 @@ public class SpecialStageTests
 		using (GameHost host = StageStart.Boot())
 		{
 			MissionManager missions = DontDestroy_Set.Instance.MissionManager;
-			int asked = Sent(host, "/api/mission/daily/lineCharacterMission").Count;
+			int asked = StageTests.Sent(host, "/api/mission/daily/lineCharacterMission").Count;
 			// Reset hour 6: a check before it arms the next one after it; later checks that day ask nothing more.
 			SetClock(5, 30);
 			missions.LoadNewlineCharacterMission();
@@ -819,9 +814,9 @@ public class SpecialStageTests
 			missions.LoadNewlineCharacterMission();
 			SetClock(6, 10);
 			missions.LoadNewlineCharacterMission();
-			Assert.True(EngineHost.RunUntil(() => Sent(host, "/api/mission/daily/lineCharacterMission").Count == asked + 1, 5f));
+			Assert.True(EngineHost.RunUntil(() => StageTests.Sent(host, "/api/mission/daily/lineCharacterMission").Count == asked + 1, 5f));
 			EngineHost.RunUntil(() => false, 0.3f);
-			Assert.Equal(asked + 1, Sent(host, "/api/mission/daily/lineCharacterMission").Count);
+			Assert.Equal(asked + 1, StageTests.Sent(host, "/api/mission/daily/lineCharacterMission").Count);
 		}
 	}
 

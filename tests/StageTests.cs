@@ -12,7 +12,7 @@ public class StageTests
 		return list.Select(coin => coin.GetComponent<CoinBase>()).ToList();
 	}
 
-	static List<GameServer.RecordedRequest> Sent(GameHost host, string apiUrl)
+	internal static List<GameServer.RecordedRequest> Sent(GameHost host, string apiUrl)
 	{
 		return host.Server.Requests.Where(request => request.ApiUrl == apiUrl).ToList();
 	}
@@ -98,7 +98,7 @@ public class StageTests
 	}
 
 	// The newest popup under the notice anchor, where the popup manager puts its text popups.
-	static GameObject NoticePopup()
+	internal static GameObject NoticePopup()
 	{
 		Transform anchor = PopUpManager.GetNoticePopupAnchor().transform;
 		return anchor.childCount == 0 ? null : anchor.GetChild(anchor.childCount - 1).gameObject;
