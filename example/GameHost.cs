@@ -11,15 +11,16 @@ public class GameHost : IDisposable
 	// through the instance their Awake sets; SceneManager's loads run on through the Blank scene.
 	static readonly Type[] keptManagers = { typeof(LD_HSPController), typeof(NetManager), typeof(MissionManager), typeof(OnlineInfoManager), typeof(IncreaseCoinManager), typeof(ImageURLManager), typeof(StageUnlockData), typeof(SceneManager) };
 
-	// The normal stage scene's root objects.
-	public static readonly Type[] NormalStageRoots = { typeof(LazyPopupManager), typeof(GlobalBtnManager), typeof(GamePhysics), typeof(GameSave), typeof(CoinColliderFrontController),
-		typeof(CoinColliderSideOutController), typeof(NormalStageController) };
+	// The stage scenes' root objects: the same managers and colliders in each, with the stage's own controller.
+	public static readonly Type[] NormalStageRoots = StageRoots(typeof(NormalStageController));
+	public static readonly Type[] BrownSpecialStageRoots = StageRoots(typeof(BrownSpecialStageController));
+	public static readonly Type[] SallySpecialStageRoots = StageRoots(typeof(SallySpecialStageController));
 
-	// The special stage scenes' root objects.
-	public static readonly Type[] BrownSpecialStageRoots = { typeof(LazyPopupManager), typeof(GlobalBtnManager), typeof(GamePhysics), typeof(GameSave), typeof(CoinColliderFrontController),
-		typeof(CoinColliderSideOutController), typeof(BrownSpecialStageController) };
-	public static readonly Type[] SallySpecialStageRoots = { typeof(LazyPopupManager), typeof(GlobalBtnManager), typeof(GamePhysics), typeof(GameSave), typeof(CoinColliderFrontController),
-		typeof(CoinColliderSideOutController), typeof(SallySpecialStageController) };
+	static Type[] StageRoots(Type controller)
+	{
+		return new[] { typeof(LazyPopupManager), typeof(GlobalBtnManager), typeof(GamePhysics), typeof(GameSave), typeof(CoinColliderFrontController),
+			typeof(CoinColliderSideOutController), controller };
+	}
 
 	public readonly string DataFolder;
 	public readonly string RepositoryRoot;

@@ -15,7 +15,7 @@ public static class Program
 		{
 			Console.WriteLine("Data folder: " + host.DataFolder);
 			bool lobby = host.BootToLobby(MemberId, TimeLimitSeconds);
-			foreach (GameServer.RecordedRequest request in host.Server.Requests.ToArray())
+			foreach (GameServer.RecordedRequest request in host.Server.Requests)
 			{
 				Console.WriteLine("Server answered: " + request.ApiUrl);
 			}
