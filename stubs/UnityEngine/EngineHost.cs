@@ -107,22 +107,10 @@ namespace UnityEngine
 				}
 			}
 			ResumeCoroutines(typeof(WaitForFixedUpdate));
-			foreach (MonoBehaviour behaviour in behaviours.ToArray())
-			{
-				if (behaviour.m_EnabledNow && behaviour.m_Started && !behaviour.m_Destroyed)
-				{
-					Send(behaviour, "Update");
-				}
-			}
+			SendToStarted("Update");
 			ResumeCoroutines(null);
 			RunInvokes();
-			foreach (MonoBehaviour behaviour in behaviours.ToArray())
-			{
-				if (behaviour.m_EnabledNow && behaviour.m_Started && !behaviour.m_Destroyed)
-				{
-					Send(behaviour, "LateUpdate");
-				}
-			}
+			SendToStarted("LateUpdate");
 			ResumeCoroutines(typeof(WaitForEndOfFrame));
 			DestroyPending();
 		}
@@ -549,6 +537,18 @@ namespace UnityEngine
 			if (!received && options == SendMessageOptions.RequireReceiver)
 			{
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
+			}
+		}
+
+		// Update and LateUpdate go to the enabled behaviours that have started.
+		static void SendToStarted(string methodName)
+		{
+			foreach (MonoBehaviour behaviour in behaviours.ToArray())
+			{
+				if (behaviour.m_EnabledNow && behaviour.m_Started && !behaviour.m_Destroyed)
+				{
+					Send(behaviour, methodName);
+				}
 			}
 		}
 
