@@ -43,10 +43,11 @@ public class GameHost : IDisposable
 			typeof(ImageURLManager), typeof(StageUnlockData), typeof(DontDestroy_Set), typeof(SceneManager), typeof(GameStart_Main));
 		EngineHost.RegisterScene("GameLogo", typeof(GameLogo_Main));
 		EngineHost.RegisterScene("Blank");
-		EngineHost.RegisterScene("GameLobby", typeof(LazyPopupManager), typeof(GlobalBtnManager), typeof(GameLobby_Main));
-		EngineHost.RegisterScene("GameNormalStage", NormalStageRoots);
-		EngineHost.RegisterScene("GameBrownSpecialStage", BrownSpecialStageRoots);
-		EngineHost.RegisterScene("GameSallySpecialStage", SallySpecialStageRoots);
+		EngineHost.RegisterScene("GameLobby", Layout.GameLobby, typeof(LazyPopupManager), typeof(GlobalBtnManager), typeof(GameLobby_Main));
+		EngineHost.RegisterScene("GameNormalStage", Layout.NormalStage, NormalStageRoots);
+		EngineHost.RegisterScene("GameBrownSpecialStage", Layout.BrownSpecialStage, BrownSpecialStageRoots);
+		EngineHost.RegisterScene("GameSallySpecialStage", Layout.SallySpecialStage, SallySpecialStageRoots);
+		Layout.RegisterPrefabs();
 	}
 
 	static string FindRepositoryRoot(string folder)

@@ -121,7 +121,7 @@ namespace UnityEngine
 			Object asset;
 			if (!loaded.TryGetValue(key, out asset) || asset == null)
 			{
-				asset = LoadText(path, systemTypeInstance) ?? Placeholder(Path.GetFileName(path), systemTypeInstance);
+				asset = LoadText(path, systemTypeInstance) ?? Placeholder(Path.GetFileName(path), systemTypeInstance, path);
 				loaded[key] = asset;
 			}
 			return asset;
@@ -183,12 +183,18 @@ namespace UnityEngine
 			return null;
 		}
 
-		// A blank asset of the asked type; a GameObject (the prefab of a component type) that is not in the scene.
-		internal static Object Placeholder(string name, Type type)
+		// A blank asset of the asked type; a GameObject (the prefab of a component type) that is not in the scene, holding
+		// what the host registered for the prefab of this key.
+		internal static Object Placeholder(string name, Type type, string key)
 		{
 			if (type == typeof(GameObject) || type.IsAssignableFrom(typeof(GameObject)) || typeof(Component).IsAssignableFrom(type))
 			{
 				GameObject prefab = new GameObject(name, false, true);
+				Action<GameObject> layout;
+				if (EngineHost.prefabLayouts.TryGetValue(key, out layout))
+				{
+					layout(prefab);
+				}
 				return typeof(Component).IsAssignableFrom(type) ? (Object)prefab.GetComponent(type) : prefab;
 			}
 			Object blank = (Object)Activator.CreateInstance(type, true);
@@ -238,7 +244,7 @@ namespace UnityEngine
 						break;
 					}
 				}
-				asset = bytes != null && type.IsAssignableFrom(typeof(TextAsset)) ? new TextAsset { name = name, m_Bytes = bytes } : Resources.Placeholder(name, type);
+				asset = bytes != null && type.IsAssignableFrom(typeof(TextAsset)) ? new TextAsset { name = name, m_Bytes = bytes } : Resources.Placeholder(name, type, name);
 				m_Loaded[key] = asset;
 			}
 			return asset;

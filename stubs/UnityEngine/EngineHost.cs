@@ -33,6 +33,9 @@ namespace UnityEngine
 		public static bool QuitRequested;
 
 		static readonly Dictionary<string, Type[]> scenes = new Dictionary<string, Type[]>();
+		static readonly Dictionary<string, Action> sceneLayouts = new Dictionary<string, Action>();
+		internal static readonly Dictionary<string, Action<GameObject>> prefabLayouts = new Dictionary<string, Action<GameObject>>();
+		static bool loading;
 		internal static readonly Dictionary<string, Func<object[], object>> javaAnswers = new Dictionary<string, Func<object[], object>>();
 
 		internal static List<GameObject> sceneObjects = new List<GameObject>();
@@ -53,7 +56,31 @@ namespace UnityEngine
 
 		public static void RegisterScene(string name, params Type[] rootScripts)
 		{
+			RegisterScene(name, null, rootScripts);
+		}
+
+		// What the scene holds beyond its root scripts (objects, their scripts, tags, values): layout builds it as the
+		// scene loads, before any of its objects wakes.
+		public static void RegisterScene(string name, Action layout, params Type[] rootScripts)
+		{
 			scenes[name] = rootScripts;
+			sceneLayouts[name] = layout;
+		}
+
+		// What a prefab holds (its scripts, children, tags, values): layout builds it on the prefab when a Resources path
+		// or an asset bundle's asset of this name is first loaded.
+		public static void RegisterPrefab(string name, Action<GameObject> layout)
+		{
+			prefabLayouts[name] = layout;
+		}
+
+		// A script as a scene or prefab holds it on the object: its serialized fields filled as the scene would fill them.
+		public static T Hold<T>(GameObject holder) where T : Component
+		{
+			T script = (T)holder.AttachComponent(typeof(T));
+			FillSerializedFields(script);
+			Refresh(holder);
+			return script;
 		}
 
 		// Every Java method of this name answers with what answer gives for the call's arguments.
@@ -177,20 +204,26 @@ namespace UnityEngine
 				}
 			}
 			loadedLevelName = name;
-			// Every root object is made before any of them wakes, as a scene's objects are; each stands for the scene's
-			// object (art and all), so it has every component asked of it, as a placeholder does.
-			List<GameObject> roots = new List<GameObject>();
+			// Every object of the scene is made before any of them wakes, as a scene's objects are; each root stands for
+			// the scene's object (art and all), so it has every component asked of it, as a placeholder does.
+			loading = true;
 			foreach (Type script in rootScripts)
 			{
 				GameObject root = new GameObject(script.Name, true, true);
-				root.m_IsActive = false;
 				FillSerializedFields(root.AttachComponent(script));
-				roots.Add(root);
 			}
-			foreach (GameObject root in roots)
+			Action layout;
+			if (sceneLayouts.TryGetValue(name, out layout) && layout != null)
 			{
-				root.m_IsActive = true;
-				Refresh(root);
+				layout();
+			}
+			loading = false;
+			foreach (GameObject root in sceneObjects.ToArray())
+			{
+				if (root.transform.parent == null && !root.m_KeepOnLoad)
+				{
+					Refresh(root);
+				}
 			}
 		}
 
@@ -272,7 +305,7 @@ namespace UnityEngine
 		// A blank child object of the script's object standing for what the field refers to.
 		static object Placeholder(Component script, string name, Type type)
 		{
-			GameObject placeholder = new GameObject(name, true, true);
+			GameObject placeholder = new GameObject(name, script.gameObject.m_InScene, true);
 			placeholder.transform.m_Parent = script.transform;
 			script.transform.m_Children.Add(placeholder.transform);
 			if (type == typeof(GameObject))
@@ -289,7 +322,7 @@ namespace UnityEngine
 		// Brings every behaviour under root in line with its object's active state: Awake once, then OnEnable/OnDisable as the state changes.
 		internal static void Refresh(GameObject root)
 		{
-			if (!root.m_InScene || root.m_Destroyed)
+			if (!root.m_InScene || root.m_Destroyed || loading)
 			{
 				return;
 			}

@@ -1,0 +1,22 @@
+// The stage scenes and their prefabs: what they hold where the scripts look (see Layout.cs).
+using System;
+using UnityEngine;
+
+public static partial class Layout
+{
+	static void RegisterStagePrefabs()
+	{
+	}
+
+	public static void NormalStage()
+	{
+	}
+
+	public static void BrownSpecialStage()
+	{
+	}
+
+	public static void SallySpecialStage()
+	{
+	}
+}
