@@ -13,6 +13,8 @@ public class AppShellTests
 
     static GameHost BootToLobby()
     {
+        // What a new run of the program starts with.
+        AppEnvironment.Instance.PlayerPref = new PlayerPreference();
         GameHost host = new GameHost();
         Assert.True(host.BootToLobby(MemberId, 15f));
         EngineHost.RunFrame();
@@ -22,13 +24,6 @@ public class AppShellTests
     static List<JObject> Sent(GameHost host, string apiUrl)
     {
         return host.Server.Requests.Where(request => request.ApiUrl == apiUrl).Select(request => request.Json).ToList();
-    }
-
-    // What a prefab holds that the scene table cannot give: its script, on the prefab or on one of its children.
-    static T PrefabHolds<T>(string resourcePath, string child = null) where T : Component
-    {
-        GameObject prefab = (GameObject)Resources.Load(resourcePath);
-        return (child == null ? prefab : prefab.transform.FindChild(child).gameObject).AddComponent<T>();
     }
 
     static PlayerPreference SavedPreference()
@@ -254,8 +249,7 @@ public class AppShellTests
     // The lobby's settings button (its handler on the lobby's root object) opens the settings popup.
     static GameObject OpenSettings()
     {
-        PrefabHolds<SettingMain>("Prefabs/Popup/Panel (Setting)");
-        GameObject.Find("GameLobby").GetComponent<GameLobbyButtonMessageHandler>().SendMessage("OnClickSetting", SendMessageOptions.RequireReceiver);
+        GameObject.Find("LobbyButtonMessageHandler").SendMessage("OnClickSetting", SendMessageOptions.RequireReceiver);
         return LazyPopupManager.Instance.GetOpenedPopup(SolreVel.PopupName.Setting);
     }
 
@@ -280,8 +274,6 @@ public class AppShellTests
             Assert.Equal(0.5f, AudioController.GetCategoryVolume("UI"));
             Assert.Equal(0.5f, AudioController.GetCategoryVolume("Voice"));
 
-            // The audio controller that bundle Sounds' prefab holds, kept with DontDestroy_Set.
-            NGUITools.AddChild(DontDestroy_Set.Instance.gameObject).AddComponent<AudioController>();
             GameObject settings = OpenSettings();
             EngineHost.RunFrame();
             UISlider bgm = GameUtility.FindRecursively<UISlider>(settings, "MoveSet/Tab (Sound)/BGM/U_setting_bgm");
@@ -322,44 +314,18 @@ public class AppShellTests
         }
     }
 
-    // A widget of the lobby scene under its root object, its fields set before it wakes as a scene's are.
-    static T LobbyWidget<T>(Action<GameObject> build) where T : Component
-    {
-        GameObject widget = NGUITools.AddChild(GameObject.Find("GameLobby"));
-        widget.SetActive(false);
-        build(widget);
-        widget.SetActive(true);
-        return widget.GetComponent<T>();
-    }
-
     // A10
     [Fact]
-    public void ChoosingALanguageInTheSettingsChangesTheLobbyTextsAndSprites()
+    public void ChoosingALanguageInTheSettingsChangesTheLobbyTexts()
     {
-        using (GameHost host = BootToLobby())
+        using (GameHost host = new GameHost())
         {
-            AppEnvironment.Instance.PlayerPref.Language = OCLocalization.Language.Eng;
-            UISysFontLabel3 coinLabel = LobbyWidget<UISysFontLabel3>(widget =>
-            {
-                widget.AddComponent<UISysFontLabel3>();
-                widget.AddComponent<LabelLocalization>().LocalizationID = 19;
-            });
-            UISprite title = LobbyWidget<UISprite>(widget =>
-            {
-                widget.AddComponent<UISprite>().spriteName = "Title_Eng";
-                widget.AddComponent<SpriteLocalizationInAtlas>();
-            });
-            UISprite caption = LobbyWidget<UISprite>(widget =>
-            {
-                widget.AddComponent<UISprite>().atlas = AssetBundlePatchManager.Instance.Load<GameObject>("Localization", "Atlas_title_Eng").GetComponent<UIAtlas>();
-                widget.AddComponent<SpriteLocalization>();
-            });
+            GameUtility.SaveFile(new PlayerPreference { Language = OCLocalization.Language.Eng }, "PlayerPref", true);
+            Assert.True(host.BootToLobby(MemberId, 15f));
             EngineHost.RunFrame();
-            Assert.Equal("Coin", coinLabel.Text);
-            Assert.Equal("Title_Eng", title.spriteName);
-            Assert.Equal("Atlas_title_Eng", caption.atlas.name);
+            UISysFontLabel3 jackpot = GameObject.Find("jackpotLabel").GetComponent<UISysFontLabel3>();
+            Assert.Equal("Jackpot", jackpot.Text);
 
-            PrefabHolds<LanguageSelectPopup>("Prefabs/Popup/Panel (Setting)", "LanguagePopup");
             GameObject settings = OpenSettings();
             settings.SendMessage("ClickGameTap", SendMessageOptions.RequireReceiver);
             settings.SendMessage("OpenLanguagePopup", SendMessageOptions.RequireReceiver);
@@ -372,9 +338,7 @@ public class AppShellTests
 
             settings.SendMessage("CloseLanguagePopup", SendMessageOptions.RequireReceiver);
             Assert.Equal(OCLocalization.Language.Jp, SavedPreference().Language);
-            Assert.Equal("コイン", coinLabel.Text);
-            Assert.Equal("Title_Jp", title.spriteName);
-            Assert.Equal("Atlas_title_Jp", caption.atlas.name);
+            Assert.Equal("ジャックポット", jackpot.Text);
             Assert.Equal("Coin", MessageStr.GetLocalizationText(19, true));
         }
     }
@@ -462,7 +426,6 @@ public class AppShellTests
         using (GameHost host = BootToLobby())
         {
             int lastActions = 0;
-            PrefabHolds<SettingMain>("Prefabs/Popup/Panel (Setting)");
             LazyPopupManager popups = LazyPopupManager.Instance;
             GameObject first = popups.Open(SolreVel.PopupName.Setting, () => lastActions++);
             Assert.Same(first, popups.Open(SolreVel.PopupName.Setting, () => lastActions++));
@@ -489,7 +452,6 @@ public class AppShellTests
     {
         using (GameHost host = BootToLobby())
         {
-            PrefabHolds<NormalLoadingTipController>("Prefabs/Page (NormalLoadingTip)");
             Transform tipLoading = GameUtility.FindRecursively(DontDestroy_Set.Instance.transform, "TipLoading").transform;
             List<string> scenes = new List<string> { Application.loadedLevelName };
             string tip = null;

@@ -37,31 +37,12 @@ public class LobbyTests
         host.SignIn("123");
         Assert.True(host.RunUntilScene("GameLobby", 60));
         EngineHost.RunFrame();
-        // The scene table makes root objects; in the lobby scene they sit under the GameLobby
-        // object, where the scripts look for them: GameLobby_Main, the scripts' object, then the
-        // UI root with the main anchor.
-        Transform lobby = GameObject.Find("GameLobby").transform;
-        GameObject.Find("GameLobby_Main").transform.parent = lobby;
-        lobby.Find("Scripts");
-        GameObject.Find("Anchor (Main)").transform.parent = lobby.Find("UI Root (2D)");
         return host;
     }
 
-    // The lobby's stage selection as its scene holds it: the lobby buttons and their message
-    // handler, then the gate selector panel, whose gate boards' prefabs hold their gate scripts.
-    static GameLobbyButtonMessageHandler StageSelect()
+    static GameLobbyButtonMessageHandler Handler()
     {
-        AssetBundlePatchManager.Instance.LoadPrefab("GameGate", "NormalStageGate_Board").AddComponent<NormalStageGate>();
-        AssetBundlePatchManager.Instance.LoadPrefab("GameGate", "SpecialStageGate_Board").AddComponent<SpecialStageGate>();
-        GameObject lobby = GameObject.Find("GameLobby");
-        lobby.SetActive(false);
-        lobby.transform.Find("Scripts/GameLobby_Button").gameObject.GetComponent<GameLobbyButton>();
-        GameLobbyButtonMessageHandler handler = lobby.transform.Find("Scripts/LobbyButtonMessageHandler").gameObject.GetComponent<GameLobbyButtonMessageHandler>();
-        Transform selector = lobby.transform.Find("UI Root (2D)/Anchor (Main)/Panel (GameGateSelector)");
-        selector.Find("U_GamePanel").gameObject.AddComponent<UIDraggablePanel>();
-        selector.gameObject.GetComponent<GameGateSelectController>();
-        lobby.SetActive(true);
-        return handler;
+        return InLobby<GameLobbyButtonMessageHandler>("GameLobby/Scripts/LobbyButtonMessageHandler");
     }
 
     // What dragging the gates by some boards and letting go does: the panel moves and the board
@@ -76,12 +57,6 @@ public class LobbyTests
     static GameObject CenteredGate()
     {
         return GameObject.Find("U_GamePanel/Grid").GetComponent<UICenterOnChild>().centeredObject;
-    }
-
-    // What the popup's prefab holds: its script.
-    static void PrefabHolds<T>(string resourcePath) where T : Component
-    {
-        ((GameObject)Resources.Load(resourcePath)).AddComponent<T>();
     }
 
     // A lobby script on its scene object (the scene's art stands as blank placeholders).
@@ -204,8 +179,6 @@ public class LobbyTests
 
             // View a record: the record panel, hidden in the scene, shows the friend's numbers.
             Transform record = GameObject.Find("Panel_Record_popup").transform;
-            record.Find("UserRecord").gameObject.SetActive(false);
-            record.Find("LineCharRecord").gameObject.SetActive(false);
             // Closing the wake-up popup refreshed the list, so the rows are read again.
             UserInfoDetail cid = RankingRows().Single(row => Text(row, "UserId/Label (Id)") == "CID");
             cid.gameObject.SendMessage("OnClickUserRecord", SendMessageOptions.RequireReceiver);
@@ -223,12 +196,13 @@ public class LobbyTests
     {
         using (GameHost host = Boot(("/api/jackpot/status", @"{""result"":""0"",""jackpotAmount"":1203}")))
         {
-            host.Server.SetReply("/api/jackpot/status", @"{""result"":""0"",""jackpotAmount"":40506}");
-            int polls = host.Server.Requests.Count(request => request.ApiUrl == "/api/jackpot/status");
-            GameLobbyJackpotStatus ticker = InLobby<GameLobbyJackpotStatus>("Scripts/GameLobbyJackpotStatus");
+            // The ticker polls as the lobby starts; the next poll, 50 seconds on, brings the new amount.
             UILabel amount = GameObject.Find("U_ico_Jackpot").transform.Find("jackpot/numLabel").GetComponent<UILabel>();
-            // The amount known from the sign-in shows at once; the first frame polls the new one.
-            Assert.Equal("1,203", amount.text);
+            bool rolled = false;
+            Assert.True(EngineHost.RunUntil(() => (rolled |= amount.text == "0") && amount.text == "1,203", 10));
+            int polls = host.Server.Requests.Count(request => request.ApiUrl == "/api/jackpot/status");
+            host.Server.SetReply("/api/jackpot/status", @"{""result"":""0"",""jackpotAmount"":40506}");
+            Time.timeScale = 20f;
             List<string> shown = new List<string>();
             Assert.True(EngineHost.RunUntil(() =>
             {
@@ -244,9 +218,8 @@ public class LobbyTests
             Assert.Contains("906", shown);
             Assert.Equal(40506, JackpotManager.Instance.jackpotScore);
 
-            // A failed poll leaves the amount; the next one, 50 seconds on, shows the new amount.
+            // A failed poll leaves the amount; the next one shows the new amount.
             host.Server.SetReply("/api/jackpot/status", @"{""result"":""-1"",""jackpotAmount"":1}");
-            Time.timeScale = 20f;
             Assert.True(EngineHost.RunUntil(() => host.Server.Requests.Count(request => request.ApiUrl == "/api/jackpot/status") == polls + 2, 10));
             EngineHost.RunUntil(() => false, 0.3f);
             Assert.Equal("40,506", amount.text);
@@ -272,8 +245,7 @@ public class LobbyTests
             ("/receiveItemAdminMessage", @"{""result"":""0"",""itemList"":[{""itemId"":10003,""amount"":50}]}"),
             ("/api/message/getReservedBatchItemMessage", @"{""result"":""0"",""itemList"":[{""itemId"":10003,""amount"":999},{""itemId"":10000,""amount"":12}]}")))
         {
-            PrefabHolds<MessagePopup>("Prefabs/Popup/Popup (Message)");
-            InLobby<GameLobbyButtonMessageHandler>("GameLobby/Scripts/LobbyButtonMessageHandler").SendMessage("OnClickMessageBox", SendMessageOptions.RequireReceiver);
+            Handler().SendMessage("OnClickMessageBox", SendMessageOptions.RequireReceiver);
             GameObject popup = LazyPopupManager.Instance.GetOpenedPopup(SolreVel.PopupName.Message);
             Assert.True(EngineHost.RunUntil(() => Held<MessageListItem_Controller>(popup.transform).Count > 0, 5));
             Transform grid = Held<MessageListItem_Controller>(popup.transform)[0].transform.parent;
@@ -317,7 +289,7 @@ public class LobbyTests
     {
         using (GameHost host = Boot())
         {
-            GameLobbyButtonMessageHandler handler = StageSelect();
+            GameLobbyButtonMessageHandler handler = Handler();
             handler.SendMessage("OnClickSocial", SendMessageOptions.RequireReceiver);
             GameGateSelectController selector = Held<GameGateSelectController>(GameObject.Find("GameLobby").transform).Single();
             Assert.True(EngineHost.RunUntil(() => selector.gameObject.activeInHierarchy, 5));
@@ -351,7 +323,7 @@ public class LobbyTests
         using (GameHost host = Boot(("/api/user/getUserRecord", @"{""result"":""0"",""level"":5,""prizeList"":[],""accumulateCoinCountList"":[],""stageItem"":[]}"),
             ("/api/login/newInitialData", @"{""result"":""0"",""itemList"":[{""itemId"":10002,""amount"":50},{""itemId"":10003,""amount"":80}],""questList"":[],""stampList"":[],""gameRecordList"":[],""storyInfo"":[],""inviteQuestList"":[]}")))
         {
-            StageSelect().SendMessage("OnClickSocial", SendMessageOptions.RequireReceiver);
+            Handler().SendMessage("OnClickSocial", SendMessageOptions.RequireReceiver);
             GameGateSelectController selector = Held<GameGateSelectController>(GameObject.Find("GameLobby").transform).Single();
             Assert.True(EngineHost.RunUntil(() => selector.gameObject.activeInHierarchy, 5));
             selector.SendMessage("OnClickGotoNormalStage", selector.transform.Find("Button (NormalStage)").gameObject, SendMessageOptions.RequireReceiver);
@@ -401,7 +373,7 @@ public class LobbyTests
                 {""gameId"":1,""themeId"":2,""startDate"":""2020-01-01T00:00:00""},
                 {""gameId"":1,""themeId"":3,""startDate"":""2020-01-01T00:00:00""},
                 {""gameId"":1,""themeId"":4,""startDate"":""" + DateTime.Now.AddDays(2).ToString("s") + @"""}]}");
-            GameLobbyButtonMessageHandler handler = StageSelect();
+            GameLobbyButtonMessageHandler handler = Handler();
             handler.SendMessage("OnClickSocial", SendMessageOptions.RequireReceiver);
             GameGateSelectController selector = Held<GameGateSelectController>(GameObject.Find("GameLobby").transform).Single();
             Assert.True(EngineHost.RunUntil(() => selector.gameObject.activeInHierarchy, 5));
@@ -440,11 +412,7 @@ public class LobbyTests
         {
             // The message typed into the player's own row is saved and shown there.
             UserInfoDetail mine = RankingRows()[0];
-            // The row's chat field, with the label it types into, as the row's prefab has it.
-            UIInput input = mine.transform.Find("SimplyChat/Input").gameObject.GetComponent<UIInput>();
-            input.label = mine.transform.Find("SimplyChat/Input/Label").GetComponent<UILabel>();
-            mine.transform.Find("SimplyChat").gameObject.GetComponent<GameLobby_ChatSend>();
-            EngineHost.RunFrame();
+            UIInput input = mine.transform.Find("SimplyChat/Input").GetComponent<UIInput>();
             input.selected = true;
             input.SendMessage("OnInput", "Good luck all\n", SendMessageOptions.RequireReceiver);
             Assert.True(EngineHost.RunUntil(() => Text(RankingRows()[0], "SimplyChat/Labelsys") == "Good luck all", 5));
@@ -456,8 +424,6 @@ public class LobbyTests
                 {""frameItemId"":10101,""haveYn"":true},{""frameItemId"":10102,""haveYn"":true,""newFrameFlag"":true},
                 {""frameItemId"":10103,""haveYn"":false,""obtStartDate"":""2026-04-01T00:00:00"",""obtEndDate"":""2026-04-30T00:00:00""}]}");
             Transform record = GameObject.Find("Panel_Record_popup").transform;
-            record.Find("UserRecord").gameObject.SetActive(false);
-            record.Find("LineCharRecord").gameObject.SetActive(false);
             RankingRows()[0].SendMessage("OnClickUserRecord", SendMessageOptions.RequireReceiver);
             Assert.True(EngineHost.RunUntil(() => record.Find("UserRecord").gameObject.activeSelf, 5));
             record.Find("UserRecord").SendMessage("OnClickFrameCabinet", SendMessageOptions.RequireReceiver);

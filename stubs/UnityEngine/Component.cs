@@ -168,13 +168,17 @@ namespace UnityEngine
 			return scale == 0f ? 0f : value / scale;
 		}
 
-		// A path nobody has is answered with blank placeholder children of those names.
+		// A path nobody has is answered with blank placeholder children of those names; a layout's part has none.
 		public Transform Find(string name)
 		{
 			Transform found = this;
 			foreach (string part in name.Split('/'))
 			{
 				Transform child = found.m_Children.Find(candidate => candidate.name == part && !candidate.m_Destroyed);
+				if (child == null && found.m_GameObject.m_Part)
+				{
+					return null;
+				}
 				if (child == null)
 				{
 					child = new GameObject(part, found.m_GameObject.m_InScene, true).transform;

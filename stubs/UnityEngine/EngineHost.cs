@@ -74,6 +74,17 @@ namespace UnityEngine
 			prefabLayouts[name] = layout;
 		}
 
+		// A part of a scene or prefab that is not art (a grid that its script fills, say): a real object under parent
+		// that holds only what the layout gives it, and, as in Unity, finds no child that it lacks.
+		public static GameObject Part(Transform parent, string name)
+		{
+			GameObject part = new GameObject(name, parent.gameObject.m_InScene, false);
+			part.m_Part = true;
+			part.transform.m_Parent = parent;
+			parent.m_Children.Add(part.transform);
+			return part;
+		}
+
 		// A script as a scene or prefab holds it on the object: its serialized fields filled as the scene would fill them.
 		public static T Hold<T>(GameObject holder) where T : Component
 		{

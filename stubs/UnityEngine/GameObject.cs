@@ -12,6 +12,7 @@ namespace UnityEngine
 		internal bool m_InScene;
 		internal bool m_Placeholder;
 		internal bool m_KeepOnLoad;
+		internal bool m_Part;
 		string m_Tag = "Untagged";
 		int m_Layer;
 
@@ -278,6 +279,7 @@ namespace UnityEngine
 		{
 			GameObject clone = new GameObject(name, true, m_Placeholder);
 			clone.m_IsActive = m_IsActive;
+			clone.m_Part = m_Part;
 			clone.m_Tag = m_Tag;
 			clone.m_Layer = m_Layer;
 			map[this] = clone;
