@@ -26,6 +26,7 @@ public static partial class Layout
 		EngineHost.RegisterPrefab("Prefabs/Popup/Popup (Invite)", prefab =>
 		{
 			EngineHost.Hold<InviteFriendMain>(prefab);
+			EngineHost.Hold<InviteFriendList>(prefab);
 			EngineHost.Hold<InviteFriendRewardList>(prefab);
 		});
 		EngineHost.RegisterPrefab("Prefabs/Popup/Panel (CoinRequest)", prefab => EngineHost.Hold<CoinRequest_ListPanel>(prefab).GoNoMsg = prefab.transform.Find("Panel (NoMsg)").gameObject);

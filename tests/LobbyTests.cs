@@ -67,7 +67,7 @@ public class LobbyTests
     }
 
     // The scripts that the objects under root hold (asking a blank placeholder would give it one).
-    static List<T> Held<T>(Transform root) where T : Component
+    internal static List<T> Held<T>(Transform root) where T : Component
     {
         List<T> held = new List<T>(root.gameObject.GetComponents<T>());
         foreach (Transform child in root)

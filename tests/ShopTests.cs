@@ -5,9 +5,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Gacha, shops and social (jobs E1-E13) through the host the start program uses. The popups' prefabs
-// are not in the project: where a job needs the scripts a prefab carries, the test puts them on the
-// blank prefab before the game opens it, as the art would.
+// Gacha, shops and social (jobs E1-E13) through the host the start program uses, whose layout holds
+// what the popups' prefabs carry.
 public class ShopTests
 {
     const string Machines = @"{""result"":""0"",""putdownCoinRemainCount"":5,""infoList"":[
@@ -27,13 +26,9 @@ public class ShopTests
 
     // Boots a fresh install to the lobby on a phone of the given language; replies are set once the
     // server is up.
-    static GameHost BootToLobby(string culture, Action<GameServer.GameServer> replies, Action prefabs = null)
+    static GameHost BootToLobby(string culture, Action<GameServer.GameServer> replies)
     {
         GameHost host = new GameHost();
-        if (prefabs != null)
-        {
-            prefabs();
-        }
         CultureInfo previous = CultureInfo.CurrentUICulture;
         CultureInfo.CurrentUICulture = new CultureInfo(culture);
         try
@@ -61,14 +56,6 @@ public class ShopTests
         GotchaManager.isGachaOn = true;
         UserDataManager.noticePopupViewOnce = false;
         BlockButtonController.UnBlock();
-    }
-
-    // The blank prefab a Resources path loads, kept inactive as a popup's prefab is.
-    static GameObject Prefab(string path)
-    {
-        GameObject prefab = (GameObject)Resources.Load(path);
-        prefab.SetActive(false);
-        return prefab;
     }
 
     static int Sent(GameHost host, string apiUrl)
@@ -151,27 +138,6 @@ public class ShopTests
         button.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
     }
 
-    // The gacha screen's prefab: the screen, its exception alarms, the lever button and the machine
-    // list items with their drag panel.
-    static void GachaPrefab()
-    {
-        GameObject prefab = Prefab("Prefabs/Popup/Panel (Gotcha)");
-        prefab.AddComponent<GotchaPopup>();
-        prefab.AddComponent<GotchaExceptionPopup>();
-        prefab.AddComponent<PopupTransition>().Transition = PopupTransition.TransitionType.UpDown;
-        GameObject buttonInfo = GameUtility.FindRecursively(prefab, "Popup (Machine)/Button (Gotcha)");
-        buttonInfo.AddComponent<GotchaButtonInfo>();
-        GameUtility.FindRecursively<UIButtonMessageOptional>(buttonInfo.transform, "Button (Gotcha)").functionName = "OnClickPullTheLever";
-        UIDraggablePanel machinePanel = GameUtility.FindRecursively(prefab, "Popup (Machine)").AddComponent<UIDraggablePanel>();
-        foreach (string item in new[] { "ListItem (GotchaMachine)", "ListItem (ComeingSoon)" })
-        {
-            GameObject template = GameUtility.FindRecursively(prefab, "Popup (Machine)/" + item);
-            template.AddComponent<UIDragPanelContents>().draggablePanel = machinePanel;
-            template.AddComponent<DragPanelContentsAlpha>();
-            template.AddComponent<GotchaMachine>();
-        }
-    }
-
     static GameHost BootToGacha(string runReply, int runsUsed = 2, int chips = 250)
     {
         GameHost host = BootToLobby("ja-JP", server =>
@@ -181,7 +147,7 @@ public class ShopTests
             server.SetReply("/api/login/newInitialData", @"{""result"":""0"",""itemList"":[{""itemId"":10002,""amount"":" + chips + "}]}");
             server.SetReply("/api/item/getReservedItemKey", @"{""result"":""0"",""rewardYn"":true}");
             server.SetReply("/api/gacha/run", runReply);
-        }, GachaPrefab);
+        });
         Assert.True(EngineHost.RunUntil(() => GotchaPopup.Instance != null && GotchaPopup.Instance.GetCurrentGotchaMachine().activeInHierarchy, 5f));
         return host;
     }
@@ -272,28 +238,10 @@ public class ShopTests
         }
     }
 
-    // The shop's prefab, from its asset bundle: the tab controller, the coin shop and the ruby shop
-    // with their rows.
-    static void ShopPrefab()
-    {
-        GameObject shop = AssetBundlePatchManager.Instance.Load<GameObject>("Popup04", "Popup (ItemShop)");
-        shop.SetActive(false);
-        typeof(ItemShop_Button).GetField("onlyJapanObject", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-            .SetValue(shop.AddComponent<ItemShop_Button>(), GameUtility.FindRecursively(shop, "OnlyJapan"));
-        shop.AddComponent<CoinShopManager>().goListItem = GameUtility.FindRecursively(shop, "Panel (CoinShop)/ListItem");
-        GameObject rubyRow = GameUtility.FindRecursively(shop, "Panel (RubyShop)/ListItem");
-        rubyRow.AddComponent<RubyBuyManager>();
-        GameUtility.FindRecursively<UIButtonMessage>(rubyRow, "U_btn_buy").target = rubyRow;
-        shop.AddComponent<RubyShop_Manager>().goListItem = rubyRow;
-    }
-
-    // A coin shop row. The shop looks for an existing row by name first, which the engine stand-in
-    // answers with a blank one, so its buy button is pointed at the row as the row's prefab does.
+    // A coin shop row, made from the shop's row.
     static GameObject CoinRow(int index)
     {
-        GameObject row = GameUtility.FindRecursively(Opened(SolreVel.PopupName.ItemShop), "Panel (CoinShop)/Grid/ListItem_" + index);
-        GameUtility.FindRecursively<UIButtonMessage>(row, "U_btn_buy").target = row;
-        return row;
+        return GameUtility.FindRecursively(Opened(SolreVel.PopupName.ItemShop), "Panel (CoinShop)/Grid/ListItem_" + index);
     }
 
     [Fact]
@@ -302,7 +250,6 @@ public class ShopTests
         using (GameHost host = BootToLobby("en-US", server => server.SetReply("/api/login/newInitialData",
             @"{""result"":""0"",""itemList"":[{""itemId"":10002,""amount"":25},{""itemId"":10003,""amount"":40}]}")))
         {
-            ShopPrefab();
             host.Server.SetReply("/getItemList", @"{""result"":""0"",""itemList"":[{""itemId"":10002,""amount"":25},{""itemId"":10003,""amount"":40}]}");
             GlobalBtnManager.Instance.ClickBtnCoinShop();
             Assert.True(EngineHost.RunUntil(() => Opened(SolreVel.PopupName.ItemShop) != null, 5f));
@@ -343,7 +290,6 @@ public class ShopTests
             server.SetReply("/api/event/coinPromotionInfo", @"{""result"":""0"",""coinPromotionInfo"":[{""productId"":""coin_1000"",""itemId"":10003,""amount"":200}]}");
         }))
         {
-            ShopPrefab();
             host.Server.SetReply("/getItemList", @"{""result"":""0"",""itemList"":[{""itemId"":10002,""amount"":15}]}");
             GlobalBtnManager.Instance.ClickBtnCoinShop();
             Assert.True(EngineHost.RunUntil(() => Opened(SolreVel.PopupName.ItemShop) != null, 5f));
@@ -363,7 +309,6 @@ public class ShopTests
         using (GameHost host = BootToLobby("en-US", server => server.SetReply("/api/login/newInitialData",
             @"{""result"":""0"",""itemList"":[{""itemId"":10000,""amount"":2}]}")))
         {
-            ShopPrefab();
             host.Server.SetReply("/getItemList", @"{""result"":""0"",""itemList"":[{""itemId"":10000,""amount"":2}]}");
             GlobalBtnManager.Instance.ClickBtnRubyShop();
             Assert.True(EngineHost.RunUntil(() => Opened(SolreVel.PopupName.ItemShop) != null, 5f));
@@ -394,17 +339,18 @@ public class ShopTests
         }
     }
 
-    // Opens a coupon from the message box as its list item does; the coupon popup's prefab carries
-    // the script of the coupon's kind.
-    static GameObject OpenCoupon<T>(string prefab, int itemId) where T : NoBillingCouponPopup
+    // The server lists a coupon of this kind in the message box; the player opens the box, accepts it and closes
+    // the nickname note that the lobby showed.
+    static void OpenCoupon(GameHost host, CouponType kind)
     {
-        GameObject popup = AssetBundlePatchManager.Instance.Load<GameObject>("Popup02", prefab);
-        popup.SetActive(false);
-        popup.AddComponent<T>();
-        LazyPopupManager.Instance.Open(SolreVel.PopupName.Message);
-        UserCoupon coupon = new UserCoupon { couponId = 77, itemId = itemId, endDate = AppEnvironment.Instance.GetNowTime().AddDays(2).AddHours(5) };
-        new GameObject("ListItem (Message)").AddComponent<MessageListItem_Model>().OpenNoBillingCouponPopup(new MessageData { messageType = "COUPON", userObject = coupon });
-        return popup;
+        host.Server.SetReply("/api/message/getGameMsgList", @"{""result"":""0"",""userCouponList"":[{""couponId"":77,""itemId"":" + (int)kind + @",""endDate"":"""
+            + DateTime.Now.AddDays(2).AddHours(5).ToString("s") + @"""}],""userGachaRewardMsg"":[],""userSocialRewardMsg"":[]}");
+        GameObject.Find("LobbyButtonMessageHandler").SendMessage("OnClickMessageBox", SendMessageOptions.RequireReceiver);
+        Transform box = Opened(SolreVel.PopupName.Message).transform;
+        Assert.True(EngineHost.RunUntil(() => LobbyTests.Held<MessageListItem_Controller>(box).Count > 0, 5f));
+        LobbyTests.Held<MessageListItem_Controller>(box).Single(row => row.gameObject.activeSelf).SendMessage("OnClickAccept", SendMessageOptions.RequireReceiver);
+        // The box's button keeps the button lock while the box is open; closing the lobby's nickname note frees it.
+        PressPopupOk();
     }
 
     [Fact]
@@ -413,7 +359,7 @@ public class ShopTests
         using (GameHost host = BootToLobby("en-US", server => server.SetReply("/api/login/newInitialData",
             @"{""result"":""0"",""itemList"":[{""itemId"":10000,""amount"":40}]}")))
         {
-            OpenCoupon<NoBillingCouponType01Popup>("Popup (NoBillingCouponType1)", (int)CouponType.Type1);
+            OpenCoupon(host, CouponType.Type1);
             GameObject popup = Opened(SolreVel.PopupName.NoBillingCouponType1Popup);
             Assert.Equal("x30", GameUtility.FindRecursively<UILabel>(popup, "Premium Coupon/Label (RubyAmount)", false).text);
             Assert.Equal("x10", GameUtility.FindRecursively<UILabel>(popup, "Normal Coupon/Label (RubyAmount)", false).text);
@@ -447,8 +393,8 @@ public class ShopTests
             @"{""result"":""0"",""itemList"":[{""itemId"":10000,""amount"":20}]}")))
         {
             host.Server.SetReply("/getItemList", @"{""result"":""0"",""itemList"":[{""itemId"":10000,""amount"":20}]}");
-            GameObject popup = OpenCoupon<NoBillingCouponType03Popup>("Popup (NoBillingCouponType3)", (int)CouponType.Type3);
-            popup = Opened(SolreVel.PopupName.NoBillingCouponType3Popup);
+            OpenCoupon(host, CouponType.Type3);
+            GameObject popup = Opened(SolreVel.PopupName.NoBillingCouponType3Popup);
             Assert.Equal("15", GameUtility.FindRecursively<UILabel>(popup, "Normal Coupon/Label (SalePrice)", false).text);
             Assert.Equal("nonbilling_bonus_img_item_06", GameUtility.FindRecursively<UISprite>(popup, "MoveSet/Panel/Premium Coupon/Sprite (Items)", false).spriteName);
 
@@ -474,7 +420,6 @@ public class ShopTests
         using (GameHost host = BootToLobby("en-US", server => { }))
         {
             Assert.Equal(new object[] { "LGDOZER", GlobalService.Instance.Player.MemberNo.ToString(), "BETA" }, LastJavaCall("init_native").Args);
-            ShopPrefab();
             GlobalBtnManager.Instance.ClickBtnItemShop();
             Assert.True(EngineHost.RunUntil(() => Opened(SolreVel.PopupName.ItemShop) != null, 5f));
             Opened(SolreVel.PopupName.ItemShop).SendMessage("OnClickEbizRules", SendMessageOptions.RequireReceiver);
@@ -537,7 +482,7 @@ public class ShopTests
         }))
         {
             // The weekly popup's prefab carries its script.
-            WeeklyRewardPopup weekly = Opened(SolreVel.PopupName.WeeklyRewardPopup).AddComponent<WeeklyRewardPopup>();
+            WeeklyRewardPopup weekly = Opened(SolreVel.PopupName.WeeklyRewardPopup).GetComponent<WeeklyRewardPopup>();
             Assert.Equal(string.Format(Text(MessageStr.LocalizationId.WeeklyRewardBodyDesc), 4000, MessageStr.GetGoodsName(SolreVel.EItemNum.GameMoney), 30),
                 GameUtility.FindRecursively<UISysFontLabel3>(weekly.gameObject, "Label (Description)").Text);
             Assert.Equal(string.Format(Text(MessageStr.LocalizationId.WeeklyRewardAdditionDesc), 5000),
@@ -572,7 +517,7 @@ public class ShopTests
     {
         using (GameHost host = BootToLobby("en-US", server => server.SetReply("/api/mission/dailyMission", WeeklyReward)))
         {
-            WeeklyRewardPopup weekly = Opened(SolreVel.PopupName.WeeklyRewardPopup).AddComponent<WeeklyRewardPopup>();
+            WeeklyRewardPopup weekly = Opened(SolreVel.PopupName.WeeklyRewardPopup).GetComponent<WeeklyRewardPopup>();
             EngineHost.SetJavaAnswer("hsp_result_isSuccess", args => (int)args[0] == 0);
             OnPhone(() =>
             {
@@ -608,9 +553,6 @@ public class ShopTests
                 ""inviteQuestList"":[{""inviteQuestId"":1,""completeYn"":true,""rewardYn"":true}]}");
         }))
         {
-            GameObject prefab = Prefab("Prefabs/Popup/Popup (Invite)");
-            prefab.AddComponent<InviteFriendMain>();
-            prefab.AddComponent<InviteFriendRewardList>();
             GameObject popup = LazyPopupManager.Instance.Open(SolreVel.PopupName.InviteFriend);
             EngineHost.RunFrame();
             Assert.Equal(Text(MessageStr.LocalizationId.InviteDescription), GameUtility.FindRecursively<UISysFontLabel3>(popup, "Label (Explain)").Text);
@@ -619,10 +561,10 @@ public class ShopTests
             Assert.True(GameUtility.FindRecursively(popup, "Panel (Reward)/Grid/ListItem02/Step02").activeSelf);
             Assert.Equal(0.8f, GameUtility.FindRecursively<UISlider>(popup, "Panel (Reward)/ProgressBar").sliderValue);
 
-            // A friend's row, as the friend list fills it.
-            List<FriendData> friends = GlobalService.Instance.InviteFriend.Friends;
-            InviteFriendListItem cony = new GameObject("Item (CONY)").AddComponent<InviteFriendListItem>();
-            cony.SetUserData(friends[0], 0, popup.GetComponent<InviteFriendRewardList>().CheckQuest);
+            // The friends' rows, as the friend list fills them.
+            Assert.True(EngineHost.RunUntil(() => LobbyTests.Held<InviteFriendListItem>(popup.transform).Count == 2, 5f));
+            List<InviteFriendListItem> rows = LobbyTests.Held<InviteFriendListItem>(popup.transform).OrderBy(row => row.transform.localPosition.x - row.transform.localPosition.y).ToList();
+            InviteFriendListItem cony = rows[0], james = rows[1];
             host.Server.SetReply("/v2/inviteFriend", @"{""result"":""0"",""rewardList"":[{""itemId"":10003,""amount"":100}],""curInvitedFriendCnt"":5,
                 ""statusInfo"":{""curDailyInviteCnt"":3,""limitDailyInviteCnt"":3,""curTotalInviteCnt"":5,""limitTotalInviteCnt"":10},
                 ""userInviteQuestList"":[{""inviteQuestId"":1,""completeYn"":true,""rewardYn"":true},{""inviteQuestId"":2,""completeYn"":true,""rewardYn"":false}]}");
@@ -635,8 +577,6 @@ public class ShopTests
             Assert.True(GameUtility.FindRecursively(popup, "Panel (Reward)/Grid/ListItem02/Step02/Sprite (RewardText)").activeSelf);
 
             // The day's invites are used up: told so, nothing sent.
-            InviteFriendListItem james = new GameObject("Item (JAMES)").AddComponent<InviteFriendListItem>();
-            james.SetUserData(friends[1], 1, null);
             james.SendMessage("OnClickInvite", SendMessageOptions.RequireReceiver);
             Assert.Equal(string.Format(Text(MessageStr.LocalizationId.LimitOverDailyInvitingCount), 3), PopupText());
             Assert.Equal(1, Sent(host, "/v2/inviteFriend"));
@@ -651,22 +591,15 @@ public class ShopTests
         using (GameHost host = BootToLobby("en-US", server => server.SetReply("/v2/getFriendList", @"{""result"":""0"",""friendList"":[
             {""memberNo"":3,""name"":""CONY"",""requestHelper"":true},{""memberNo"":8,""name"":""EDWARD"",""requestHelper"":false},{""memberNo"":9,""name"":""SALLY"",""requestHelper"":true}]}")))
         {
-            GameObject prefab = Prefab("Prefabs/Popup/Panel (CoinRequest)");
-            prefab.AddComponent<CoinRequest_ListPanel>().GoNoMsg = GameUtility.FindRecursively(prefab, "Panel (NoMsg)");
             CoinRequest_ListPanel panel = LazyPopupManager.Instance.Open(SolreVel.PopupName.CoinRequestList).GetComponent<CoinRequest_ListPanel>();
             EngineHost.RunFrame();
             OCSpeedDraggablePanel list = GameUtility.FindRecursively<OCSpeedDraggablePanel>(panel.gameObject, "MoveSet/FriendList/Panel_Request/UIPanel_Request");
             Assert.Equal(2, list.ItemCount);
             Assert.False(panel.GoNoMsg.activeSelf);
 
-            // Rows as the list fills them.
-            RequestCoinList[] rows = Enumerable.Range(0, 2).Select(index =>
-            {
-                GameObject row = new GameObject("Row");
-                RequestCoinList item = row.AddComponent<RequestCoinList>();
-                list.onUpdateItem(row, index);
-                return item;
-            }).ToArray();
+            // The rows, as the list fills them.
+            Assert.True(EngineHost.RunUntil(() => LobbyTests.Held<RequestCoinList>(list.transform).Count == 2, 5f));
+            List<RequestCoinList> rows = LobbyTests.Held<RequestCoinList>(list.transform).OrderBy(row => row.transform.localPosition.x - row.transform.localPosition.y).ToList();
             Assert.Equal("SALLY", GameUtility.FindRecursively<UISysFontLabel3>(rows[1].gameObject, "U_common_id").transform.GetChild(0).GetComponent<UISysFontLabel3>().Text);
 
             rows[0].ClickRequestBtn();
