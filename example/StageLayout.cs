@@ -6,17 +6,10 @@ public static partial class Layout
 {
 	static void RegisterStagePrefabs()
 	{
+		RegisterSpecialStagePrefabs();
 	}
 
 	public static void NormalStage()
-	{
-	}
-
-	public static void BrownSpecialStage()
-	{
-	}
-
-	public static void SallySpecialStage()
 	{
 	}
 }
