@@ -657,7 +657,6 @@ public class ShopTests
         {
             StageStart.Load(SolreVel.GameID.Moon);
             NormalStageController stage = NormalStageController.ChildInstance;
-            StageTests.PlaceDropArea(stage.gamePlay_CoinInsertController);
             GlobalService.Instance.Goods.SetCoinAmount(40);
             Func<List<CoinGachaTicket>> tickets = () => stage.dozerPlate.CoinListOnDozerbar.Concat(stage.dozerPlate.CoinListOnPlate)
                 .Select(coin => coin.GetComponent<CoinBase>()).OfType<CoinGachaTicket>().ToList();
@@ -688,9 +687,6 @@ public class ShopTests
         // Moon is open to this player: its open item is held, so no stage-open popup comes first.
         using (GameHost host = BootForStage("ja-JP", "/getItemList", @"{""result"":""0"",""itemList"":[{""itemId"":10020,""amount"":1}]}"))
         {
-            GameObject prefab = AssetBundlePatchManager.Instance.Load<GameObject>("Popup03", "Popup (SurpriseSaleChance)");
-            prefab.SetActive(false);
-            prefab.AddComponent<SurpriseRubySaleChancePopup>();
             GlobalService.Instance.Player.Level = 10;
             GlobalService.Instance.Player.Exp.Value = 548;
             GlobalService.Instance.Goods.SetItemAmount(StageUnlockDataBase.GetOpenStageItemIdForGameId(SolreVel.GameID.Moon), 1);
@@ -750,9 +746,6 @@ public class ShopTests
             "/api/item/getReservedItemKey", @"{""result"":""0"",""rewardYn"":false}",
             "/api/chipGacha/runChipGacha", @"{""result"":""0"",""itemId"":13003,""amount"":2,""itemList"":[{""itemId"":10002,""amount"":150},{""itemId"":13003,""amount"":2}]}"))
         {
-            GameObject prefab = AssetBundlePatchManager.Instance.Load<GameObject>("Popup04", "Popup (SpecialGacha)");
-            prefab.SetActive(false);
-            prefab.AddComponent<SpecialGachaPopup>();
             StageStart.Load(SolreVel.GameID.BrownSpecial);
             GameObject.Find("StageButtonMessageHandler").SendMessage("OnClickGacha", SendMessageOptions.RequireReceiver);
             GameObject popup = Opened(SolreVel.PopupName.SpecialGacha);

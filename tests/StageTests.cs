@@ -35,16 +35,6 @@ public class StageTests
 		Input.touches = new Touch[0];
 	}
 
-	// The drop area the coin inserter's colliders stand for in the scene: a box in front of its camera.
-	internal static void PlaceDropArea(GPBaseCoinInsertController inserter)
-	{
-		GameObject area = new GameObject("DropArea");
-		area.transform.position = inserter.GameCamera.transform.position + new Vector3(0f, 0f, 5f);
-		area.AddComponent<BoxCollider>().size = new Vector3(1f, 1f, 1f);
-		typeof(GPBaseCoinInsertController).GetField("colliderList", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-			.SetValue(inserter, new List<Collider> { area.collider });
-	}
-
 	// Saves a board for the stage to start from: the given coins on the plate.
 	static void SaveBoard(SolreVel.GameID gameId, params SerializeCoin[] plate)
 	{
@@ -107,15 +97,6 @@ public class StageTests
 	static Transform PopupRoot()
 	{
 		return GameObject.Find("GamePlayScene/UI Root (2D)/Anchor").transform;
-	}
-
-	// An animation of the art that plays once and raises its event on its frame, as the chance board's do.
-	static void EventClip(Transform animated, string clipName)
-	{
-		tk2dSpriteAnimator animator = animated.GetComponent<tk2dSpriteAnimator>();
-		animator.Play(clipName);
-		animator.CurrentClip.wrapMode = tk2dSpriteAnimationClip.WrapMode.Once;
-		animator.CurrentClip.frames[0].triggerEvent = true;
 	}
 
 	static string ChanceReply(int itemId, int amount)
@@ -213,7 +194,6 @@ public class StageTests
 		using (GameHost host = StageStart.Start(SolreVel.GameID.Moon))
 		{
 			NormalStageController stage = NormalStageController.ChildInstance;
-			PlaceDropArea(stage.gamePlay_CoinInsertController);
 			GlobalService.Instance.Goods.SetCoinAmount(40);
 			int onBar = stage.dozerPlate.CoinListOnDozerbar.Count;
 
@@ -255,7 +235,6 @@ public class StageTests
 		using (GameHost host = StageStart.Start(SolreVel.GameID.Moon))
 		{
 			NormalStageController stage = NormalStageController.ChildInstance;
-			PlaceDropArea(stage.gamePlay_CoinInsertController);
 			GlobalService.Instance.Goods.SetCoinAmount(0);
 
 			// The first ask fails: the refill stays unclaimed and is asked for again on the next empty tap.
@@ -542,13 +521,6 @@ public class StageTests
 		{
 			NormalStageController stage = NormalStageController.ChildInstance;
 			Time.timeScale = 5f;
-			// The Moon chance board's art: the character spreads the cards and each card turns over once.
-			Transform board = AssetBundlePatchManager.Instance.Load<GameObject>("Chance", "Chance_Moon").transform;
-			EventClip(board.Find("Animator (Character)"), "one_card_spread");
-			for (int i = 1; i <= 3; i++)
-			{
-				EventClip(board.Find("Card" + i + "/Animated Sprite(Card Rotate)"), "card_turn");
-			}
 			List<CoinBase> showered = new List<CoinBase>();
 			stage.gamePlay_CoinQueue.RegiesterAfterGetCoin(coin => showered.Add(coin));
 			GlobalService.Instance.Goods.SetFreeRuby(0);
@@ -798,7 +770,6 @@ public class StageTests
 		using (GameHost host = StageStart.Start(SolreVel.GameID.Moon))
 		{
 			NormalStageController stage = NormalStageController.ChildInstance;
-			PlaceDropArea(stage.gamePlay_CoinInsertController);
 			GlobalService.Instance.Goods.SetCoinAmount(10);
 
 			// Paused, a tap drops no coin.
@@ -835,7 +806,6 @@ public class StageTests
 			GlobalService.Instance.Player.Level = 1;
 			StageStart.Load(SolreVel.GameID.Moon);
 			NormalStageController stage = NormalStageController.ChildInstance;
-			PlaceDropArea(stage.gamePlay_CoinInsertController);
 			GlobalService.Instance.Goods.SetCoinAmount(10);
 			Time.timeScale = 5f;
 			Transform board = GameObject.Find("UI Root (2D)").transform.Find("Panel (CountBoard)");

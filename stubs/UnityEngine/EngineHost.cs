@@ -88,7 +88,12 @@ namespace UnityEngine
 		// A script as a scene or prefab holds it on the object: its serialized fields filled as the scene would fill them.
 		public static T Hold<T>(GameObject holder) where T : Component
 		{
-			T script = (T)holder.AttachComponent(typeof(T));
+			return (T)Hold(holder, typeof(T));
+		}
+
+		public static Component Hold(GameObject holder, Type type)
+		{
+			Component script = holder.AttachComponent(type);
 			FillSerializedFields(script);
 			Refresh(holder);
 			return script;
