@@ -14,10 +14,24 @@ public static partial class Layout
 			EngineHost.Hold<SettingMain>(prefab);
 			EngineHost.Hold<LanguageSelectPopup>(prefab.transform.Find("LanguagePopup").gameObject);
 		});
-		EngineHost.RegisterPrefab("Prefabs/Popup/Popup (Message)", prefab => EngineHost.Hold<MessagePopup>(prefab));
+		EngineHost.RegisterPrefab("Prefabs/Popup/Popup (Message)", prefab =>
+		{
+			EngineHost.Hold<MessagePopup>(prefab);
+			// The panel that confirms a message's reward.
+			GameObject confirm = prefab.transform.Find("Panel (ConfirmPopup)").gameObject;
+			EngineHost.Hold<MessageConfirmPopup>(confirm);
+			EngineHost.Hold<PopupTransition>(confirm);
+		});
 		EngineHost.RegisterPrefab("Prefabs/Page (NormalLoadingTip)", prefab => EngineHost.Hold<NormalLoadingTipController>(prefab));
 		EngineHost.RegisterPrefab("Prefabs/Page (BrownSpecialLoadingTip)", prefab => EngineHost.Hold<BrownSpecialLoadingTipController>(prefab));
 		EngineHost.RegisterPrefab("Prefabs/Popup/Panel (GotchaHookingPopup)", prefab => EngineHost.Hold<GotchaHookingPopup>(prefab));
+		EngineHost.RegisterPrefab("Popup (Collection)", prefab =>
+		{
+			EngineHost.Hold<CollectionMainController>(prefab);
+			EngineHost.Hold<CollectionRewardController>(prefab);
+			EngineHost.Hold<CollectionStampCardController>(prefab);
+			EngineHost.Hold<CollectionStampButtonValue>(prefab.transform.Find("stickerPrefab").gameObject);
+		});
 		EngineHost.RegisterPrefab("Prefabs/Popup/Panel (Gotcha)", Gotcha);
 		EngineHost.RegisterPrefab("Popup (ItemShop)", ItemShop);
 		EngineHost.RegisterPrefab("Popup (NoBillingCouponType1)", prefab => EngineHost.Hold<NoBillingCouponType01Popup>(prefab));

@@ -99,7 +99,7 @@ public static partial class Layout
 	}
 
 	// The normal stage: the coin inserter's drop area in front of its camera, the slot machine's three reels, the
-	// quest tutorial's anchor among the 2D UI beside its boards, and the daily mission's gauge.
+	// basket's coin checker, the quest tutorial's anchor among the 2D UI beside its boards, and the daily mission's gauge.
 	public static void NormalStage()
 	{
 		GPBaseCoinInsertController inserter = EngineHost.Hold<GPBaseCoinInsertController>(GameObject.Find("CoinInserter"));
@@ -116,6 +116,7 @@ public static partial class Layout
 		}
 		typeof(BaseSlotMachine).GetField("slotReels", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(EngineHost.Hold<NormalSlotMachine>(slotMachine.gameObject), reels);
 
+		EngineHost.Hold<CoinColliderBasketChecker>(GameObject.Find("Basket").transform.Find("BasketChecker").gameObject);
 		GameObject.Find("Anchor (QuestTypeTutorial)").transform.parent = GameObject.Find("UI Root (2D)").transform;
 		EngineHost.Hold<LineMissionController>(GameObject.Find("UI Root (2D)").transform.Find("Anchor/Panel/U_mainLineMission").gameObject);
 	}

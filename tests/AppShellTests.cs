@@ -386,7 +386,7 @@ public class AppShellTests
             Assert.Equal(2, oks);
             Assert.False(system.gameObject.activeSelf);
 
-            MessageConfirmPopup confirm = GameObject.Find("Panel (ConfirmPopup)").GetComponent<MessageConfirmPopup>();
+            MessageConfirmPopup confirm = GameUtility.FindRecursively<MessageConfirmPopup>(LazyPopupManager.Instance.Open(SolreVel.PopupName.Message), "Panel (ConfirmPopup)");
             confirm.GetComponent<PopupTransition>().OnCloseFinished = () => closes++;
             confirm.Open("You received 3 rubies.");
             Assert.Equal("You received 3 rubies.", GameUtility.FindRecursively<UISysFontLabel3>(confirm.gameObject, "Label (Desc)").Text);
