@@ -553,7 +553,8 @@ public class ShopTests
                 ""inviteQuestList"":[{""inviteQuestId"":1,""completeYn"":true,""rewardYn"":true}]}");
         }))
         {
-            GameObject popup = LazyPopupManager.Instance.Open(SolreVel.PopupName.InviteFriend);
+            GameObject.Find("LobbyButtonMessageHandler").SendMessage("OnClickInviteFriend", SendMessageOptions.RequireReceiver);
+            GameObject popup = Opened(SolreVel.PopupName.InviteFriend);
             EngineHost.RunFrame();
             Assert.Equal(Text(MessageStr.LocalizationId.InviteDescription), GameUtility.FindRecursively<UISysFontLabel3>(popup, "Label (Explain)").Text);
             Assert.Equal(new[] { "1", "5", "10", "30", "50" }, Enumerable.Range(1, 5)
@@ -591,7 +592,11 @@ public class ShopTests
         using (GameHost host = BootToLobby("en-US", server => server.SetReply("/v2/getFriendList", @"{""result"":""0"",""friendList"":[
             {""memberNo"":3,""name"":""CONY"",""requestHelper"":true},{""memberNo"":8,""name"":""EDWARD"",""requestHelper"":false},{""memberNo"":9,""name"":""SALLY"",""requestHelper"":true}]}")))
         {
-            CoinRequest_ListPanel panel = LazyPopupManager.Instance.Open(SolreVel.PopupName.CoinRequestList).GetComponent<CoinRequest_ListPanel>();
+            // The coin shop's request button.
+            GlobalBtnManager.Instance.ClickBtnCoinShop();
+            Assert.True(EngineHost.RunUntil(() => Opened(SolreVel.PopupName.ItemShop) != null, 5f));
+            Opened(SolreVel.PopupName.ItemShop).SendMessage("ClickBtnRequest", SendMessageOptions.RequireReceiver);
+            CoinRequest_ListPanel panel = Opened(SolreVel.PopupName.CoinRequestList).GetComponent<CoinRequest_ListPanel>();
             EngineHost.RunFrame();
             OCSpeedDraggablePanel list = GameUtility.FindRecursively<OCSpeedDraggablePanel>(panel.gameObject, "MoveSet/FriendList/Panel_Request/UIPanel_Request");
             Assert.Equal(2, list.ItemCount);
