@@ -6,13 +6,76 @@ public static partial class Layout
 {
 	static void RegisterSpecialStagePrefabs()
 	{
+		// The Sally stage's monsters (asset bundle "Monster"): each level's monster and boss, and Sally's own.
+		for (int level = 1; level <= SallySpecialStageService.maxStage; level++)
+		{
+			EngineHost.RegisterPrefab(string.Format("Monster{0:00}", level), prefab => EngineHost.Hold<SallySpecialMonster>(prefab));
+			EngineHost.RegisterPrefab(string.Format("BossMonster{0:00}", level), prefab => EngineHost.Hold<SallySpecialBossMonster>(prefab));
+		}
+		EngineHost.RegisterPrefab("MonsterSally", prefab => EngineHost.Hold<SallySpecialSallyMonster>(prefab));
+		EngineHost.RegisterPrefab("Popup (BrownSpecial_Contest)", prefab => EngineHost.Hold<BrownContestPopup>(prefab));
+		EngineHost.RegisterPrefab("Popup (SallyGiftExchange)", SallyGiftExchange);
+		EngineHost.RegisterPrefab("Popup (StoryAlbum)", prefab =>
+		{
+			EngineHost.Hold<StoryAlbumPageModel>(prefab);
+			EngineHost.Hold<StoryAlbumPageController>(prefab);
+		});
+		EngineHost.RegisterPrefab("Popup (Collection)", Collection);
 	}
 
+	// The Brown special stage: the slot machine with its gauge of the stage's own kind and its three reels, and the
+	// slot hole, whose trigger takes the coins that fall in.
 	public static void BrownSpecialStage()
 	{
+		GameObject slotMachine = GameObject.Find("BrownSpeicalSlotMachine");
+		EngineHost.Hold<BrownSpecialSlotMachineGauge>(slotMachine.transform.Find("Gauge").gameObject);
+		SlotMachineReel[] reels = new SlotMachineReel[3];
+		for (int i = 0; i < reels.Length; i++)
+		{
+			reels[i] = EngineHost.Hold<BrownSpecialSlotMachineReel>(slotMachine.transform.Find("Reel" + i).gameObject);
+		}
+		typeof(BaseSlotMachine).GetField("slotReels", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+			.SetValue(EngineHost.Hold<BrownSpecialSlotMachine>(slotMachine), reels);
+		EngineHost.Hold<CoinColliderBasketChecker>(GameObject.Find("SlotHole"));
 	}
 
+	// The Sally special stage: the rail with its belt speed, the ends its monsters turn at and leave by, and the point
+	// where its regen brings them in; the tutorial's start button.
 	public static void SallySpecialStage()
 	{
+		GameObject railSystem = GameObject.Find("RailSystem");
+		SallySpecialRailController rail = EngineHost.Hold<SallySpecialRailController>(railSystem);
+		rail.railSpeed = 20f;
+		rail.leftEndPosition = -1f;
+		rail.rightEndPosition = 1f;
+		rail.leaveTheStagePosition = -3f;
+		EngineHost.Hold<SallySpecialMonsterRegen>(railSystem).regenPosition = new Vector3(0.5f, 0f, 0f);
+		EngineHost.Hold<UIButtonMessage>(GameObject.Find("Anchor (Tutorial)").transform.Find("Panel (Begin)/Button (Start)").gameObject);
+	}
+
+	// The Sally gift exchange: each box's button knows its place on the board; the dialogs over the board open and close
+	// with their transition.
+	static void SallyGiftExchange(GameObject prefab)
+	{
+		Transform rewards = prefab.transform.Find("MoveSet/Rewards");
+		for (int box = 1; box <= 6; box++)
+		{
+			EngineHost.Hold<UserObject>(rewards.Find(string.Format("Item{0:00}/Button", box)).gameObject).IntegerValue = box - 1;
+		}
+		Transform exception = prefab.transform.Find("MoveSet/ExceptionPopup");
+		foreach (string dialog in new[] { "Popup (NotEnough)", "Popup (Reward)", "Popup (SSReward)" })
+		{
+			EngineHost.Hold<PopupTransition>(exception.Find(dialog).gameObject);
+		}
+	}
+
+	// The collection: the stamp card, whose stickers are made from a sticker that carries its stamp, and the reward view.
+	static void Collection(GameObject prefab)
+	{
+		CollectionStampCardController card = EngineHost.Hold<CollectionStampCardController>(prefab);
+		GameObject sticker = (GameObject)typeof(CollectionStampCardController).GetField("stickerPrefab", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+			.GetValue(card);
+		EngineHost.Hold<CollectionStampButtonValue>(sticker);
+		EngineHost.Hold<CollectionRewardController>(prefab);
 	}
 }

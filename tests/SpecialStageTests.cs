@@ -8,49 +8,6 @@ using Xunit;
 // The special stages and events (jobs D1-D11), started as the lobby starts them, driven through their own scripts.
 public class SpecialStageTests
 {
-	// What the Brown special stage scene holds that blank placeholders lack: the slot machine's gauge of the
-	// stage's own kind and its three reels.
-	class BrownStageArt : MonoBehaviour
-	{
-		void Awake()
-		{
-			GameObject slotMachine = GameObject.Find("BrownSpeicalSlotMachine");
-			slotMachine.SetActive(false);
-			slotMachine.transform.Find("Gauge").GetComponent<BrownSpecialSlotMachineGauge>();
-			SlotMachineReel[] reels = new SlotMachineReel[3];
-			for (int i = 0; i < reels.Length; i++)
-			{
-				reels[i] = slotMachine.transform.Find("Reel" + i).GetComponent<BrownSpecialSlotMachineReel>();
-			}
-			typeof(BaseSlotMachine).GetField("slotReels", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(slotMachine.GetComponent<BrownSpecialSlotMachine>(), reels);
-			slotMachine.SetActive(true);
-		}
-	}
-
-	// What the Sally special stage scene holds that blank placeholders lack: the monster prefabs' scripts and the
-	// rail's ends, belt speed and spawn point.
-	class SallyStageArt : MonoBehaviour
-	{
-		void Awake()
-		{
-			for (int level = 1; level <= SallySpecialStageService.maxStage; level++)
-			{
-				AssetBundlePatchManager.Instance.LoadPrefab("Monster", string.Format("Monster{0:00}", level)).AddComponent<SallySpecialMonster>();
-				AssetBundlePatchManager.Instance.LoadPrefab("Monster", string.Format("BossMonster{0:00}", level)).AddComponent<SallySpecialBossMonster>();
-			}
-			AssetBundlePatchManager.Instance.LoadPrefab("Monster", "MonsterSally").AddComponent<SallySpecialSallyMonster>();
-			GameObject railSystem = GameObject.Find("RailSystem");
-			railSystem.SetActive(false);
-			SallySpecialRailController rail = railSystem.GetComponent<SallySpecialRailController>();
-			rail.railSpeed = 20f;
-			rail.leftEndPosition = -1f;
-			rail.rightEndPosition = 1f;
-			rail.leaveTheStagePosition = -3f;
-			railSystem.GetComponent<SallySpecialMonsterRegen>().regenPosition = new Vector3(0.5f, 0f, 0f);
-			railSystem.SetActive(true);
-		}
-	}
-
 	static string Date(double days)
 	{
 		return DateTime.Now.AddDays(days).ToString("s");
@@ -67,7 +24,6 @@ public class SpecialStageTests
 	static GameHost StartBrownStage(string gameStart)
 	{
 		GameHost host = StageStart.Boot("/api/event/list", Events(("BrownSpecial", UserEventType.BROWN_SPECIAL_STAGE_ACT, "NOW")), "/api/ongame/start", gameStart);
-		EngineHost.RegisterScene("GameBrownSpecialStage", new[] { typeof(BrownStageArt) }.Concat(GameHost.BrownSpecialStageRoots).ToArray());
 		StageStart.Load(SolreVel.GameID.BrownSpecial);
 		return host;
 	}
@@ -97,8 +53,7 @@ public class SpecialStageTests
 	// What the physics does when a coin falls into the slot hole: it enters the hole's trigger.
 	static void DropIntoTheSlotHole(CoinBase coin)
 	{
-		GameObject hole = GameObject.Find("SlotHole");
-		(hole.GetComponent<CoinColliderBasketChecker>() ?? hole.AddComponent<CoinColliderBasketChecker>()).SendMessage("OnTriggerEnter", coin.collider, SendMessageOptions.RequireReceiver);
+		GameObject.Find("SlotHole").SendMessage("OnTriggerEnter", coin.collider, SendMessageOptions.RequireReceiver);
 	}
 
 	// What the physics does when a coin falls off the front edge into the centre: it enters the front collider's trigger.
@@ -187,7 +142,6 @@ public class SpecialStageTests
 		{
 			GPBaseMain.Instance.gamePlay_GamePopUp.SendMessage("OnClickContest", SendMessageOptions.RequireReceiver);
 			GameObject popup = LazyPopupManager.Instance.GetOpenedPopup(SolreVel.PopupName.BrownContest);
-			popup.GetComponent<BrownContestPopup>();
 			EngineHost.RunFrame();
 			GameObject coinEntry = popup.transform.Find("Panel (Main)/SubPanel/Contest (King Of JackpotCoin)").gameObject;
 			Assert.Equal("Contest_popup_on", GameUtility.FindRecursively<UISprite>(coinEntry, "Sprite (Active)").spriteName);
@@ -272,7 +226,7 @@ public class SpecialStageTests
 	// A lobby button's handler on its scene object, as NGUI sends it the button's message.
 	static void Click(string handler)
 	{
-		GameObject.Find("GameLobbyButtonMessageHandler").GetComponent<GameLobbyButtonMessageHandler>().SendMessage(handler, SendMessageOptions.RequireReceiver);
+		GameObject.Find("GameLobby").transform.Find("Scripts/LobbyButtonMessageHandler").SendMessage(handler, SendMessageOptions.RequireReceiver);
 	}
 
 	[Fact]
@@ -363,8 +317,6 @@ public class SpecialStageTests
 		{
 			Click("OnClickStoryAlbum");
 			GameObject popup = LazyPopupManager.Instance.GetOpenedPopup(SolreVel.PopupName.StoryAlbum);
-			popup.GetComponent<StoryAlbumPageModel>();
-			popup.GetComponent<StoryAlbumPageController>();
 			EngineHost.RunFrame();
 			Transform parts = popup.transform.Find("MoveSet/State (Play)/Grid");
 			Assert.True(popup.transform.Find("MoveSet/State (Play)").gameObject.activeSelf);
@@ -404,13 +356,11 @@ public class SpecialStageTests
 			.Replace("]}", ", {\"gameId\": \"James\", \"eventType\": \"COIN_DOUBLE_OBTAIN\", \"markId\": \"DOUBLE\", \"startDate\": \"" + Date(-2) + "\", \"endDate\": \"" + Date(-1) + "\"}]}");
 		using (GameHost host = StageStart.Boot("/api/event/list", events))
 		{
-			// A gate made for each game, as the lobby's gate selector makes them.
-			Func<SolreVel.GameID, StageEventMark> gate = gameId =>
-			{
-				NormalStageGate board = GameObject.Find("Gate " + gameId).GetComponent<NormalStageGate>();
-				board.Make(gameId);
-				return board.transform.Find("EventMark").GetComponent<StageEventMark>();
-			};
+			// The gates that the lobby's gate selector makes, one for each game, as the stage select page first opens.
+			Click("OnClickSocial");
+			Transform gates = GameObject.Find("GameLobby").transform.Find("UI Root (2D)/Anchor (Main)/Panel (GameGateSelector)/U_GamePanel/Grid");
+			EngineHost.RunUntil(() => gates.gameObject.activeInHierarchy, 5f);
+			Func<SolreVel.GameID, StageEventMark> gate = gameId => gates.Cast<Transform>().Single(board => board.name.EndsWith("." + gameId)).Find("EventMark").GetComponent<StageEventMark>();
 			StageEventMark moon = gate(SolreVel.GameID.Moon);
 			StageEventMark brown = gate(SolreVel.GameID.Brown);
 			StageEventMark cony = gate(SolreVel.GameID.Cony);
@@ -427,6 +377,10 @@ public class SpecialStageTests
 			Assert.Equal("stage_event_text_now1", title(leonard));
 			Assert.True(EngineHost.RunUntil(() => title(moon) == "stage_event_text_fever2", 3f));
 			Assert.Equal("stage_event_bg03", moon.transform.Find("Sprite (EventBg)").GetComponent<UISprite>().spriteName);
+
+			// Back to the friend list, so that the next lobby (the game's statics live on from test to test) opens on it.
+			Click("OnClickFriendList");
+			EngineHost.RunUntil(() => !GameLobbyButton.sceneSocialMode, 5f);
 		}
 	}
 
@@ -437,7 +391,6 @@ public class SpecialStageTests
 			"{\"result\": \"0\", \"onFieldItemList\": [], \"haveItemList\": [], \"tutorialHistory\": [], \"contestInfoList\": [], \"brownStageLetterList\": [], \"sallyDifficulty\": "
 			+ level + ", \"sallyMobCnt\": " + kills + ", \"bossLifeCnt\": 0}");
 		AppEnvironment.Instance.PlayerPref.SallyTutorial = tutorialDone;
-		EngineHost.RegisterScene("GameSallySpecialStage", new[] { typeof(SallyStageArt) }.Concat(GameHost.SallySpecialStageRoots).ToArray());
 		StageStart.Load(SolreVel.GameID.SallySpecial);
 		return host;
 	}
@@ -651,7 +604,6 @@ public class SpecialStageTests
 			for (int pick = 1; pick <= 3; pick++)
 			{
 				GameObject button = rewards.Find(string.Format("Item{0:00}/Button", pick)).gameObject;
-				button.GetComponent<UserObject>().IntegerValue = pick - 1;
 				host.Server.SetReply("/api/sallygift/choiceGiftReward", GiftBoard(pick, false, 10003));
 				if (pick == 3)
 				{
