@@ -20,7 +20,6 @@ public static partial class Layout
 			EngineHost.Hold<StoryAlbumPageModel>(prefab);
 			EngineHost.Hold<StoryAlbumPageController>(prefab);
 		});
-		EngineHost.RegisterPrefab("Popup (Collection)", Collection);
 	}
 
 	// The Brown special stage: the slot machine with its gauge of the stage's own kind and its three reels, and the
@@ -69,13 +68,4 @@ public static partial class Layout
 		}
 	}
 
-	// The collection: the stamp card, whose stickers are made from a sticker that carries its stamp, and the reward view.
-	static void Collection(GameObject prefab)
-	{
-		CollectionStampCardController card = EngineHost.Hold<CollectionStampCardController>(prefab);
-		GameObject sticker = (GameObject)typeof(CollectionStampCardController).GetField("stickerPrefab", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-			.GetValue(card);
-		EngineHost.Hold<CollectionStampButtonValue>(sticker);
-		EngineHost.Hold<CollectionRewardController>(prefab);
-	}
 }

@@ -652,7 +652,6 @@ public class SpecialStageTests
 			GameUtility.SaveFile(saved, "gamestate_" + SolreVel.GameID.Moon, false);
 			StageStart.Load(SolreVel.GameID.Moon);
 			GameObject gauge = GameObject.Find("U_mainLineMission");
-			gauge.GetComponent<LineMissionController>();
 			EngineHost.RunFrame();
 			UISlider slider = gauge.GetComponent<UISlider>();
 			Assert.Equal(1f / 3f, slider.sliderValue, 3);
