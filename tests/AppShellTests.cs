@@ -40,7 +40,6 @@ public class AppShellTests
         using (GameHost host = new GameHost())
         {
             host.StartGame();
-            host.Server.SetReply("/v2/getFriendList", "{\"result\": \"0\", \"friendList\": [{\"memberNo\": 3, \"name\": \"CONY\", \"level\": 4, \"maxCombo\": 5}, {\"memberNo\": 8, \"name\": \"EDWARD\", \"level\": 9}]}");
             Assert.True(host.RunUntilScene("GameLogo", 5f));
             host.SignIn(MemberId);
             Assert.True(host.RunUntilScene("GameLobby", 15f));
@@ -50,10 +49,12 @@ public class AppShellTests
                 int sent = host.Server.Requests.Count;
                 ResGetFriendsRanking ranking = null;
                 ResGetUserRecord cony = null;
+                ResGetUserRecord moon = null;
                 ResGetUserRecord edward = null;
                 ResGetFriendList4Inviting inviting = null;
                 DORTERIOGetFriendsRanking.Request(false, res => ranking = res);
                 DORTERIOGetUserRecord.Request(3, res => cony = res);
+                DORTERIOGetUserRecord.Request(2, res => moon = res);
                 DORTERIOGetUserRecord.Request(8, res => edward = res);
                 DORTERIOGetFriendList4Inviting.Request(res => inviting = res);
 
@@ -63,6 +64,8 @@ public class AppShellTests
                 Assert.Equal("CONY", cony.name);
                 Assert.Equal(4, cony.level);
                 Assert.Equal(new[] { 301, 302, 303, 304, 305 }, cony.prizeList.Select(stamp => stamp.prizeId));
+                Assert.Equal("MOON", moon.name);
+                Assert.Equal(new[] { 201, 202, 203 }, moon.prizeList.Select(stamp => stamp.prizeId));
                 Assert.Equal(36, edward.prizeList.Count);
                 Assert.Equal(4, edward.stageItem.Count);
                 Assert.Empty(inviting.friendList);

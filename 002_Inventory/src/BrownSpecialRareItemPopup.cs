@@ -146,9 +146,8 @@ public class BrownSpecialRareItemPopup : MonoBehaviour
         GameSave.Instance.Save((state, res) =>
         {
             SceneManager.Instance.SetSallyLoading(false);
-            // A failed save, or one with nothing to send (it answers without a response), still
-            // finishes, so the item is used anyway.
-            if (state == GameSave.RequestQueueState.SuccessInNoChange || res.dozerResult.IsError())
+            // A failed save still finishes, so the item is used anyway.
+            if (res.dozerResult.IsError())
             {
                 this.BuyFinish();
                 return;

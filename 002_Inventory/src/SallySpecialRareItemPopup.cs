@@ -127,10 +127,10 @@ public class SallySpecialRareItemPopup : MonoBehaviour
         {
             SceneManager.Instance.SetSallyLoading(false);
 
-            if (state == GameSave.RequestQueueState.SuccessInNoChange || res.dozerResult.IsError())
+            if (res.dozerResult.IsError())
             {
-                // The item is applied even if the save fails or has nothing to send (it answers
-                // without a response), since the purchase itself already succeeded.
+                // The item is applied even if the save fails, since the purchase itself already
+                // succeeded.
                 BuyFinish();
                 return;
             }
