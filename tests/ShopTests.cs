@@ -386,19 +386,23 @@ public class ShopTests
         }
     }
 
-    [Fact]
-    public void RubyPricedCouponChecksTheRubiesAndTakesTheServersCounts()
+    // Type3 to Type5 share one popup, priced in rubies from the kind's own table rows.
+    [Theory]
+    [InlineData(CouponType.Type3, "15")]
+    [InlineData(CouponType.Type4, "18")]
+    public void RubyPricedCouponChecksTheRubiesAndTakesTheServersCounts(CouponType kind, string normalPrice)
     {
         using (GameHost host = BootToLobby("en-US", server => server.SetReply("/api/login/newInitialData",
             @"{""result"":""0"",""itemList"":[{""itemId"":10000,""amount"":20}]}")))
         {
             host.Server.SetReply("/getItemList", @"{""result"":""0"",""itemList"":[{""itemId"":10000,""amount"":20}]}");
-            OpenCoupon(host, CouponType.Type3);
+            OpenCoupon(host, kind);
+            int n = kind - CouponType.Type1 + 1;
             GameObject popup = Opened(SolreVel.PopupName.NoBillingCouponType3Popup);
-            Assert.Equal("15", GameUtility.FindRecursively<UILabel>(popup, "Normal Coupon/Label (SalePrice)", false).text);
-            Assert.Equal("nonbilling_bonus_img_item_06", GameUtility.FindRecursively<UISprite>(popup, "MoveSet/Panel/Premium Coupon/Sprite (Items)", false).spriteName);
+            Assert.Equal(normalPrice, GameUtility.FindRecursively<UILabel>(popup, "Normal Coupon/Label (SalePrice)", false).text);
+            Assert.Equal(string.Format("nonbilling_bonus_img_item_{0:00}", 2 * n), GameUtility.FindRecursively<UISprite>(popup, "MoveSet/Panel/Premium Coupon/Sprite (Items)", false).spriteName);
 
-            // Premium costs 30 rubies: not enough, nothing sent.
+            // Premium costs 30 or 36 rubies: not enough, nothing sent.
             popup.SendMessage("OnClickPremiumBuy", SendMessageOptions.RequireReceiver);
             Assert.Equal(Text(MessageStr.LocalizationId.RubyNeedMore), PopupText());
             PressPopupExit();
@@ -408,7 +412,7 @@ public class ShopTests
             host.Server.SetReply("/api/coupon/useUserCoupon", @"{""result"":""0"",""freeRubyCnt"":5,""paidRubyCnt"":0,""userCouponList"":[]}");
             popup.SendMessage("OnClickNormalBuy", SendMessageOptions.RequireReceiver);
             Assert.True(EngineHost.RunUntil(() => GlobalService.Instance.Goods.GetAllRuby() == 5, 5f));
-            Assert.Equal("coupon_3_normal", (string)host.Server.Requests.Single(request => request.ApiUrl == "/api/coupon/useUserCoupon").Json["productId"]);
+            Assert.Equal("coupon_" + n + "_normal", (string)host.Server.Requests.Single(request => request.ApiUrl == "/api/coupon/useUserCoupon").Json["productId"]);
         }
     }
 

@@ -675,7 +675,7 @@ INSERT INTO RubySalePrice (ID, JPY, USD, Ruby, ProductId) VALUES
 (2, 480, 399, 12, 'ruby_sale_12');
 
 -- Coupons: coupon item 11000 + n uses rows 2n+1 (normal) and 2n+2 (premium). Prices of the first
--- two kinds are store prices (Jp in yen, Eng in cents); the third kind is priced in rubies.
+-- two kinds are store prices (Jp in yen, Eng in cents); the third to fifth kinds are priced in rubies.
 CREATE TABLE NoBillingCoupon (ID INTEGER PRIMARY KEY, Ruby INTEGER NOT NULL, ItemAmount01 INTEGER NOT NULL,
   ItemAmount02 INTEGER NOT NULL, ItemAmount03 INTEGER NOT NULL, Price_Jp INTEGER NOT NULL, Price_Eng INTEGER NOT NULL,
   SalePrice_Jp INTEGER NOT NULL, SalePrice_Eng INTEGER NOT NULL, ProductId TEXT NOT NULL);
@@ -685,7 +685,11 @@ INSERT INTO NoBillingCoupon (ID, Ruby, ItemAmount01, ItemAmount02, ItemAmount03,
 (3, 20, 2, 0, 0, 480, 399, 240, 199, 'coupon_2_normal'),
 (4, 60, 5, 0, 0, 1200, 999, 600, 499, 'coupon_2_premium'),
 (5, 0, 2, 2, 2, 30, 30, 15, 15, 'coupon_3_normal'),
-(6, 0, 5, 5, 5, 60, 60, 30, 30, 'coupon_3_premium');
+(6, 0, 5, 5, 5, 60, 60, 30, 30, 'coupon_3_premium'),
+(7, 0, 3, 3, 3, 36, 36, 18, 18, 'coupon_4_normal'),
+(8, 0, 7, 7, 7, 72, 72, 36, 36, 'coupon_4_premium'),
+(9, 0, 4, 4, 4, 40, 40, 20, 20, 'coupon_5_normal'),
+(10, 0, 10, 10, 10, 80, 80, 40, 40, 'coupon_5_premium');
 
 -- Rare items of the normal stages (ID = GPBaseRareItemManager.RareItemType): Price in rubies,
 -- CoinShower coins, Wall seconds, Longpush in percent, Shake strength, FirstRate and SecondRate the
