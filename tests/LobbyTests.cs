@@ -515,6 +515,13 @@ public class LobbyTests
             Assert.True(EngineHost.RunUntil(() => !LazyPopupManager.Instance.IsOpened(SolreVel.PopupName.LevelUp), 10));
             Assert.Equal(new[] { 58, 1, 1 }, new[] { 10002, 10004, 10018 }.Select(GlobalService.Instance.Goods.GetItemAmount));
             Assert.Equal(58, GlobalService.Instance.Goods.GetChipAmount());
+
+            // A second level-up right after the first saves again and shows its popup too.
+            while (!levels.AddExp(SolreVel.CoinType.O_Coin_1))
+            {
+            }
+            Assert.True(EngineHost.RunUntil(() => LazyPopupManager.Instance.IsOpened(SolreVel.PopupName.LevelUp), 5));
+            Assert.Equal(5, GlobalService.Instance.Player.Level);
         }
     }
 }

@@ -195,12 +195,13 @@ public class StageTests
 			Assert.Equal(777, GlobalService.Instance.Goods.GetCoinAmount());
 			Assert.Equal(12, GlobalService.Instance.Goods.GetChipAmount());
 
-			// Nothing new to save: the items are asked for instead, and play is unlocked again.
-			host.Server.SetReply("/getItemList", "{\"result\": \"0\", \"itemList\": [{\"itemId\": 10003, \"amount\": 700}, {\"itemId\": 20052, \"amount\": 3}]}");
+			// Nothing new to save: it goes out all the same (the best combo is compared before the
+			// snapshot holds it), the items come from its reply, and play is unlocked again.
+			host.Server.SetReply("/api/ongame/save", "{\"result\": \"0\", \"haveItemList\": [{\"itemId\": 10003, \"amount\": 700}, {\"itemId\": 20052, \"amount\": 3}]}");
 			List<ItemData> items = null;
 			GameSave.Instance.SaveAndGetItemList(list => items = list);
 			Assert.True(EngineHost.RunUntil(() => items != null, 10f));
-			Assert.Equal(2, Sent(host, "/api/ongame/save").Count - before);
+			Assert.Equal(3, Sent(host, "/api/ongame/save").Count - before);
 			Assert.Equal(700, GlobalService.Instance.Goods.GetCoinAmount());
 			Assert.Equal(3, GlobalService.Instance.Goods.GetItemAmount(20052));
 			Assert.False(GPBaseMain.Instance.gamePlay_GamePause.isGamePaused);

@@ -214,8 +214,9 @@ public class GameSave : MonoBehaviour
             {
                 return true;
             }
-            // A best combo above the one last saved is a change.
-            if (SavedMaxCombo != unSavedMaxCombo)
+            // The snapshot's MaxCombo has not been set from the combo fields yet, so it is
+            // compared against unSavedMaxCombo.
+            if (protocol.MaxCombo != unSavedMaxCombo)
             {
                 return true;
             }
