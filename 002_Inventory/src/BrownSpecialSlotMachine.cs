@@ -322,7 +322,7 @@ public class BrownSpecialSlotMachine : BaseSlotMachine
             
             SoundDefine.Play(SoundDefine.SoundId.UI_Slot_Perfect);
 
-            GPBaseMain.Instance.gamePlay_2DAnimation.PlayAnimation (GPBase2DAnimation.AniType.Good);
+            GPBaseMain.Instance.gamePlay_2DAnimation.PlayAnimation ((selectedSlotType == SlotType.SlotEvent) ? GPBase2DAnimation.AniType.Win_Jackpot : GPBase2DAnimation.AniType.Win);
    
             if (selectedSlotType == SlotType.Symbol_Letter_Change) {
                 BrownSpecialSlotMachineWinPopup winPopup = LazyPopupManager.Instance.Open<BrownSpecialSlotMachineWinPopup>(PopupName.SlotMachineWinPopup);

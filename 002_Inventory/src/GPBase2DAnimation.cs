@@ -6,6 +6,8 @@ public class GPBase2DAnimation : MonoBehaviour
 {	
 	public enum AniType
 	{
+		// The slot machines' wins: each plays the character's win animation, Good.
+		Win_Jackpot = Good, Win = Good, SlotGood = Good, SlotGet = Good, Coupon = Good, WinMiddleTime = Good,
 		Null = -1,
 		Idle,
 		Good,

@@ -174,7 +174,7 @@ public class GPBaseSlotControl : MonoBehaviour {
 		{
 			SoundDefine.Play(SoundDefine.SoundId.UI_Slot_Perfect);
 			// アニメ情報
-			GPBaseMain.Instance.gamePlay_2DAnimation.PlayAnimation(GPBase2DAnimation.AniType.Good);
+			GPBaseMain.Instance.gamePlay_2DAnimation.PlayAnimation((selectedSlotType == SolreVel.SlotType.SlotEvent)? GPBase2DAnimation.AniType.SlotGood : GPBase2DAnimation.AniType.SlotGet);
 			gamePlay_SlotPopup.StartSlotResultPopup(selectedSlotType);
 			StartCoroutine("SpinLightEffect", selectedSlotType);
 			StartCoroutine("SpinPunchEffect");

@@ -211,7 +211,7 @@ public class NormalSlotMachine : BaseSlotMachine
 		if (selectedSlotType != SolreVel.SlotType.SlotLosing) 
 		{
 			SoundDefine.Play(SoundDefine.SoundId.UI_Slot_Perfect);
-			GPBaseMain.Instance.gamePlay_2DAnimation.PlayAnimation( GPBase2DAnimation.AniType.Good );
+			GPBaseMain.Instance.gamePlay_2DAnimation.PlayAnimation( selectedSlotType == SolreVel.SlotType.SlotEvent ? GPBase2DAnimation.AniType.Coupon : GPBase2DAnimation.AniType.WinMiddleTime );
 			
 			NormalSlotMachineWinPopup winPopup = LazyPopupManager.Instance.Open<NormalSlotMachineWinPopup>(SolreVel.PopupName.SlotMachineWinPopup, null);
 			
