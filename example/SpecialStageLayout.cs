@@ -52,8 +52,8 @@ public static partial class Layout
 		EngineHost.Hold<UIButtonMessage>(GameObject.Find("Anchor (Tutorial)").transform.Find("Panel (Begin)/Button (Start)").gameObject);
 	}
 
-	// The Sally gift exchange: each box's button knows its place on the board; the dialogs over the board open and close
-	// with their transition.
+	// The Sally gift exchange: each box's button knows its place on the board; the dialogs over the board are hidden
+	// until they open, and open and close with their transition.
 	static void SallyGiftExchange(GameObject prefab)
 	{
 		Transform rewards = prefab.transform.Find("MoveSet/Rewards");
@@ -65,6 +65,7 @@ public static partial class Layout
 		foreach (string dialog in new[] { "Popup (NotEnough)", "Popup (Reward)", "Popup (SSReward)" })
 		{
 			EngineHost.Hold<PopupTransition>(exception.Find(dialog).gameObject);
+			exception.Find(dialog).gameObject.SetActive(false);
 		}
 	}
 

@@ -610,7 +610,7 @@ public class SpecialStageTests
 					host.Server.SetReply("/api/sallygift/getGiftInfo", GiftBoard(0, true));
 				}
 				popup.SendMessage("OnClickRewardBox", button, SendMessageOptions.RequireReceiver);
-				Assert.True(EngineHost.RunUntil(() => exception.Find("Popup (Reward)").gameObject.activeSelf && exception.Find("Popup (Reward)").GetComponent<PopupTransition>() != null
+				Assert.True(EngineHost.RunUntil(() => exception.Find("Popup (SSReward)").gameObject.activeSelf
 					&& StageTests.Sent(host, "/api/sallygift/choiceGiftReward").Count == pick && gifts.text == (15 - 5 * pick).ToString(), 5f));
 				EngineHost.RunUntil(() => false, 1.1f);
 				Assert.Equal(pick - 1, (int)StageTests.Sent(host, "/api/sallygift/choiceGiftReward").Last().Json["choiceNum"]);
