@@ -24,6 +24,7 @@ public static partial class Layout
 		});
 		EngineHost.RegisterPrefab("Prefabs/Page (NormalLoadingTip)", prefab => EngineHost.Hold<NormalLoadingTipController>(prefab));
 		EngineHost.RegisterPrefab("Prefabs/Page (BrownSpecialLoadingTip)", prefab => EngineHost.Hold<BrownSpecialLoadingTipController>(prefab));
+		EngineHost.RegisterPrefab("Prefabs/Page (SallySpecialLoadingTip)", prefab => EngineHost.Hold<BaseLoadingTipController>(prefab));
 		EngineHost.RegisterPrefab("Prefabs/Popup/Panel (GotchaHookingPopup)", prefab => EngineHost.Hold<GotchaHookingPopup>(prefab));
 		EngineHost.RegisterPrefab("Popup (Collection)", prefab =>
 		{
@@ -99,7 +100,8 @@ public static partial class Layout
 		}
 	}
 
-	// The item shop: the tab controller, the coin shop and the ruby shop, each with its row, whose buy button is aimed at the row.
+	// The item shop: the tab controller, the coin shop and the ruby shop, each with its row, whose buy button is aimed at the row,
+	// and the item list, which makes its rows itself in its drag panel.
 	static void ItemShop(GameObject prefab)
 	{
 		typeof(ItemShop_Button).GetField("onlyJapanObject", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
@@ -112,5 +114,7 @@ public static partial class Layout
 		EngineHost.Hold<RubyBuyManager>(rubyRow);
 		EngineHost.Hold<UIButtonMessage>(rubyRow.transform.Find("U_btn_buy").gameObject).target = rubyRow;
 		EngineHost.Hold<RubyShop_Manager>(prefab).goListItem = rubyRow;
+		EngineHost.Hold<UIDraggablePanel>(prefab.transform.Find("Panel (ItemShop)").gameObject);
+		EngineHost.Hold<ItemListManager>(prefab);
 	}
 }
