@@ -12,10 +12,6 @@ public class GameHost : IDisposable
 	static readonly Type[] keptManagers = { typeof(LD_HSPController), typeof(NetManager), typeof(MissionManager), typeof(OnlineInfoManager), typeof(IncreaseCoinManager), typeof(ImageURLManager), typeof(StageUnlockData), typeof(SceneManager) };
 
 	// The stage scenes' root objects: the same managers and colliders in each, with the stage's own controller.
-	public static readonly Type[] NormalStageRoots = StageRoots(typeof(NormalStageController));
-	public static readonly Type[] BrownSpecialStageRoots = StageRoots(typeof(BrownSpecialStageController));
-	public static readonly Type[] SallySpecialStageRoots = StageRoots(typeof(SallySpecialStageController));
-
 	static Type[] StageRoots(Type controller)
 	{
 		return new[] { typeof(LazyPopupManager), typeof(GlobalBtnManager), typeof(GamePhysics), typeof(GameSave), typeof(CoinColliderFrontController),
@@ -44,9 +40,9 @@ public class GameHost : IDisposable
 		EngineHost.RegisterScene("GameLogo", typeof(GameLogo_Main));
 		EngineHost.RegisterScene("Blank");
 		EngineHost.RegisterScene("GameLobby", Layout.GameLobby, typeof(LazyPopupManager), typeof(GlobalBtnManager), typeof(GameLobby_Main));
-		EngineHost.RegisterScene("GameNormalStage", Layout.NormalStage, NormalStageRoots);
-		EngineHost.RegisterScene("GameBrownSpecialStage", Layout.BrownSpecialStage, BrownSpecialStageRoots);
-		EngineHost.RegisterScene("GameSallySpecialStage", Layout.SallySpecialStage, SallySpecialStageRoots);
+		EngineHost.RegisterScene("GameNormalStage", Layout.NormalStage, StageRoots(typeof(NormalStageController)));
+		EngineHost.RegisterScene("GameBrownSpecialStage", Layout.BrownSpecialStage, StageRoots(typeof(BrownSpecialStageController)));
+		EngineHost.RegisterScene("GameSallySpecialStage", Layout.SallySpecialStage, StageRoots(typeof(SallySpecialStageController)));
 		Layout.RegisterPrefabs();
 	}
 

@@ -28,13 +28,7 @@ public static partial class Layout
 	{
 		GameObject slotMachine = GameObject.Find("BrownSpeicalSlotMachine");
 		EngineHost.Hold<BrownSpecialSlotMachineGauge>(slotMachine.transform.Find("Gauge").gameObject);
-		SlotMachineReel[] reels = new SlotMachineReel[3];
-		for (int i = 0; i < reels.Length; i++)
-		{
-			reels[i] = EngineHost.Hold<BrownSpecialSlotMachineReel>(slotMachine.transform.Find("Reel" + i).gameObject);
-		}
-		typeof(BaseSlotMachine).GetField("slotReels", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-			.SetValue(EngineHost.Hold<BrownSpecialSlotMachine>(slotMachine), reels);
+		SlotMachine<BrownSpecialSlotMachine, BrownSpecialSlotMachineReel>(slotMachine);
 		EngineHost.Hold<CoinColliderBasketChecker>(GameObject.Find("SlotHole"));
 	}
 
@@ -64,9 +58,9 @@ public static partial class Layout
 		Transform exception = prefab.transform.Find("MoveSet/ExceptionPopup");
 		foreach (string dialog in new[] { "Popup (NotEnough)", "Popup (Reward)", "Popup (SSReward)" })
 		{
-			EngineHost.Hold<PopupTransition>(exception.Find(dialog).gameObject);
-			exception.Find(dialog).gameObject.SetActive(false);
+			GameObject shown = exception.Find(dialog).gameObject;
+			EngineHost.Hold<PopupTransition>(shown);
+			shown.SetActive(false);
 		}
 	}
-
 }

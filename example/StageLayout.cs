@@ -108,16 +108,22 @@ public static partial class Layout
 		EngineHost.Hold<BoxCollider>(area).size = new Vector3(1f, 1f, 1f);
 		typeof(GPBaseCoinInsertController).GetField("colliderList", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(inserter, new List<Collider> { area.collider });
 
-		Transform slotMachine = GameObject.Find("SlotMachine").transform;
+		SlotMachine<NormalSlotMachine, NormalSlotMachineReel>(GameObject.Find("SlotMachine"));
+
+		EngineHost.Hold<CoinColliderBasketChecker>(GameObject.Find("Basket").transform.Find("BasketChecker").gameObject);
+		Transform ui = GameObject.Find("UI Root (2D)").transform;
+		GameObject.Find("Anchor (QuestTypeTutorial)").transform.parent = ui;
+		EngineHost.Hold<LineMissionController>(ui.Find("Anchor/Panel/U_mainLineMission").gameObject);
+	}
+
+	// A stage's slot machine and its three reels, of the stage's own kinds.
+	static void SlotMachine<TMachine, TReel>(GameObject slotMachine) where TMachine : BaseSlotMachine where TReel : SlotMachineReel
+	{
 		SlotMachineReel[] reels = new SlotMachineReel[3];
 		for (int i = 0; i < reels.Length; i++)
 		{
-			reels[i] = EngineHost.Hold<NormalSlotMachineReel>(slotMachine.Find("Reel" + i).gameObject);
+			reels[i] = EngineHost.Hold<TReel>(slotMachine.transform.Find("Reel" + i).gameObject);
 		}
-		typeof(BaseSlotMachine).GetField("slotReels", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(EngineHost.Hold<NormalSlotMachine>(slotMachine.gameObject), reels);
-
-		EngineHost.Hold<CoinColliderBasketChecker>(GameObject.Find("Basket").transform.Find("BasketChecker").gameObject);
-		GameObject.Find("Anchor (QuestTypeTutorial)").transform.parent = GameObject.Find("UI Root (2D)").transform;
-		EngineHost.Hold<LineMissionController>(GameObject.Find("UI Root (2D)").transform.Find("Anchor/Panel/U_mainLineMission").gameObject);
+		typeof(BaseSlotMachine).GetField("slotReels", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(EngineHost.Hold<TMachine>(slotMachine), reels);
 	}
 }
