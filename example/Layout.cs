@@ -17,10 +17,14 @@ public static partial class Layout
 		EngineHost.RegisterPrefab("Prefabs/Popup/Popup (Message)", prefab =>
 		{
 			EngineHost.Hold<MessagePopup>(prefab);
-			// The panel that confirms a message's reward.
+			// The panel that confirms a message's reward, hidden until it opens: its text and buttons move in its MoveSet,
+			// which its transition hides when it closes.
 			GameObject confirm = prefab.transform.Find("Panel (ConfirmPopup)").gameObject;
 			EngineHost.Hold<MessageConfirmPopup>(confirm);
-			EngineHost.Hold<PopupTransition>(confirm);
+			EngineHost.Hold<PopupTransition>(confirm).Transition = PopupTransition.TransitionType.FrontBack;
+			foreach (string part in new[] { "Label (Desc)", "Button (Ok)", "Button (Share)" })
+				confirm.transform.Find("MoveSet/" + part);
+			confirm.SetActive(false);
 		});
 		EngineHost.RegisterPrefab("Prefabs/Page (NormalLoadingTip)", prefab => EngineHost.Hold<NormalLoadingTipController>(prefab));
 		EngineHost.RegisterPrefab("Prefabs/Page (BrownSpecialLoadingTip)", prefab => EngineHost.Hold<BrownSpecialLoadingTipController>(prefab));
@@ -114,6 +118,10 @@ public static partial class Layout
 		EngineHost.Hold<RubyBuyManager>(rubyRow);
 		EngineHost.Hold<UIButtonMessage>(rubyRow.transform.Find("U_btn_buy").gameObject).target = rubyRow;
 		EngineHost.Hold<RubyShop_Manager>(prefab).goListItem = rubyRow;
+		// The rows' sale and bonus badges show only when the shop's events turn them on.
+		foreach (GameObject row in new[] { coinRow, rubyRow })
+			foreach (string badge in new[] { "BalloonSale", "BalloonBonus" })
+				row.transform.Find(badge).gameObject.SetActive(false);
 		EngineHost.Hold<UIDraggablePanel>(prefab.transform.Find("Panel (ItemShop)").gameObject);
 		EngineHost.Hold<ItemListManager>(prefab);
 	}

@@ -86,8 +86,17 @@ public static partial class Layout
 				}
 			});
 		}
-		EngineHost.RegisterPrefab("Popup (SurpriseSaleChance)", prefab => EngineHost.Hold<SurpriseRubySaleChancePopup>(prefab));
-		EngineHost.RegisterPrefab("Popup (SpecialGacha)", prefab => EngineHost.Hold<SpecialGachaPopup>(prefab));
+		// Their dialogs are hidden until the popups open them.
+		EngineHost.RegisterPrefab("Popup (SurpriseSaleChance)", prefab =>
+		{
+			EngineHost.Hold<SurpriseRubySaleChancePopup>(prefab);
+			prefab.transform.Find("MoveSet/ConfirmPopup").gameObject.SetActive(false);
+		});
+		EngineHost.RegisterPrefab("Popup (SpecialGacha)", prefab =>
+		{
+			EngineHost.Hold<SpecialGachaPopup>(prefab);
+			prefab.transform.Find("MoveSet/Panel (Gacha)/MoveSet/NotEnoughChip").gameObject.SetActive(false);
+		});
 		RegisterSpecialStagePrefabs();
 	}
 

@@ -396,7 +396,7 @@ public class AppShellTests
             Assert.True(GameUtility.FindRecursively(confirm.gameObject, "Button (Ok)").activeSelf);
             Assert.False(GameUtility.FindRecursively(confirm.gameObject, "Button (Share)").activeSelf);
             confirm.SendMessage("OnClickOk", SendMessageOptions.RequireReceiver);
-            Assert.Equal(2, closes);
+            Assert.True(EngineHost.RunUntil(() => closes == 2, 5));
         }
     }
 

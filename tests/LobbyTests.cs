@@ -268,7 +268,12 @@ public class LobbyTests
             Assert.Equal(coins + 50, GlobalService.Instance.Goods.GetCoinAmount());
             Newtonsoft.Json.Linq.JObject accept = LastRequest(host, "/receiveItemAdminMessage");
             Assert.Equal("11 ADMIN_FREE_COIN_SEND", accept["msgNo"] + " " + accept["msgType"]);
-            Assert.Contains("50", popup.transform.Find("Panel (ConfirmPopup)/Label (Desc)").GetComponent<UISysFontLabel3>().Text);
+            // The confirm panel shows what came; OK hides it.
+            GameObject confirm = GameUtility.FindRecursively(popup, "Panel (ConfirmPopup)");
+            Assert.True(GameUtility.FindRecursively(confirm, "MoveSet").activeInHierarchy);
+            Assert.Contains("50", GameUtility.FindRecursively<UISysFontLabel3>(confirm, "MoveSet/Label (Desc)").Text);
+            confirm.SendMessage("OnClickOk", SendMessageOptions.RequireReceiver);
+            Assert.True(EngineHost.RunUntil(() => !GameUtility.FindRecursively(confirm, "MoveSet").activeSelf, 5));
             Assert.Equal(6, GlobalService.Instance.GameMessage.TotalMsgCount);
             Assert.Equal("6", GameObject.Find("Label (MailCount)").GetComponent<UILabel>().text);
 
@@ -457,7 +462,9 @@ public class LobbyTests
             ("/api/promotion/list", @"{""result"":""0"",""promotionList"":[
                 {""promotionId"":501,""promotionType"":""ETC"",""deviceType"":""IPHONE"",""content"":{""EN"":{""title"":""Not here"",""content"":""-"",""useYn"":true}}},
                 {""promotionId"":502,""promotionType"":""ETC"",""deviceType"":""ALL"",""exposureType"":""ONE_TIME"",""endDateString"":""2099-01-01 00:00:00"",
-                    ""content"":{""EN"":{""title"":""Sale"",""content"":""Today only"",""useYn"":true,""imageUrl"":""{server}/assetbundle/PatchList.json""}}}]}")))
+                    ""content"":{""EN"":{""title"":""Sale"",""content"":""Today only"",""useYn"":true,""imageUrl"":""{server}/assetbundle/PatchList.json""}}},
+                {""promotionId"":503,""promotionType"":""ETC"",""deviceType"":""ALL"",""exposureType"":""ONE_TIME"",""endDateString"":""2099-01-01 00:00:00"",
+                    ""content"":{""EN"":{""title"":""Gone"",""content"":""-"",""useYn"":true,""imageUrl"":""{server}/assetbundle/Gone.png""}}}]}")))
         {
             List<string> opened = new List<string>();
             LazyPopupManager.Instance.RegisterOpenEvent(opened.Add);
@@ -467,6 +474,8 @@ public class LobbyTests
             Assert.True(AppEnvironment.Instance.PlayerPref.FirstEnterFriendList);
             Assert.True(LazyPopupManager.Instance.IsOpened(SolreVel.PopupName.PromotionPopup));
             Assert.False(LazyPopupManager.Instance.IsOpened(SolreVel.PopupName.StageOpen));
+            // The notice whose picture the server does not have is dropped.
+            Assert.DoesNotContain(GlobalService.Instance.Promotion.Items, promotion => promotion.promotionId == 503);
 
             // Each popup's close opens the next: the stage now open, the weekly reward, the
             // wake-up reward and the comeback reward.

@@ -152,9 +152,13 @@ public class ShopTests
         return host;
     }
 
+    // A tap on the lever: its press, release and click.
     static void PullLever()
     {
-        Click(GameUtility.FindRecursively(Opened(SolreVel.PopupName.Gotcha), "Popup (Machine)/Button (Gotcha)/Button (Gotcha)"));
+        GameObject lever = GameUtility.FindRecursively(Opened(SolreVel.PopupName.Gotcha), "Popup (Machine)/Button (Gotcha)/Button (Gotcha)");
+        lever.SendMessage("OnPress", true, SendMessageOptions.RequireReceiver);
+        lever.SendMessage("OnPress", false, SendMessageOptions.RequireReceiver);
+        Click(lever);
     }
 
     [Fact]
@@ -196,11 +200,23 @@ public class ShopTests
         }
     }
 
+    // The capsule's OK, hidden while it opens, closes it.
+    static void TakeCapsule()
+    {
+        GameObject capsule = null;
+        Assert.True(EngineHost.RunUntil(() => (capsule = Opened(SolreVel.PopupName.GotchaCapsuleCollect)) != null, 5f));
+        GameObject ok = GameUtility.FindRecursively(capsule, "Working/Button (Ok)");
+        Assert.True(EngineHost.RunUntil(() => !ok.activeSelf, 5f) && EngineHost.RunUntil(() => ok.activeSelf, 5f));
+        Click(ok);
+        Assert.True(EngineHost.RunUntil(() => Opened(SolreVel.PopupName.GotchaCapsuleCollect) == null, 5f));
+    }
+
+    // Two pulls on one screen each show a prize; the third is past the daily limit of three.
     [Fact]
     public void GachaRunShowsThePrize()
     {
         using (GameHost host = BootToGacha(@"{""result"":""0"",""bNewPart"":true,""rewardPartInfo"":{""machineId"":1,""rewardId"":2,""rewardPartId"":10202},
-            ""itemList"":[{""itemId"":10002,""amount"":150}],""rewardPartStatusList"":[{""rewardId"":1,""rewardPartList"":[10101]},{""rewardId"":2,""rewardPartList"":[10202]}]}"))
+            ""itemList"":[{""itemId"":10002,""amount"":150}],""rewardPartStatusList"":[{""rewardId"":1,""rewardPartList"":[10101]},{""rewardId"":2,""rewardPartList"":[10202]}]}", 1))
         {
             // The free play is used up, so the chip machine offers a normal run at its price.
             GameObject normal = GameUtility.FindRecursively(Opened(SolreVel.PopupName.Gotcha), "Popup (Machine)/Button (Gotcha)/CHIP_GACHA/Normal");
@@ -212,10 +228,19 @@ public class ShopTests
                 && GameUtility.FindRecursively<UILabel>(Opened(SolreVel.PopupName.GotchaCapsuleCollect), "Label (Order)").text == "2", 5f));
             GameObject capsule = Opened(SolreVel.PopupName.GotchaCapsuleCollect);
             Assert.Contains("Cony mug(Pink)", GameUtility.FindRecursively<UISysFontLabel3>(capsule, "Label (Description)").Text);
-            Assert.Equal(1, host.Server.Requests.Single(request => request.ApiUrl == "/api/gacha/run").Json["machineId"]);
+            Assert.Equal(1, host.Server.Requests.First(request => request.ApiUrl == "/api/gacha/run").Json["machineId"]);
             Assert.Equal(150, GlobalService.Instance.Goods.GetChipAmount());
-            Assert.Equal(3, GotchaManager.Instance.GetSelectedGotchaMachine().curRunCount);
+            Assert.Equal(2, GotchaManager.Instance.GetSelectedGotchaMachine().curRunCount);
             Assert.Equal(new[] { 10202 }, GotchaManager.Instance.GachaRewardpartsDictionary[1][1].rewardPartList);
+
+            TakeCapsule();
+            PullLever();
+            Assert.True(EngineHost.RunUntil(() => Sent(host, "/api/gacha/run") == 2, 5f));
+            Assert.Equal(3, GotchaManager.Instance.GetSelectedGotchaMachine().curRunCount);
+            TakeCapsule();
+            PullLever();
+            Assert.True(EngineHost.RunUntil(() => Opened(SolreVel.PopupName.GotchaExceptionPopup) != null, 5f));
+            Assert.Equal(2, Sent(host, "/api/gacha/run"));
         }
     }
 
@@ -293,6 +318,9 @@ public class ShopTests
             host.Server.SetReply("/getItemList", @"{""result"":""0"",""itemList"":[{""itemId"":10002,""amount"":15}]}");
             GlobalBtnManager.Instance.ClickBtnCoinShop();
             Assert.True(EngineHost.RunUntil(() => Opened(SolreVel.PopupName.ItemShop) != null, 5f));
+            // Each row shows only the badge of its own event.
+            Assert.Equal(new[] { false, false, true, false, false, true }, new[] { 0, 1, 3 }.SelectMany(row =>
+                new[] { "BalloonSale", "BalloonBonus" }.Select(badge => GameUtility.FindRecursively(CoinRow(row), badge).activeSelf)));
             Assert.Equal("1500", GameUtility.FindRecursively<UILabel>(CoinRow(3), "BalloonBonus/SameType/Label (BonusAmount)").text);
             Assert.Equal("+20%", GameUtility.FindRecursively<UILabel>(CoinRow(3), "BalloonBonus/SameType/Label (BonusPercentage)").text);
             Assert.Equal("10", GameUtility.FindRecursively<UILabel>(CoinRow(0), "labelPrice").text);
@@ -725,8 +753,9 @@ public class ShopTests
             Assert.Equal(0, Sent(host, "/paidRubyUpdate"));
 
             // Closing asks first; going back keeps the offer, OK lets it go.
-            popup.SendMessage("OnClickClose", SendMessageOptions.RequireReceiver);
             GameObject confirm = GameUtility.FindRecursively(popup, "MoveSet/ConfirmPopup");
+            Assert.False(confirm.activeSelf);
+            popup.SendMessage("OnClickClose", SendMessageOptions.RequireReceiver);
             Assert.True(confirm.activeSelf);
             Assert.Equal(Text(MessageStr.LocalizationId.OnlyOneRubySaleEvent), GameUtility.FindRecursively<UISysFontLabel3>(confirm, "MoveSet/Label (Description)").Text);
             popup.SendMessage("OnClickBack_Confirm", SendMessageOptions.RequireReceiver);
@@ -778,8 +807,10 @@ public class ShopTests
             GameObject sale = GameUtility.FindRecursively(popup, "MoveSet/Panel (Gacha)/MoveSet/Event Buttons");
             Assert.True(sale.activeSelf);
             Assert.Equal(new[] { "300", "200" }, new[] { "Label (Amount)", "Label (AmountSale)" }.Select(label => GameUtility.FindRecursively<UILabel>(sale, "Button (Buy)/" + label).text));
+            GameObject notEnough = GameUtility.FindRecursively(popup, "MoveSet/Panel (Gacha)/MoveSet/NotEnoughChip");
+            Assert.False(notEnough.activeSelf);
             popup.SendMessage("OnClickBuy", SendMessageOptions.RequireReceiver);
-            Assert.True(GameUtility.FindRecursively(popup, "MoveSet/Panel (Gacha)/MoveSet/NotEnoughChip").activeSelf);
+            Assert.True(notEnough.activeSelf);
             Assert.Equal(1, Sent(host, "/api/chipGacha/runChipGacha"));
         }
     }

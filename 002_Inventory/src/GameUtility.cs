@@ -14,7 +14,8 @@ public static class GameUtility
 	public delegate void EventHandler();
 
 	const string FastFindTag = "FastFind";
-	const string PromotionPrefix = "Promotion_";
+	// Nine characters: ImageURLManager cuts that many off a promotion picture's key to get its id.
+	const string PromotionPrefix = "Promotion";
 
 	#region Find
 

@@ -1,6 +1,7 @@
 // Stand-in for NGUI's UIButtonMessage: when its object is clicked, pressed or released (as the
 // trigger says), it runs onAction or sends functionName to the target (and with includeChildren,
-// to all the target's children).
+// to all the target's children). triggerLocked, set by a subclass once it has sent, is cleared when a new touch presses
+// the button, so one tap sends once and the next tap may send again.
 using UnityEngine;
 
 public class UIButtonMessage : MonoBehaviour
@@ -25,6 +26,10 @@ public class UIButtonMessage : MonoBehaviour
 
 	void OnPress(bool isPressed)
 	{
+		if (isPressed)
+		{
+			triggerLocked = false;
+		}
 		if (enabled && ((isPressed && trigger == Trigger.OnPress) || (!isPressed && trigger == Trigger.OnRelease)))
 		{
 			Send();
