@@ -235,8 +235,8 @@ public class ShopTests
 
             TakeCapsule();
             PullLever();
-            Assert.True(EngineHost.RunUntil(() => Sent(host, "/api/gacha/run") == 2, 5f));
-            Assert.Equal(3, GotchaManager.Instance.GetSelectedGotchaMachine().curRunCount);
+            Assert.True(EngineHost.RunUntil(() => GotchaManager.Instance.GetSelectedGotchaMachine().curRunCount == 3, 5f));
+            Assert.Equal(2, Sent(host, "/api/gacha/run"));
             TakeCapsule();
             PullLever();
             Assert.True(EngineHost.RunUntil(() => Opened(SolreVel.PopupName.GotchaExceptionPopup) != null, 5f));
