@@ -170,7 +170,15 @@ public class AssetBundlePatchManager : MonoBehaviour
 
 				if(string.IsNullOrEmpty(patchListAsset.error))
 				{
-					patchList = JsonReader.Deserialize<PatchList>(patchListAsset.text);
+					try
+					{
+						patchList = JsonReader.Deserialize<PatchList>(patchListAsset.text);
+					}
+					catch(Exception e)
+					{
+						patchList = null;
+						Debug.LogWarning(string.Format("[{0}] : {1}", patchListPath, e.ToString()));
+					}
 
 					if(patchList != null)
 					{
