@@ -384,6 +384,11 @@ public class BrownContestPopup : MonoBehaviour
     {
         selectedContestInfo = BrownSpecialStageService.Instance.GetContest(contestType);
 
+        if (selectedContestInfo == null)
+        {
+            return;
+        }
+
         bool isEnd = GlobalService.Instance.SaleBonusMgr.CheckEventEndTime(selectedContestInfo.endDate);
         bool actived = GlobalService.Instance.SaleBonusMgr.CheckEventTime(selectedContestInfo.startDate, selectedContestInfo.endDate);
 
