@@ -115,6 +115,16 @@ public class SpecialStageTests
 			Assert.Equal(coins + 150, GlobalService.Instance.Goods.GetCoinAmount());
 			Assert.Empty(BrownSpecialStageService.Instance.letterList);
 			Assert.False(board.transform.Find("Letter_J/Sprite (Get)").gameObject.activeSelf);
+
+			// Two letters falling in together are asked for in turn, the second also when the first is refused.
+			host.Server.SetReply("/api/slotmachine/runBySpecialStage", SpinReply(SlotMachineResultType.SP_SLOT_LETTER_J,
+				Letter(13, SolreVel.JackpotAlphabetType.Coin_JackpotLetter_C, SolreVel.JackpotAlphabetType.Coin_JackpotLetter_K),
+				Letter(14, SolreVel.JackpotAlphabetType.Coin_JackpotLetter_P, SolreVel.JackpotAlphabetType.Coin_JackpotLetter_O)));
+			Spin(GPBaseMain.Instance.gamePlay_SlotControl);
+			host.Server.SetReply("/api/jackpot/getBrownStage", "{\"result\": \"-1\"}");
+			StageTests.DropOffTheFront(OnDozer<CoinJackpotLetter>(SolreVel.CoinType.O_Coin_JackpotLetter).Where(letter => letter.key >= 13).ToArray());
+			Assert.True(EngineHost.RunUntil(() => StageTests.Sent(host, "/api/jackpot/getBrownStage").Count == 4, 5f));
+			Assert.Equal(new[] { 13L, 14L }, StageTests.Sent(host, "/api/jackpot/getBrownStage").Skip(2).Select(request => (long)request.Json["key"]));
 		}
 	}
 

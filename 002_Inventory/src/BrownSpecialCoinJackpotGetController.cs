@@ -63,12 +63,14 @@ public class BrownSpecialCoinJackpotGetController : JackpotLetterGetController
             // letter is given.
             if (res.dozerResult.IsNotFoundJackpotLetter())
             {
+                TryRequestJackpotLetter();
                 return;
             }
 
             //문자 획득 에러처리
             if (res.dozerResult.IsError())
             {
+                TryRequestJackpotLetter();
                 return;
             }
 
