@@ -322,6 +322,16 @@ public class StageTests
 			Transform reels = GameObject.Find("SlotMachine").transform;
 			Assert.All(new[] { "Reel0", "Reel1", "Reel2" }, reel => Assert.Equal("Slot25", GameUtility.FindRecursively<UISprite>(reels.Find(reel), "Sprite (Main)").spriteName));
 			Assert.False(stage.gamePlay_SlotControl.IsSlotWorking);
+
+			// Back on the stage with one point saved in the gauge: that point runs one spin, no more.
+			SaveGameState saved = new SaveGameState { version = 2, gameId = SolreVel.GameID.Moon, slotPoint = 1 };
+			saved.coinListInPlate.Add(new SerializeCoin { type = "O_Coin_Chain" });
+			GameUtility.SaveFile(saved, GameStatePath(SolreVel.GameID.Moon), false);
+			StageStart.Load(SolreVel.GameID.Moon);
+			BaseSlotMachine slot = GPBaseMain.Instance.gamePlay_SlotControl;
+			Assert.True(EngineHost.RunUntil(() => Sent(host, "/api/slotmachine/v2/run").Count == 3 && !slot.IsSlotWorking, 20f));
+			EngineHost.RunUntil(() => false, 1f);
+			Assert.Equal(3, Sent(host, "/api/slotmachine/v2/run").Count);
 		}
 	}
 

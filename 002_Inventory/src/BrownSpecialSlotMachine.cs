@@ -66,6 +66,7 @@ public class BrownSpecialSlotMachine : BaseSlotMachine
         else if (slotGauge.Point > 0) {
             // Saved gauge points start a spin right away, without waiting for Update to notice
             // them.
+            slotGauge.Decrease();
             StartSpin();
         }
     }

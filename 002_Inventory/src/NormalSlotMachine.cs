@@ -35,6 +35,7 @@ public class NormalSlotMachine : BaseSlotMachine
 			AfterSlotMachineRunCallback(instanceSlotState.slotType, instanceSlotState.resultType, instanceSlotState.prizeId, instanceSlotState.itemKey, instanceSlotState.key);
 		}
 		else if (slotGauge.Point > 0) {
+			slotGauge.Decrease();
 			StartSpin();
 		}
 	}
