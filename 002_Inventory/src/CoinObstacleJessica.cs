@@ -228,7 +228,7 @@ public class CoinObstacleJessica : CoinBaseObstacle
 		SoundDefine.PlayVoice(SoundDefine.VoiceType.Bad);
 		yield return new WaitForSeconds(1f);
 		// After one second the first obstacle sets off the second, if it is still active.
-		if (chainOrder == ChainOrder.First && chainedObstacle.gameObject.activeSelf)
+		if (chainOrder == ChainOrder.First && GameUtility.IsNotNullAndActive(chainedObstacle))
 		{
 			chainedObstacle.OnTimeOver();
 		}
@@ -269,6 +269,11 @@ public class CoinObstacleJessica : CoinBaseObstacle
 		base.OnRelease();
 		// A pooled obstacle goes back to being a first.
 		chainOrder = ChainOrder.First;
+		if (chainedObstacle != null && chainedObstacle.chainedObstacle == this)
+		{
+			chainedObstacle.chainedObstacle = null;
+		}
+		chainedObstacle = null;
 		obstacleTimer.SetTargetTransform(base.transform);
 		obstacleTimer.gameObject.SetActive(false);
 	}
