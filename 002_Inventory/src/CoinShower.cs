@@ -259,9 +259,10 @@ public class CoinShower : MonoBehaviour
 
 		if(mChainFeverShowerInfoDictionary.ContainsKey(showerType))
 		{
-			// If a shower of this type is already running, rewards are appended but count is not
-			// raised, so the appended rewards only drop if count already covers them.
+			// If a shower of this type is already running, rewards are appended and count is
+			// raised to cover them.
 			mChainFeverShowerInfoDictionary[showerType].chainComboFeverReward.AddRange(chainComboFeverReward);
+			mChainFeverShowerInfoDictionary[showerType].count += chainComboFeverReward.Count;
 		}
 		else
 		{
@@ -316,6 +317,7 @@ public class CoinShower : MonoBehaviour
 		if(mShowerInfoDictionary.ContainsKey(showerType))
 		{
 			mShowerInfoDictionary[showerType].missionRewardHistoryList.AddRange(missionRewardInfoList);
+			mShowerInfoDictionary[showerType].count += missionRewardInfoList.Count;
 		}
 		else
 		{
