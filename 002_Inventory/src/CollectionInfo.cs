@@ -85,6 +85,11 @@ public class CollectionInfo
 			// Arrays start at Brown, so Brown's index is 0.
 			int machineIndexForArr = (int)gameId - 1;
 
+			if (machineIndexForArr >= _MaxCharCnt)
+			{
+				break;
+			}
+
 			stampCntDic.Clear();
 
 			for (int dataIndex = 1; dataIndex <= dataLength; dataIndex++)

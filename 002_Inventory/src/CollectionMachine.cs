@@ -14,8 +14,8 @@ public class CollectionMachine
 	public CollectionMachine(SolreVel.GameID machineId)
 	{
 		this.mMachineId = machineId;
-		// A machine outside the open characters gets -1, so creating the array with -1 throws.
-		this.mCardNum = CollectionInfo.GetCardCount(this.mMachineId);
+		// A machine outside the open characters has no cards.
+		this.mCardNum = Math.Max(CollectionInfo.GetCardCount(this.mMachineId), 0);
 
 		this.mCollectionStampCard = new CollectionStampCard[this.mCardNum];
 
