@@ -32,8 +32,7 @@ public class CollectionStampCard
 	{
 		mMachineId = machineId;
 		mCardIndex = cardIndex;
-		// Array size is fixed here from this card's stamp count; ids above it are still accepted
-		// by the id range check against MaxStampCount.
+		// Array size is fixed here from this card's stamp count; each method refuses ids above it.
 		StampMaxCount = CollectionInfo.GetStampCount(mMachineId, mCardIndex);
 		mIsStamped = new bool[StampMaxCount];
 		mStampedCount = new int[StampMaxCount];
@@ -147,7 +146,7 @@ public class CollectionStampCard
 	{
 		int iStamp = ConvertStampIdToIndex(stampId);
 
-		if (iStamp == -1) return;
+		if (iStamp < 0 || iStamp >= StampMaxCount) return;
 
 		// Sets the count outright, unlike AddStamp which adds one.
 		mStampedCount[iStamp] = count;
@@ -164,7 +163,7 @@ public class CollectionStampCard
 	{
 		int iStamp = ConvertStampIdToIndex(stampId);
 
-		if (iStamp == -1) return -1;
+		if (iStamp < 0 || iStamp >= StampMaxCount) return -1;
 
 		mStampedCount[iStamp]++;
 		UpdateStamp(iStamp);
@@ -181,7 +180,7 @@ public class CollectionStampCard
 	public int RemoveStamp(int stampId, int amount = 1)
 	{
 		int iStamp = ConvertStampIdToIndex(stampId);
-		if (iStamp == -1) return -1;
+		if (iStamp < 0 || iStamp >= StampMaxCount) return -1;
 
 		// Removing more than are held floors the count at 0 in UpdateStamp, yet the clamped value
 		// is what gets returned.
@@ -229,7 +228,7 @@ public class CollectionStampCard
 	{
 		int iStamp = ConvertStampIdToIndex(stampId);
 
-		if(iStamp == -1) return false;
+		if(iStamp < 0 || iStamp >= StampMaxCount) return false;
 
 		// Extra means two or more copies, so at least one always stays on the card.
 		return mStampedCount[iStamp] > 1;
@@ -239,7 +238,7 @@ public class CollectionStampCard
 	{
 		int iStamp = ConvertStampIdToIndex(stampId);
 
-		if(iStamp == -1) return 0;
+		if(iStamp < 0 || iStamp >= StampMaxCount) return 0;
 
 		return mStampedCount[iStamp];
 	}
