@@ -679,9 +679,11 @@ public class SpecialStageTests
 			Assert.Equal(66L, (long)StageTests.Sent(host, "/api/mission/dailyMissionComplete").Single().Json["historyId"]);
 			Assert.False(gauge.activeSelf);
 
-			// Closing the reward popup showers one gold bar per reward; each that falls in claims its reward.
+			// Closing the reward popup showers one gold bar per reward; each that falls in claims its reward. A second
+			// tap before the popup has closed showers nothing more.
 			GameObject popup = LazyPopupManager.Instance.GetOpenedPopup(SolreVel.PopupName.DailyMissionRewardPopup);
 			EngineHost.RunFrame();
+			GameUtility.FindRecursively(popup, "Button (Cancle)").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 			GameUtility.FindRecursively(popup, "Button (Cancle)").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
 			Assert.True(EngineHost.RunUntil(() => OnBoard(SolreVel.CoinType.O_Coin_GoldBar100).Count == 2, 5f));
 			foreach (CoinBase goldBar in OnBoard(SolreVel.CoinType.O_Coin_GoldBar100))
@@ -689,6 +691,9 @@ public class SpecialStageTests
 				DropOffTheFront(goldBar);
 			}
 			Assert.True(EngineHost.RunUntil(() => StageTests.Sent(host, "/api/mission/receiveDailyMissionReward").Count == 2, 5f));
+			EngineHost.RunUntil(() => false, 2.5f);
+			Assert.Empty(OnBoard(SolreVel.CoinType.O_Coin_GoldBar100));
+			Assert.Equal(2, StageTests.Sent(host, "/api/mission/receiveDailyMissionReward").Count);
 			Assert.Equal(new[] { "R1", "R2" }, StageTests.Sent(host, "/api/mission/receiveDailyMissionReward").Select(request => (string)request.Json["missionRewardId"]).OrderBy(id => id));
 
 			// Past the next 6 o'clock the day's new mission is asked for.

@@ -90,6 +90,8 @@ public class DailyMissionRewardPopup : MonoBehaviour
 
     UIWidget[] widgets;
 
+    bool mRewardDirectionStarted = false;
+
     /// <summary>
     /// Unlike the other popups, linking happens in Start, so the reward list must be assigned right
     /// after opening and before the first frame.
@@ -179,6 +181,10 @@ public class DailyMissionRewardPopup : MonoBehaviour
     /// </summary>
     IEnumerator StartRewardDirection()
     {
+        if (mRewardDirectionStarted)
+            yield break;
+        mRewardDirectionStarted = true;
+
         iTween.ValueTo(gameObject, iTween.Hash("from", 1.0f, "to", 0.0f, "time", 0.2f, "easetype", "Linear", "onupdate", "SetAlpha"));
 
         AddBezier(mGoRewardMoveSet, GetTargetPosition("CommonCenterPosition"), 0.6f);
