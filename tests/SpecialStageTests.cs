@@ -655,7 +655,7 @@ public class SpecialStageTests
 		using (GameHost host = StageStart.Boot("/api/mission/dailyMission", mission))
 		{
 			SaveGameState saved = new SaveGameState { version = 2, gameId = SolreVel.GameID.Moon };
-			foreach (string coin in new[] { "O_Coin_2", "O_Coin_Chip", "O_Coin_Chip", "O_Coin_Chain" })
+			foreach (string coin in new[] { "O_Coin_2", "O_Coin_Chip", "O_Coin_Chip", "O_Coin_Chip", "O_Coin_Chain" })
 			{
 				saved.coinListInPlate.Add(new SerializeCoin { type = coin });
 			}
@@ -666,7 +666,8 @@ public class SpecialStageTests
 			UISlider slider = gauge.GetComponent<UISlider>();
 			Assert.Equal(1f / 3f, slider.sliderValue, 3);
 
-			// A coin of another kind counts nothing; each chip counts one, and the third completes the mission.
+			// A coin of another kind counts nothing; each chip counts one, and the third completes the mission; one more
+			// chip in the same frame asks for no second completion.
 			List<CoinBase> chips = OnBoard(SolreVel.CoinType.O_Coin_Chip);
 			DropOffTheFront(OnBoard(SolreVel.CoinType.O_Coin_2).Single());
 			DropOffTheFront(chips[0]);
@@ -675,7 +676,9 @@ public class SpecialStageTests
 			string reward = "{\"rewardId\": \"GOLD_BAR\", \"itemId\": 10003, \"amount\": 100, \"historyId\": 66, \"missionRewardId\": \"";
 			host.Server.SetReply("/api/mission/dailyMissionComplete", "{\"result\": \"0\", \"missionRewardInfo\": [" + reward + "R1\"}, " + reward + "R2\"}]}");
 			DropOffTheFront(chips[1]);
+			DropOffTheFront(chips[2]);
 			Assert.True(EngineHost.RunUntil(() => LazyPopupManager.Instance.IsOpened(SolreVel.PopupName.DailyMissionRewardPopup), 5f));
+			EngineHost.RunUntil(() => false, 0.5f);
 			Assert.Equal(66L, (long)StageTests.Sent(host, "/api/mission/dailyMissionComplete").Single().Json["historyId"]);
 			Assert.False(gauge.activeSelf);
 

@@ -118,6 +118,7 @@ public class DailyMissionService
         set
         {
             mDailyMissionInfo = value;
+            mIsRequestingReward = false;
             mMissionInfoDataIndex = GetMissionInfoDataIndex();
             mMissionType = (MissionType)Enum.Parse(typeof(MissionType), DataMap.GetInstance().GetStrData("DailyMissionInfo", "MissionType", mMissionInfoDataIndex));
 
@@ -148,6 +149,11 @@ public class DailyMissionService
     /// 미션 타입
     /// </summary>
     MissionType mMissionType;
+
+    /// <summary>
+    /// 보상 요청 진행 중 여부
+    /// </summary>
+    bool mIsRequestingReward = false;
 
     /// <summary>
     /// 미션 획득 시각
@@ -419,7 +425,7 @@ public class DailyMissionService
         }
 
         LineMissionController lineMissionController = missionController.GetComponent<LineMissionController>();
-        if (mMissionType == missionType)
+        if (mMissionType == missionType && !mDailyMissionInfo.rewardYn && !mIsRequestingReward)
         {
             mDailyMissionInfo.point += amount;
 
@@ -429,7 +435,7 @@ public class DailyMissionService
 
             lineMissionController.SetGauge();
             // Point is clamped to goalPoint before the reward is requested. Further matching
-            // actions after that will request the reward again.
+            // actions are ignored while the request is pending or after the reward is claimed.
             if (mDailyMissionInfo.point >= mDailyMissionInfo.goalPoint)
             {
                 mDailyMissionInfo.point = mDailyMissionInfo.goalPoint;
@@ -446,6 +452,7 @@ public class DailyMissionService
         // The game stays paused from the save until the completion response arrives, on both
         // success and error.
         GPBaseGamePause.LockPause(pauseLockName);
+        mIsRequestingReward = true;
 
         // Game Save 를 먼저 해주지 않으면 이후 실행하는 save 가 락이 풀리지 않는 문제가 발생하여 우선 save 실행.
         GameSave.Instance.Save((saveState, saveRes)=>
@@ -453,6 +460,7 @@ public class DailyMissionService
             DORTERIOGetDailyMissionComplete.Request(DailyMissionInfo.historyId, res =>
             {
                 GPBaseGamePause.UnlockPause(pauseLockName);
+                mIsRequestingReward = false;
                 SceneManager.Instance.SetSallyLoading(false, false);
 
                 // 실패할 경우 리워드가 내려오지 않아서 그대로 종료 시킨다.
