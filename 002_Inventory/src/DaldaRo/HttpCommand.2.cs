@@ -165,6 +165,9 @@ namespace DaldaRo
 							RequestStringData =  AESWrapper.AESEncrypt128(drString, AES128Key);		
 						}
 					}
+					if (rd != null && !string.IsNullOrEmpty(AES128Key)) {
+						RequestStringData =  AESWrapper.AESEncrypt128(RequestStringData, AES128Key);
+					}
 					OcDebug.LogInfomation(string.Format("SyncHttpCommand.Pack({0}) =>  \n{1} ", this.URL, RequestStringData));				
 				}
 			} catch (Exception e) {
