@@ -57,7 +57,7 @@ namespace DaldaRo
 					
 					IAsyncResult result = Request.BeginGetResponse(this.ReesponseCallback, this);
 					ThreadPool.RegisterWaitForSingleObject(result.AsyncWaitHandle, 
-						new WaitOrTimerCallback(TimeoutCallback), Request, DefaultTimeout, true); 
+						new WaitOrTimerCallback(TimeoutCallback), Request, DefaultTimeout * 1000, true); 
 					
 					// wait for wake and wake out after OnAsyncResponseComplete called ///////
 					allDone.WaitOne(); //AsyncRequest 에서 호출되는 만큼  OnAsyncResponseComplete 에서 allDone.Set(); 을 호출해 놓아야 함

@@ -370,7 +370,7 @@ namespace DaldaRo
         protected void MakeRequestParam_BinaryPost(System.Net.HttpWebRequest request)
         {
             Request.Method = "POST";
-            Request.Timeout = SyncHttpCommand.DefaultTimeout;
+            Request.Timeout = SyncHttpCommand.DefaultTimeout * 1000;
             Request.ContentType = "application/octet-stream";
             // 보내는 패킷이 크기가 작으니 Expect 100 Continue 패킷을 붙이는 옵션은 안 쓰고 com hub와 같이 처리.
             Request.ServicePoint.Expect100Continue = false;
@@ -379,7 +379,7 @@ namespace DaldaRo
         protected void MakeRequestParam_JsonPost(System.Net.HttpWebRequest request)
         {
             Request.Method = "POST";
-            Request.Timeout = SyncHttpCommand.DefaultTimeout;
+            Request.Timeout = SyncHttpCommand.DefaultTimeout * 1000;
             Request.ContentType = "application/json";
             // 보내는 패킷이 크기가 작으니 Expect 100 Continue 패킷을 붙이는 옵션은 안 쓰고 com hub와 같이 처리.
             Request.ServicePoint.Expect100Continue = false;
@@ -403,7 +403,7 @@ namespace DaldaRo
 
             this.MakeParam(this.URL, this.RequestType, this.ResponseType);
 
-            Request.Timeout = (int)Math.Ceiling(SyncHttpCommand.DefaultTimeout * 1.5f);
+            Request.Timeout = (int)Math.Ceiling(SyncHttpCommand.DefaultTimeout * 1.5f * 1000);
         }
 
         public virtual void Execute()
