@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Linq;
 
 /// <summary>
-/// Wraps a server result string; non-numeric text keeps the text but sets Code to 0.
+/// Wraps a server result string; non-numeric text keeps the text but sets Code to -1.
 /// </summary>
 public class DozerResult
 {
@@ -18,9 +18,12 @@ public class DozerResult
     public DozerResult(string result)
     {
 		text = result;
-		// TryParse writes 0 on failure, so "abc" or null gives code 0, which IsSuccess counts as
+		// TryParse writes 0 on failure, so "abc" or null is mapped back to -1, which is not
 		// success.
-		int.TryParse(result, out code);
+		if (!int.TryParse(result, out code))
+		{
+			code = -1;
+		}
     }
 
     public string Text
