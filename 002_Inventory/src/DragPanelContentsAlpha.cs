@@ -58,6 +58,11 @@ public class DragPanelContentsAlpha : MonoBehaviour
     /// </summary>
     bool IsScrolling()
     {
+        if (null == draggablePanel)
+        {
+            return false;
+        }
+
         if (Mathf.Abs(draggablePanel.currentMomentum.x) > float.Epsilon)
         {
             return true;
@@ -90,6 +95,11 @@ public class DragPanelContentsAlpha : MonoBehaviour
     /// </summary>
     public void SetAlpha()
     {
+        if (null == panelTrans)
+        {
+            return;
+        }
+
         Vector3 vPos = myTrans.localPosition + panelTrans.localPosition;
         float fDistance = Mathf.Abs(vPos.x) / Distance;
         GameUtility.SetWidgetAlpha(widgets, (1f - fDistance));
