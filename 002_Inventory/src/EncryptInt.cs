@@ -9,6 +9,7 @@ public class EncryptInt
 	public EncryptInt()
 	{
 		_key = (int)System.DateTime.Now.Ticks;
+		Value = 0;
 	}
 
 	public EncryptInt(int i)
@@ -51,6 +52,7 @@ public class EncryptFloat
 	{
 		_key = BitConverter.GetBytes(System.DateTime.Now.Ticks);
 		_tempValue= BitConverter.GetBytes(System.DateTime.Now.Ticks);
+		Value = 0f;
 	}
 
 	public float Value
