@@ -189,6 +189,7 @@ public class GPBaseCapsuleCollect : MonoBehaviour
 		mTitleBG.spriteName = string.Format("title_bg_{0}", bGameID);
 		mTitleBG.MakePixelPerfect();
 		
+		mCharacterImg.atlas = asset.GetComponent<UIAtlas>();
 		mCharacterImg.spriteName = "SlotChance_" + bGameID;
 		mCharacterImg.MakePixelPerfect();
 
