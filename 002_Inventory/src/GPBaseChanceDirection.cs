@@ -245,8 +245,8 @@ public class GPBaseChanceDirection : MonoBehaviour
 		{
 			// The three reward slots are filled by casting the loop index to ChanceCardType, which
 			// relies on the enum's first three values being the card types. Every slot uses the
-			// first server result, so a slot whose type differs from that result reads a null
-			// stamp, letter or item.
+			// first server result, so a slot whose type differs from that result has no data and
+			// keeps its default look.
 			GameObject prefab = GetRewardObject((ChanceCardType)i, chanceCardResultList[0]);
 			GameObject firstPos = GameUtility.FindRecursively(chancePanel, string.Format("RewardPositions/Pos{0:00}", i + 1));
 			prefab.transform.position = firstPos.transform.position;
@@ -476,11 +476,11 @@ public class GPBaseChanceDirection : MonoBehaviour
 
 	private void OnClickOneMore()
 	{
-		// The price is recomputed here and not taken from rubyPrice, so the free-time price of
-		// zero shown by LoadLazy is not what is checked or charged: a sale price, else
-		// OneMoreTimeRubyPrice.
+		// The price is recomputed here in the same order as LoadLazy: a sale price, else the
+		// free-time price of zero, else OneMoreTimeRubyPrice.
 		int curruby = GlobalService.Instance.SaleBonusMgr.IsChanceSale(GlobalService.Instance.CurrentGameId) ?
-						GlobalService.Instance.SaleBonusMgr.GetChanceSalePrice() : OneMoreTimeRubyPrice;
+						GlobalService.Instance.SaleBonusMgr.GetChanceSalePrice() :
+						(GlobalService.Instance.SaleBonusMgr.IsFreeTimeForItem(FreeItemId.FREE_CHANCE_ONE_MORE) ? OneMoreFreeTimeRubyPrice : OneMoreTimeRubyPrice);
 
 		if (GlobalService.Instance.Goods.GetAllRuby() < curruby)
 		{
@@ -764,6 +764,11 @@ public class GPBaseChanceDirection : MonoBehaviour
 		switch (type)
 		{
 			case ChanceCardType.STAMP:
+				if (null == result.stamp)
+				{
+					reward = GameUtility.FindRecursively(rewardGroup.transform, "Stamp");
+					break;
+				}
 				int stampId = CollectionInfo.ConvertPrizeIdToStampId(result.stamp.stampId);
 				int cardId = CollectionInfo.ConvertPrizeIdToCardId(result.stamp.stampId);
 				reward = GameUtility.FindRecursively(rewardGroup.transform, "Stamp");
@@ -779,12 +784,21 @@ public class GPBaseChanceDirection : MonoBehaviour
 
 			case ChanceCardType.JACKPOT:
 				reward = GameUtility.FindRecursively(rewardGroup.transform, "Jackpot");
+				if (null == result.letter)
+				{
+					break;
+				}
 				UISprite jackpotSprite = GameUtility.FindRecursively<UISprite>(reward.transform, "Sprite (Jackpot)");
 				jackpotSprite.spriteName = string.Format("jackpot_ce_{0}", GameUtility.ConvertJackpotLetter((SolreVel.JackpotAlphabetType)result.letter.letterId));
 				jackpotSprite.MakePixelPerfect();
 				break;
 
 			case ChanceCardType.ITEM:
+				if (null == result.item)
+				{
+					reward = GameUtility.FindRecursively(rewardGroup.transform, "Coin");
+					break;
+				}
 				if (result.item.itemId == GoldItemId)
 				{
 					reward = GameUtility.FindRecursively(rewardGroup.transform, "Coin");
