@@ -521,6 +521,21 @@ public class StageTests
 			Assert.True(EngineHost.RunUntil(() => !stage.gamePlay_SpinDirection.IsShowSpin() && showered == 120, 20f));
 			Assert.Equal("SPIN_BET", Sent(host, "/api/slotmachine/secondaryRun").Single().Json["secondarySlotType"].ToString());
 			Assert.Single(Sent(host, "/api/item/getReservedItemKey"));
+
+			// On a device that has not spun yet the server's reserved item is not claimed (its default reply): one more shows 0 and goes out without rubies.
+			AppEnvironment.Instance.PlayerPref = new PlayerPreference();
+			host.Server.SetReply("/api/item/getReservedItemKey", "{\"result\": \"0\"}");
+			SaveBoard(SolreVel.GameID.Moon, new SerializeCoin { type = "O_Coin_SpinJewely" }, new SerializeCoin { type = "O_Coin_Chain" });
+			StageStart.Load(SolreVel.GameID.Moon);
+			stage = NormalStageController.ChildInstance;
+			GlobalService.Instance.Goods.SetFreeRuby(0);
+			DropOffTheFront(Coins(stage.dozerPlate.CoinListOnPlate).Where(coin => coin.coinType == SolreVel.CoinType.O_Coin_SpinJewely));
+			Assert.True(EngineHost.RunUntil(() => stage.gamePlay_SpinDirection.IsShowSpin(), 10f));
+			Click(GameUtility.FindRecursively(PopupRoot(), "Button (Spin)"));
+			bet = BetButtons();
+			Assert.Equal("0", GameUtility.FindRecursively<UILabel>(bet, "Label (Amount)").text);
+			Click(GameUtility.FindRecursively(bet, "Button (OneMore)"));
+			Assert.True(EngineHost.RunUntil(() => Sent(host, "/api/slotmachine/secondaryRun").Count == 2, 10f));
 		}
 	}
 

@@ -717,7 +717,9 @@ public class GPBaseCoinChipSpinDirection : MonoBehaviour
 
         // Checks the local ruby balance before asking the server; the server can still refuse,
         // which is handled in the response.
-        if (!UserRubyCheck(savedFirstSlotResult.spinRubyPrice))
+        bool isFreeSpin = GlobalService.Instance.SaleBonusMgr.IsFreeTimeForItem(FreeItemId.FREE_SPIN_ONE_MORE)
+            || (freeSpinReservedItemKey != null && !freeSpinReservedItemKey.rewardYn);
+        if (!isFreeSpin && !UserRubyCheck(savedFirstSlotResult.spinRubyPrice))
         {
             SetRubyShortagePopup();
             return;
@@ -740,6 +742,7 @@ public class GPBaseCoinChipSpinDirection : MonoBehaviour
                 if (res.dozerResult.IsInsufficientRuby() || res.dozerResult.IsEventOneMoreFail())
                 {
                     GlobalBtnManager.Instance.PopupRubyNeedMore(true);
+                    AfterCoinChipBetError();
                     return;
                 }
 
