@@ -269,6 +269,7 @@ public class GPBaseCoinInsertController : MonoBehaviour
 				if (!mUserMedalList.Contains(medalType))
 				{
 					mUserMedalList.Add(medalType);
+					mUserMedalRateList.Add(DontDestroy_Set.GetDataMap().GetIntData("MedalList", "SpecialMedal_Rate", i));
 					return true;
 				}
 			}
