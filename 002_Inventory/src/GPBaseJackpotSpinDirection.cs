@@ -708,6 +708,7 @@ public class GPBaseJackpotSpinDirection : MonoBehaviour {
     private void StartSpinJackpot()
     {
         freeSpinReservedItemKey = null;
+        mRewardLetters = null;
         mIsButtonUpStarted = false;
         StartSpin();
         RequestJackpotLetterSpin();
@@ -902,9 +903,20 @@ public class GPBaseJackpotSpinDirection : MonoBehaviour {
 
     void JackpotSpinBetCallBack(ResJackpotLetterSecondSpin res)
     {
-        // Both a ruby shortage and a failed event second spin show the buy-more-ruby popup.
+        // Both a ruby shortage and a failed event second spin show the buy-more-ruby popup and
+        // bring the bet buttons back, so the player can stop or try again.
         if (res.dozerResult.IsInsufficientRuby() || res.dozerResult.IsEventOneMoreFail())
         {
+            iTween.Stop(mNormalOneMore);
+            iTween.Stop(mEventOneMore);
+            mNormalOneMore.transform.localPosition = mBtnSpinPos;
+            mEventOneMore.transform.localPosition = mBtnSpinPos;
+            if (!GlobalService.Instance.SaleBonusMgr.IsFreeTimeForItem(FreeItemId.FREE_JACKPOT_SPIN_ONE_MORE) && !mFreeSpinObject.activeSelf
+                && GlobalService.Instance.SaleBonusMgr.IsSpinEvent(SolreVel.SpinType.JackpotSpin, GlobalService.Instance.CurrentGameId))
+                SetActiveEventBetButton();
+            else
+                SetActiveNormalBetButton();
+            SetEnableButtonCollide(true);
             GlobalBtnManager.Instance.PopupRubyNeedMore();
         }
         else if (res.dozerResult.IsError())
