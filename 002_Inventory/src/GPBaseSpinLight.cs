@@ -45,7 +45,7 @@ public class GPBaseSpinLight : MonoBehaviour
 		mLightRound.SetActive(true);
 		// Takes the clip length from the first spin light only, so that wait also covers the round
 		// lights; an empty spin set throws here.
-		float aniTime = mLightSpinAni[0]["Fever_Light03"].time;
+		float aniTime = mLightSpinAni[0]["Fever_Light03"].length;
 		
 		for(int i = 0; i < mLightSpinAni.Length; i++)
 		{
