@@ -191,6 +191,7 @@ public class GameGateSelectController : MonoBehaviour
 
     void OnDisable()
     {
+        CancelInvoke("UpdateSelectCheck");
         FadeOutLight();
     }
 
