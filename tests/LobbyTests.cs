@@ -313,6 +313,15 @@ public class LobbyTests
             Assert.Equal(SolreVel.GameID.Brown, details.selectGameId);
             Assert.True(details.transform.Find("StampList").gameObject.activeSelf);
 
+            // The server refuses the first start: the lobby stays, and a second tap still plays.
+            host.Server.SetReply("/api/ongame/start", @"{""result"":""-1""}");
+            int starts = host.Server.Requests.Count(request => request.ApiUrl == "/api/ongame/start");
+            CenteredGate().SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+            Assert.True(EngineHost.RunUntil(() => host.Server.Requests.Count(request => request.ApiUrl == "/api/ongame/start") == starts + 1, 5));
+            EngineHost.RunUntil(() => false, 0.5f);
+            Assert.Equal("GameLobby", Application.loadedLevelName);
+            host.Server.SetReply("/api/ongame/start", @"{""result"":""0"",""onFieldItemList"":[],""haveItemList"":[],""tutorialHistory"":[],""contestInfoList"":[],""brownStageLetterList"":[]}");
+
             // A tap on the centred gate plays it: the start request, then the stage scene.
             CenteredGate().SendMessage("OnClick", SendMessageOptions.RequireReceiver);
             Assert.True(host.RunUntilScene("GameNormalStage", 10));

@@ -350,7 +350,7 @@ public class GameGateSelectController : MonoBehaviour
     {
         UICenterOnChild select = GameObject.Find("U_GamePanel/Grid").GetComponent<UICenterOnChild>();
         // Only the centred board reacts, so clicking a side board does nothing here.
-        if (!select.centeredObject.name.Equals(go.name))
+        if (null == select.centeredObject || !select.centeredObject.name.Equals(go.name))
         {
             return;
         }

@@ -300,8 +300,8 @@ public class GameLobbyButton : BlockButtonController
 
 	public void GamePlay(GameObject selectGameObject)
 	{
-		// This latch is never reset in this class, so play can start only once per lobby instance
-		// even if the start request fails.
+		// This latch is reset only when the start request fails, so play cannot start twice while
+		// a request is pending.
 		if (!isPlayButtonClicked)
 		{
 			isPlayButtonClicked = true;
@@ -346,11 +346,17 @@ public class GameLobbyButton : BlockButtonController
 		SceneManager.Instance.SetSallyLoading(true);
 		DORTERIOGameStart.Request(GlobalService.Instance.CurrentGameId, delegate(ResGameStart res)
 		{
-			// On error only the loading overlay is removed; the play button stays latched and the
-			// panel stays undraggable.
+			// On error the loading overlay is removed, the play button is unlatched and the panel
+			// is draggable again.
 			if (res.dozerResult.IsError())
 			{
 				SceneManager.Instance.SetSallyLoading(false);
+				isPlayButtonClicked = false;
+				Transform ts = goSocial.transform.FindChild("U_GamePanel");
+				if (null != ts)
+				{
+					ts.GetComponent<UIDraggablePanel>().enabled = true;
+				}
 			}
 			else
 			{
@@ -395,7 +401,7 @@ public class GameLobbyButton : BlockButtonController
 		}
 		// Shows the button that switches to the other kind of stage: the special stage button on a
 		// normal gate, the normal stage button on a special gate.
-		if (!GameGateSelectController.IsSpecialGate(GetSelectedGame().GetComponent<BaseStageGate>()))
+		if (null == GetSelectedGame() || !GameGateSelectController.IsSpecialGate(GetSelectedGame().GetComponent<BaseStageGate>()))
 		{
 			normalStageBtn.SetActive(false);
 			specialStageBtn.SetActive(true);

@@ -38,7 +38,7 @@ public class GameLobbyButtonMessageHandler : BlockButtonController
 		GameObject selectGame = component.GetSelectedGame();
 		// A tap on a gate that is not the centered one does nothing, so the grid can be scrolled
 		// by tapping without starting a game.
-		if (!selectGame.name.Equals(go.name))
+		if (null == selectGame || !selectGame.name.Equals(go.name))
 		{
 			return;
 		}
@@ -85,6 +85,10 @@ public class GameLobbyButtonMessageHandler : BlockButtonController
 		if (!(gameObject == null))
 		{
 			GameObject centeredObject = gameObject.GetComponent<UICenterOnChild>().centeredObject;
+			if (null == centeredObject)
+			{
+				return;
+			}
 			GameLobbyButton component = GameObject.Find("GameLobby_Button").GetComponent<GameLobbyButton>();
 			BaseStageGate component2 = centeredObject.GetComponent<BaseStageGate>();
 			// A locked gate opens the unlock popup instead of starting play.
