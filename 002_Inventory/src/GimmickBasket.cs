@@ -37,6 +37,7 @@ public class GimmickBasket : GimmickCooltime
     private bool bPause;
     private bool isBasketOn             = true;
     private bool timeItemActive;
+    private bool cooltimeActive;
 
     private void Awake()
     {
@@ -71,6 +72,7 @@ public class GimmickBasket : GimmickCooltime
     protected override void Begin(bool direction = true)
     {
         base.Begin(direction);
+        cooltimeActive = true;
         ChangeBasket(BasketType.Big);
 		
         SoundDefine.Play(SoundDefine.SoundId.UI_Item_BigBasket, 1.0f);
@@ -81,6 +83,9 @@ public class GimmickBasket : GimmickCooltime
     protected override void End()
     {
         base.End();
+        cooltimeActive = false;
+        if (timeItemActive)
+            return;
         ChangeBasket(BasketType.Small);
 		
         SoundDefine.Play(SoundDefine.SoundId.UI_Item_SmallBasket, 1.0f);
@@ -184,6 +189,7 @@ public class GimmickBasket : GimmickCooltime
     /// </summary>
     public IEnumerator BasketCoroutine(float itemTime)
     {
+        timeItemActive = true;
         ChangeBasket(BasketType.Big);
         GlobalService.Instance.GameStateLog.StartBigBasket();
 
@@ -199,6 +205,10 @@ public class GimmickBasket : GimmickCooltime
             
             yield return null;
         }
+
+        timeItemActive = false;
+        if (cooltimeActive)
+            yield break;
 
         GlobalService.Instance.GameStateLog.EndBigBasket();
         ChangeBasket(BasketType.Small);
