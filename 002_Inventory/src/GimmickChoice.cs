@@ -84,8 +84,8 @@ public class GimmickChoice : GimmickCooltime
     {                
         while (true)
         {
-            // Polled in the physics step so the raycast sees where the coins are now.
-            yield return new WaitForFixedUpdate();
+            // Polled every rendered frame so a one-frame tap is not missed.
+            yield return null;
 
             if (GPBaseMain.Instance.gamePlay_GamePause.isGamePaused)
                 continue;

@@ -113,7 +113,7 @@ public class GimmickMagnetChoice : GimmickCooltime
 	{
 		while(true)
 		{
-			yield return new WaitForFixedUpdate();
+			yield return null;
 			
 			// Input is ignored while paused, so a tap on the pause screen cannot pick a coin.
 			if(GPBaseMain.Instance.gamePlay_GamePause.isGamePaused)
