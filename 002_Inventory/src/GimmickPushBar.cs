@@ -225,7 +225,7 @@ public class GimmickPushBar : MonoBehaviour {
         float currentLength = dozerBar.transform.position.z - _pushPos;
         float ratio = 1.0f - currentLength / completeLength;
 
-        if (onPullUpdate != null) onPullUpdate(ratio);
+        if (onPushUpdate != null) onPushUpdate(ratio);
         if (onFullUpdate != null) onFullUpdate(ratio * 0.5f + 0.5f);
     }
     
