@@ -16,6 +16,7 @@ public class GimmickPushBarSpecial3 : GimmickPushBar {
     protected override void OnAwake()
     {
         this.moveSpeed = DontDestroy_Set.GetDataMap().GetIntData("GameInfo", "Value", 7) * 0.01f;
+        this.nextMoveSpeed = this.moveSpeed;
 
         GamePhysics.Physic physic = GamePhysics.Instance.GetPhysic();
 
@@ -94,7 +95,7 @@ public class GimmickPushBarSpecial3 : GimmickPushBar {
         iTween.Stop(this.dozerBarS1);
         iTween.MoveTo(this.dozerBarS1, iTween.Hash(
             "z", currentPullPos,
-            "speed", this.moveSpeed,
+            "speed", currentMoveSpeed,
             "easetype", iTween.EaseType.easeInOutSine,
             "oncomplete", "WaitForPullComplete",
             "oncompletetarget", this.gameObject,
@@ -117,7 +118,7 @@ public class GimmickPushBarSpecial3 : GimmickPushBar {
         float completeLength = currentPullPos - _pushPos;
         // The ratio is measured from Bar2, the bar that moves toward _pushPos during this phase.
         float currentLength = this.dozerBarS2.transform.position.z - _pushPos;
-        float ratio = currentLength / completeLength;
+        float ratio = 1.0f - currentLength / completeLength;
 
         if (onPullUpdate != null) onPullUpdate(ratio);
         if (onFullUpdate != null) onFullUpdate(ratio * 0.5f);
@@ -146,7 +147,7 @@ public class GimmickPushBarSpecial3 : GimmickPushBar {
         iTween.Stop(this.dozerBarS1);
         iTween.MoveTo(this.dozerBarS1, iTween.Hash(
             "z", _pushPos,
-            "speed", this.moveSpeed,
+            "speed", currentMoveSpeed,
             "easetype", iTween.EaseType.easeInOutSine,
             "oncomplete", "StartPullAnim",
             "oncompletetarget", this.gameObject,
@@ -168,7 +169,7 @@ public class GimmickPushBarSpecial3 : GimmickPushBar {
         float currentLength = this.dozerBarS1.transform.position.z - _pushPos;
         float ratio = 1.0f - currentLength / completeLength;
 
-        if (onPullUpdate != null) onPullUpdate(ratio);
+        if (onPushUpdate != null) onPushUpdate(ratio);
         if (onFullUpdate != null) onFullUpdate(ratio * 0.5f + 0.5f);
     }
 
