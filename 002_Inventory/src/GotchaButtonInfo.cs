@@ -95,7 +95,7 @@ public class GotchaButtonInfo : MonoBehaviour
     void SetPalyType(GachaMachineInfo info)
     {
         // Entries are cached per machine id, so the server is asked about the one free play at
-        // most once per machine while this component lives.
+        // most once per machine while this component lives, unless that request fails.
         int machineID = info.machineId;
         int machineMaxCount = info.freeTicketRunCount;
         // Index 1 of payInfoList is read as the item counted toward freeTicketRunCount; index 0 is
@@ -138,6 +138,7 @@ public class GotchaButtonInfo : MonoBehaviour
                     // triggered, so the buttons stay hidden as RefreshInfo left them.
                     if (res.dozerResult.IsError())
                     {
+                        mGotchaFreeOnceInfoDictionary.Remove(machineID);
                         return;
                     }
 
