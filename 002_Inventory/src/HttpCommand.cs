@@ -86,6 +86,8 @@ public class HttpCommand<RES_TYPE> : HttpCommandBase
 			
 			if (ObjectRes != null)
 				res = (ResBase)((RES_TYPE)ObjectRes);
+			else
+				res = Activator.CreateInstance<RES_TYPE>();
 		} 
 		catch (Exception e)
 		{
