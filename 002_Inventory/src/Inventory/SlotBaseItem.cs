@@ -226,7 +226,7 @@ namespace Inventory
 
             var name = this.itemType.ToString();
 
-            GameUtility.SetSpriteProperty(this.iconGaugeBgSprite, name);
+            GameUtility.SetSpriteProperty(this.iconGaugeBgSprite, name + "_Bg");
             GameUtility.SetSpriteProperty(this.iconGaugeSprite, name);
 
             var bgObject = this.iconGaugeBgSprite.gameObject.GetComponent<UIButtonMessage>();
