@@ -171,9 +171,7 @@ public class GPBaseRareItemManager : MonoBehaviour
 	{
 		if (isRareWallUsing)
 		{
-			// The string form of StartCoroutine passes wallEffect as an argument, but
-			// WallSparkBlink takes no parameters and reads the field directly.
-			StartCoroutine("WallSparkBlink", wallEffect);
+			StartCoroutine("WallSparkBlink");
 		}
 	}
 

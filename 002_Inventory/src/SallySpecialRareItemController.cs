@@ -444,9 +444,7 @@ public class SallySpecialRareItemController : MonoBehaviour
     {
         if (isRareWallUsing)
         {
-            // The argument is passed to a coroutine that takes no parameters; the wall object used
-            // is the field.
-            StartCoroutine("WallSparkBlink", wallEffect);
+            StartCoroutine("WallSparkBlink");
         }
     }
 

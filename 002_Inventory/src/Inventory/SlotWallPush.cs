@@ -91,7 +91,7 @@ namespace Inventory {
 
 			// Not cleared here, so every wall arrival until the wall's use ends shows the spark
 			// again.
-			StartCoroutine("WallSparkBlink", wallEffect);
+			StartCoroutine("WallSparkBlink");
 		}
 
 		private void PullUseStartEvent() {
