@@ -158,8 +158,9 @@ public class JackpoptCheerUpPopup : MonoBehaviour
 
                 if (res.dozerResult.IsError())
                 {
-                    // On error the button stays disabled and the pop-up stays open, with no error
-                    // message.
+                    // On error the pop-up closes with no reward, and the caller's callback still runs.
+                    LazyPopupManager.Instance.Close(SolreVel.PopupName.JackpotWinFriend);
+                    GameUtility.CallSafeDelegate(this.onFinished);
                     return;
                 }
 
