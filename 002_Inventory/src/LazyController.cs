@@ -43,7 +43,7 @@ public class LazyController : MonoBehaviour
 
     public void Open()
     {
-        if (Mode == LazyMode.Always)
+        if (Mode == LazyMode.Always || Mode == LazyMode.Once)
         {
             CreateInstance();
         }
