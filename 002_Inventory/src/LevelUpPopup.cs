@@ -204,12 +204,12 @@ public class LevelUpPopup : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Shared by OK and by the share callback. With no newbie rewards it goes straight to the
-	/// server step; otherwise it hides the texts and plays the fly animation first.
+	/// Shared by OK and by the share callback. With no first newbie reward (the set is hidden then)
+	/// it goes straight to the server step; otherwise it hides the texts and plays the fly animation first.
 	/// </summary>
 	void CloseAndReward()
 	{
-		if( mLevelUpNewbieReward1ItemId == 0 && mLevelUpNewbieReward2ItemId == 0 )
+		if( mLevelUpNewbieReward1ItemId == 0 )
 		{
 			ProcessDefaultRewardState();
 		}
@@ -280,7 +280,7 @@ public class LevelUpPopup : MonoBehaviour
 
 		yield return new WaitForSeconds( 0.3f );
 
-		foreach (ItemData itemData in itemList)
+		foreach (ItemData itemData in itemList ?? new List<ItemData>())
 		{
 			// スロットと金庫は除く
 			if( itemData.itemId == (int)SolreVel.EItemNum.Slot ) continue;
