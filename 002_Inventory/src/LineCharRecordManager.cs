@@ -53,6 +53,7 @@ public class LineCharRecordManager : MonoBehaviour
 	private UISprite		mDifficultyText;	// 난이도 text
 	[SerializeField]
 	private GameObject  mStar; // 캐릭터 레벨을 표시하는 별
+	private List<GameObject> mStarClones = new List<GameObject>();
 	[SerializeField]
 	private UISysFontLabel3	mExplainLabel;	// 미션 설명
 	[SerializeField]
@@ -135,10 +136,16 @@ public class LineCharRecordManager : MonoBehaviour
 		int level = DataMap.GetInstance().GetIntData("LineCharacterInfo", "Level", (int)charType);
 		Vector3 posStar = mStar.transform.localPosition;
 		// One clone per level, spaced STAR_GAP apart: level 3 puts stars at x, x+40, x+80. Clones
-		// are added on every enable without removing earlier ones.
+		// from an earlier enable are removed first.
+		foreach(GameObject oldStar in mStarClones)
+		{
+			if(null != oldStar) Destroy(oldStar);
+		}
+		mStarClones.Clear();
 		for(int i = 0; i < level; i++)
 		{
 			GameObject star = NGUITools.AddChild(mStar.transform.parent.gameObject, mStar);
+			mStarClones.Add(star);
 			star.name = string.Format("Star{0}", i+1);
 			star.GetComponent<UISprite>().MakePixelPerfect();
 		    star.transform.localPosition = new Vector3(posStar.x + (STAR_GAP * i), posStar.y, posStar.z);
