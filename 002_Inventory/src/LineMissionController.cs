@@ -41,6 +41,7 @@ public class LineMissionController : MonoBehaviour
     UIButtonMessage mBtnMessageInfo;
 
     CHAR_ANI_STATE aniState;
+    Coroutine mSwingRoutine;
 
     void Awake()
     {
@@ -83,9 +84,10 @@ public class LineMissionController : MonoBehaviour
 
         // Stops earlier iTweens on the character so a repeated SetInit does not stack rotations.
         iTween.Stop(mLineCharImg.gameObject);
-        // Each SetInit starts a new SwingShake coroutine; ones already running are not stopped
-        // here.
-        StartCoroutine(SwingShake(mLineCharImg.gameObject, 10f, 0.35f));
+        // Each SetInit stops the SwingShake coroutine it started before and starts a new one.
+        if (mSwingRoutine != null)
+            StopCoroutine(mSwingRoutine);
+        mSwingRoutine = StartCoroutine(SwingShake(mLineCharImg.gameObject, 10f, 0.35f));
     }
 
     void SetCharImg()
@@ -187,7 +189,7 @@ public class LineMissionController : MonoBehaviour
             yield return new WaitForSeconds(2 * dur);
         }
         // Reached only once aniState becomes PUNCH; this loop never ends, so the character stays
-        // in the punch state until the object is disabled or destroyed.
+        // in the punch state until SetInit restarts it or the object is disabled or destroyed.
         mGo.transform.localRotation = Quaternion.identity;
 
         mEffectCircle.SetActive(true);

@@ -50,6 +50,14 @@ namespace UnityEngine
 			}
 		}
 
+		public void StopCoroutine(Coroutine routine)
+		{
+			if (routine != null)
+			{
+				routine.m_Done = true;
+			}
+		}
+
 		public void StopAllCoroutines()
 		{
 			EngineHost.StopCoroutines(this);
