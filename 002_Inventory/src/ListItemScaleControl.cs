@@ -79,6 +79,10 @@ public class ListItemScaleControl : MonoBehaviour
     private bool IsScrolling()
     {
         // Any momentum on either axis or an active spring counts as scrolling.
+        if (null == draggablePanel)
+        {
+            return false;
+        }
         if (float.Epsilon < Mathf.Abs(draggablePanel.currentMomentum.x))
         {
             return true;
