@@ -420,6 +420,7 @@ public class StageTests
 		using (GameHost host = StageStart.Boot())
 		{
 			SaveBoard(SolreVel.GameID.Moon, LetterCoin(31, SolreVel.JackpotAlphabetType.Coin_JackpotLetter_L), LetterCoin(32, SolreVel.JackpotAlphabetType.Coin_JackpotLetter_N),
+				LetterCoin(34, SolreVel.JackpotAlphabetType.Coin_JackpotLetter_J), LetterCoin(35, SolreVel.JackpotAlphabetType.Coin_JackpotLetter_A),
 				LetterCoin(33, SolreVel.JackpotAlphabetType.Coin_JackpotLetter_E), new SerializeCoin { type = "O_Coin_Chain" });
 			long me = GlobalService.Instance.Player.MemberNo;
 			const long friend = 4105000000000777;
@@ -457,10 +458,16 @@ public class StageTests
 			EngineHost.RunUntil(() => false, 0.3f);
 			Assert.False(LazyPopupManager.Instance.IsOpened(SolreVel.PopupName.JackpotLetterGetPopup));
 
+			// Two letters at once and the server fails the first: the second is still asked for.
+			host.Server.SetReply("/api/jackpot/get", "{\"result\": \"-1\"}");
+			DropOffTheFront(coins.Skip(2).Take(2));
+			Assert.True(EngineHost.RunUntil(() => Sent(host, "/api/jackpot/get").Any(request => (long)request.Json["key"] == 35), 5f));
+			Assert.Single(Sent(host, "/api/jackpot/get"), request => (long)request.Json["key"] == 34);
+
 			// The E completes the word: the player's jackpot of 250 pays when the winner popup closes.
 			host.Server.SetReply("/api/jackpot/get", JackpotReply(0, "", "{\"memberNo\": " + me + ", \"jackpotAmount\": 250}"));
 			int coinsBefore = stage.myCoinBox.CurrentCoinCount;
-			DropOffTheFront(coins.Skip(2));
+			DropOffTheFront(coins.Skip(4));
 			Assert.True(EngineHost.RunUntil(() => LazyPopupManager.Instance.IsOpened(SolreVel.PopupName.JackpotWinner), 15f));
 			Click(GameUtility.FindRecursively(LazyPopupManager.Instance.GetOpenedPopup(SolreVel.PopupName.JackpotWinner).transform, "Button (Close)"));
 			Assert.Equal(coinsBefore + 150, stage.myCoinBox.CurrentCoinCount);

@@ -81,13 +81,15 @@ public class NormalCoinJackpotGetController : JackpotLetterGetController {
 			// Removed before the result is checked, so a failed or unknown key is dropped, not
 			// retried.
 			requestQueue.Dequeue();
-			// Any error, including a letter already taken, returns without calling
-			// TryRequestJackpotLetter, so later entries stay queued until the next push.
+			// Any error, including a letter already taken, opens no popup but still calls
+			// TryRequestJackpotLetter, so later entries are sent in turn.
 			if (res.dozerResult.IsNotFoundJackpotLetter()) {
 				// 해당하는 uk가 없다는것은 이전에 다 획득된 데이타라는 의미임.
 				// 이런 경우에는 아무런 팝업도 띄우지 않고 있다가 다음 탭의 결과를 기다림.
+				TryRequestJackpotLetter();
 				return;
 			} else if (res.dozerResult.IsError()) {
+				TryRequestJackpotLetter();
 				return;
 			}
 
