@@ -253,6 +253,12 @@ public class NormalStageGateDetailInfoController : MonoBehaviour {
 			GameUtility.FindRecursively(button.transform, "Button (Disable)", false).SetActive( !state );
 		};
 		
+		if( !GlobalService.Instance.Collection.MachineDic.ContainsKey( selectGameId ) ){
+			prevButtonObject.SetActive( false );
+			nextButtonObject.SetActive( false );
+			return;
+		}
+		
 		CollectionMachine machineData = GlobalService.Instance.Collection.MachineDic[ selectGameId ];
 		decideButtonState( prevButtonObject, 0 < currentCollectionCardIndex );
 		// Next is enabled only below the last index, cardNum - 1.
