@@ -49,6 +49,8 @@ public class OCSendTimeLineShare : MonoBehaviour {
 					GameObject obj = PopUpManager.SetPopUpOn(strPopup);
 					obj.GetComponent<PopUp_Text_OK>().SetEventFunctoion(onFinish);
 					obj.GetComponent<PopUp_Text_OK>().SetCancelOff();
+				} else if(onFinish != null) {
+					onFinish();
 				}
 			} else {
 				OcDebug.LogWarning("Timeline Fail : "+result.ToString());
@@ -57,8 +59,8 @@ public class OCSendTimeLineShare : MonoBehaviour {
 					result.Dispose();
 					return;
 				}
-				// onFinish runs after all retries fail, but on success it runs only through the
-				// popup, so with the popup off it never runs.
+				// onFinish runs after all retries fail; on success it runs through the popup, or
+				// directly when the popup is off.
 				if(onFinish != null) { onFinish(); }
 				ErrorReporter.Instance.SendReport(result.ToString(), StackTraceUtility.ExtractStackTrace(), LogType.Warning);
 			}
