@@ -22,7 +22,7 @@ public class ObjectDumper
 	
 	public static void Write(object element, int depth)
 	{
-		Write(element, depth, new StringWriter());
+		Write(element, depth, Console.Out);
 	}
 	
 	public static void Write(object element, int depth, TextWriter log)
