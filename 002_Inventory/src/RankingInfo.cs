@@ -161,7 +161,7 @@ public class RankingInfo : MonoBehaviour {
         	draggblePanel = m_GRankingPanel.GetComponent<OCSpeedDraggablePanel>();
 	
 			// One extra row beyond the list is drawn as an empty entry by OnUpdateItem; the count
-			// is set only on first load.
+			// is updated on every load.
 			draggblePanel.ItemCount = rankingList.Count + 1;
 			draggblePanel.ExtraItemCount = 5;
 	
@@ -170,6 +170,7 @@ public class RankingInfo : MonoBehaviour {
 		}
 		else
 		{
+			draggblePanel.ItemCount = rankingList.Count + 1;
 			draggblePanel.RefreshItem();
 		}
     }
