@@ -15,9 +15,9 @@ public class RendererSortingLayer : MonoBehaviour {
 
 		if(isIncludeInActive)
 		{
-			// GetComponentsInChildren without true returns only active children, whatever the
+			// GetComponentsInChildren with true also returns inactive children, as the
 			// flag's name suggests.
-			Renderer[] arrayRenderer = GetComponentsInChildren<Renderer>();
+			Renderer[] arrayRenderer = GetComponentsInChildren<Renderer>(true);
 			for(int i = 0; i < arrayRenderer.Length; ++i)
 			{
 				SetSortingLayer(arrayRenderer[i]);
