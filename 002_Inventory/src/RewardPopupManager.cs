@@ -103,7 +103,11 @@ public class RewardPopupManager : MonoBehaviour {
             // opening.
             transPresentBox[i].FindChild(string.Format(presentStr , i)).FindChild("U_box").GetComponent<UISlicedSprite>().spriteName = "mission_popup_box_01";
 			transPresentBox[i].FindChild("reward").gameObject.SetActive(false);
+			transPresentBox[i].FindChild(string.Format(presentStr , i)).gameObject.SetActive(true);
         }
+		
+		goRewardLight.SetActive(false);
+		selectBox = eSelectBox.NONE;
 		
 		OnRewardBox(true);
 	}
@@ -249,15 +253,17 @@ public class RewardPopupManager : MonoBehaviour {
 			SoundDefine.Play(SoundDefine.SoundId.UI_BT_Normal);
 		}
 		
-		// On an error or an empty reward nothing happens: the box stays highlighted and no reward
-		// is added.
+		// On an error or an empty reward no reward is added and the box stays highlighted; the pick
+		// is released so a box can be tapped again.
 		DORTERIOGetQuestReward.Request(missionId, (ResGetQuestReward res) => {
 			
 			if(res.dozerResult.IsError()) {
+				selectBox = eSelectBox.NONE;
 				return ;
 			}
 			
 			if(GameUtility.IsNull(res.questReward)) {
+				selectBox = eSelectBox.NONE;
 				return ;
 			}
 			
@@ -316,6 +322,9 @@ public class RewardPopupManager : MonoBehaviour {
 	/// onto it, then asks the server.
 	/// </summary>
 	public void Click_Reward_Left() {
+        if (selectBox != eSelectBox.NONE) {
+            return;
+        }
 
         transPresentBox[0].FindChild(string.Format(presentStr, 0)).FindChild("U_box").GetComponent<UISlicedSprite>().spriteName = "mission_popup_box_02";
 
@@ -330,6 +339,9 @@ public class RewardPopupManager : MonoBehaviour {
 
     public void Click_Reward_Center()
 	{
+        if (selectBox != eSelectBox.NONE) {
+            return;
+        }
         transPresentBox[1].FindChild(string.Format(presentStr, 1)).FindChild("U_box").GetComponent<UISlicedSprite>().spriteName = "mission_popup_box_02";
 
         goRewardBoxShine.SetActive(true);
@@ -343,6 +355,9 @@ public class RewardPopupManager : MonoBehaviour {
 
     public void Click_Reward_Right()
 	{
+        if (selectBox != eSelectBox.NONE) {
+            return;
+        }
         transPresentBox[2].FindChild(string.Format(presentStr, 2)).FindChild("U_box").GetComponent<UISlicedSprite>().spriteName = "mission_popup_box_02";
 		
         goRewardBoxShine.SetActive(true);
