@@ -610,6 +610,12 @@ public class SpecialStageTests
 			Transform rewards = popup.transform.Find("MoveSet/Rewards");
 			Transform exception = popup.transform.Find("MoveSet/ExceptionPopup");
 
+			// A pick the server refuses can be made again.
+			host.Server.SetReply("/api/sallygift/choiceGiftReward", "{\"result\": \"-1\"}");
+			popup.SendMessage("OnClickRewardBox", rewards.Find("Item01/Button").gameObject, SendMessageOptions.RequireReceiver);
+			Assert.True(EngineHost.RunUntil(() => rewards.Find("Item01/Button").gameObject.activeSelf, 5f));
+			Assert.Single(StageTests.Sent(host, "/api/sallygift/choiceGiftReward"));
+
 			// Each pick costs five gifts and opens its box; the third one's reward, once seen, brings a new board.
 			for (int pick = 1; pick <= 3; pick++)
 			{
@@ -621,7 +627,7 @@ public class SpecialStageTests
 				}
 				popup.SendMessage("OnClickRewardBox", button, SendMessageOptions.RequireReceiver);
 				Assert.True(EngineHost.RunUntil(() => exception.Find("Popup (SSReward)").gameObject.activeSelf
-					&& StageTests.Sent(host, "/api/sallygift/choiceGiftReward").Count == pick && gifts.text == (15 - 5 * pick).ToString(), 5f));
+					&& StageTests.Sent(host, "/api/sallygift/choiceGiftReward").Count == pick + 1 && gifts.text == (15 - 5 * pick).ToString(), 5f));
 				EngineHost.RunUntil(() => false, 1.1f);
 				Assert.Equal(pick - 1, (int)StageTests.Sent(host, "/api/sallygift/choiceGiftReward").Last().Json["choiceNum"]);
 				Assert.Equal(30L, (long)StageTests.Sent(host, "/api/sallygift/choiceGiftReward").Last().Json["historyId"]);
@@ -630,11 +636,14 @@ public class SpecialStageTests
 			Assert.True(EngineHost.RunUntil(() => GlobalService.Instance.SallyGiftExchange.GetHistoryId() == 31, 5f));
 			Assert.Equal(2, StageTests.Sent(host, "/api/sallygift/getGiftInfo").Count);
 			Assert.Equal(0, GlobalService.Instance.SallyGiftExchange.GetChoicedCount());
+			// The new board's boxes are all closed, the ones picked on the old board too.
+			Assert.True(rewards.Find("Item01/Sprite (Box)").gameObject.activeSelf);
+			Assert.False(rewards.Find("Item01/Reward").gameObject.activeSelf);
 
 			// With no gifts left a pick only says so.
 			popup.SendMessage("OnClickRewardBox", rewards.Find("Item04/Button").gameObject, SendMessageOptions.RequireReceiver);
 			Assert.True(exception.Find("Popup (NotEnough)").gameObject.activeSelf);
-			Assert.Equal(3, StageTests.Sent(host, "/api/sallygift/choiceGiftReward").Count);
+			Assert.Equal(4, StageTests.Sent(host, "/api/sallygift/choiceGiftReward").Count);
 		}
 	}
 

@@ -111,6 +111,10 @@ public class SallyGiftExchangePopup : MonoBehaviour
 			{
 				SetOpenItemState(rewardItem, cloneRewards[index].choiceYn);
 			}
+			else
+			{
+				SetOpenItemState(rewardItem, false);
+			}
 		}
 	}
 	
@@ -202,8 +206,8 @@ public class SallyGiftExchangePopup : MonoBehaviour
 			Debug.Log ("Multi Touch");
 			return;
 		}
-		// The guard is not cleared on success or error here; it stays set until the player
-		// dismisses a dialog in the exception popup.
+		// The guard is not cleared on success here; it stays set until the player
+		// dismisses a dialog in the exception popup. A failed request clears it below.
 		is_Requesting = true;
 		SoundDefine.Play (SoundDefine.SoundId.UI_BT_Normal, 1f);
 		
@@ -224,6 +228,7 @@ public class SallyGiftExchangePopup : MonoBehaviour
 				
 				if (res.dozerResult.IsError()) {
 					owner.SetActive(true);
+					is_Requesting = false;
 					PopUpManager.ShowNetworkErrorPopup(null, ServerStatus.Domain.NetworkProcessFailError);
 					return;
 				}
