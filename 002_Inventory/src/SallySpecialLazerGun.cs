@@ -63,9 +63,8 @@ public class SallySpecialLazerGun : MonoBehaviour{
 			TestMonsterCollide(hit.collider.gameObject, hit.point);
 			
 		}else{
-			// On a miss the end point is the direction scaled by 10, taken from the world origin
-			// rather than from the gun position.
-			_targetPosition = originalRotate * 10f;
+			// On a miss the end point is the direction scaled by 10, taken from the gun position.
+			_targetPosition = this.transform.position + originalRotate * 10f;
 		}
 		
 		_lineRenderer.SetPosition(0, this.transform.position);
