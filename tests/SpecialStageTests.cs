@@ -430,9 +430,14 @@ public class SpecialStageTests
 				.Where(child => child.activeSelf && (child.name == "Monster01" || child.name == "MonsterSally") && child.collider.enabled).ToList();
 			Assert.True(EngineHost.RunUntil(() => tutorialMonsters().Count == 1, 2f));
 			Shoot(tutorialMonsters().Single());
+			// A second kill in the row before the step ends ends it no second time: the rail starts once.
 			Assert.True(EngineHost.RunUntil(() => tutorialMonsters().Count == 3, 5f));
-			Shoot(tutorialMonsters().Single(monster => monster.name == "MonsterSally"));
+			List<GameObject> row = tutorialMonsters();
+			Shoot(row.Single(monster => monster.name == "MonsterSally"));
+			Shoot(row.First(monster => monster.name == "Monster01"));
 			Assert.True(EngineHost.RunUntil(() => Monsters().Count == 11, 6f));
+			EngineHost.RunUntil(() => false, 0.5f);
+			Assert.Equal(11, Monsters().Count);
 			Assert.True(AppEnvironment.Instance.PlayerPref.SallyTutorial);
 
 			// Level 1's monsters, one hit each (Sally's own monsters, whose death brings a debuff, are left alone);

@@ -13,6 +13,7 @@ public class SallySpecialTutorial : MonoBehaviour
     private GameObject _beginSetObject;
     private GameObject _tapUISetObject;
     private List<GameObject> regenedList = new List<GameObject>();
+    private bool _isTutorial02Completed;
 
     private void Start()
     {
@@ -103,6 +104,9 @@ public class SallySpecialTutorial : MonoBehaviour
 
     private void OnCompleteTutorial02(GameObject dieMonster)
     {
+        if (_isTutorial02Completed)
+            return;
+        _isTutorial02Completed = true;
         StartCoroutine(CompleteTutorial02());
     }
 
