@@ -10,6 +10,8 @@ public class ShareInfo : MonoBehaviour
 	public UILabel ULabelUserName;
 	public GameObject GBtnShare;
 
+	private FriendDataBase friendData;
+
     /// <summary>
     /// Looks up child widgets by name, so the prefab must keep these child names and order or the
     /// lookups throw.
@@ -27,6 +29,8 @@ public class ShareInfo : MonoBehaviour
     public void SetUserData(FriendDataBase shareData)
     {
 		if (shareData == null) return;
+
+		friendData = shareData;
 
         Init();
 
@@ -77,7 +81,9 @@ public class ShareInfo : MonoBehaviour
 			return;
 		}
 	
-		long memberNo = 4105000000062014L;
+		if (friendData == null) return;
+
+		long memberNo = friendData.memberNo;
 		
 		List<long> memberNoList = new List<long>();
 		memberNoList.Add(memberNo);
