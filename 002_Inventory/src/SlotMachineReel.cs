@@ -240,7 +240,7 @@ public class SlotMachineReel : MonoBehaviour
     {
         // Plays the tick sound whenever the truncated position divided by 84 changes between
         // frames.
-        var turnedY = Mathf.FloorToInt(mainSprite.cachedTransform.localPosition.y) / 84f;
+        var turnedY = Mathf.FloorToInt(mainSprite.cachedTransform.localPosition.y) / 84;
         if (Math.Abs(oldSlotPosY - turnedY) > System.Single.Epsilon)
         {
             SoundDefine.Play(SoundDefine.SoundId.UI_Slot);
