@@ -235,7 +235,7 @@ public class SlotMotionBase : MonoBehaviour
 	{
 		// The y position is bucketed into steps of 84; the sound plays each time the bucket
 		// changes, and a paused reel stays silent.
-		float slotNodeY = Mathf.FloorToInt(MainSlotSprite.cachedTransform.localPosition.y) / 84f;
+		float slotNodeY = Mathf.FloorToInt(MainSlotSprite.cachedTransform.localPosition.y / 84f);
 		if(Math.Abs(oldSlotPosY - slotNodeY) > (float.Epsilon))
 		{
 			SoundDefine.Play(SoundDefine.SoundId.UI_Slot);
