@@ -776,15 +776,32 @@ public class ShopTests
     [Fact]
     public void TheSpecialStagesChipGachaRunsFreeOnceThenAtTheSalePrice()
     {
+        const string runReply = @"{""result"":""0"",""itemId"":13003,""amount"":2,""itemList"":[{""itemId"":10002,""amount"":150},{""itemId"":13003,""amount"":2}]}";
         using (GameHost host = BootForStage("en-US",
             "/api/event/list", @"{""result"":""0"",""eventInfo"":[" + StageEvent("BrownSpecial", UserEventType.BROWN_SPECIAL_STAGE_ACT) + ","
                 + StageEvent("All", UserEventType.CHIP_GACAH_SALE_EVENT) + "]}",
             "/api/event/chipGachaSaleInfo", @"{""result"":""0"",""productList"":[{""productId"":""CHIP_GACHA_GAME_MONEY"",""price"":200}]}",
             "/api/login/newInitialData", @"{""result"":""0"",""itemList"":[{""itemId"":10002,""amount"":150}]}",
             "/api/item/getReservedItemKey", @"{""result"":""0"",""rewardYn"":false}",
-            "/api/chipGacha/runChipGacha", @"{""result"":""0"",""itemId"":13003,""amount"":2,""itemList"":[{""itemId"":10002,""amount"":150},{""itemId"":13003,""amount"":2}]}"))
+            "/api/chipGacha/runChipGacha", runReply))
         {
             StageStart.Load(SolreVel.GameID.BrownSpecial);
+            // Closed without a play, the free play is still offered when the popup opens again.
+            GameObject.Find("StageButtonMessageHandler").SendMessage("OnClickGacha", SendMessageOptions.RequireReceiver);
+            Assert.True(EngineHost.RunUntil(() => Sent(host, "/api/item/getReservedItemKey") == 1, 5f));
+            // A run the server refuses for want of chips says so and lets touches through again.
+            GameObject refused = Opened(SolreVel.PopupName.SpecialGacha);
+            Assert.True(EngineHost.RunUntil(() => GameUtility.FindRecursively(refused, "MoveSet/Panel (Gacha)/MoveSet/Normal Buttons").activeSelf, 5f));
+            host.Server.SetReply("/api/chipGacha/runChipGacha", @"{""result"":""-30001""}");
+            refused.SendMessage("OnClickBuy", SendMessageOptions.RequireReceiver);
+            GameObject noTouch = GameUtility.FindRecursively(refused, "MoveSet/Panel (Gacha)/MoveSet/NoTouch");
+            Assert.True(noTouch.activeSelf);
+            Assert.True(EngineHost.RunUntil(() => !noTouch.activeSelf, 5f));
+            Assert.Equal(Text(MessageStr.LocalizationId.ChipNeedMore), PopupText());
+            PressPopupOk();
+            host.Server.SetReply("/api/chipGacha/runChipGacha", runReply);
+            Opened(SolreVel.PopupName.SpecialGacha).SendMessage("OnClickClose", SendMessageOptions.RequireReceiver);
+            Assert.True(EngineHost.RunUntil(() => Opened(SolreVel.PopupName.SpecialGacha) == null, 5f));
             GameObject.Find("StageButtonMessageHandler").SendMessage("OnClickGacha", SendMessageOptions.RequireReceiver);
             GameObject popup = Opened(SolreVel.PopupName.SpecialGacha);
             GameObject normal = GameUtility.FindRecursively(popup, "MoveSet/Panel (Gacha)/MoveSet/Normal Buttons");
@@ -795,23 +812,25 @@ public class ShopTests
 
             popup.SendMessage("OnClickBuy", SendMessageOptions.RequireReceiver);
             Assert.True(EngineHost.RunUntil(() => GameUtility.FindRecursively(popup, "MoveSet/Panel (Reward)").activeSelf, 5f));
-            Newtonsoft.Json.Linq.JObject run = host.Server.Requests.Single(request => request.ApiUrl == "/api/chipGacha/runChipGacha").Json;
+            Newtonsoft.Json.Linq.JObject run = host.Server.Requests.Where(request => request.ApiUrl == "/api/chipGacha/runChipGacha").Skip(1).Single().Json;
             Assert.True((bool)run["freeChipGacha"]);
             Assert.Equal((int)SolreVel.GameID.BrownSpecial, (int)run["gameId"]);
             Assert.Equal(string.Format(MessageStr.GetLocalizationText(539), MessageStr.GetGoodsName(SolreVel.EItemNum.WallPush), 2),
                 GameUtility.FindRecursively<UISysFontLabel3>(popup, "MoveSet/Panel (Reward)/MoveSet/ItemPanel/Label (Message)").Text);
             Assert.Equal(2, GlobalService.Instance.Goods.GetItemAmount(13003));
 
-            // Again: the sale price, struck beside the usual one, more than the chips held.
+            // Again: the free play is taken, so the sale price, struck beside the usual one, more than the chips held.
+            host.Server.SetReply("/api/item/getReservedItemKey", @"{""result"":""0"",""rewardYn"":true}");
             popup.SendMessage("OnClickAgain", SendMessageOptions.RequireReceiver);
             GameObject sale = GameUtility.FindRecursively(popup, "MoveSet/Panel (Gacha)/MoveSet/Event Buttons");
-            Assert.True(sale.activeSelf);
+            Assert.True(EngineHost.RunUntil(() => sale.activeSelf, 5f));
             Assert.Equal(new[] { "300", "200" }, new[] { "Label (Amount)", "Label (AmountSale)" }.Select(label => GameUtility.FindRecursively<UILabel>(sale, "Button (Buy)/" + label).text));
             GameObject notEnough = GameUtility.FindRecursively(popup, "MoveSet/Panel (Gacha)/MoveSet/NotEnoughChip");
             Assert.False(notEnough.activeSelf);
             popup.SendMessage("OnClickBuy", SendMessageOptions.RequireReceiver);
             Assert.True(notEnough.activeSelf);
-            Assert.Equal(1, Sent(host, "/api/chipGacha/runChipGacha"));
+            // The refused run and the free one only.
+            Assert.Equal(2, Sent(host, "/api/chipGacha/runChipGacha"));
         }
     }
 }

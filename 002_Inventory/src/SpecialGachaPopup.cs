@@ -95,7 +95,8 @@ public class SpecialGachaPopup : MonoBehaviour {
                 // A free play is offered when the server reports no reward yet; a free play takes
                 // priority over the sale price.
                 isFreeItem = !res.rewardYn;
-                AppEnvironment.Instance.PlayerPref.UseReservedItem(reservedItemType);
+                if (!isFreeItem)
+                    AppEnvironment.Instance.PlayerPref.UseReservedItem(reservedItemType);
                 if (!isFreeItem &&
                     GlobalService.Instance.SaleBonusMgr.IsSpecialGachaSale(GlobalService.Instance.CurrentGameId))
                     {
@@ -209,8 +210,8 @@ public class SpecialGachaPopup : MonoBehaviour {
             popupTransition.OpenAndDisableWhenClosed();
             return;
         }
-        // Blocks touches until the reward panel is closed by OnClickAgain, so a second purchase
-        // cannot start during the animation.
+        // Blocks touches until the reward panel is closed by OnClickAgain, or until the request
+        // fails, so a second purchase cannot start during the animation.
         _noTouchObject.SetActive(true);
         _rewardSprite.spriteName = string.Empty;
         StartCoroutine(OpenRewardPopupCoroutine());
@@ -223,12 +224,16 @@ public class SpecialGachaPopup : MonoBehaviour {
             {
                 string errorMessage = MessageStr.GetLocalizationText(MessageStr.LocalizationId.ChipNeedMore);
                 PopUpManager.SetPopUpOn(errorMessage);
+                StopAllCoroutines();
+                _noTouchObject.SetActive(false);
                 return;
             }
 
             if (res.dozerResult.IsError())
             {
                 PopUpManager.ShowNetworkErrorPopup(null, ServerStatus.Domain.NetworkProcessFailError);
+                StopAllCoroutines();
+                _noTouchObject.SetActive(false);
                 return;
             }
 
