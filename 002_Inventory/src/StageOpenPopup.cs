@@ -58,18 +58,14 @@ public class StageOpenPopup : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns early without binding any sprite or button when the per-game popup atlas is missing,
-    /// so the popup then has no working buttons.
+    /// Keeps the prefab atlas on the popup sprites when the per-game popup atlas is missing;
+    /// the other sprites, labels and buttons are still bound.
     /// </summary>
     private void SetUILink()
     {
         string atlasName = String.Format("Atlas_{0}Popup", mGameId);
         GameObject atlasObj = AssetBundlePatchManager.Instance.Load<GameObject>("Popup", atlasName);
-        if (atlasObj == null)
-        {
-            return;
-        }
-        UIAtlas popupAtlas = atlasObj.GetComponent<UIAtlas>();
+        UIAtlas popupAtlas = atlasObj != null ? atlasObj.GetComponent<UIAtlas>() : null;
 
         //팝업 배경
         mPopupContentsBG = GameUtility.FindRecursively<UISprite>(transform, "Sprite (contents_bg)", false);
@@ -93,9 +89,12 @@ public class StageOpenPopup : MonoBehaviour
         mWarningMent = GameUtility.FindRecursively<UISysFontLabel3>(transform, "Label_warningInfo", false);
 
         //아틀라스 설정
-        mPopupContentsBG.atlas = popupAtlas;
-        mPopupCharacterImg.atlas = popupAtlas;
-        mPopupTextImg.atlas = popupAtlas;
+        if (popupAtlas != null)
+        {
+            mPopupContentsBG.atlas = popupAtlas;
+            mPopupCharacterImg.atlas = popupAtlas;
+            mPopupTextImg.atlas = popupAtlas;
+        }
 
         //오픈 조건 객체 처리
         this.mPopupOpenCondition = new GameObject[(int)OpenCondition.Max];
