@@ -19,6 +19,7 @@ public class ThemeListItem : MonoBehaviour
 		onClickLockPopup = onClickLock;
 		
 		UICheckbox check_box = gameObject.GetComponent<UICheckbox>();
+		check_box.enabled = isEnable;
 		if (!isEnable)
 		{
 			SetDisableButton(popupObject);
