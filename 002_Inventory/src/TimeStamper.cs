@@ -79,10 +79,7 @@ public class TimeStamper
 		
 		// The day rolls over at 06:00. Stamped yesterday at 23:00, this gives false at 05:00 and
 		// true at 07:00.
-		if(stamped.Month == now.Month && stamped.Day == now.Day)
-			return false;
-		
-		if(now.Hour < 6)
+		if(stamped.AddHours(-6).Date == now.AddHours(-6).Date)
 			return false;
 		
 		return true;
