@@ -113,7 +113,7 @@ public class UIInputLimitedWidth : UIInput
 					uiSyslabel3.color = mDefaultColor;
 				}
 				else uiSyslabel3.Text = mText;
-				label.showLastPasswordChar = false;
+				uiSyslabel3.showLastPasswordChar = false;
 				Input.imeCompositionMode = IMECompositionMode.Off;
 				RestoreLabel();
 			}
