@@ -175,8 +175,8 @@ public class UserInfoDetail : MonoBehaviour
 			// replaces the coin amount already written above.
 			if(LineMissionManager.Instance.CharacterDailyMission == null)
 			{
-				// The loop never ends by itself, so it is stopped before a restart to avoid two
-				// loops writing to the same label.
+				// The loop runs until the data arrives, so it is stopped before a restart to avoid
+				// two loops writing to the same label.
 				GameUtility.StopSafeCoroutine(this, "LoadingTextAniCoroutine");
 				GameUtility.StartSafeCoroutine(this, "LoadingTextAniCoroutine");
 			}
@@ -186,9 +186,9 @@ public class UserInfoDetail : MonoBehaviour
 	IEnumerator LoadingTextAniCoroutine()
 	{
 		UILabel label = GameUtility.FindRecursively<UILabel>(gameObject, "Point/Label (Point)");
-		// Endless loop cycling through four frames at 0.3 s each, 1.2 s per cycle; it ends only
-		// when the coroutine is stopped or the object is disabled.
-		while(true)
+		// Loop cycling through four frames at 0.3 s each, 1.2 s per cycle; it ends when the
+		// mission data arrives, when the coroutine is stopped or when the object is disabled.
+		while(LineMissionManager.Instance.CharacterDailyMission == null)
 		{
 			label.text = "LOADING";
 			yield return new WaitForSeconds(0.3f);
@@ -199,11 +199,13 @@ public class UserInfoDetail : MonoBehaviour
 			label.text = "LOADING...";
 			yield return new WaitForSeconds(0.3f);
 		}
+		SetDailyMissionPoint();
 	}
 
 	void ResetUI()
 	{
 		// 共通初期化処理
+		GameUtility.StopSafeCoroutine(this, "LoadingTextAniCoroutine");
 		GameUtility.FindRecursively(transform, "Sprite (NoThumbnail)").SetActive(true);
 		GameUtility.FindRecursively(transform, "BackBoard/OnlyUser").SetActive(false);
 		GameUtility.FindRecursively(transform, "BackBoard/OnlyFriend").SetActive(false);
@@ -273,6 +275,8 @@ public class UserInfoDetail : MonoBehaviour
 		ResetUI();
 
 		friendData = null;
+		var frameAnchor = GameUtility.FindRecursively(transform, "FrameAnchor");
+		GameLobby_Main.Instance.ReleaseThumbnailFrameFromParent(frameAnchor);
 		// An empty slot has no friendData, so the card collider is disabled to keep clicks from
 		// reaching handlers that read friendData.
 		transform.collider.enabled = false;
@@ -512,7 +516,8 @@ public class UserInfoDetail : MonoBehaviour
 	{
 		thumbnailTexture.gameObject.SetActive(false);
 
-		string memberNoStr = friendData.memberNo.ToString();
+		FriendDataBase loadingData = friendData;
+		string memberNoStr = loadingData.memberNo.ToString();
 		// Checks once per frame until the image is loaded; if loading never finishes, the
 		// thumbnail stays hidden.
 		while(!ImageURLManager.Instance.IsLoaded(memberNoStr))
@@ -520,6 +525,10 @@ public class UserInfoDetail : MonoBehaviour
 			yield return null;
 		}
 
+		if(friendData != loadingData)
+		{
+			yield break;
+		}
 		thumbnailTexture.gameObject.SetActive(true);
 		thumbnailTexture.material = ImageURLManager.Instance.GetUserMaterial(memberNoStr);
 	}
