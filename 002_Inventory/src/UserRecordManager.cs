@@ -82,9 +82,9 @@ public class UserRecordManager : BlockButtonController
 
 		OnLocalization();
 
-		// friendData is read here before its null check below, so a null friendData fails on this
-		// line rather than returning.
-		bool isMyUserInfo = ( friendData.memberNo == GlobalService.Instance.Player.MemberNo );
+		// A null friendData is treated as another user's info here; the data part returns at the
+		// null check below.
+		bool isMyUserInfo = ( friendData != null && friendData.memberNo == GlobalService.Instance.Player.MemberNo );
 		// Both frame buttons are hidden first so only the one for this user ends up active, even
 		// when the panel is reused.
 		GameUtility.FindRecursively( base.transform, "Button (MyFrame)", false ).SetActive( false );
@@ -141,6 +141,10 @@ public class UserRecordManager : BlockButtonController
 	{
 		GameObject frameAnchor = GameUtility.FindRecursively( selectedFrameBtnObj.transform, "FrameAnchor", false );
 		GameLobby_Main.Instance.ReleaseThumbnailFrameFromParent( frameAnchor );
+		if( userDatabase == null )
+		{
+			return;
+		}
 		
 		GameObject obj = GameLobby_Main.Instance.SpawnThumbnailFrame( userDatabase.frameItemId );
 		GameUtility.AddChild( frameAnchor, obj );
