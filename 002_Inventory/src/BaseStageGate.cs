@@ -196,8 +196,8 @@ public class BaseStageGate : MonoBehaviour
         _gameObject_LobbyPlayAtlasGray = GameUtility.LoadResources("Prefabs/GameLobbyPlay/AtlasGameLobbyPlayGray");
         _gameObject_LobbyPlayAtlas = GameUtility.LoadResources("Prefabs/GameLobbyPlay/AtlasGameLobbyPlay");
 
-        UIAtlas Tatlasico = (_gameObject_LobbyPlayAtlas as GameObject).GetComponent<UIAtlas>();
-        UIAtlas Tatlasgrayico = (_gameObject_LobbyPlayAtlasGray as GameObject).GetComponent<UIAtlas>();
+        UIAtlas playAtlas = (_gameObject_LobbyPlayAtlas as GameObject).GetComponent<UIAtlas>();
+        UIAtlas playGrayAtlas = (_gameObject_LobbyPlayAtlasGray as GameObject).GetComponent<UIAtlas>();
 
         //生成するアトラスを言語に合わせて変更する
         UIAtlas atlasJp=null;
@@ -227,19 +227,19 @@ public class BaseStageGate : MonoBehaviour
         {
             GameUtility.ChangeAtlasInChildren(gameObject, atlasDisable, atlas);
             GameUtility.ChangeAtlasInChildren(gameObject, atlasJpGray, atlasJp);
-            GameUtility.ChangeAtlasInChildren(gameObject, Tatlasgrayico, Tatlasico);
+            GameUtility.ChangeAtlasInChildren(gameObject, playGrayAtlas, playAtlas);
         }
         else
         {
             GameUtility.ChangeAtlasInChildren(gameObject, atlas, atlasDisable);
             GameUtility.ChangeAtlasInChildren(gameObject, atlasJp, atlasJpGray);
-            GameUtility.ChangeAtlasInChildren(gameObject, Tatlasico, Tatlasgrayico);
+            GameUtility.ChangeAtlasInChildren(gameObject, playAtlas, playGrayAtlas);
         }
 
         _backSprite.atlas = bOpen ? atlasOpen : atlasClose;
         _forwardSprite.atlas = bOpen ? atlasOpen : atlasClose;
         // The lock sprite always uses the colour icon atlas, whether the gate is open or closed.
-        _lockObj.GetComponent<UISprite>().atlas = Tatlasico;
+        _lockObj.GetComponent<UISprite>().atlas = playAtlas;
 
         //  シェーダーを適用する
         GameUtility.ApplyShaderToAssetBundleMaterial(_backSprite.atlas.spriteMaterial);

@@ -561,8 +561,8 @@ public class SettingMain : MonoBehaviour
         purchaseGroup.SetActive(AppEnvironment.Instance.PlayerPref.Language == Language.Jp);
 
         // 딴따라삐
-		var diosaSally = GameUtility.FindRecursively(this.transform, "MoveSet/Tab (Game)/Sprite (Sally)");
-        diosaSally.SetActive(AppEnvironment.Instance.PlayerPref.Language != Language.Jp);
+		var sallyTabSprite = GameUtility.FindRecursively(this.transform, "MoveSet/Tab (Game)/Sprite (Sally)");
+        sallyTabSprite.SetActive(AppEnvironment.Instance.PlayerPref.Language != Language.Jp);
     }            
 
     //===================================================
