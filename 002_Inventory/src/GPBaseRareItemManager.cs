@@ -164,7 +164,7 @@ public class GPBaseRareItemManager : MonoBehaviour
 	{
 		isWallItemUsing = false;
 		isRareWallUsing = false;
-		wallItemUseCoolTime = AppEnvironment.Instance.GetNowTime().AddSeconds(60.0);
+		wallItemUseCoolTime = AppEnvironment.Instance.GetNowTime().AddSeconds(normalItemCoolTimeSeconds);
 	}
 
 	private void WallArriveEvent()
@@ -227,7 +227,7 @@ public class GPBaseRareItemManager : MonoBehaviour
 		{
 			// A long push that just ended blocks normal items for 60 seconds, the same as the wall
 			// cool time.
-			longPushItemUseCoolTime = AppEnvironment.Instance.GetNowTime().AddSeconds(60.0);
+			longPushItemUseCoolTime = AppEnvironment.Instance.GetNowTime().AddSeconds(normalItemCoolTimeSeconds);
 		}
 		longPushCount = 0;
 	}
@@ -437,9 +437,7 @@ public class GPBaseRareItemManager : MonoBehaviour
 
 	private void RarePopupDataReset()
 	{
-		// Four minutes, which matches rareItemCoolTimeMiniutes, though that constant is not used
-		// here.
-		rareItemCoolTime = AppEnvironment.Instance.GetNowTime().AddMinutes(4.0);
+		rareItemCoolTime = AppEnvironment.Instance.GetNowTime().AddMinutes(rareItemCoolTimeMiniutes);
 	}
 
 	public void UseItem(RareItemType rareItemType)

@@ -44,7 +44,7 @@ public class GPBaseRareTestController : MonoBehaviour
 	{
 		System.DateTime nowTime = AppEnvironment.Instance.GetNowTime();
 		// Test buttons are held back for 60 seconds after loading ends.
-		testStartCoolTime = nowTime.AddSeconds(60.0);
+		testStartCoolTime = nowTime.AddSeconds(testCoolTimeSeconds);
 	}
 
 	public void ActivateTestModeProcess()
@@ -82,6 +82,6 @@ public class GPBaseRareTestController : MonoBehaviour
 
 	private void ResetTime()
 	{
-		testStartCoolTime = AppEnvironment.Instance.GetNowTime().AddSeconds(60.0);
+		testStartCoolTime = AppEnvironment.Instance.GetNowTime().AddSeconds(testCoolTimeSeconds);
 	}
 }
