@@ -220,15 +220,14 @@ public class ItemAccountManager : MonoBehaviour
     /// </summary>
     public static void AddItemCount(ref int targetItem, int addValue)
     {
-        int num = 0;
-        num = targetItem + addValue;
-        if (num > 99)
+        int num = targetItem + addValue;
+        if (num > itemMax)
         {
-            num -= 99;
+            num -= itemMax;
         }
-        else if (num < 1)
+        else if (num < itemMin)
         {
-            num += 99;
+            num += itemMax;
         }
         targetItem = num;
     }
