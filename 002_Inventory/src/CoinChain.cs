@@ -24,8 +24,8 @@ public class CoinChain : CoinBase
 		Vector2 mainTextureOffset = new Vector2();
 		// ChainCombo is zero-based here, so combo 7 gives column 1 (x 0.09) and row 1 (y -0.19) of
 		// a 5-row texture sheet.
-		mainTextureOffset.x = (float)(ChainCombo / 5) * 0.09f;
-		mainTextureOffset.y = (float)(ChainCombo % 5) * -0.19f;
+		mainTextureOffset.x = ChainCombo / rowCount * offsetX;
+		mainTextureOffset.y = ChainCombo % rowCount * offsetY;
 		base.gameObject.renderer.material.mainTextureOffset = mainTextureOffset;
 		// After the offset is set, the field goes back to the one-based combo that
 		// PostDropInCenter reads.
