@@ -50,12 +50,12 @@ public class GPBaseResolutionController : MonoBehaviour
 		{
 			// In portrait the height follows the screen aspect from a 640 width, plus the 4-pixel
 			// margin; at 9:16, 640 × 1.777… + 4 is about 1141.8.
-			panelObject.transform.localScale = new Vector3(644f, fixedWidth * screenRatio + 4f, 1f);
+			panelObject.transform.localScale = new Vector3(fixedWidth + safePixel, fixedWidth * screenRatio + safePixel, 1f);
 		}
 		else
 		{
 			// In landscape a fixed 640x1136 base plus the 4-pixel margin is used.
-			panelObject.transform.localScale = new Vector3(644f, 1140f, 1f);
+			panelObject.transform.localScale = new Vector3(fixedWidth + safePixel, fixedHeight + safePixel, 1f);
 		}
 	}
 
@@ -65,7 +65,7 @@ public class GPBaseResolutionController : MonoBehaviour
 		{
 			// Sized to the raw screen pixels plus the 4-pixel margin on each axis, independent of
 			// screenRatio.
-			panelObject.transform.localScale = new Vector3((float)Screen.width + 4f, (float)Screen.height + 4f, 1f);
+			panelObject.transform.localScale = new Vector3(Screen.width + safePixel, Screen.height + safePixel, 1f);
 		}
 	}
 }
