@@ -435,15 +435,12 @@ public class AppEnvironment
 
 	public static string GetDebugTitle()
 	{
-		var title = string.Format("{0}     Zone({1})", GetVersion(), Instance.Zone);
-		return title;
+		return string.Format("{0}     Zone({1})", GetVersion(), Instance.Zone);
 	}
 
 	public static string GetDebugSno()
 	{
-		var sno = string.Format("ID({0})", GlobalService.Instance.Player.MemberNo);
-		
-		return sno;
+		return string.Format("ID({0})", GlobalService.Instance.Player.MemberNo);
 	}
 	
 	public DateTime GetNowTime()
@@ -510,8 +507,6 @@ public class AppEnvironment
 	{
 		DateTime nextAM6 = GetNextAM6();		
 
-		TimeSpan timeSpan = nextAM6 - GetNowTime();
-
-		return timeSpan;
+		return nextAM6 - GetNowTime();
 	}
 }

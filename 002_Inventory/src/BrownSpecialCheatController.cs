@@ -310,7 +310,6 @@ public class BrownSpecialCheatController : MonoBehaviour
         float buttonSpace = 50f;
 
         GUI.contentColor = Color.white;
-        bool result = GUI.Button(new Rect(Screen.width - 210, marginY - (height * index++), width, buttonSpace), text);
-        return result;
+        return GUI.Button(new Rect(Screen.width - 210, marginY - (height * index++), width, buttonSpace), text);
     }
 }

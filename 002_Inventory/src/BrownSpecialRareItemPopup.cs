@@ -189,8 +189,7 @@ public class BrownSpecialRareItemPopup : MonoBehaviour
 
     public static int GetItemPrice(BrownSpecialRareItemController.RareItemType itemType)
     {
-        var price = DataMap.GetInstance().GetIntData("BrownSpecialRareItemInfo", "Price", (int)itemType);
-        return price;
+        return DataMap.GetInstance().GetIntData("BrownSpecialRareItemInfo", "Price", (int)itemType);
     }
     #endregion
 }

@@ -22,7 +22,6 @@ public class BrownSpecialSlotMachineReel : SlotMachineReel
         int minSlotNum = (int)SlotType.Symbol_Letter_J;
         // Next's upper bound is exclusive, so the +1 lets Symbol_Crown itself be picked.
         int maxSlotNum = (int)SlotType.Symbol_Crown + 1;
-        SlotType retType = (SlotType)(int)DzWell512Random.Next(minSlotNum, maxSlotNum);
-        return retType;
+        return (SlotType)(int)DzWell512Random.Next(minSlotNum, maxSlotNum);
     }
 }

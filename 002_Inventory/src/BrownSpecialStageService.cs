@@ -71,8 +71,7 @@ public class BrownSpecialStageService
 	public BrownContestDetailInfo GetContest( BrownContestType contestType)
 	{
 		// Returns the first contest of the given type, or null when none is listed.
-		BrownContestDetailInfo contest = contestInfoList.Find( item=> item.contestType == contestType );
-		return contest;
+		return contestInfoList.Find( item=> item.contestType == contestType );
 	}
 
 	public bool IsContestEvent()

@@ -195,8 +195,6 @@ public class CollectionMachine
 	public TimeSpan GetRemainRewardTime()
 	{
 		// 남은 시간 = 2차 보상 받을 시간 - 현재 시간
-		TimeSpan remainTimeSpan = NextRewardTime - AppEnvironment.Instance.GetNowTime();
-
-		return remainTimeSpan;
+		return NextRewardTime - AppEnvironment.Instance.GetNowTime();
 	}
 }

@@ -91,8 +91,7 @@ public class Quest
 	/// </summary>
 	public Quest.QuestType GetQuestType()
 	{
-		QuestType type = (QuestType)Enum.Parse(typeof(Quest.QuestType), config);
-		return type;
+		return (QuestType)Enum.Parse(typeof(Quest.QuestType), config);
 	}
 	
 	/// <summary>
@@ -103,8 +102,7 @@ public class Quest
 	{
 		try
 		{
-			int index = (int)Enum.Parse(typeof(Quest.QuestType), config);
-			return index;
+			return (int)Enum.Parse(typeof(Quest.QuestType), config);
 		}
 		catch(ArgumentException)
 		{

@@ -231,8 +231,7 @@ public class DailyMissionService
     /// <returns></returns>
     public string GetMissionGoalTextDetail()
     {
-        string result = string.Format(MessageStr.GetLocalizationText(DataMap.GetInstance().GetIntData("DailyMissionInfo", "DetailTextID", GetMissionInfoDataIndex()), false), DailyMissionInfo.goalPoint);
-        return result;
+        return string.Format(MessageStr.GetLocalizationText(DataMap.GetInstance().GetIntData("DailyMissionInfo", "DetailTextID", GetMissionInfoDataIndex()), false), DailyMissionInfo.goalPoint);
     }
 
     public string GetMissionRewardSpriteName()
@@ -246,8 +245,7 @@ public class DailyMissionService
     /// <returns></returns>
     public string GetMissionGoalTextSimple()
     {
-        string result = string.Format(MessageStr.GetLocalizationText(DataMap.GetInstance().GetIntData("DailyMissionInfo", "SimpleTextID", GetMissionInfoDataIndex()), false), DailyMissionInfo.point, DailyMissionInfo.goalPoint);
-        return result;
+        return string.Format(MessageStr.GetLocalizationText(DataMap.GetInstance().GetIntData("DailyMissionInfo", "SimpleTextID", GetMissionInfoDataIndex()), false), DailyMissionInfo.point, DailyMissionInfo.goalPoint);
     }
 
     /// <summary>

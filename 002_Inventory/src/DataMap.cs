@@ -177,9 +177,7 @@ public class DataMap
         {
             return String.Empty;
         }
-        string connectionString = "URI=file:" + Application.persistentDataPath + "/LineDozerZ_DB_01.sqlite";
-
-        return connectionString;
+        return "URI=file:" + Application.persistentDataPath + "/LineDozerZ_DB_01.sqlite";
     }
 
 	SqliteConnection GetConnection()

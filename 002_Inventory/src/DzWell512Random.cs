@@ -30,8 +30,7 @@ public static class DzWell512Random
 	{
 		if( maxValue == 0 ) return 0;
 		
-		uint rand = Next() % maxValue;
-		return rand; // we replace an infinity loop -when the value is over (uint.MaxValue - uint.MaxValue % maxValue) strike- with the modulo operator
+		return Next() % maxValue; // we replace an infinity loop -when the value is over (uint.MaxValue - uint.MaxValue % maxValue) strike- with the modulo operator
 	}
 	
 	public static uint Next()

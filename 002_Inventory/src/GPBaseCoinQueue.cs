@@ -170,8 +170,7 @@ public class GPBaseCoinQueue : MonoBehaviour
 			return null;
 		}
 
-		GetPoint_Label getPointLabel = getPointLabelObject.GetComponent<GetPoint_Label>();
-		return getPointLabel;
+		return getPointLabelObject.GetComponent<GetPoint_Label>();
 	}
 
 	/// <summary>
@@ -185,8 +184,7 @@ public class GPBaseCoinQueue : MonoBehaviour
 			return null;
 		}
 
-		T getPointLabel = getPointLabelObject.GetComponent<T>();
-		return getPointLabel;
+		return getPointLabelObject.GetComponent<T>();
 	}
 
 	/// <summary>

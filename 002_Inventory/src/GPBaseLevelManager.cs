@@ -247,8 +247,7 @@ public class GPBaseLevelManager : MonoBehaviour
 	public int GetExpPercentage()
 	{
 		// Truncates the value, so 0.999 shows as 99%, and 100% appears only at max level.
-		int ret = (int)(mLevelGage.sliderValue * 100.0f);
-		return ret;
+		return (int)(mLevelGage.sliderValue * 100.0f);
 	}
 
 	public void SetLevelLabel()

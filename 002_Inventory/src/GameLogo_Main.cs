@@ -121,9 +121,7 @@ public class GameLogo_Main : MonoBehaviour
             }
             else
             {
-                string manualServerUrl = view.GetManualServerUrl();
-
-                return manualServerUrl;
+                return view.GetManualServerUrl();
             }
         }
         else

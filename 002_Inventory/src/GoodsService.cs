@@ -214,8 +214,7 @@ public class GoodsService
 
     public int GetItemIdByPosIndex(SolreVel.ItemType itemType)
     {
-        int itemId = DontDestroy_Set.GetDataMap().GetIntData("ItemFunction", "PaidItemId", (int)itemType);
-        return itemId;
+        return DontDestroy_Set.GetDataMap().GetIntData("ItemFunction", "PaidItemId", (int)itemType);
     }
 
     public int GetItemAmount(int itemId)

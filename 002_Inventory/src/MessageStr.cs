@@ -508,8 +508,7 @@ public static class MessageStr
 	{
         int gameGroup = cardIndex * 10 + (int)gameId;
 
-		int rowId = DataMap.GetInstance().GetRowId("Collection_Reward", "Collection_Group", gameGroup);
-		return rowId;
+		return DataMap.GetInstance().GetRowId("Collection_Reward", "Collection_Group", gameGroup);
 	}
 
     /// <summary>
@@ -771,8 +770,7 @@ public static class MessageStr
             return string.Empty;
         }
  
-        string str = DataMap.GetInstance().GetStrData("Localization", lang.ToString(), id);
-        return str;
+        return DataMap.GetInstance().GetStrData("Localization", lang.ToString(), id);
     }
 
     /// <summary>
@@ -811,7 +809,6 @@ public static class MessageStr
             }
         }
 
-        string str = GetLocalizationText(localeId, forceEn);
-        return str;
+        return GetLocalizationText(localeId, forceEn);
     }
 }

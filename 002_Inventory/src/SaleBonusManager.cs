@@ -160,8 +160,7 @@ public class SaleBonusManager {
 
         // Integer percentage, truncated. Example: bonus 15 on an origin of 120 gives 1500 / 120 =
         // 12. The table row is index + 1, matching the product-text lookup.
-        int bonus = (bonusRubyAmount * 100) / rubyAmount;
-        return bonus;
+        return (bonusRubyAmount * 100) / rubyAmount;
     }
 
     public RubyEventReward GetRubyEventReward(int index) {
@@ -191,8 +190,7 @@ public class SaleBonusManager {
         int bonusCoinAmount = GetCoinEventReward(index).amount;
 
         // Same truncated percentage as the ruby version. Example: bonus 50 on 300 gives 16.
-        int bonus = (bonusCoinAmount * 100) / coinAmount;
-        return bonus;
+        return (bonusCoinAmount * 100) / coinAmount;
     }
 
     public int GetCoinBonusAmount(int index) {

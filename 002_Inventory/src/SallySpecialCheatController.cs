@@ -260,8 +260,7 @@ public class SallySpecialCheatController : MonoBehaviour {
 		GUI.contentColor = Color.white ;
 		// index is incremented even when the button is not pressed, so the next button always
 		// takes the next slot.
-		bool result = GUI.Button(new Rect(UnityEngine.Screen.width-210, MIN_SPACE - OFFSET_Y*(index++), width, height), text);
-		return result;
+		return GUI.Button(new Rect(UnityEngine.Screen.width-210, MIN_SPACE - OFFSET_Y*(index++), width, height), text);
 	}
 
 }

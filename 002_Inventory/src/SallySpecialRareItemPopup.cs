@@ -173,8 +173,6 @@ public class SallySpecialRareItemPopup : MonoBehaviour
     /// </summary>
     public static int GetItemPrice(SallySpecialRareItemController.RareItemType itemType)
     {
-        int price = DataMap.GetInstance().GetIntData("SallySpecialRareItemInfo", "Price", (int)itemType);
-
-        return price;
+        return DataMap.GetInstance().GetIntData("SallySpecialRareItemInfo", "Price", (int)itemType);
     }
 }

@@ -73,8 +73,7 @@ public class ThumbnailFrameService
     /// </summary>
     public UserLineFrameInfo GetFrame(int frameId)
     {
-        var frameInfo = list.Find(item => item.frameItemId == frameId);
-        return frameInfo;
+        return list.Find(item => item.frameItemId == frameId);
     }
 
     /// <summary>

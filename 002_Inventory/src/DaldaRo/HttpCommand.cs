@@ -185,8 +185,7 @@ namespace DaldaRo
         public static DateTime ReadDateTimeFromUnixTimestamp(this BinaryReader Reader)
         {
             int unixTimestamp = Reader.ReadInt32();
-            DateTime dateTime = new DateTime(1970, 1, 1, 0, 0, 0, 0).AddSeconds(unixTimestamp);
-            return dateTime;
+            return new DateTime(1970, 1, 1, 0, 0, 0, 0).AddSeconds(unixTimestamp);
         }
     }
 
