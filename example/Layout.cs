@@ -1,5 +1,5 @@
-// What the scenes and prefabs hold where the scripts look (see LAYOUT.md in the shared notes): their objects (name,
-// parent, active at start), the scripts on them, tags and the inspector values that the scripts read; no art.
+// What the scenes and prefabs hold where the scripts look: their objects (name, parent, active at start), the
+// scripts on them, tags and the inspector values that the scripts read; no art.
 // GameHost registers it with the engine stand-in beside the scene table.
 using System;
 using UnityEngine;
