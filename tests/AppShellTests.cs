@@ -5,7 +5,7 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
-// The app shell (jobs A7-A15) through the host the start program uses.
+// The app shell through the host the start program uses.
 public class AppShellTests
 {
     const string MemberId = "123";
@@ -33,7 +33,7 @@ public class AppShellTests
         return saved;
     }
 
-    // A7: a guest (a phone with no LINE account) is answered from local data for others; the own record still goes out.
+    // A guest (a phone with no LINE account) is answered from local data for others; the own record still goes out.
     [Fact]
     public void GuestGetsTheRankingFriendRecordsAndInviteListWithoutSending()
     {
@@ -97,7 +97,6 @@ public class AppShellTests
         DataMap.GetInstance().Reload();
     }
 
-    // A8
     [Fact]
     public void MasterDataGivesTheShippedValuesAndBlanksForMisses()
     {
@@ -138,7 +137,6 @@ public class AppShellTests
         }
     }
 
-    // A9
     [Fact]
     public void PreferencesAreReadBackTheWipeClearsThemAndADisconnectGoesToTheTitle()
     {
@@ -184,7 +182,7 @@ public class AppShellTests
         }
     }
 
-    // A12: +3 coins a period up to the cap; after an absence every whole period missed is paid at once.
+    // +3 coins a period up to the cap; after an absence every whole period missed is paid at once.
     [Fact]
     public void FreeCoinsRefillEachPeriodCatchUpAfterAnAbsenceAndStopAtTheCap()
     {
@@ -217,7 +215,6 @@ public class AppShellTests
         }
     }
 
-    // A13
     [Fact]
     public void HeartbeatGoesOutEveryFiveMinutesButNotForAGuest()
     {
@@ -263,7 +260,6 @@ public class AppShellTests
         return anchor.GetChild(anchor.childCount - 1);
     }
 
-    // A11
     [Fact]
     public void SettingsSaveTheVolumesSendTheLineMessageChoiceAndSetThePushFlag()
     {
@@ -317,7 +313,6 @@ public class AppShellTests
         }
     }
 
-    // A10
     [Fact]
     public void ChoosingALanguageInTheSettingsChangesTheLobbyTexts()
     {
@@ -346,7 +341,7 @@ public class AppShellTests
         }
     }
 
-    // A14: a button press takes the block; each popup shows its text, runs its callbacks and releases the block.
+    // A button press takes the block; each popup shows its text, runs its callbacks and releases the block.
     [Fact]
     public void PopupsShowTheirTextRunTheirCallbacksAndReleaseTheButtons()
     {
@@ -449,7 +444,7 @@ public class AppShellTests
         }
     }
 
-    // A15: a stage is reached through the Blank scene behind a loading tip from the TipText table; the lobby is reached directly.
+    // A stage is reached through the Blank scene behind a loading tip from the TipText table; the lobby is reached directly.
     [Fact]
     public void StagesLoadThroughBlankBehindATipAndTheLobbyLoadsDirectly()
     {

@@ -6,7 +6,7 @@ using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
-// The start (jobs A1-A6) through the host the start program uses.
+// The start through the host the start program uses.
 public class BootTests
 {
     static readonly OCLocalization.Language[] languages = { OCLocalization.Language.Eng, OCLocalization.Language.Jp, OCLocalization.Language.Ta, OCLocalization.Language.Th };

@@ -5,7 +5,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Gacha, shops and social (jobs E1-E13) through the host the start program uses, whose layout holds
+// Gacha, shops and social through the host the start program uses, whose layout holds
 // what the popups' prefabs carry.
 public class ShopTests
 {

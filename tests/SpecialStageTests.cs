@@ -5,7 +5,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// The special stages and events (jobs D1-D11), started as the lobby starts them, driven through their own scripts.
+// The special stages and events, started as the lobby starts them, driven through their own scripts.
 public class SpecialStageTests
 {
 	static string Date(double days)

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The normal stage (jobs C1-C19), started as the lobby starts it, driven through its own scripts.
+// The normal stage, started as the lobby starts it, driven through its own scripts.
 public class StageTests
 {
 	internal static List<CoinBase> Coins(List<GameObject> list)
