@@ -77,7 +77,7 @@ public class DragPanelContentsAlpha : MonoBehaviour
         {
             return springPanel.enabled;
         }
-        else if(null != draggablePanel)
+        else
         {
             springPanel = draggablePanel.GetComponent<SpringPanel>();
             if(null != springPanel)

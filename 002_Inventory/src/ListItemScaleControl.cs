@@ -95,13 +95,10 @@ public class ListItemScaleControl : MonoBehaviour
         {
             return springPanel.enabled;
         }
-        if (null != draggablePanel)
+        springPanel = draggablePanel.GetComponent<SpringPanel>();
+        if (null != springPanel)
         {
-            springPanel = draggablePanel.GetComponent<SpringPanel>();
-            if (null != springPanel)
-            {
-                return springPanel.enabled;
-            }
+            return springPanel.enabled;
         }
         return false;
     }
