@@ -303,19 +303,20 @@ public class ShopTests
         {""gameId"":100,""eventType"":""COIN"",""markId"":""NONE"",""startDate"":""2000-01-01T00:00:00"",""endDate"":""2100-01-01T00:00:00""}]}";
 
     // A bonus row shows the coins with the bonus; a sale row shows its sale price and checks the
-    // balance against it, not against the price of an earlier row.
+    // balance against it, not against the price of an earlier row, and so does a bonus row that is
+    // also on sale.
     [Fact]
     public void CoinShopSaleAndBonusComeFromTheEvents()
     {
         using (GameHost host = BootToLobby("en-US", server =>
         {
-            server.SetReply("/api/login/newInitialData", @"{""result"":""0"",""itemList"":[{""itemId"":10002,""amount"":15}]}");
+            server.SetReply("/api/login/newInitialData", @"{""result"":""0"",""itemList"":[{""itemId"":10002,""amount"":15},{""itemId"":10000,""amount"":10}]}");
             server.SetReply("/api/event/list", ShopEvents);
-            server.SetReply("/api/event/coinSaleInfo", @"{""result"":""0"",""productList"":[{""productId"":""coin_300"",""price"":20}]}");
+            server.SetReply("/api/event/coinSaleInfo", @"{""result"":""0"",""productList"":[{""productId"":""coin_300"",""price"":20},{""productId"":""coin_1000"",""price"":5}]}");
             server.SetReply("/api/event/coinPromotionInfo", @"{""result"":""0"",""coinPromotionInfo"":[{""productId"":""coin_1000"",""itemId"":10003,""amount"":200}]}");
         }))
         {
-            host.Server.SetReply("/getItemList", @"{""result"":""0"",""itemList"":[{""itemId"":10002,""amount"":15}]}");
+            host.Server.SetReply("/getItemList", @"{""result"":""0"",""itemList"":[{""itemId"":10002,""amount"":15},{""itemId"":10000,""amount"":10}]}");
             GlobalBtnManager.Instance.ClickBtnCoinShop();
             Assert.True(EngineHost.RunUntil(() => Opened(SolreVel.PopupName.ItemShop) != null, 5f));
             // Each row shows only the badge of its own event.
@@ -328,6 +329,10 @@ public class ShopTests
             Click(GameUtility.FindRecursively(CoinRow(1), "U_btn_buy"));
             Assert.Equal(Text(MessageStr.LocalizationId.ChipNeedMore), PopupText());
             Assert.Equal(0, Sent(host, "/api/item/purchaseByGameMoney"));
+            PressPopupExit();
+            // The bonus row on sale for 5 rubies: the 10 rubies held are enough.
+            Click(GameUtility.FindRecursively(CoinRow(3), "U_btn_buy"));
+            Assert.Equal(string.Format(Text(MessageStr.LocalizationId.CoinBuy), 1300, "Ruby 10", "\n"), PopupText());
         }
     }
 

@@ -33,8 +33,7 @@ public class CoinShopManager : MonoBehaviour
     /// </summary>
     float price;
     /// <summary>
-    /// salePrice is never reset, so a row after a sale row passes that earlier sale price to
-    /// SetItem.
+    /// Set for each row in SetUIInfo: the row's sale price, or 0 when it is not on sale.
     /// </summary>
     float salePrice;
     string priceStr;
@@ -138,6 +137,7 @@ public class CoinShopManager : MonoBehaviour
         // Shrinks the coin label font once the number passes 4 digits.
         GameUtility.FontSizeTrans(ref labelCoin, coinNum, 4, 0.8f);
 
+        salePrice = GlobalService.Instance.SaleBonusMgr.GetCoinSalePrice(index - 1);
         listItemObj.GetComponent<GameMoneyBuyManager>().SetItem(index - 1, productId, price, coinNum, priceType, salePrice);
     }
 
@@ -156,8 +156,6 @@ public class CoinShopManager : MonoBehaviour
         {
             eventObject = GameUtility.FindRecursively(listItemObj.transform, eventObjectName[0], false);
             eventObject.SetActive(true);
-            // SetItem ran with the earlier salePrice value, so the row's buy button is given this
-            // row's sale price again.
             salePrice = GlobalService.Instance.SaleBonusMgr.GetCoinSalePrice(i);
             labelPrice.text = GlobalService.Instance.SaleBonusMgr.GetCoinSalePrice(i).ToString();
             listItemObj.GetComponent<GameMoneyBuyManager>().SetItem(i, productId, price, coinNum, priceType, salePrice);
