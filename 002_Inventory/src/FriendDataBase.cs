@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 /// <summary>
 /// Plain data for one friend entry; DeepCopy copies another instance field by field into this one.
@@ -92,8 +93,11 @@ public class FriendDataBase
 
         if (rhs.jackpotLetterMap != null)
         {
-            // Copies into the existing map, so this side must already hold a map when the source
-            // has one.
+            // Copies into the existing map, made first when this side has none.
+            if (jackpotLetterMap == null)
+            {
+                jackpotLetterMap = new DORTERIOJackpotLetterDic { letterMap = new Dictionary<string, long>() };
+            }
             jackpotLetterMap.DeepCopy(rhs.jackpotLetterMap);
         }
         else
