@@ -231,9 +231,9 @@ public class GameLogo_Download : MonoBehaviour
 					AppEnvironment.Instance.Disconnected(true, ServerStatus.Domain.NetworkError);
 					return;
 				}
-				SetLoadingComplete();
                 GlobalService.Instance.Promotion.Load(promotionRes);
                 GlobalService.Instance.Promotion.InitPromotion();
+				SetLoadingComplete();
             }
         );
         IncreaseLoadCount();
