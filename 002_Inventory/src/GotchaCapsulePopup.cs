@@ -414,7 +414,10 @@ public class GotchaCapsulePopup : MonoBehaviour {
 		this.mIsMessagePopup = false;
 
 		mMachineId = machineId;
+		this.mMachineInfo = GotchaManager.Instance.GotchaMachineInfoList.Find(info => info.machineId == machineId);
 		this.mGachaRewardId = rewardId;
+		this.mRewardPartStatus = GotchaManager.Instance.GachaRewardpartsDictionary[machineId].Find(item => item.rewardId == rewardId);
+		this.mRewardPartStatus.SetExtraInfo (machineId);
 		this.mGachaRewardHistoryId = gachaRewardHistoryId;
 		this.onFinish = finish;
 
