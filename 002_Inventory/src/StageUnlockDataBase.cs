@@ -551,8 +551,8 @@ public class StageUnlockDataBase : MonoBehaviour
     private int GetStageIDForGameId(int gameid)
     {
         int search;
-        // Scans Stage rows 1 through the stage count and returns the matched value, not the row
-        // index.
+        // Scans Stage rows 1 through the stage count and returns the row whose Stage is the game
+        // id.
         for (int i = 1; i <= DataMap.GetInstance().GetStageCount(); i++)
         {
             //i番目の指定されているゲームIDを読み取る
@@ -560,7 +560,7 @@ public class StageUnlockDataBase : MonoBehaviour
 
             if (gameid == search)
             {
-                return search;
+                return i;
             }
         }
 
