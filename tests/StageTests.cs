@@ -829,8 +829,11 @@ public class StageTests
 		}
 	}
 
-	[Fact]
-	public void TheQuestTutorialCountsATapThenFourBasketCoinsAndAsksForItsReward()
+	// A refused reward gives no coins, but the quest still ends.
+	[Theory]
+	[InlineData(false, 10)]
+	[InlineData(true, 0)]
+	public void TheQuestTutorialCountsATapThenFourBasketCoinsAndAsksForItsReward(bool refused, int given)
 	{
 		using (GameHost host = StageStart.Boot())
 		{
@@ -843,6 +846,10 @@ public class StageTests
 			Time.timeScale = 5f;
 			Transform board = GameObject.Find("UI Root (2D)").transform.Find("Panel (CountBoard)");
 			int coins = stage.myCoinBox.CurrentCoinCount;
+			if (refused)
+			{
+				host.Server.SetReply("/api/quest/tutorialReward", "{\"result\": \"-1\"}");
+			}
 
 			// The first quest (tap once) has no reward; once done the basket quest's board shows 0 of 4.
 			Tap(0f);
@@ -864,8 +871,13 @@ public class StageTests
 			Assert.True(EngineHost.RunUntil(() => Sent(host, "/api/quest/tutorialReward").Count == 1, 5f));
 			Assert.Equal(102, (int)Sent(host, "/api/quest/tutorialReward").Single().Json["questId"]);
 			Assert.True(EngineHost.RunUntil(() => !stage.tutorialManager.IsTutorialPlaying(SolreVel.QuestTypeTutorialRewardId.Q_102), 15f));
-			// One coin dropped, five collected, ten given.
-			Assert.True(EngineHost.RunUntil(() => stage.myCoinBox.CurrentCoinCount == coins - 1 + 5 + 10, 10f));
+			if (refused)
+			{
+				// The error popup holds the game until its OK is pressed.
+				NoticePopup().SendMessage("PopUpOK", SendMessageOptions.RequireReceiver);
+			}
+			// One coin dropped, five collected, ten given unless refused.
+			Assert.True(EngineHost.RunUntil(() => stage.myCoinBox.CurrentCoinCount == coins - 1 + 5 + given, 10f));
 		}
 	}
 

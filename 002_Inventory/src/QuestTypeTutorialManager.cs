@@ -163,8 +163,7 @@ public class QuestTypeTutorialManager : MonoBehaviour {
 
     /// <summary>
     /// The 0.5 s wait lets the final count show before the board hides. Each reward must reach
-    /// RewardComplete before the next starts. If a request fails, ApplyReward returns without
-    /// PostApplyReward, and this loop keeps polling every second.
+    /// RewardComplete before the next starts; a failed request reaches it with no reward.
     /// </summary>
     private IEnumerator ProvideReward() {
         yield return new WaitForSeconds(0.5f);
@@ -435,6 +434,7 @@ public class QuestTypeTutorialManager : MonoBehaviour {
             SceneManager.Instance.SetSallyLoading(false);
             if (res.dozerResult.IsError()) {
                 PopUpManager.ShowNetworkErrorPopup(null, ServerStatus.Domain.NetworkProcessFailError);
+                tutorial.PostApplyReward();
                 return;
             }
 
