@@ -140,7 +140,7 @@ public class LobbyTests
     public void RankingRowsSendCoinsWakeAFriendAndShowARecord()
     {
         using (GameHost host = Boot(("/v2/getFriendList", Friends),
-            ("/api/social/sendWakeUpMsg", @"{""result"":""0"",""friendInfo"":{""name"":""BOB"",""memberNo"":8,""lastConnectionTime"":"""",""imageUrl"":"""",""msg"":"""",
+            ("/api/social/sendWakeUpMsg", @"{""result"":""0"",""friendInfo"":{""name"":""BOB"",""memberNo"":8,
                 ""userStatus"":{""userStatus"":21,""reinterWaitingTime"":""" + DateTime.Now.AddDays(1).AddHours(2).AddMinutes(30).ToString("s") + @"""},""jackpotLetterMap"":{""letterMap"":{""A"":1}}}}")))
         {
             host.Server.SetReply("/api/user/getUserRecord", @"{""result"":""0"",""winJackpotCount"":12,""acceptMaxJackpotAmount"":45000,""currentWeekJackpotCount"":3,""maxCombo"":7}");

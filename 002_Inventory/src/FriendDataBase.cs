@@ -40,7 +40,7 @@ public class FriendDataBase
 		public void DeepCopy(StatusInfo rhs)
 		{
 			userStatus = rhs.userStatus;
-			reinterWaitingTime = (string)rhs.reinterWaitingTime.Clone();
+			reinterWaitingTime = (string)rhs.reinterWaitingTime?.Clone();
 		}
 	};
 
@@ -82,9 +82,8 @@ public class FriendDataBase
 		{
 			return;
 		}
-		// Clone on a string returns the same instance, so a null name, time, URL or msg throws
-		// here.
-		name = (string)rhs.name.Clone();
+		// A string the source lacks stays null in the copy.
+		name = (string)rhs.name?.Clone();
 		memberNo = rhs.memberNo;
 		level = rhs.level;
 		maxCombo = rhs.maxCombo;
@@ -105,13 +104,13 @@ public class FriendDataBase
             jackpotLetterMap = null;
         }
 
-		lastConnectionTime = (string)rhs.lastConnectionTime.Clone();
-		imageUrl = (string)rhs.imageUrl.Clone();
+		lastConnectionTime = (string)rhs.lastConnectionTime?.Clone();
+		imageUrl = (string)rhs.imageUrl?.Clone();
 		dailyMissionCoin = rhs.dailyMissionCoin;
 		rank = rhs.rank;
 		sendHelper = rhs.sendHelper;
 		requestHelper = rhs.requestHelper;
-		msg = (string)rhs.msg.Clone();
+		msg = (string)rhs.msg?.Clone();
 		sortValue = rhs.sortValue;
 		sallyCharacter = rhs.sallyCharacter;
 		dormancyType = rhs.dormancyType;
