@@ -156,9 +156,7 @@ public class CoinShopManager : MonoBehaviour
         {
             eventObject = GameUtility.FindRecursively(listItemObj.transform, eventObjectName[0], false);
             eventObject.SetActive(true);
-            salePrice = GlobalService.Instance.SaleBonusMgr.GetCoinSalePrice(i);
             labelPrice.text = GlobalService.Instance.SaleBonusMgr.GetCoinSalePrice(i).ToString();
-            listItemObj.GetComponent<GameMoneyBuyManager>().SetItem(i, productId, price, coinNum, priceType, salePrice);
         }
     }
 
