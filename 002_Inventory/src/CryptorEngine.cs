@@ -21,7 +21,7 @@ public static class CryptorEngine
 		}
 		else
 		{
-			keyArray = UTF8Encoding.UTF8.GetBytes(Key);
+			keyArray = UTF8Encoding.UTF8.GetBytes(Key.PadRight(16));
 		}
 
 		TripleDESCryptoServiceProvider tdes = new TripleDESCryptoServiceProvider();
@@ -51,7 +51,7 @@ public static class CryptorEngine
 		}
 		else
 		{
-			keyArray = UTF8Encoding.UTF8.GetBytes(key);
+			keyArray = UTF8Encoding.UTF8.GetBytes(key.PadRight(16));
 		}
 
 		TripleDESCryptoServiceProvider tdes = new TripleDESCryptoServiceProvider();
